@@ -1,4 +1,5 @@
 using UnityEngine;
+using WINGSINUS = EVNEREN;
 
 /// <summary>
 /// One mission row from the server. Every field except isReward is kept in its backing field as

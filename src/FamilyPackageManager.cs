@@ -1,7 +1,7 @@
 using UnityEngine;
 using Beebyte.Obfuscator;
 using NPA;
-using WINGSINUS;
+using EVNEREN;
 
 /// <summary>
 /// Purchase popup for one package tier. Button and notice layout follows ServerData.country.

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using JsonFx.Json;
+using EVNEREN;
 
 #region ***** class definition *****
 using HTTPREQUEST;

@@ -2,10 +2,11 @@ public class HttpUrlFactory
 {
 	public const bool IS_USING_LOCAL_BUNDLE = false;
 
-	public static string HOST = "http://203.0.113.10:8080/jsp/cc/";
-	public static string HOSTFILE_URL = "https://storage.example/game-cdn/data/serverUrl_";
-	public static string CDN_URL = "http://cdn.example/assetbundle/";
-	public static string DATA_URL = "http://cdn.example/data/";
+	public static string GAME_SERVER = System.Environment.GetEnvironmentVariable("GAME_SERVER") ?? "http://127.0.0.1:8080/";
+	public static string HOST = GAME_SERVER + "jsp/cc/";
+	public static string HOSTFILE_URL = GAME_SERVER + "game-cdn/data/serverUrl_";
+	public static string CDN_URL = GAME_SERVER + "assetbundle/";
+	public static string DATA_URL = GAME_SERVER + "data/";
 
 	public static string VIEWMAP = HOST + "viewmap.jsp";
 	public static string TOWN = HOST + "town.jsp";

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System;
 using System.Text;
-using WINGSINUS;
+using EVNEREN;
 using NPA;
 
 public class IntroAnim : MonoBehaviour {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using WINGSINUS;
+using EVNEREN;
 
 public class IntroAnimationManager : MonoBehaviour {
 	private Transform myTrans;

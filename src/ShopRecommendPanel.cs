@@ -146,7 +146,7 @@ public class ShopRecommendPanel : ShopSummonPanel
 			ServerData.nextTutorial(this.gameObject.name);
 			// In the early tutorial steps, up to step 4, scrolling is locked, which keeps the
 			// guided button in place.
-			if(TutorialManager.tutorialmanager.getCurrentStep() <= 4)
+			if((int)TutorialManager.tutorialmanager.getCurrentStep() <= 4)
 			{
 				gridPanel.GetComponent<UIScrollView>().enabled = false;
 			}

@@ -7,7 +7,7 @@ using EVNEREN;
 using JsonFx.Json;
 
 [Beebyte.Obfuscator.Skip]
-public class TowerBattleManager_20150104 : AbstractBattleManager {
+public class TowerBattleManager_20150104 : TowerBattleManager {
 	private const string STAGE_AUTOBATTLE_KEY = "towerautobattle";
 	private float duplicateCheckDelta;
 

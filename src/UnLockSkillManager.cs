@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Beebyte.Obfuscator;
+using EVNEREN;
 
 [Skip]
 public class UnLockSkillManager : MonoBehaviour {

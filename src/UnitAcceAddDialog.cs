@@ -1624,7 +1624,7 @@ public class UnitAcceAddDialog : MonoBehaviour
 			GameObject popUp = ResourceFactory.Load("prefabs/InvenItem/acceSlotExpansionPopup") as GameObject;
 			GameObject newObj = NGUITools.AddChild(GameObject.Find("PopUp"), popUp);
 
-			newObj.GetComponent<AcceSlotExpansionPopup>().init(this.gameObject, "requestExpansionInven", dataTableModel.expansionCashTable[loca]);
+			newObj.GetComponent<AccePageExpansionPopup>().init(this.gameObject, "requestExpansionInven", dataTableModel.expansionCashTable[loca]);
 		}
 	}
 

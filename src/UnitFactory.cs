@@ -5,7 +5,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 
-public class UnitFactory
+public partial class UnitFactory
 {
 	public const float CHARGE_MAXTIME = 2f; //シュート溜めの最大所要時間
 	public const float CHARGE_MINTIME = 0.6f; //シュート溜めの最小所要時間

@@ -20,7 +20,7 @@ public class UnitTradeDialog : MonoBehaviour {
 	private GameObject gridObject;
 
 	private UnitCommonModel common;
-	private UnitClientModel.UnitBaseStatModel stat;
+	private UnitBaseStatModel stat;
 	private JArray list;
 
 	private Transform upgradePanelTrans, ScrollCameraTrans;
@@ -292,7 +292,7 @@ public class UnitTradeDialog : MonoBehaviour {
 		// Assumes the last character of tradeRefcol is a single grade digit; the same slice is
 		// parsed as the grade passed to the result dialog below and as the index into the re-trade
 		// ruby table.
-		UnitClientModel.UnitBaseStatModel resultStat = (UnitClientModel.UnitBaseStatModel)ServerData.unitidGrade2UnitBaseStatModelHash[tradeRefcol];
+		UnitBaseStatModel resultStat = (UnitBaseStatModel)ServerData.unitidGrade2UnitBaseStatModelHash[tradeRefcol];
 		GameObject animObj = ResourceFactory.Load("prefabs/battle/UNIT/"+resultStat.prefabs) as GameObject;
 		GameObject resultRoot = null;
 		if(animObj != null)
@@ -368,7 +368,7 @@ public class UnitTradeDialog : MonoBehaviour {
 	private IEnumerator startReTradeAnimation(string tradeRefcol)
 	{
 			SkeletonAnimation resultAnim = null;
-			UnitClientModel.UnitBaseStatModel resultStat = (UnitClientModel.UnitBaseStatModel)ServerData.unitidGrade2UnitBaseStatModelHash[tradeRefcol];
+			UnitBaseStatModel resultStat = (UnitBaseStatModel)ServerData.unitidGrade2UnitBaseStatModelHash[tradeRefcol];
 			GameObject animObj = ResourceFactory.Load("prefabs/battle/UNIT/"+resultStat.prefabs) as GameObject;
 			GameObject resultRoot = null;
 			if(animObj != null)

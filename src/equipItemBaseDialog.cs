@@ -19,7 +19,7 @@ public partial class equipItemBaseDialog : MonoBehaviour
 	GameObject disablePanel;
 	
 	/// <summary>
-	/// Set to true only when requestAcceUp opens an ENCHANT dialog. Nothing in this class sets it
+	/// Set to true only when requestAcceUp opens an UPGRADE dialog. Nothing in this class sets it
 	/// back to false.
 	/// </summary>
 	public bool isUpgrade;
@@ -1091,7 +1091,7 @@ public partial class equipItemBaseDialog : MonoBehaviour
 			grindDlgObj = null;
 		}
 		
-		if(type == EquipItemUpDialog.ACC_UP_TYPE.ENCHANT)
+		if(type == EquipItemUpDialog.ACC_UP_TYPE.UPGRADE)
 		{
 			isUpgrade = true;
 		}

@@ -7,7 +7,7 @@ using EVNEREN;
 
 namespace HTTPREQUEST
 {
-	public class HttpRequest{
+	public partial class HttpRequest{
 		private string url;
 		private GameObject target;
 		private string functionName;

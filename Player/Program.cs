@@ -1,0 +1,157 @@
+// The start: the host's part of the engine stand-in. It builds the scenes that the Unity project held (a table of
+// root objects and the script each carries), runs frames on virtual time and takes the steps given in order:
+//   [--scene NAME] [--wait SECONDS] [--send PATH METHOD [ARG]] [--screen]
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public static class Program {
+	public const string FirstScene = "intro";
+
+	// Roots that every scene holds (the UI panels the scripts find by name), then each scene's own.
+	// An entry is "path" or "path:Script"; a path with '/' makes a child of the object made under that path.
+	static readonly string[] commonRoots = {
+		"Main Camera:Camera", "PopUp", "TeamDialogPanel", "LoadingPanel", "LoadingPanel/Loading:Loading", "ServerLoadingPanel"
+	};
+	static readonly string[] uiRoots = { "DialogPanel", "InterfacePanel" };
+	static readonly string[] battleRoots = {
+		"InterfacePanel", "InterfacePanel/DialogPanel", "Battlemanager/battlescrollcontainer",
+		"Battlemanager/battlescrollcontainer/unitcontainer", "Battlemanager/battlescrollcontainer/skilleffectcontainer",
+		"Battlemanager/Camera:Camera", "BackGround3D", "BackGround3D/BG3D:Camera", "BackGround3D/BG3D:BackGround3DManager"
+	};
+	static readonly Dictionary<string, string[]> scenes = new Dictionary<string, string[]> {
+		{ "intro", Join(uiRoots, "IntroManager:IntroManager", "ToyLoginManager:ToyLoginManager", "IntroAnim:IntroAnim") },
+		{ "introAnimation", Join(uiRoots, "IntroAnimationManager", "IntroAnimationManager/anim1", "IntroAnimationManager/anim2",
+			"IntroAnimationManager/anim3", "IntroAnimationManager/anim4", "IntroAnimationManager/testSkipButton",
+			"IntroAnimationManager:IntroAnimationManager") },
+		{ "town", Join(uiRoots, "TownPanel", "TownLoader:TownLoader") },
+		{ "guildwar_town", Join(uiRoots, "TownPanel", "TownLoader:TownLoader") },
+		{ "cutScene", Join(uiRoots, "CCRoot", "CCRoot/Camera:Camera", "CutSceneManager:CutSceneManager") },
+		{ "DevelopmentScene", Join(uiRoots, "DevelopmentManager:DevelopmentManager") },
+		{ "battle", Join(new[] { "Battlemanager:BattleManager" }, battleRoots) },
+		{ "tutorialbattle", Join(new[] { "Battlemanager:TutorialBattleManager" }, battleRoots) },
+		{ "godjailbattle", Join(new[] { "Battlemanager:GodJailBattleManager" }, battleRoots) },
+		{ "guildwarbattle", Join(new[] { "Battlemanager:GuildWarBattleManager" }, battleRoots) },
+		{ "infinitygate", Join(new[] { "Battlemanager:InfinityBattleManager" }, battleRoots) },
+		{ "specialdungeon", Join(new[] { "Battlemanager:InfinityBattleManager" }, battleRoots) },
+	};
+
+	static string[] Join(string[] a, params string[] b) {
+		var all = new List<string>(a);
+		all.AddRange(b);
+		return all.ToArray();
+	}
+
+	public static int Main(string[] args) {
+		Boot();
+		if (args.Length == 0)
+			args = new[] { "--wait", "5", "--screen" };
+		Load(FirstScene);
+		for (int i = 0; i < args.Length; i++) {
+			switch (args[i]) {
+			case "--scene":
+				Load(args[++i]);
+				break;
+			case "--wait":
+				EngineHost.Run(float.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture));
+				break;
+			case "--send":
+				string path = args[++i], method = args[++i];
+				string arg = i + 1 < args.Length && !args[i + 1].StartsWith("--") ? args[++i] : null;
+				if (!Send(path, method, arg)) {
+					Console.Error.WriteLine("no active object at " + path);
+					return 1;
+				}
+				break;
+			case "--screen":
+				Console.Write(Screen());
+				break;
+			default:
+				Console.Error.WriteLine("unknown step " + args[i]);
+				return 2;
+			}
+		}
+		return 0;
+	}
+
+	public static void Boot() {
+		EngineHost.SceneBuilder = Build;
+	}
+
+	// Loads a scene as the game does (Application.LoadLevel) and runs the frame that builds it.
+	public static void Load(string scene) {
+		Application.LoadLevel(scene);
+		EngineHost.Step();
+	}
+
+	public static bool Send(string path, string method, string arg) {
+		GameObject target = GameObject.Find(path);
+		if (target == null)
+			return false;
+		if (arg == null)
+			target.SendMessage(method);
+		else
+			target.SendMessage(method, arg);
+		EngineHost.Step();
+		return true;
+	}
+
+	static void Build(string scene) {
+		if (!scenes.TryGetValue(scene, out string[] own))
+			throw new ArgumentException("no scene named " + scene);
+		// All objects first, then the scripts, so that each script's Awake finds the whole scene as in Unity.
+		var made = new Dictionary<string, GameObject>();
+		var scripts = new List<KeyValuePair<GameObject, string>>();
+		foreach (string entry in Join(commonRoots, own)) {
+			string[] parts = entry.Split(':');
+			string path = parts[0];
+			int slash = path.LastIndexOf('/');
+			if (!made.TryGetValue(path, out GameObject go)) {
+				go = new GameObject(slash < 0 ? path : path.Substring(slash + 1));
+				if (slash >= 0)
+					go.transform.parent = made[path.Substring(0, slash)].transform;
+				made[path] = go;
+			}
+			if (parts.Length > 1)
+				scripts.Add(new KeyValuePair<GameObject, string>(go, parts[1]));
+		}
+		foreach (var script in scripts)
+			AddScript(script.Key, script.Value);
+	}
+
+	// The scene's scripts are found by name: a script whose file is still pending leaves its root without it.
+	static void AddScript(GameObject go, string name) {
+		Type t = Type.GetType("UnityEngine." + name + ", UnityEngine") ?? Assembly.Load("Game").GetType(name);
+		if (t == null)
+			Console.Error.WriteLine("scene script " + name + " is not built");
+		else
+			go.AddComponent(t);
+	}
+
+	// Every active object's path with the text of its active labels and the name of its active sprites.
+	public static string Screen() {
+		var sb = new StringBuilder();
+		foreach (GameObject root in EngineHost.Roots)
+			Print(root.transform, root.name, sb);
+		return sb.ToString();
+	}
+
+	static void Print(Transform t, string path, StringBuilder sb) {
+		if (!t.gameObject.activeSelf)
+			return;
+		sb.Append(path);
+		foreach (UILabel label in t.GetComponents<UILabel>())
+			if (label.enabled)
+				sb.Append(" [label \"").Append(label.text).Append("\"]");
+		foreach (UISprite sprite in t.GetComponents<UISprite>())
+			if (sprite.enabled)
+				sb.Append(" [sprite ").Append(sprite.spriteName).Append("]");
+		sb.Append('\n');
+		for (int i = 0; i < t.childCount; i++) {
+			Transform c = t.GetChild(i);
+			Print(c, path + "/" + c.name, sb);
+		}
+	}
+}

@@ -1,0 +1,113 @@
+// Stand-in for the game's server: sign-in and account pages (user, version, accountmanage, channel, viewmap, accountinfo).
+using System;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public static class Account
+	{
+		/// <summary>
+		/// user.jsp login: the signed-in account's ids, and whether it has a hero yet (heroid empty: not).
+		/// </summary>
+		public static JObject Login(Call c)
+		{
+			if (!string.IsNullOrEmpty(c.Str("account"))) {
+				c.P.State["account"] = c.Str("account");
+			}
+			c.P.State["connectvalue"] = DateTime.UtcNow.Ticks.ToString();
+			JObject r = c.Reply("login");
+			foreach (string key in new string[] { "uid", "account", "connectvalue", "playername", "heroid", "costumeid", "level", "town" }) {
+				r[key] = c.P.State[key];
+			}
+			r["server"] = c.P.Rules["server"];
+			return r;
+		}
+
+		/// <summary>
+		/// version_296.jsp: the versions of the data files the CDN serves and their names under DATA_URL.
+		/// </summary>
+		public static JObject Version(Call c)
+		{
+			JObject r = c.Reply(c.Str("command") ?? "version");
+			foreach (JProperty data in ((JObject)c.P.Rules["data"]).Properties()) {
+				r[data.Name] = data.Value;
+			}
+			return r;
+		}
+
+		/// <summary>
+		/// accountmanage.jsp loadserverdata, read by CharacterDetailDialog (and the sign-in).
+		/// </summary>
+		public static JObject LoadServerData(Call c)
+		{
+			JObject r = c.Reply("loadserverdata");
+			r["firsthero"] = c.P.State["heroid"];
+			r["playerexptable"] = c.P.Rules["playerexptable"];
+			r["transcendancelevel_list"] = c.P.Rules["transcendancelevel_list"];
+			return r;
+		}
+
+		/// <summary>
+		/// accountmanage.jsp registhero (with a name) and registheroOnly: the hero the player picked.
+		/// </summary>
+		public static JObject RegistHero(Call c)
+		{
+			if (c.Str("name") != null) {
+				c.P.State["playername"] = c.Str("name");
+			}
+			c.P.State["heroid"] = c.Str("heroid");
+			return c.Reply("registherook");
+		}
+
+		public static JObject ChannelSet(Call c)
+		{
+			JObject r = c.Reply("channelset");
+			r["channel"] = c.P.State["channel"];
+			r["connecttime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+			return r;
+		}
+
+		public static JObject ChannelChange(Call c)
+		{
+			if (c.Req["channel"] != null) {
+				c.P.State["channel"] = c.Num("channel");
+			}
+			JObject r = ChannelSet(c);
+			r["command"] = "channelchange";
+			return r;
+		}
+
+		/// <summary>
+		/// viewmap.jsp: the player's profile (ServerData.setUserinfo) and the town to enter.
+		/// </summary>
+		public static JObject ViewMap(Call c)
+		{
+			Player p = c.P;
+			JObject r = c.WithBalances(c.Reply("viewmap"));
+			foreach (string key in new string[] { "uid", "account", "playername", "heroid", "costumeid", "level", "exp", "town", "channel", "guild" }) {
+				r[key] = p.State[key];
+			}
+			r["expmax"] = p.ExpMax();
+			r["staminamax"] = p.Rules["staminamax"];
+			r["gentime"] = p.Rules["staminagentime"];
+			r["stagenum"] = Stage.LastCleared(p);
+			r["hardmode_on"] = 0;
+			r["istapjoy_townbutton"] = 0;
+			return r;
+		}
+
+		/// <summary>
+		/// accountinfo.jsp load, read by AccountInfoManager.
+		/// </summary>
+		public static JObject AccountInfo(Call c)
+		{
+			JObject r = c.Reply("load");
+			r["accountLevel"] = c.P.Get("level");
+			r["accountExp"] = c.P.Get("exp");
+			r["accountExpMax"] = c.P.ExpMax();
+			r["leaderid"] = c.P.State["heroid"];
+			r["costume"] = c.P.State["costumeid"];
+			return r;
+		}
+	}
+}

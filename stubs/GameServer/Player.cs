@@ -1,0 +1,176 @@
+// Stand-in for the game's server: the one player it keeps in memory, seeded from data/player.json, and the game rules of data/rules.json.
+using System.IO;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public class Player
+	{
+		public JObject State;
+		public JObject Rules;
+
+		public Player(string playerFile, string rulesFile)
+		{
+			State = JsonConvert.DeserializeObject<JObject>(File.ReadAllText(playerFile));
+			Rules = JsonConvert.DeserializeObject<JObject>(File.ReadAllText(rulesFile));
+		}
+
+		public long Get(string key)
+		{
+			return State.Value<long>(key);
+		}
+
+		public void Add(string key, long amount)
+		{
+			State[key] = Get(key) + amount;
+		}
+
+		/// <summary>
+		/// Takes the amount of a currency (gold, cash, stamina, ...) and says whether there was enough.
+		/// </summary>
+		public bool Spend(string key, long amount)
+		{
+			if (Get(key) < amount) {
+				return false;
+			}
+			Add(key, -amount);
+			return true;
+		}
+
+		/// <summary>
+		/// Stamina comes back one point per "staminagentime" seconds, up to "staminamax".
+		/// </summary>
+		public void RegenStamina()
+		{
+			long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			long gentime = Rules.Value<long>("staminagentime");
+			long since = State["staminatime"] != null ? Get("staminatime") : now;
+			long points = (now - since) / gentime;
+			if (Get("stamina") < Rules.Value<long>("staminamax")) {
+				State["stamina"] = System.Math.Min(Rules.Value<long>("staminamax"), Get("stamina") + points);
+			}
+			State["staminatime"] = since + points * gentime;
+		}
+
+		public JArray Units { get { return (JArray)State["units"]; } }
+		public JArray Items { get { return (JArray)State["items"]; } }
+		public JArray Runes { get { return (JArray)State["runes"]; } }
+
+		public JObject Unit(long serverid)
+		{
+			foreach (JObject unit in Units) {
+				if (unit.Value<long>("serverid") == serverid) {
+					return unit;
+				}
+			}
+			return null;
+		}
+
+		public bool InTeam(long serverid)
+		{
+			foreach (JToken id in (JArray)State["team"]) {
+				if (id.Value<long>() == serverid) {
+					return true;
+				}
+			}
+			return false;
+		}
+
+		public long NextId()
+		{
+			Add("nextid", 1);
+			return Get("nextid");
+		}
+
+		/// <summary>
+		/// A new unit of the player, from the unit's id and grade.
+		/// </summary>
+		public JObject GiveUnit(string unitid, int grade)
+		{
+			JObject unit = new JObject();
+			unit["serverid"] = NextId();
+			unit["unitid"] = unitid;
+			unit["grade"] = grade;
+			unit["level"] = 1;
+			unit["exp"] = 0;
+			unit["weaponenlev"] = 0;
+			unit["transcendance"] = 0;
+			unit["contents"] = string.Empty;
+			unit["islock"] = 0;
+			Units.Add(unit);
+			return unit;
+		}
+
+		public int ItemCount(string itemid)
+		{
+			foreach (JObject item in Items) {
+				if (item.Value<string>("itemid") == itemid) {
+					return item.Value<int>("count");
+				}
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// Adds (or with a negative count takes) items; an item whose count comes to 0 leaves the bag.
+		/// </summary>
+		public int GiveItem(string itemid, int count)
+		{
+			foreach (JObject item in Items) {
+				if (item.Value<string>("itemid") == itemid) {
+					int now = item.Value<int>("count") + count;
+					if (now <= 0) {
+						item.Remove();
+						return 0;
+					}
+					item["count"] = now;
+					return now;
+				}
+			}
+			if (count > 0) {
+				JObject added = new JObject();
+				added["itemid"] = itemid;
+				added["count"] = count;
+				Items.Add(added);
+			}
+			return count;
+		}
+
+		/// <summary>
+		/// Gives a reward by its id: gold, cash, stamina, clearticket, societypoint, a unit id (in
+		/// rules "unitcatalog") or else an item id.
+		/// </summary>
+		public void GiveReward(string id, long count)
+		{
+			if (id == "gold" || id == "cash" || id == "stamina" || id == "clearticket" || id == "societypoint") {
+				Add(id, count);
+			} else if (Rules["unitcatalog"][id] != null) {
+				for (int i = 0; i < count; i++) {
+					GiveUnit(id, Rules["unitcatalog"][id].Value<int>("grade"));
+				}
+			} else {
+				GiveItem(id, (int)count);
+			}
+		}
+
+		/// <summary>
+		/// Adds account experience and levels the player up by the rules' experience table.
+		/// </summary>
+		public void GiveExp(long exp)
+		{
+			JArray table = (JArray)Rules["playerexptable"];
+			Add("exp", exp);
+			while (Get("level") < table.Count && Get("exp") >= table[(int)Get("level") - 1].Value<long>()) {
+				Add("exp", -table[(int)Get("level") - 1].Value<long>());
+				Add("level", 1);
+			}
+		}
+
+		public long ExpMax()
+		{
+			JArray table = (JArray)Rules["playerexptable"];
+			return table[(int)System.Math.Min(Get("level"), table.Count) - 1].Value<long>();
+		}
+	}
+}

@@ -1,0 +1,5 @@
+// Stand-in for the Mathfx interpolation helpers: the files name the namespace and use nothing from it.
+namespace Mathfx {
+	internal static class NamespaceMarker {
+	}
+}

@@ -1,0 +1,105 @@
+// Engine stand-in: built-in components that keep the state their callers set and read; no rendering, physics or sound.
+namespace UnityEngine {
+	public class Collider : Component {
+		public bool enabled { get; set; } = true;
+	}
+
+	public class BoxCollider : Collider {
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+		// No physics: a ray hits nothing.
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
+	}
+
+	public class Renderer : Component {
+		public int sortingOrder { get; set; }
+	}
+
+	public class MeshRenderer : Renderer { }
+	public class ParticleSystemRenderer : Renderer { }
+
+	public class LineRenderer : Renderer {
+		Vector3[] points = new Vector3[0];
+		public void SetVertexCount(int count) { System.Array.Resize(ref points, count); }
+		public void SetPosition(int index, Vector3 position) { points[index] = position; }
+		public void SetWidth(float start, float end) { }
+	}
+
+	public class MeshFilter : Component {
+		public Mesh mesh { get; set; } = new Mesh();
+	}
+
+	// Particles are not simulated: the system keeps its settings, the particles set on it and whether it plays.
+	public class ParticleSystem : Component {
+		Particle[] particles = new Particle[0];
+		bool playing = true;
+
+		public struct Particle {
+			public Color32 color { get; set; }
+		}
+
+		public float playbackSpeed { get; set; } = 1f;
+		public float startSize { get; set; } = 1f;
+		public float startRotation { get; set; }
+		public float startLifetime { get; set; } = 5f;
+		public float duration { get; set; } = 5f;
+		public bool loop { get; set; } = true;
+		public int particleCount { get { return particles.Length; } }
+		public bool isPlaying { get { return playing; } }
+		public bool isStopped { get { return !playing; } }
+		public void Play() { playing = true; }
+		public void Stop() { playing = false; }
+		public void Pause() { playing = false; }
+		public void Clear() { particles = new Particle[0]; }
+		public int GetParticles(Particle[] buffer) {
+			int n = System.Math.Min(buffer.Length, particles.Length);
+			System.Array.Copy(particles, buffer, n);
+			return n;
+		}
+		public void SetParticles(Particle[] buffer, int size) {
+			particles = new Particle[System.Math.Min(size, buffer.Length)];
+			System.Array.Copy(buffer, particles, particles.Length);
+		}
+	}
+
+	public class Camera : Behaviour {
+		// The camera that is rendering now: none, as nothing is rendered.
+		public static Camera current { get { return null; } }
+		public float nearClipPlane { get; set; } = 0.3f;
+		public float farClipPlane { get; set; } = 1000f;
+		public float orthographicSize { get; set; } = 5f;
+		public float fieldOfView { get; set; } = 60f;
+		// Orthographic: the screen's height spans 2 * orthographicSize world units around the camera.
+		public Ray ScreenPointToRay(Vector3 position) {
+			float unit = 2f * orthographicSize / Screen.height;
+			Vector3 local = new Vector3((position.x - Screen.width / 2f) * unit, (position.y - Screen.height / 2f) * unit, nearClipPlane);
+			return new Ray(transform.TransformPoint(local), transform.forward);
+		}
+	}
+
+	// Plays nothing: Play only marks it playing.
+	public class AudioSource : Behaviour {
+		bool playing;
+		public AudioClip clip { get; set; }
+		public bool loop { get; set; }
+		public float volume { get; set; } = 1f;
+		public bool isPlaying { get { return playing && clip != null; } }
+		public void Play() { playing = true; }
+		public void Stop() { playing = false; }
+		public void PlayOneShot(AudioClip clip) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+	}
+
+	// Animations are not played: the component remembers which one was asked for.
+	public class Animation : Behaviour {
+		string playing;
+		public bool isPlaying { get { return playing != null; } }
+		public bool Play(string animation) { playing = animation; return true; }
+		public void PlayQueued(string animation) { if (playing == null) playing = animation; }
+		public void Stop() { playing = null; }
+	}
+
+	public class Animator : Behaviour {
+		public float speed { get; set; } = 1f;
+	}
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+public class GameServerTests
+{
+	// The client's HttpRequest.messageKey, which codes the request field j and the reply.
+	private const string Key = "MESSAGE_KEY_PLACEHOLDER";
+
+	private static string Xor(string text)
+	{
+		char[] chars = text.ToCharArray();
+		for (int i = 0; i < chars.Length; i++) {
+			chars[i] = (char)(chars[i] ^ Key[i % Key.Length]);
+		}
+		return new string(chars);
+	}
+
+	// The checkout's root: the folder above this file's folder (tests/).
+	private static string Root([CallerFilePath] string file = "")
+	{
+		return Path.GetDirectoryName(Path.GetDirectoryName(file));
+	}
+
+	[Fact]
+	public void GoldPurchaseSpendsRubiesAndGivesGold()
+	{
+		string root = Root();
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "run --project " + Path.Combine(root, "stubs", "GameServer") + " -- --port " + port);
+		start.RedirectStandardOutput = true;
+		Process server = Process.Start(start);
+		try {
+			string line;
+			while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening")) {
+			}
+			string request = "{\"uid\":10001,\"id\":\"gold1000\",\"command\":\"goldpurchase\"}";
+			Dictionary<string, string> form = new Dictionary<string, string> {
+				{ "j", Xor(request) }, { "k", "0" }, { "t", "0" }, { "s", "1" }, { "d", "android" }
+			};
+			HttpClient client = new HttpClient();
+			string body = client.PostAsync("http://127.0.0.1:" + port + "/shop.jsp", new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result.Trim();
+			JObject reply = JsonConvert.DeserializeObject<JObject>(Xor(body.Substring(1, body.Length - 2)));
+
+			Assert.Equal("goldpurchase", reply.Value<string>("command"));
+			Assert.Equal(51000, reply.Value<long>("gold"));
+			Assert.Equal(290, reply.Value<int>("cash"));
+		} finally {
+			server.Kill(true);
+		}
+	}
+}
