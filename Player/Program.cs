@@ -123,7 +123,7 @@ public static class Program {
 
 	// The scene's scripts are found by name: a script whose file is still pending leaves its root without it.
 	static void AddScript(GameObject go, string name) {
-		Type t = Type.GetType("UnityEngine." + name + ", UnityEngine") ?? Assembly.Load("Game").GetType(name);
+		System.Type t = System.Type.GetType("UnityEngine." + name + ", UnityEngine") ?? Assembly.Load("Game").GetType(name);
 		if (t == null)
 			Console.Error.WriteLine("scene script " + name + " is not built");
 		else

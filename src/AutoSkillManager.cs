@@ -135,7 +135,7 @@ public class AutoSkillManager : MonoBehaviour
             for (int i = 0; i < list.size; i++)
             {
                 UnitManager manager = list[i];
-                if (manager.CurrentState == UnitManager.UNIT_STATE._NULL ||
+                if (manager.CurrentState == UnitManager.UNIT_STATE.STAND ||
                     manager.CurrentState == UnitManager.UNIT_STATE.DUPLICATE_MOVING || 
                     manager.CurrentState == UnitManager.UNIT_STATE.BATTLE_MOVING ||  
                     manager.CurrentState == UnitManager.UNIT_STATE.BUF_ACTION ||    

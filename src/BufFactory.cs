@@ -34,7 +34,7 @@ public class BufFactory {
     /// Picks and attaches the component for data.bufId on targetUnit, after reflection and immunity
     /// checks. Returns the initialised component, or null when nothing was attached.
     /// </summary>
-    public static AbstractBufComponent addBufComponent(UnitManager targetUnit, UnitManager caster, BufCompnentData data, bool isPassive, bool showAlert = true, int damage = 0) {
+    public static AbstractBufComponent addBufComponent(UnitManager targetUnit, UnitManager caster, BufCompnentData data, bool isPassive = false, bool showAlert = true, int damage = 0) {
         AbstractBufComponent abstractBufComponent = null;
         // One roll is shared by every immune check in this call. A unit is immune when the
         // relevant rate is >= this roll, so a rate of 1 always resists and a rate of 0 never does.

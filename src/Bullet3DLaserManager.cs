@@ -149,7 +149,7 @@ public class Bullet3DLaserManager : MonoBehaviour
         AttackModel.HITEFFECT_TYPE type = attackerAttackModel.hitEffectType;
         switch(type)
         {
-            case AttackModel.HITEFFECT_TYPE.none:
+            case AttackModel.HITEFFECT_TYPE.NONE:
                 {
                     GameObject effect = NGUITools.AddChild(hitter.gameObject, ResourceFactory.Load("prefabs/battle/RangeHittedEffect/" + attacker.UnitId) as GameObject);
                     effect.transform.localPosition = new Vector3(myPos.x - hitterPos.x, myPos.y - hitterPos.y, hitterPos.z - 10f);

@@ -356,7 +356,7 @@ public class Bullet3DManager : MonoBehaviour
         {
             switch (type)
             {
-                case AttackModel.HITEFFECT_TYPE.none:
+                case AttackModel.HITEFFECT_TYPE.NONE:
                     {
                         if(attackerAttackModel.isVariationHittedEffect) {
                             // 진화 캐릭일때 히트 이펙트 분기가 필요해서 추가함

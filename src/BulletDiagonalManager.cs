@@ -200,7 +200,7 @@ public class BulletDiagonalManager : MonoBehaviour {
 		}
 
 		//히트효과
-		if(attackModel.hitEffectType != UnitFactory.HIT_EFFECT_TYPE.NONE) {
+		if(attackModel.hitEffectType != AttackModel.HITEFFECT_TYPE.NONE) {
 			string hitPrefabPath = UnitFactory.getHitEffectPrefabPath(attackModel.hitEffectType);
 
 			if(hitPrefabPath != null) {

@@ -279,7 +279,7 @@ public class BulletParabolaArrowManager : MonoBehaviour
         pos.x = hittedUnit.MyTransform.localPosition.x;
         pos.z = hittedUnit.MyTransform.localPosition.z - 0.1f;
 
-        if (attackModel.hitEffectType != AttackModel.HITEFFECT_TYPE.END)
+        if (attackModel.hitEffectType != AttackModel.HITEFFECT_TYPE.NONE)
         {
             string hitEffectPath = UnitFactory.getHitEffectPrefabPath(attackModel.hitEffectType);
             if (hitEffectPath != null)

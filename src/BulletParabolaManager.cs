@@ -250,12 +250,12 @@ public class BulletParabolaManager : MonoBehaviour
 
 				// A powered normal attack shows the extra hit effect when one is set; otherwise
 				// the normal effect is used.
-				if (attacker.isPowerNormalAttackActionStarted && attackModel.hitExtraEffectType != AttackModel.HITEFFECT_TYPE.END)
+				if (attacker.isPowerNormalAttackActionStarted && attackModel.hitExtraEffectType != AttackModel.HITEFFECT_TYPE.NONE)
 				{
 					hitEffectType = attackModel.hitExtraEffectType;
 				}
 				
-				if(hitEffectType != AttackModel.HITEFFECT_TYPE.END)
+				if(hitEffectType != AttackModel.HITEFFECT_TYPE.NONE)
 				{
 
 					string hitEffectPath = UnitFactory.getHitEffectPrefabPath(hitEffectType);

@@ -266,7 +266,7 @@ public class BulletParabolaOneTargetManager : MonoBehaviour
                 }
             }
         }
-        if (attackModel.hitEffectType != AttackModel.HITEFFECT_TYPE.END)
+        if (attackModel.hitEffectType != AttackModel.HITEFFECT_TYPE.NONE)
         {
             string hitEffectPath = UnitFactory.getHitEffectPrefabPath(attackModel.hitEffectType);
             if (hitEffectPath != null)

@@ -252,7 +252,7 @@ public class BulletParabolaPosTargetManager : MonoBehaviour
                 }
 			}
         }
-        if (attackModel.hitEffectType != AttackModel.HITEFFECT_TYPE.END)
+        if (attackModel.hitEffectType != AttackModel.HITEFFECT_TYPE.NONE)
         {
 						string hitEffectPath = UnitFactory.getHitEffectPrefabPath(attackModel.hitEffectType);
 						if(hitEffectPath != null)

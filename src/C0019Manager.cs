@@ -71,7 +71,7 @@ public class C0019Manager : UnitToggleManager {
                 toggleButtonManager.cancelSkill();
             }else {
                 // Without a button (e.g. an enemy unit), switch the toggle off directly.
-                changeToggleState(isOn: false);
+                changeToggleState(false, false);
             }
         } else {
             base.attackEnemy();

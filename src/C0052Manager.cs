@@ -46,23 +46,23 @@ public class C0052Manager : UnitToggleManager {
 
         if (isNormalAttackHitted == false) {
             if (isToggleOn == false) {
-                // Four volleys of multiShootCount 4 fire at +0, +0.2, +0.4 and +0.6 s. The counter
+                // Four volleys of damageDevide 4 fire at +0, +0.2, +0.4 and +0.6 s. The counter
                 // keeps each volley to one shot, and the else-if chain allows at most one volley
                 // per frame, so a late frame catches up one volley at a time.
                 if (normalAttackAniEntry.Time >= _commonModel.rangeObjAppearTime && shotedBulletCount < 1) {
-                    shot3DBullet(0.1f, false, false, multiShootCount: 4, targetOffsetY: 0.0f, xOffsetRange: 0.0f, isYDelay: false);
+                    shot3DBullet(0.1f, false, false, damageDevide: 4, targetOffsetY: 0.0f, xOffsetRange: 0.0f, isYDelay: false);
                     playSoundOnPath("AS001");
                     shotedBulletCount++;
                 } else if (normalAttackAniEntry.Time >= _commonModel.rangeObjAppearTime + 0.2f && shotedBulletCount < 2) {
-                    shot3DBullet(0.1f, false, false, multiShootCount: 4, targetOffsetY: 0.0f, xOffsetRange: 0.0f, isYDelay: false);
+                    shot3DBullet(0.1f, false, false, damageDevide: 4, targetOffsetY: 0.0f, xOffsetRange: 0.0f, isYDelay: false);
                     playSoundOnPath("AS001");
                     shotedBulletCount++;
                 } else if (normalAttackAniEntry.Time >= _commonModel.rangeObjAppearTime + 0.4f && shotedBulletCount < 3) {
-                    shot3DBullet(0.1f, false, false, multiShootCount: 4, targetOffsetY: 0.0f, xOffsetRange: 0.0f, isYDelay: false);
+                    shot3DBullet(0.1f, false, false, damageDevide: 4, targetOffsetY: 0.0f, xOffsetRange: 0.0f, isYDelay: false);
                     playSoundOnPath("AS001");
                     shotedBulletCount++;
                 } else if (normalAttackAniEntry.Time >= _commonModel.rangeObjAppearTime + 0.6f && shotedBulletCount < 4) {
-                    shot3DBullet(0.1f, false, false, multiShootCount: 4, targetOffsetY: 0.0f, xOffsetRange: 0.0f, isYDelay: false);
+                    shot3DBullet(0.1f, false, false, damageDevide: 4, targetOffsetY: 0.0f, xOffsetRange: 0.0f, isYDelay: false);
                     playSoundOnPath("AS001");
                     // The last volley ends the attack and resets the counter for the next one.
                     isNormalAttackHitted = true;

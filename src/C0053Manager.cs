@@ -51,7 +51,7 @@ public class C0053Manager : UnitToggleManager {
     }
 
     protected override void shotBullet(bool isDeco = false, int damageDevide = 1) {
-        shot3DBullet(0f, multiShootCount: 1, xOffsetRange: defaultBulletXOffsetRange, isYDelay: true);
+        shot3DBullet(0f, damageDevide: 1, xOffsetRange: defaultBulletXOffsetRange, isYDelay: true);
     }
 
     /// <summary>

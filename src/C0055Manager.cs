@@ -195,19 +195,19 @@ public class C0055Manager : UnitToggleManager {
             } else if (normalAttackAniEntry.Time >= _commonModel.rangeObjAppearTime && shotedBulletCount < 1) {
                 // Four volleys of 4 at 0.2 s spacing, one per frame at most, as with the other
                 // multi-shot units.
-                shot3DBullet(multiShootCount: 4, targetOffsetY: 0.0f, xOffsetRange: defaultBulletXOffsetRange, isYDelay: true);
+                shot3DBullet(damageDevide: 4, targetOffsetY: 0.0f, xOffsetRange: defaultBulletXOffsetRange, isYDelay: true);
                 shotedBulletCount++;
 
             } else if (normalAttackAniEntry.Time >= _commonModel.rangeObjAppearTime + 0.2f && shotedBulletCount < 2) {
-                shot3DBullet(multiShootCount: 4, targetOffsetY: 0.0f, xOffsetRange: defaultBulletXOffsetRange, isYDelay: true);
+                shot3DBullet(damageDevide: 4, targetOffsetY: 0.0f, xOffsetRange: defaultBulletXOffsetRange, isYDelay: true);
                 shotedBulletCount++;
 
             } else if (normalAttackAniEntry.Time >= _commonModel.rangeObjAppearTime + 0.4f && shotedBulletCount < 3) {
-                shot3DBullet(multiShootCount: 4, targetOffsetY: 0.0f, xOffsetRange: defaultBulletXOffsetRange, isYDelay: true);
+                shot3DBullet(damageDevide: 4, targetOffsetY: 0.0f, xOffsetRange: defaultBulletXOffsetRange, isYDelay: true);
                 shotedBulletCount++;
 
             } else if (normalAttackAniEntry.Time >= _commonModel.rangeObjAppearTime + 0.6f && shotedBulletCount < 4) {
-                shot3DBullet(multiShootCount: 4, targetOffsetY: 0.0f, xOffsetRange: defaultBulletXOffsetRange, isYDelay: true);
+                shot3DBullet(damageDevide: 4, targetOffsetY: 0.0f, xOffsetRange: defaultBulletXOffsetRange, isYDelay: true);
                 isNormalAttackHitted = true;
                 shotedBulletCount = 0;
             }

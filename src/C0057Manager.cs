@@ -25,7 +25,7 @@ public class C0057Manager : UnitAimManager {
                 // Power attack: 12 shots 0.067 s apart, with the last at +0.737 s. Sound plays on
                 // the first shot, and the twelfth ends the attack.
                 if (normalAttackAniEntry.Time >= _commonModel.rangeObjAppearTime + shotedBulletCount * 0.067f && shotedBulletCount < 12) {
-                    shot3DBullet(multiShootCount: 12, targetOffsetY: 0.0f, xOffsetRange: defaultBulletXOffsetRange, isYDelay: false);
+                    shot3DBullet(damageDevide: 12, targetOffsetY: 0.0f, xOffsetRange: defaultBulletXOffsetRange, isYDelay: false);
                     shotedBulletCount++;
 
                     if (shotedBulletCount == 1) {
@@ -41,7 +41,7 @@ public class C0057Manager : UnitAimManager {
             } else {
                 // Normal attack: 4 volleys 0.2 s apart, with the fourth ending the attack.
                 if (normalAttackAniEntry.Time >= _commonModel.rangeObjAppearTime + shotedBulletCount * 0.2f && shotedBulletCount < 4) {
-                    shot3DBullet(multiShootCount: 4, targetOffsetY: 0.0f, xOffsetRange: defaultBulletXOffsetRange, isYDelay: true);
+                    shot3DBullet(damageDevide: 4, targetOffsetY: 0.0f, xOffsetRange: defaultBulletXOffsetRange, isYDelay: true);
                     shotedBulletCount++;
 
                     if (shotedBulletCount == 4) {
@@ -72,7 +72,7 @@ public class C0057Manager : UnitAimManager {
                 if (currentState != UNIT_STATE.DEAD) {
                     GameObject bullet = CommonPool.AddChild(myTransform.parent.gameObject, getSkillBulletObjPath());
                     BulletParabolaPosTargetManager bulletMan = bullet.GetComponent<BulletParabolaPosTargetManager>();
-                    bulletMan.init(this, aniObj.transform.localScale.x, getCommonModel(), aimPos, isCritical: false, isTarget: true);
+                    bulletMan.init(this, aniObj.transform.localScale.x, getCommonModel(), aimPos, isDeco: false, isSkill: true);
                 }
 
                 isSkillStart = false;
@@ -90,7 +90,7 @@ public class C0057Manager : UnitAimManager {
                 if (currentState != UNIT_STATE.DEAD) {
                     GameObject bullet = CommonPool.AddChild(myTransform.parent.gameObject, getSkillBulletObjPath());
                     BulletParabolaPosTargetManager bulletMan = bullet.GetComponent<BulletParabolaPosTargetManager>();
-                    bulletMan.init(this, aniObj.transform.localScale.x, getCommonModel(), aimPos, isCritical: false, isTarget: true);
+                    bulletMan.init(this, aniObj.transform.localScale.x, getCommonModel(), aimPos, isDeco: false, isSkill: true);
                 }
 
                 isSkillStart = false;

@@ -20,7 +20,7 @@ public class C0125Manager : UnitAimManager {
 				if (skillAniEntry.Time >= _atkModelManager.skillAttackModel1.hitTimeAfterAttackStart) {
 					GameObject bullet = CommonPool.AddChild(myTransform.parent.gameObject, UnitFactory.getSkillBulletPrefabPath(baseStatModel.prefabs, 1.0f));
 					BulletParabolaPosTargetManager parabolaBullet = bullet.GetComponent<BulletParabolaPosTargetManager>();
-					parabolaBullet.init(this, aniObj.transform.localScale.x, getCommonModel(), aimPos, isDeco:false, hasToTargetInfo:true, damageDevide:1, delayTime:0f, ignoreParentScale:false);
+					parabolaBullet.init(this, aniObj.transform.localScale.x, getCommonModel(), aimPos, isDeco:false, isSkill:true, damageDevide:1, addAttackArea:0f, isStack:false);
 
 					playUnitSound(_atkModelManager.currentSkillModel, SOUND_TYPE.SHOTSOUND);
 					playUnitSound(_atkModelManager.currentSkillModel, SOUND_TYPE.SHOTVOICE);
@@ -67,7 +67,7 @@ public class C0125Manager : UnitAimManager {
 				}
 
 				BulletParabolaPosTargetManager parabolaBullet = bullet.GetComponent<BulletParabolaPosTargetManager>();
-				parabolaBullet.init(this, aniObj.transform.localScale.x, getCommonModel(), aimPos, isDeco:false, hasToTargetInfo:true, damageDevide:1, delayTime:0f, ignoreParentScale:false);
+				parabolaBullet.init(this, aniObj.transform.localScale.x, getCommonModel(), aimPos, isDeco:false, isSkill:true, damageDevide:1, addAttackArea:0f, isStack:false);
 				playUnitSound(_atkModelManager.currentSkillModel, SOUND_TYPE.SHOTSOUND);
 				playUnitSound(_atkModelManager.currentSkillModel, SOUND_TYPE.SHOTVOICE);
 				

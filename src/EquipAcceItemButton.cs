@@ -335,7 +335,7 @@ public class EquipAcceItemButton : MonoBehaviour
         {
             // isSelect is flipped first and flipped back wherever the selection is refused.
             isSelect = !isSelect;
-            if(acceUpDlg.type == EquipItemUpDialog.ACC_UP_TYPE.ENCHANT)
+            if(acceUpDlg.type == EquipItemUpDialog.ACC_UP_TYPE.UPGRADE)
             {
                 //acceupbtn lock
                 acceUpDlg.SetAccUpButtonLock();

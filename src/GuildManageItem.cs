@@ -107,8 +107,8 @@ public class GuildManageItem : MonoBehaviour {
 			specialAddSpriteObj.gameObject.SetActive(false);
 		}
 
-		// In COMMISSION mode the only action is to commission the member.
-		if ( currentType == GuildManagementManager.FUNC_TYPE.COMMISSION ) {
+		// In MASTER mode the only action is to commission the member.
+		if ( currentType == GuildManagementManager.FUNC_TYPE.MASTER ) {
 			commissionButton.SetActive(true);
 			appointmentButton.SetActive(false);
 			exileButton.SetActive(false);

@@ -171,7 +171,7 @@ public class InvenAcceItemButton : MonoBehaviour
         if (!unitAcceUpParent.getIsProcessingNow()) {
             // Selection toggles first; each rejection below flips it back.
             isSelect = !isSelect;
-            if (unitAcceUpParent.type == InvenAcceUpDialog.ACC_UP_TYPE.ACCLEVEL) { // 강화모드
+            if (unitAcceUpParent.type == InvenAcceUpDialog.ACC_UP_TYPE.UPGRADE) { // 강화모드
                 // Every rejection path below releases this lock before returning.
                 unitAcceUpParent.SetAccUpButtonLock();
                 if (isSelect) {
@@ -255,7 +255,7 @@ public class InvenAcceItemButton : MonoBehaviour
     }
     public void upgradeTweenStart(Vector3 targetGlobalPos)
     {
-        Transform parentTranform = unitAcceUpParent.getTweenItemParent();
+        GameObject parentTranform = unitAcceUpParent.getTweenItemParent();
 
         GameObject obj = ResourceFactory.Load("prefabs/InvenItem/InvenAcceItemTweenItem") as GameObject;
         GameObject temp = NGUITools.AddChild(parentTranform, obj);

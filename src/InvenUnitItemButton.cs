@@ -276,7 +276,7 @@ public class InvenUnitItemButton : MonoBehaviour
 		{
 			this.clicked();
 		}
-		else if (TutorialManager.tutorialmanager != null && TutorialManager.tutorialmanager.tutorialType == TutorialManager.TutorialType.START)
+		else if (TutorialManager.tutorialmanager != null && TutorialManager.tutorialmanager.tutorialType == TutorialManager.TUTORIAL_TYPE.COMMON)
 		{
 			// During the start tutorial, steps T24 and T37 open a particular hero on their own so
 			// the tutorial can go on.

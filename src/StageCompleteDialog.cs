@@ -654,7 +654,7 @@ public class StageCompleteDialog : MonoBehaviour {
     [SkipRename]
     public void checkTutorial()
     {
-        if (TutorialManager.tutorialmanager.tutorialType == TutorialManager.TUTORIAL_TYPE.NONE)
+        if (TutorialManager.tutorialmanager.tutorialType == TutorialManager.TUTORIAL_TYPE.COMMON)
         {
             ServerData.nextTutorial(gameObject.name);
         }

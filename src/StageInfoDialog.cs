@@ -937,7 +937,7 @@ public class StageInfoDialog : MonoBehaviour
                     // Growth tutorial: step T10 enters straight away. Steps T13 and T31 skip the
                     // team dialog and send the play request at once.
                     if (TutorialManager.tutorialmanager != null) {
-                        if (TutorialManager.tutorialmanager.tutorialType == TutorialManager.TUTORIALTYPE.GROWUP) {
+                        if (TutorialManager.tutorialmanager.tutorialType == TutorialManager.TUTORIAL_TYPE.COMMON) {
                             if (TutorialManager.tutorialmanager.getCurrentStep() == TutorialFactory.TUTORIALSTEP.T10) {
                                 join();
                             } else if (TutorialManager.tutorialmanager.getCurrentStep() == TutorialFactory.TUTORIALSTEP.T13 ||

@@ -369,7 +369,7 @@ public class StorageUnitItemButton : MonoBehaviour
     {
         // Selection toggles only in the NORMAL tab. The parent's entry, keyed by the server id
         // string, changes together with the mark so the two stay in step.
-        if (parent.currentTapType == HeroStorageManager.TapType.NORMAL) {
+        if (parent.currentTapType == HeroStorageManager.TAPTYPE.STORAGE) {
             if(!selectedItem.activeSelf) {
                 parent.setStorageUnitDic(this.common.serverId.ToString(), this.common, true);
                 selectedItem.SetActive(true);

@@ -1043,7 +1043,7 @@ public partial class UnitManager : MonoBehaviour
         evadeObj.GetComponent<EvadeLabel>().init("Immune", isEnemy);
     }
 
-    public void evadeMotion(bool isMelee)
+    public void evadeMotion(bool isMelee = false)
     {
         if (isMelee)
         {

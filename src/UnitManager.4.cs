@@ -760,7 +760,10 @@ public partial class UnitManager : MonoBehaviour {
 		}
 	}
 
-	protected void shot3DBullet(float destoryDelay, bool isDeco = false, bool isSkill = false, int damageDevide = 1, float customVectorX = 0, float customVectorY = 0, bool isPlaySound = true)
+	// The spread of the start x of machine-gun shots; isYDelay spreads their height by as much.
+	protected const float defaultBulletXOffsetRange = 20f;
+
+	protected void shot3DBullet(float destoryDelay = 0f, bool isDeco = false, bool isSkill = false, int damageDevide = 1, float customVectorX = 0, float customVectorY = 0, bool isPlaySound = true, float targetOffsetY = 0f, float xOffsetRange = 0f, bool isYDelay = false)
 	{
 		if(this.currentState != UNIT_STATE.DEAD && currentState != UNIT_STATE.WAITING_RESURRECTION)
 		{
@@ -791,7 +794,7 @@ public partial class UnitManager : MonoBehaviour {
 			enemyList = getAllEnemyInsideRange(this, 4000f);
 			
 
-			bulletScript.init(this, aniObj.transform.localScale.x, getCommonModel(), enemyList, destoryDelay, isDeco, damageDevide, customVectorX, customVectorY, 0, 0, isPowerNormalAttackActionStarted);
+			bulletScript.init(this, aniObj.transform.localScale.x, getCommonModel(), enemyList, destoryDelay, isDeco, damageDevide, customVectorX, customVectorY, Random.Range(-xOffsetRange, xOffsetRange), targetOffsetY + (isYDelay ? Random.Range(-xOffsetRange, xOffsetRange) : 0f), isPowerNormalAttackActionStarted);
 
 			if(!isSkill && isPlaySound)
 			{

@@ -862,7 +862,7 @@ public partial class UnitManager : MonoBehaviour {
         }
     }
 
-    public virtual void refreshSkillButtonHp(int previousDamage) {
+    public virtual void refreshSkillButtonHp(int previousDamage = 0) {
         float ratio;
         float shieldRatio;
         // Ratios are against buffed max hp; a shield of 500 on 1000 max hp shows as 0.5.
@@ -928,7 +928,7 @@ public partial class UnitManager : MonoBehaviour {
         return parentBattle.getEffectPool().getPassiveBoxDesc();
     }
 
-    public virtual void refreshSkillButtonMana(int previousDamage) {
+    public virtual void refreshSkillButtonMana(int previousDamage = 0) {
 
         float ratio = (float)_commonModel.currentMana / (float)getMaxMana();
         // Ratio is rounded to two places after subtracting 0.005, so passives only fire on

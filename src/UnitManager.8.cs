@@ -55,7 +55,7 @@ public partial class UnitManager : MonoBehaviour {
 
 	protected virtual void showCounterHitEffect(UnitManager attacker){
 		AttackModel.HITEFFECT_TYPE hitEffectType = attacker.atkModelManager.normalAttackModel.hitEffectType;
-		if (hitEffectType == AttackModel.HITEFFECT_TYPE.RANGE) {
+		if (hitEffectType == AttackModel.HITEFFECT_TYPE.NONE) {
 			// A missing range hit prefab, or any other exception in this block, falls back to the
 			// normal hit effect at the container origin.
 			try {
@@ -316,7 +316,7 @@ public partial class UnitManager : MonoBehaviour {
 		}
 	}
 	
-	protected Spine.TrackEntry setMainAnimation(int trackIndex, string aniName, bool isLoop, float timeScale = 1f) {
+	protected Spine.TrackEntry setMainAnimation(int trackIndex, string aniName, bool isLoop = false, float timeScale = 1f) {
 		if (mainAni != null) {
 			Spine.TrackEntry spineAni = mainAni.state.SetAnimation(trackIndex, aniName, isLoop);
 			spineAni.timeScale = timeScale;

@@ -574,7 +574,7 @@ public partial class UnitManager : MonoBehaviour
             // 이펙트 프리로드 끝
         }
         
-        if(isNeedSkillPreload && _atkModelManager.skillAttackModel1.hitEffectType != AttackModel.ATTACK_EFFECT_TYPE.NONE)
+        if(isNeedSkillPreload && _atkModelManager.skillAttackModel1.hitEffectType != AttackModel.HITEFFECT_TYPE.NONE)
         {
             // hit effect preload
             ResourceFactory.preLoadAsync(UnitFactory.getHitEffectPrefabPath(_atkModelManager.skillAttackModel1.hitEffectType));
@@ -585,12 +585,12 @@ public partial class UnitManager : MonoBehaviour
         if(this.costumeModel != null && this.costumeModel.modelData.hitEffectPath != null)
         {
             ResourceFactory.preLoadAsync(this.costumeModel.modelData.hitEffectPath);
-        }else if(_atkModelManager.normalAttackModel.hitEffectType != AttackModel.ATTACK_EFFECT_TYPE.NONE)
+        }else if(_atkModelManager.normalAttackModel.hitEffectType != AttackModel.HITEFFECT_TYPE.NONE)
         {
             ResourceFactory.preLoadAsync(UnitFactory.getHitEffectPrefabPath(_atkModelManager.normalAttackModel.hitEffectType));
         }
 
-        if(_atkModelManager.normalAttackModel.hitExtraEffectType != AttackModel.ATTACK_EFFECT_TYPE.NONE)
+        if(_atkModelManager.normalAttackModel.hitExtraEffectType != AttackModel.HITEFFECT_TYPE.NONE)
         {
             ResourceFactory.preLoadAsync(UnitFactory.getHitEffectPrefabPath(_atkModelManager.normalAttackModel.hitExtraEffectType));
         }

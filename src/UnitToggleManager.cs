@@ -170,7 +170,7 @@ public class UnitToggleManager : UnitManager
 
 	protected override string getRangeObjPath()
 	{
-		string path = _atkModelManager.normalAttackModel.isVariationBullet ? UnitFactory.getRangeObjPath(baseStatModel.prefabs) : _atkModelManager.normalAttackModel.rangeObjPath;
+		string path = _atkModelManager.normalAttackModel.isVariationBullet ? UnitFactory.getBulletPrefabPath(baseStatModel.prefabs) : _atkModelManager.normalAttackModel.rangeObjPath;
 		// The projectile path gains a "T" suffix while a transform unit is switched on.
 		return isTransformUnit && isToggleOn ? path + "T" : path;
 	}

@@ -125,4 +125,38 @@ public class BattleTests {
 		EngineHost.Run(3.5f);
 		Assert.Equal(0, battle.increaseComboCount(1));
 	}
+
+	// A blow hits by hit rate less evasion, is critical by critical rate, and deals the attack less
+	// the share def / (attack + def), raised by the critical damage rate and cut by damage-down buffs.
+	[Fact]
+	public void ABlowHitsByHitLessEvasionAndDefenceTakesItsShareOfTheDamage() {
+		UnitManager attacker = unitAt(0f), target = unitAt(100f);
+		foreach (UnitManager unit in new[] { attacker, target }) {
+			setField(unit, "_bufModel", new UnitBufModel(unit));
+			setField(unit, "_pasBufModel", new UnitBufModel(unit));
+		}
+		attacker.commonModel.calculatedMinAtk = 100;
+		attacker.commonModel.calculatedMaxAtk = 100;
+		attacker.commonModel.calculatedHitRate = 1f;
+		attacker.commonModel.calculatedCriDamRate = 0.5f;
+		target.commonModel.calculatedUnitPDef = 100;
+		target.commonModel.calculatedUnitMDef = 300;
+		AttackModel blow = new AttackModel();
+		blow.incRate = 1f;
+
+		Assert.Equal(1, UnitFactory.isHitAndCritical(attacker, blow, target));
+		attacker.commonModel.calculatedCriRate = 1f;
+		Assert.Equal(2, UnitFactory.isHitAndCritical(attacker, blow, target));
+		target.commonModel.calculatedEvadeRate = 1f;
+		Assert.Equal(0, UnitFactory.isHitAndCritical(attacker, blow, target));
+		target.bufModel.isInvincible = true;
+		Assert.Equal(-1, UnitFactory.isHitAndCritical(attacker, blow, target));
+
+		Assert.Equal(50, UnitFactory.calculateDamage(attacker, blow, target, false));
+		Assert.Equal(75, UnitFactory.calculateDamage(attacker, blow, target, true));
+		target.bufModel.allDamageDownRatio = 0.2f;
+		Assert.Equal(40, UnitFactory.calculateDamage(attacker, blow, target, false));
+		blow.isMagicAttack = true;
+		Assert.Equal(20, UnitFactory.calculateDamage(attacker, blow, target, false));
+	}
 }

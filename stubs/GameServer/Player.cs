@@ -1,5 +1,6 @@
 // Stand-in for the game's server: the one player it keeps in memory, seeded from data/player.json, and the game rules of data/rules.json.
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -57,24 +58,116 @@ namespace GameServer
 		public JArray Items { get { return (JArray)State["items"]; } }
 		public JArray Runes { get { return (JArray)State["runes"]; } }
 
-		public JObject Unit(long serverid)
+		public JArray Accessories { get { return (JArray)State["accessories"]; } }
+
+		/// <summary>
+		/// The unit, accessory or rune of that server id in the list (null: none).
+		/// </summary>
+		public static JObject Find(JArray list, long id, string key = "id")
 		{
-			foreach (JObject unit in Units) {
-				if (unit.Value<long>("serverid") == serverid) {
-					return unit;
+			foreach (JObject entry in list) {
+				if (entry.Value<long>(key) == id) {
+					return entry;
 				}
 			}
 			return null;
 		}
 
-		public bool InTeam(long serverid)
+		public JObject Unit(long id)
 		{
-			foreach (JToken id in (JArray)State["team"]) {
-				if (id.Value<long>() == serverid) {
-					return true;
+			return Find(Units, id);
+		}
+
+		/// <summary>
+		/// The server ids of a team ("STAGE", "PVP", ...), kept per team name.
+		/// </summary>
+		public JArray Team(string name)
+		{
+			JObject teams = (JObject)State["teams"];
+			if (teams[name] == null) {
+				teams[name] = new JArray();
+			}
+			return (JArray)teams[name];
+		}
+
+		public bool InTeam(long id)
+		{
+			foreach (JProperty team in ((JObject)State["teams"]).Properties()) {
+				foreach (JToken member in (JArray)team.Value) {
+					if (member.Value<long>() == id) {
+						return true;
+					}
 				}
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// A unit as the client reads it: its own fields ("id"; some screens read "serverid"), with the
+		/// accessories it wears (accessory1..6 by type), its runes and its zodiac.
+		/// </summary>
+		public JObject UnitView(JObject unit)
+		{
+			JObject view = (JObject)unit.DeepClone();
+			long id = unit.Value<long>("id");
+			view["serverid"] = id;
+			view["maxgrade"] = unit["grade"];
+			foreach (JProperty option in ((JObject)Rules["equipitem"]["options"]).Properties()) {
+				JObject equip = new JObject();
+				equip["level"] = unit["equiplevel"] != null && unit["equiplevel"][option.Name] != null ? unit["equiplevel"][option.Name] : 1;
+				equip["equipnum"] = int.Parse(option.Name);
+				equip["unitid"] = unit["unitid"];
+				equip["unitgrade"] = unit["grade"];
+				equip["option1"] = option.Value["option"];
+				equip["levelup_stat1"] = option.Value["stat"];
+				view["equipitem" + option.Name] = equip;
+			}
+			foreach (JObject acce in Accessories) {
+				if (acce.Value<long>("equip_id") == id) {
+					view["accessory" + acce.Value<int>("type")] = acce;
+				}
+			}
+			JArray runes = new JArray();
+			foreach (JObject rune in Runes) {
+				if (rune.Value<long>("eqid") == id) {
+					runes.Add(rune);
+				}
+			}
+			view["runelist"] = runes;
+			JArray zodiacs = new JArray();
+			foreach (JObject zodiac in (JArray)Rules["zodiacs"]) {
+				JObject entry = (JObject)zodiac.DeepClone();
+				entry["purchase"] = unit["zodiacs"] != null && ((JArray)unit["zodiacs"]).Any(z => z.Value<string>() == zodiac.Value<string>("zodiacId"));
+				zodiacs.Add(entry);
+				if (zodiac.Value<string>("zodiacId") == unit.Value<string>("zodiac")) {
+					view["zodiac"] = entry;
+				}
+			}
+			view["zodiaclist"] = zodiacs;
+			return view;
+		}
+
+		public JArray UnitViews(System.Func<JObject, bool> which = null)
+		{
+			JArray list = new JArray();
+			foreach (JObject unit in Units) {
+				if (which == null || which(unit)) {
+					list.Add(UnitView(unit));
+				}
+			}
+			return list;
+		}
+
+		public JArray TeamViews(string name)
+		{
+			JArray list = new JArray();
+			foreach (JToken id in Team(name)) {
+				JObject unit = Unit(id.Value<long>());
+				if (unit != null) {
+					list.Add(UnitView(unit));
+				}
+			}
+			return list;
 		}
 
 		public long NextId()
@@ -89,7 +182,7 @@ namespace GameServer
 		public JObject GiveUnit(string unitid, int grade)
 		{
 			JObject unit = new JObject();
-			unit["serverid"] = NextId();
+			unit["id"] = NextId();
 			unit["unitid"] = unitid;
 			unit["grade"] = grade;
 			unit["level"] = 1;
@@ -97,7 +190,7 @@ namespace GameServer
 			unit["weaponenlev"] = 0;
 			unit["transcendance"] = 0;
 			unit["contents"] = string.Empty;
-			unit["islock"] = 0;
+			unit["islock"] = "false";
 			Units.Add(unit);
 			return unit;
 		}

@@ -6,7 +6,7 @@ namespace GameServer
 {
 	public static class Shop
 	{
-		private static readonly Random random = new Random();
+		public static readonly Random Random = new Random();
 
 		/// <summary>
 		/// shop.jsp goldload, cashload, staminaload, premiumload, recommendload (ShopBuyPanel): the list of
@@ -116,7 +116,7 @@ namespace GameServer
 			JArray pool = (JArray)summon["pool"];
 			JArray list = new JArray();
 			for (int i = 0; i < count; i++) {
-				string unitid = pool[random.Next(pool.Count)].Value<string>();
+				string unitid = pool[Random.Next(pool.Count)].Value<string>();
 				JToken catalog = p.Rules["unitcatalog"][unitid];
 				JObject unit = p.GiveUnit(unitid, catalog.Value<int>("grade"));
 				JObject drawn = new JObject();
@@ -124,7 +124,7 @@ namespace GameServer
 				drawn["unitid"] = unitid;
 				drawn["grade"] = unit["grade"];
 				drawn["rarity"] = catalog["rarity"];
-				drawn["serverid"] = unit["serverid"];
+				drawn["serverid"] = unit["id"];
 				drawn["type"] = "unit";
 				drawn["count"] = 1;
 				list.Add(drawn);

@@ -59,14 +59,7 @@ namespace GameServer
 
 		private static JArray Team(Player p)
 		{
-			JArray team = new JArray();
-			foreach (JToken id in (JArray)p.State["team"]) {
-				JObject unit = p.Unit(id.Value<long>());
-				if (unit != null) {
-					team.Add(unit);
-				}
-			}
-			return team;
+			return p.TeamViews("STAGE");
 		}
 
 		private static bool IsRune(string id)
@@ -148,7 +141,7 @@ namespace GameServer
 			r["runelist"] = runes;
 			r["maxUnitCount"] = p.Rules["units"]["maxUnitCount"];
 			r["currentUnitCount"] = p.Units.Count;
-			r["currentMaxSlot"] = ((JArray)p.State["team"]).Count;
+			r["currentMaxSlot"] = p.Team("STAGE").Count;
 			r["currentAcceCount"] = 0;
 			r["currentRuneCount"] = p.Runes.Count;
 			r["currentRuneMaxCount"] = p.Rules["units"]["maxUnitCount"];
@@ -206,7 +199,8 @@ namespace GameServer
 
 			p.Add("gold", rule.Value<long>("gold"));
 			p.GiveExp(rule.Value<long>("exp"));
-			foreach (JObject unit in Team(p)) {
+			foreach (JToken id in p.Team("STAGE")) {
+				JObject unit = p.Unit(id.Value<long>());
 				unit["exp"] = unit.Value<long>("exp") + rule.Value<long>("unitexp");
 			}
 			JArray drops = new JArray();
@@ -295,8 +289,10 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// stage.jsp load (StageInfoDialog, StageCompleteDialog): starts the battle, for the stage's
-		/// stamina; the enemies come as step1..3, the team as myunitlist.
+		/// stage.jsp load (StageInfoDialog, StageCompleteDialog, StageDefeatDialog): starts the battle, for
+		/// the stage's stamina. BattleManager reads the team (myunitlist), the formation (position), the
+		/// waves step1..step3 (rules "steps", else "enemies" as one wave; a missing step is no wave), the
+		/// item ids its boxes reveal (reserveItemList), the star conditions and the boss popup.
 		/// </summary>
 		public static JObject Load(Call c)
 		{
@@ -323,14 +319,27 @@ namespace GameServer
 			r["logid"] = p.NextId().ToString();
 			r["playerlevel"] = p.Get("level").ToString();
 			r["myunitlist"] = Team(p);
-			r["step1"] = rule["enemies"];
-			r["step2"] = new JArray();
-			r["step3"] = new JArray();
+			r["position"] = p.Rules["position"];
+			JArray steps = (JArray)rule["steps"] ?? new JArray(rule["enemies"]);
+			for (int i = 0; i < steps.Count && i < 3; i++) {
+				r["step" + (i + 1)] = steps[i];
+			}
+			JArray reserve = new JArray();
+			foreach (JToken drop in (JArray)rule["drops"]) {
+				if (!IsRune(drop.Value<string>()) && p.Rules["unitcatalog"][drop.Value<string>()] == null) {
+					reserve.Add(drop);
+				}
+			}
+			r["reserveItemList"] = reserve;
+			r["dropAccName"] = rule["dropAccName"] ?? string.Empty;
+			r["bossPopup"] = rule["bossPopup"];
+			r["starcondition"] = p.Rules["starcondition"];
 			return r;
 		}
 
 		/// <summary>
-		/// stageclear.jsp: the battle of the stage started by stage.jsp load is won with "rank" stars.
+		/// stageclear.jsp clear (BattleManager): the battle of the stage started by stage.jsp load is won;
+		/// the stars met (star1..star3) make the rank.
 		/// </summary>
 		public static JObject StageClear(Call c)
 		{
@@ -341,13 +350,22 @@ namespace GameServer
 				return c.Notice("No battle of stage " + stage + " was started.");
 			}
 			p.State["playing"] = 0;
-			int rank = c.Req["rank"] != null ? (int)Math.Max(1, Math.Min(3, c.Num("rank"))) : 3;
+			int stars = (int)(c.Num("star1") + c.Num("star2") + c.Num("star3"));
+			int rank = c.Req["star1"] != null ? Math.Max(1, stars) : 3;
 			long levelBefore = p.Get("level");
 			JObject reward = new JObject();
-			reward["droplist"] = GiveClear(p, stage, rank);
-			JObject r = Result(c, c.Str("command") ?? "stageclear", levelBefore, rule.Value<long>("gold"), rule.Value<long>("exp"), rule.Value<long>("unitexp"), new JArray(reward));
+			JArray drops = GiveClear(p, stage, rank);
+			reward["droplist"] = drops;
+			JObject r = Result(c, c.Str("command") ?? "clear", levelBefore, rule.Value<long>("gold"), rule.Value<long>("exp"), rule.Value<long>("unitexp"), new JArray(reward));
 			r["stagenum"] = stage;
 			r["rank"] = Rank(p, stage);
+			for (int i = 1; i <= 3; i++) {
+				r["star" + i] = c.Req["star" + i] != null ? c.Num("star" + i) : 1;
+			}
+			r["unitexp"] = rule["unitexp"];
+			r["allUnitList"] = p.UnitViews();
+			r["dropItemList"] = drops;
+			r["missionComplete"] = new JArray();
 			return r;
 		}
 

@@ -19,7 +19,7 @@ namespace GameServer
 			r["currenttown"] = town;
 			r["town"] = p.Rules["towns"][town];
 			r["itemlist"] = p.Items;
-			r["myUnitList"] = p.Units;
+			r["myUnitList"] = p.UnitViews();
 			r["guideObj"] = p.Rules["guide"];
 			r["runeDataList"] = p.Rules["runecatalog"];
 			r["continuedayType"] = -1;
