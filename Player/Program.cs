@@ -11,9 +11,10 @@ public static class Program {
 	public const string FirstScene = "intro";
 
 	// Roots that every scene holds (the UI panels the scripts find by name), then each scene's own.
-	// An entry is "path" or "path:Script"; a path with '/' makes a child of the object made under that path.
+	// An entry is "path" or "path:Script"; a path with '/' makes a child of the object made under that path, and a
+	// path ending in '*' is a blank placeholder, whose children and components are made on demand (the scene's art).
 	static readonly string[] commonRoots = {
-		"Main Camera:Camera", "PopUp", "TeamDialogPanel", "LoadingPanel", "LoadingPanel/Loading:Loading", "ServerLoadingPanel"
+		"Main Camera:Camera", "PopUp", "TeamDialogPanel", "LoadingPanel", "LoadingPanel/Loading*:Loading", "ServerLoadingPanel"
 	};
 	static readonly string[] uiRoots = { "DialogPanel", "InterfacePanel" };
 	static readonly string[] battleRoots = {
@@ -22,12 +23,12 @@ public static class Program {
 		"Battlemanager/Camera:Camera", "BackGround3D", "BackGround3D/BG3D:Camera", "BackGround3D/BG3D:BackGround3DManager"
 	};
 	static readonly Dictionary<string, string[]> scenes = new Dictionary<string, string[]> {
-		{ "intro", Join(uiRoots, "IntroManager:IntroManager", "ToyLoginManager:ToyLoginManager", "IntroAnim:IntroAnim") },
+		{ "intro", Join(uiRoots, "IntroManager:IntroManager", "IntroAnim*:IntroAnim") },
 		{ "introAnimation", Join(uiRoots, "IntroAnimationManager", "IntroAnimationManager/anim1", "IntroAnimationManager/anim2",
 			"IntroAnimationManager/anim3", "IntroAnimationManager/anim4", "IntroAnimationManager/testSkipButton",
 			"IntroAnimationManager:IntroAnimationManager") },
-		{ "town", Join(uiRoots, "TownPanel", "TownLoader:TownLoader") },
-		{ "guildwar_town", Join(uiRoots, "TownPanel", "TownLoader:TownLoader") },
+		{ "town", Join(uiRoots, "Camera:Camera", "TownPanel", "TutorialManager:TutorialManager", "TownLoader:TownLoader") },
+		{ "guildwar_town", Join(uiRoots, "Camera:Camera", "TownPanel", "TutorialManager:TutorialManager", "TownLoader:TownLoader") },
 		{ "cutScene", Join(uiRoots, "CCRoot", "CCRoot/Camera:Camera", "CutSceneManager:CutSceneManager") },
 		{ "DevelopmentScene", Join(uiRoots, "DevelopmentManager:DevelopmentManager") },
 		{ "battle", Join(new[] { "Battlemanager:BattleManager" }, battleRoots) },
@@ -36,6 +37,11 @@ public static class Program {
 		{ "guildwarbattle", Join(new[] { "Battlemanager:GuildWarBattleManager" }, battleRoots) },
 		{ "infinitygate", Join(new[] { "Battlemanager:InfinityBattleManager" }, battleRoots) },
 		{ "specialdungeon", Join(new[] { "Battlemanager:InfinityBattleManager" }, battleRoots) },
+	};
+
+	// The scripts that a prefab's root carries where nothing asks for them before they must run (by prefab name).
+	static readonly Dictionary<string, string> prefabs = new Dictionary<string, string> {
+		{ "Interface", "InterfaceManager" },
 	};
 
 	static string[] Join(string[] a, params string[] b) {
@@ -78,6 +84,10 @@ public static class Program {
 
 	public static void Boot() {
 		EngineHost.SceneBuilder = Build;
+		EngineHost.PrefabBuilder = (name, go) => {
+			if (prefabs.TryGetValue(name, out string script))
+				AddScript(go, script);
+		};
 	}
 
 	// Loads a scene as the game does (Application.LoadLevel) and runs the frame that builds it.
@@ -106,13 +116,15 @@ public static class Program {
 		var scripts = new List<KeyValuePair<GameObject, string>>();
 		foreach (string entry in Join(commonRoots, own)) {
 			string[] parts = entry.Split(':');
-			string path = parts[0];
+			string path = parts[0].TrimEnd('*');
 			int slash = path.LastIndexOf('/');
 			if (!made.TryGetValue(path, out GameObject go)) {
 				go = new GameObject(slash < 0 ? path : path.Substring(slash + 1));
 				if (slash >= 0)
 					go.transform.parent = made[path.Substring(0, slash)].transform;
 				made[path] = go;
+				if (parts[0].EndsWith("*"))
+					EngineHost.MakePlaceholder(go);
 			}
 			if (parts.Length > 1)
 				scripts.Add(new KeyValuePair<GameObject, string>(go, parts[1]));

@@ -12,7 +12,8 @@ using HTTPREQUEST;
 /// <summary>
 /// Sign-in and data load behind the title screen. IntroAnim hands itself over in init, which signs
 /// in through the platform account; startDataLoad checks the data versions, downloads the table and
-/// language archives that changed, unzips and parses them, then lets the title be tapped; the tap
+/// language archives that changed, unzips and parses them, registers the content bundles that the
+/// bundle list names and downloads the common ones, then lets the title be tapped; the tap
 /// calls startToy, which logs the account in to the game server and walks it into the town.
 /// </summary>
 public class ToyLoginManager : MonoBehaviour, INPListener
@@ -28,6 +29,7 @@ public class ToyLoginManager : MonoBehaviour, INPListener
 	private string langVersion;
 	private string csvFileName;
 	private string langFileName;
+	private string bundleFileName;
 
 	private Dictionary<string, string> tableTexts = new Dictionary<string, string>();
 
@@ -185,6 +187,45 @@ public class ToyLoginManager : MonoBehaviour, INPListener
 		}
 		tableTexts.Clear();
 
+		// The bundle list (rows "name,version,loading type" after a header) names every content
+		// bundle that ResourceFactory loads from. Each is registered; the COMMON ones are downloaded
+		// now, the TOWN and BATTLE ones by the scene that needs them (TownLoader, CutSceneManager).
+		string bundleUrl = HttpUrlFactory.getAssetBundleUrl();
+		WWW list = new WWW(bundleUrl + bundleFileName);
+		yield return list;
+		if(list.error != null) {
+			metadataErrorPopUp(list.error);
+			yield break;
+		}
+		string[] rows = list.text.Trim().Split('\n');
+		for(int i = 1; i < rows.Length; i++) {
+			string[] tokens = rows[i].Trim().Split(',');
+			if(ResourceFactory.isAssetBundleLoaded(tokens[0])) {
+				continue;
+			}
+			CCAssetBundle bundle = new CCAssetBundle();
+			bundle.bundleName = tokens[0];
+			int.TryParse(tokens[1], out bundle.version);
+			bundle.loadingType = (CCAssetBundle.LOADING_TYPE)System.Enum.Parse(typeof(CCAssetBundle.LOADING_TYPE), tokens[2]);
+			ResourceFactory.cacheLoadedAssetBundle(bundle.bundleName, bundle);
+			if(bundle.loadingType != CCAssetBundle.LOADING_TYPE.COMMON) {
+				continue;
+			}
+			WWW www = WWW.LoadFromCacheOrDownload(bundleUrl + bundle.bundleName, bundle.version);
+			while(!www.isDone) {
+				setProgress("(" + i + "/" + (rows.Length - 1) + ")");
+				yield return null;
+			}
+			if(www.error != null) {
+				metadataErrorPopUp(www.error);
+				yield break;
+			}
+			bundle.assetBundle = www.assetBundle;
+			bundle.isDone = true;
+			www.Dispose();
+		}
+		setProgress(string.Empty);
+
 		if(intro != null) {
 			intro.printCsvVersion(csvVersion);
 			intro.printLangVersion(langVersion);
@@ -277,6 +318,7 @@ public class ToyLoginManager : MonoBehaviour, INPListener
 			langVersion = result.Value<string>("langversion");
 			csvFileName = result.Value<string>("csvfile");
 			langFileName = result.Value<string>("langfile");
+			bundleFileName = result.Value<string>("bundlefile");
 			StartCoroutine(downloadData());
 			break;
 		case "login":

@@ -30,33 +30,58 @@ public class GameServerTests
 		return Path.GetDirectoryName(Path.GetDirectoryName(file));
 	}
 
+	private static Process Start(out int port)
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "run --project " + Path.Combine(Root(), "stubs", "GameServer") + " -- --port " + port);
+		start.RedirectStandardOutput = true;
+		Process server = Process.Start(start);
+		string line;
+		while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening")) {
+		}
+		return server;
+	}
+
+	private static JObject Post(int port, string page, string request)
+	{
+		Dictionary<string, string> form = new Dictionary<string, string> {
+			{ "j", Xor(request) }, { "k", "0" }, { "t", "0" }, { "s", "1" }, { "d", "android" }
+		};
+		HttpClient client = new HttpClient();
+		string body = client.PostAsync("http://127.0.0.1:" + port + "/" + page + ".jsp", new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result.Trim();
+		return JsonConvert.DeserializeObject<JObject>(Xor(body.Substring(1, body.Length - 2)));
+	}
+
 	[Fact]
 	public void GoldPurchaseSpendsRubiesAndGivesGold()
 	{
-		string root = Root();
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", "run --project " + Path.Combine(root, "stubs", "GameServer") + " -- --port " + port);
-		start.RedirectStandardOutput = true;
-		Process server = Process.Start(start);
+		int port;
+		Process server = Start(out port);
 		try {
-			string line;
-			while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening")) {
-			}
-			string request = "{\"uid\":10001,\"id\":\"gold1000\",\"command\":\"goldpurchase\"}";
-			Dictionary<string, string> form = new Dictionary<string, string> {
-				{ "j", Xor(request) }, { "k", "0" }, { "t", "0" }, { "s", "1" }, { "d", "android" }
-			};
-			HttpClient client = new HttpClient();
-			string body = client.PostAsync("http://127.0.0.1:" + port + "/shop.jsp", new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result.Trim();
-			JObject reply = JsonConvert.DeserializeObject<JObject>(Xor(body.Substring(1, body.Length - 2)));
+			JObject reply = Post(port, "shop", "{\"uid\":10001,\"id\":\"gold1000\",\"command\":\"goldpurchase\"}");
 
 			Assert.Equal("goldpurchase", reply.Value<string>("command"));
 			Assert.Equal(51000, reply.Value<long>("gold"));
 			Assert.Equal(290, reply.Value<int>("cash"));
+		} finally {
+			server.Kill(true);
+		}
+	}
+
+	[Fact]
+	public void CostumeBuySpendsRubiesAndGivesTheCostume()
+	{
+		int port;
+		Process server = Start(out port);
+		try {
+			JObject reply = Post(port, "costumeload", "{\"uid\":10001,\"costume_id\":\"L003_COS1\",\"command\":\"buy\"}");
+
+			Assert.Equal("buy", reply.Value<string>("command"));
+			Assert.Equal(200, reply.Value<int>("Rgold"));
+			Assert.Equal("L003_COS1", reply["costumelist"][0].Value<string>("costume_id"));
 		} finally {
 			server.Kill(true);
 		}

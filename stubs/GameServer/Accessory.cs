@@ -63,7 +63,7 @@ namespace GameServer
 			return table;
 		}
 
-		private static long MaxInven(Player p)
+		public static long MaxInven(Player p)
 		{
 			return p.State.Value<long?>("accemaxinven") ?? Rule(p).Value<long>("baseinven");
 		}

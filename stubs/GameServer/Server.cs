@@ -88,7 +88,8 @@ namespace GameServer
 
 		/// <summary>
 		/// The CDN: the host file "serverUrl_<version>.csv" made from data/cdn/serverUrl.csv, a file under
-		/// data/cdn, or a folder under data/cdn asked for as "<folder>.zip" (or by its bare name), zipped.
+		/// data/cdn, a folder under data/cdn asked for as "<folder>.zip" (or by its bare name), zipped, or
+		/// one table of data/cdn/csvFile by its file name.
 		/// The path may carry any prefix: its last segments are looked up.
 		/// </summary>
 		private byte[] ReadCdn(string path)
@@ -113,7 +114,15 @@ namespace GameServer
 					return Zip(folder);
 				}
 			}
-			return null;
+			// A content bundle that data/cdn/bundlelist.csv names is missing art: it is served blank.
+			foreach (string row in File.ReadAllLines(Path.Combine(cdnDir, "bundlelist.csv"))) {
+				if (name.EndsWith(".unity3d") && path.EndsWith("/" + row.Split(',')[0])) {
+					return new byte[0];
+				}
+			}
+			// A battle fetches single tables as DATA_URL + "<table>.csv" (AbstractBattleManager).
+			string table = Path.Combine(cdnDir, "csvFile", name);
+			return !name.Contains("..") && File.Exists(table) ? File.ReadAllBytes(table) : null;
 		}
 
 		private static byte[] Zip(string folder)

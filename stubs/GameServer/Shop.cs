@@ -89,6 +89,30 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// Gives "count" heroes drawn from the summon's pool, as the summon replies list them.
+		/// </summary>
+		public static JArray Draw(Player p, JToken summon, int count)
+		{
+			JArray pool = (JArray)summon["pool"];
+			JArray list = new JArray();
+			for (int i = 0; i < count; i++) {
+				string unitid = pool[Random.Next(pool.Count)].Value<string>();
+				JToken catalog = p.Rules["unitcatalog"][unitid];
+				JObject unit = p.GiveUnit(unitid, catalog.Value<int>("grade"));
+				JObject drawn = new JObject();
+				drawn["itemid"] = unitid + unit.Value<int>("grade");
+				drawn["unitid"] = unitid;
+				drawn["grade"] = unit["grade"];
+				drawn["rarity"] = catalog["rarity"];
+				drawn["serverid"] = unit["id"];
+				drawn["type"] = "unit";
+				drawn["count"] = 1;
+				list.Add(drawn);
+			}
+			return list;
+		}
+
+		/// <summary>
 		/// shop.jsp summon (ShopSummonItemButton, by "id"): pays the price in gold, rubies or society
 		/// points and gives heroes drawn from the summon's pool.
 		/// </summary>
@@ -113,22 +137,7 @@ namespace GameServer
 			if (!p.Spend(pays, summon.Value<long>("price"))) {
 				return c.Notice("Not enough " + pays + ".");
 			}
-			JArray pool = (JArray)summon["pool"];
-			JArray list = new JArray();
-			for (int i = 0; i < count; i++) {
-				string unitid = pool[Random.Next(pool.Count)].Value<string>();
-				JToken catalog = p.Rules["unitcatalog"][unitid];
-				JObject unit = p.GiveUnit(unitid, catalog.Value<int>("grade"));
-				JObject drawn = new JObject();
-				drawn["itemid"] = unitid + unit.Value<int>("grade");
-				drawn["unitid"] = unitid;
-				drawn["grade"] = unit["grade"];
-				drawn["rarity"] = catalog["rarity"];
-				drawn["serverid"] = unit["id"];
-				drawn["type"] = "unit";
-				drawn["count"] = 1;
-				list.Add(drawn);
-			}
+			JArray list = Draw(p, summon, count);
 			JObject r = c.WithBalances(c.Reply("summon"));
 			r["society"] = p.Get("societypoint");
 			r["list"] = list;

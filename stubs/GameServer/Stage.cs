@@ -386,5 +386,16 @@ namespace GameServer
 			c.P.Add("scenario", 1);
 			return c.Reply("increase");
 		}
+
+		/// <summary>
+		/// scenario.jsp getdata (CutSceneManager, EncyclopediStoryItem): the steps of the scenario
+		/// "scenarioid" (rules "scenarios"; none: no steps).
+		/// </summary>
+		public static JObject ScenarioData(Call c)
+		{
+			JObject r = c.Reply("getdata");
+			r["data"] = c.P.Rules["scenarios"][c.Num("scenarioid").ToString()] ?? new JArray();
+			return r;
+		}
 	}
 }

@@ -140,28 +140,18 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// friend.jsp friendload (FriendDialog, FriendListPanel): one player is kept here, so no friends.
-		/// </summary>
-		public static JObject FriendLoad(Call c)
-		{
-			JObject r = c.WithBalances(c.Reply("friendload"));
-			r["list"] = new JArray();
-			r["count"] = 0;
-			r["maxcount"] = 30;
-			r["pointPrice"] = 0;
-			return r;
-		}
-
-		/// <summary>
-		/// message.jsp loadpresentmessage (MessageAddPanel): no presents wait.
+		/// message.jsp loadpresentmessage (MessageAddPanel): the presents of the mailbox (Mail).
 		/// </summary>
 		public static JObject LoadPresentMessage(Call c)
 		{
 			JObject r = c.Reply("loadpresentmessage");
-			r["list"] = new JArray();
+			r["list"] = Mail.Presents(c.P);
 			r["summonlist"] = new JArray();
 			r["maxUnitCount"] = Units.MaxUnits(c.P);
 			r["currentUnitCount"] = c.P.Units.Count;
+			r["maxacceslot"] = Accessory.MaxInven(c.P);
+			r["maxpage"] = c.P.Rules["accessory"]["maxpage"];
+			r["currentaccecount"] = c.P.Accessories.Count;
 			return r;
 		}
 

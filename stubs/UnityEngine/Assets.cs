@@ -51,6 +51,7 @@ namespace UnityEngine {
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
 				GameObject go = new GameObject(name, true);
 				go.placeholder = true;
+				if (EngineHost.PrefabBuilder != null) EngineHost.PrefabBuilder(name, go);
 				return type == typeof(GameObject) ? go : (Object)go.GetComponent(type);
 			}
 			if (!typeof(Object).IsAssignableFrom(type) || type.IsAbstract) return null;

@@ -517,6 +517,8 @@ namespace UnityEngine {
 
 	public static class EngineHost {
 		public static Action<string> SceneBuilder;
+		// The Player sets it: called with each placeholder prefab as it is made, to add the scripts its root carried.
+		public static Action<string, GameObject> PrefabBuilder;
 		public static string ResourcesPath = Environment.GetEnvironmentVariable("GAME_RESOURCES");
 		public static void Step() { Engine.Step(); }
 		public static void Run(float seconds) {
@@ -525,5 +527,7 @@ namespace UnityEngine {
 		}
 		public static void Reset() { Engine.Reset(); }
 		public static List<GameObject> Roots { get { return Engine.roots; } }
+		// Marks a scene object whose content is missing art: its children and components are made on demand.
+		public static void MakePlaceholder(GameObject go) { go.placeholder = true; }
 	}
 }

@@ -213,7 +213,11 @@ namespace UnityEngine {
 		}
 		internal Transform root { get { Transform t = this; while (t.parentTf != null) t = t.parentTf; return t; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
+		// On a placeholder, a missing child is made blank.
+		public Transform GetChild(int index) {
+			while (go.placeholder && index >= children.Count) Engine.MakeChild(go, "child" + children.Count);
+			return children[index];
+		}
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 		// Finds a child by name or by path "a/b"; on a placeholder, a missing child is made blank.
 		public Transform Find(string n) {

@@ -1,0 +1,415 @@
+// Stand-in for the game's server: the dungeons beside the story: the challenge tower's fights, the daily dungeon's lobby (infinitytower loadinfo), the special dungeon and the ruins' adventures.
+using System;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public static class Dungeons
+	{
+		private static long Now()
+		{
+			return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		}
+
+		/// <summary>
+		/// The rules' wave with each enemy "add" levels higher.
+		/// </summary>
+		private static JArray Wave(JToken wave, int add)
+		{
+			JArray list = (JArray)wave.DeepClone();
+			foreach (JObject enemy in list) {
+				enemy["level"] = enemy.Value<int>("level") + add;
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// challengetower.jsp challbattleload (TowerBattleManager): the floor "myfloor" of the tower,
+		/// which must be the one reached; its wave is a level stronger per floor.
+		/// </summary>
+		public static JObject ChallengeBattleLoad(Call c)
+		{
+			Player p = c.P;
+			int floor = p.State.Value<int?>("challengefloor") ?? 1;
+			if (c.Num("myfloor") != floor) {
+				return c.Notice("This floor is not open.");
+			}
+			p.State["challengefight"] = floor;
+			JObject r = c.Reply("challbattleload");
+			r["playerlevel"] = p.Get("level").ToString();
+			r["myunitlist"] = Pvp.TeamOf(p, "CHALLENGE");
+			r["position"] = p.Rules["position"];
+			r["step1"] = Wave(p.Rules["challenge"]["wave"], floor - 1);
+			return r;
+		}
+
+		/// <summary>
+		/// challengetower.jsp win ("nowfloor"): the floor is climbed and its reward given.
+		/// </summary>
+		public static JObject ChallengeWin(Call c)
+		{
+			Player p = c.P;
+			int floor = p.State.Value<int?>("challengefight") ?? 0;
+			if (floor == 0 || c.Num("nowfloor") != floor) {
+				return c.Notice("No such fight was started.");
+			}
+			p.State.Remove("challengefight");
+			p.State["challengefloor"] = floor + 1;
+			p.GiveReward(p.Rules["challenge"].Value<string>("rewarditem"), floor * p.Rules["challenge"].Value<long>("rewardperfloor"));
+			JObject r = c.Reply("win");
+			r["quest"] = false;
+			return r;
+		}
+
+		/// <summary>
+		/// The daily dungeon's tickets of today, one count per difficulty.
+		/// </summary>
+		private static JObject Daily(Player p)
+		{
+			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			JObject state = p.State["daily"] as JObject;
+			if (state == null || state.Value<string>("date") != today) {
+				state = new JObject();
+				state["date"] = today;
+				state["tickets"] = p.Rules["daily"]["tickets"].DeepClone();
+				p.State["daily"] = state;
+			}
+			return state;
+		}
+
+		/// <summary>
+		/// infinitytower.jsp loadinfo (DailyStageManager, by "day" and "difficulty"): the day's dungeon,
+		/// its difficulties, enemies, tickets and rewards; "ticketPurchase" buys a ticket of the
+		/// difficulty.
+		/// </summary>
+		public static JObject DailyLoadInfo(Call c)
+		{
+			Player p = c.P;
+			JToken rule = p.Rules["daily"];
+			JObject state = Daily(p);
+			JArray tickets = (JArray)state["tickets"];
+			int difficulty = (int)Math.Max(1, Math.Min(tickets.Count, c.Num("difficulty")));
+			if (c.Str("ticketPurchase") != null) {
+				if (!p.Spend("cash", rule["prices"][difficulty - 1].Value<long>())) {
+					return c.Notice("Not enough cash.");
+				}
+				tickets[difficulty - 1] = tickets[difficulty - 1].Value<int>() + 1;
+			}
+			int day = (int)DateTime.Now.DayOfWeek;
+			day = day == 0 ? 7 : day;
+			JObject r = c.WithBalances(c.Reply("loadinfo"));
+			r["day"] = c.Num("day") > 0 ? c.Num("day") : day;
+			r["rewardDay"] = day;
+			r["serverday"] = day;
+			r["allopenevent"] = 0;
+			r["sex"] = 0;
+			r["conditionDesc"] = rule["conditionDesc"];
+			r["titleDesc"] = rule["titleDesc"];
+			r["enemyList"] = p.Rules["infinity"]["wave"];
+			r["stageList"] = rule["stages"];
+			for (int i = 0; i < tickets.Count; i++) {
+				r[i == 0 ? "ticket" : "ticket" + (i + 1)] = tickets[i];
+				r[i == 0 ? "purchasPrice" : "purchasPrice" + (i + 1)] = rule["prices"][i];
+			}
+			r["isfree"] = 0;
+			r["hellfree"] = 0;
+			JArray rewards = (JArray)rule["rewards"];
+			for (int i = 0; i < rewards.Count; i++) {
+				r["rewarditem" + (i + 1)] = rewards[i]["itemid"];
+				r["rewardcount" + (i + 1)] = rewards[i]["count"];
+			}
+			return r;
+		}
+
+		private static JToken SpecialDungeon(Player p, long id)
+		{
+			foreach (JToken dungeon in (JArray)p.Rules["specialdungeons"]) {
+				if (dungeon.Value<long>("id") == id) {
+					return dungeon;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The player's tickets and buys per floor of a special dungeon.
+		/// </summary>
+		private static JObject SpecialFloor(Player p, JToken dungeon, string floor)
+		{
+			if (p.State["special"] == null) {
+				p.State["special"] = new JObject();
+			}
+			string key = dungeon["id"] + "-" + floor;
+			if (p.State["special"][key] == null) {
+				JObject fresh = new JObject();
+				fresh["isclear"] = 0;
+				fresh["clear"] = 0;
+				fresh["ticket"] = dungeon["tickets"];
+				fresh["count"] = 0;
+				p.State["special"][key] = fresh;
+			}
+			JObject view = (JObject)p.State["special"][key];
+			view["pricetype"] = dungeon["pricetype"];
+			view["priceamount"] = dungeon["priceamount"];
+			return view;
+		}
+
+		/// <summary>
+		/// specialdungeon.jsp specialopencheck (BattleMenuManager): a special dungeon is open when the
+		/// rules list one.
+		/// </summary>
+		public static JObject SpecialOpenCheck(Call c)
+		{
+			JObject r = c.Reply("specialopencheck");
+			r["isopen"] = ((JArray)c.P.Rules["specialdungeons"]).Count > 0 ? 1 : 0;
+			return r;
+		}
+
+		/// <summary>
+		/// specialdungeon.jsp loadinfo ("dungeonid", 0: the first): the dungeon's floors, monsters,
+		/// rewards and the player's tickets, and the list of open dungeons.
+		/// </summary>
+		public static JObject SpecialLoadInfo(Call c)
+		{
+			Player p = c.P;
+			JArray dungeons = (JArray)p.Rules["specialdungeons"];
+			JToken dungeon = SpecialDungeon(p, c.Num("dungeonid")) ?? (dungeons.Count > 0 ? dungeons[0] : null);
+			if (dungeon == null) {
+				JObject closed = c.Reply("timeover");
+				closed["msg"] = "No special dungeon is open.";
+				return closed;
+			}
+			JObject data = new JObject();
+			data["ticketsharing"] = 0;
+			data["topfloor"] = ((JObject)dungeon["floordata"]).Count;
+			data["desc"] = dungeon["desc"];
+			data["monsters"] = dungeon["monsters"];
+			data["floordata"] = dungeon["floordata"];
+			data["rewards"] = dungeon["rewards"];
+			JObject players = new JObject();
+			foreach (JProperty floor in ((JObject)dungeon["floordata"]).Properties()) {
+				players[floor.Name] = SpecialFloor(p, dungeon, floor.Name);
+			}
+			data["playerinfo"] = players;
+			JArray open = new JArray();
+			foreach (JToken each in dungeons) {
+				JObject button = new JObject();
+				button["id"] = each["id"];
+				button["title"] = each["title"];
+				open.Add(button);
+			}
+			JObject r = c.Reply("loadinfo");
+			r["gold"] = p.Get("gold");
+			r["cash"] = p.Get("cash");
+			r["ellan"] = p.State.Value<long?>("ellan") ?? 0;
+			r["ellanpoint"] = p.Get("ellanpoint");
+			r["dungeonendtime"] = (DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds;
+			r["selectedid"] = dungeon["id"];
+			r["dungeondata"] = data;
+			r["helpdata"] = dungeon["help"];
+			r["openlist"] = open;
+			r["closelist"] = new JArray();
+			r["newrecipe"] = 0;
+			return r;
+		}
+
+		/// <summary>
+		/// specialdungeon.jsp buyticket ("dungeonid", "floor", "currentcount"): one more entry ticket of
+		/// the floor, for its price; the client's count of buys must be the server's.
+		/// </summary>
+		public static JObject SpecialBuyTicket(Call c)
+		{
+			Player p = c.P;
+			JToken dungeon = SpecialDungeon(p, c.Num("dungeonid"));
+			if (dungeon == null || dungeon["floordata"][c.Num("floor").ToString()] == null) {
+				return c.Notice("There is no such floor.");
+			}
+			JObject floor = SpecialFloor(p, dungeon, c.Num("floor").ToString());
+			if (floor.Value<long>("count") != c.Num("currentcount")) {
+				return c.Notice("The ticket count has changed.");
+			}
+			if (!p.Spend(dungeon.Value<string>("pricetype"), dungeon.Value<long>("priceamount"))) {
+				return c.Notice("Not enough " + dungeon.Value<string>("pricetype") + ".");
+			}
+			floor["ticket"] = floor.Value<int>("ticket") + 1;
+			floor["count"] = floor.Value<int>("count") + 1;
+			JObject r = c.Reply("buyticket");
+			r["gold"] = p.Get("gold");
+			r["cash"] = p.Get("cash");
+			r["ellan"] = p.State.Value<long?>("ellan") ?? 0;
+			r["ellanpoint"] = p.Get("ellanpoint");
+			r["ticket"] = floor["ticket"];
+			r["buycount"] = floor["count"];
+			return r;
+		}
+
+		private static JObject RuinsState(Player p)
+		{
+			if (p.State["ruins"] == null) {
+				JObject fresh = new JObject();
+				fresh["hammer"] = 0;
+				fresh["sites"] = new JObject();
+				p.State["ruins"] = fresh;
+			}
+			return (JObject)p.State["ruins"];
+		}
+
+		private static JObject Site(Player p, string ruins)
+		{
+			JObject sites = (JObject)RuinsState(p)["sites"];
+			if (sites[ruins] == null) {
+				JObject fresh = new JObject();
+				fresh["level"] = 1;
+				sites[ruins] = fresh;
+			}
+			return (JObject)sites[ruins];
+		}
+
+		/// <summary>
+		/// A ruins site as RuinsButtonManager reads it: the rules' site at the player's level (rewards
+		/// grow with the level), with the adventure under way.
+		/// </summary>
+		private static JObject SiteView(Player p, JToken rule, JObject site)
+		{
+			JObject view = (JObject)rule.DeepClone();
+			int level = site.Value<int>("level");
+			view["level"] = level;
+			view["newLevel"] = level;
+			foreach (string n in new string[] { string.Empty, "2", "3" }) {
+				view["rewardcount" + n] = rule.Value<int>("rewardcount" + n) * level;
+				view["nextrewardtype" + n] = rule["rewardtype" + n];
+				view["nextrewardcount" + n] = rule.Value<int>("rewardcount" + n) * (level + 1);
+			}
+			view["rewardexp"] = rule.Value<int>("rewardexp") * level;
+			view["nextrewardexp"] = rule.Value<int>("rewardexp") * (level + 1);
+			view["upgradeprice"] = rule.Value<int>("upgradeprice") * level;
+			view["nextminattackpower"] = 0;
+			long end = site.Value<long?>("end") ?? 0;
+			view["adhour"] = site["adhour"] ?? 0;
+			view["adtime"] = Math.Max(0, end - Now());
+			view["adComplete"] = end > 0 && end <= Now() ? 1 : 0;
+			view["rewardShow"] = view["adComplete"];
+			return view;
+		}
+
+		/// <summary>
+		/// Ends the adventure of a site: its rewards and the hero's experience, and a hammer.
+		/// </summary>
+		private static JObject Finish(Player p, JToken rule, JObject site)
+		{
+			int level = site.Value<int>("level");
+			JObject reward = new JObject();
+			string[] names = { string.Empty, "2", "3" };
+			for (int i = 0; i < names.Length; i++) {
+				string type = rule.Value<string>("rewardtype" + names[i]);
+				long count = rule.Value<long>("rewardcount" + names[i]) * level;
+				p.GiveReward(type, count);
+				reward["rewardType" + names[i]] = type;
+				reward["rewardValue" + names[i]] = count;
+			}
+			JObject unit = p.Unit(site.Value<long>("unit"));
+			if (unit != null) {
+				Units.GiveUnitExp(p, unit, rule.Value<long>("rewardexp") * level);
+			}
+			RuinsState(p)["hammer"] = RuinsState(p).Value<int>("hammer") + 1;
+			site.Remove("end");
+			site.Remove("unit");
+			site.Remove("adhour");
+			return reward;
+		}
+
+		/// <summary>
+		/// ruins.jsp load (RuinsManager): the five sites; with "adventure" (+ "adhour", "playerunit_id")
+		/// a hero sets out, "complete" ends a finished adventure, "cashComplete" ends one at once for
+		/// cash and "upgrade" raises a site for hammers.
+		/// </summary>
+		public static JObject RuinsLoad(Call c)
+		{
+			Player p = c.P;
+			JToken rules = p.Rules["ruins"];
+			JObject state = RuinsState(p);
+			JObject r = c.Reply("load");
+			foreach (JToken rule in (JArray)rules["list"]) {
+				string name = rule.Value<string>("ruins");
+				JObject site = Site(p, name);
+				JObject reward = null;
+				string upgraded = null;
+				string started = null;
+				if (c.Str("adventure") == name) {
+					JObject unit = p.Unit(c.Num("playerunit_id"));
+					long hours = c.Num("adhour");
+					if (site["end"] != null || unit == null || Away(p, unit.Value<long>("id")) || (hours != 3 && hours != 6 && hours != 10) || Stage.LastCleared(p) < rule.Value<int>("lockvalue")) {
+						return c.Notice("This adventure cannot start.");
+					}
+					site["end"] = Now() + hours * 3600;
+					site["adhour"] = hours;
+					site["unit"] = unit["id"];
+					started = "start";
+				} else if (c.Str("complete") == name) {
+					if (site["end"] == null || site.Value<long>("end") > Now()) {
+						return c.Notice("The adventure is not over yet.");
+					}
+					reward = Finish(p, rule, site);
+				} else if (c.Str("cashComplete") == name) {
+					if (site["end"] == null) {
+						return c.Notice("No adventure is under way.");
+					}
+					if (!p.Spend("cash", rules.Value<long>("cashprice" + site["adhour"]))) {
+						return c.Notice("Not enough cash.");
+					}
+					reward = Finish(p, rule, site);
+				} else if (c.Str("upgrade") == name) {
+					long price = rule.Value<long>("upgradeprice") * site.Value<int>("level");
+					if (site.Value<int>("level") >= rules.Value<int>("maxlevel") || state.Value<long>("hammer") < price) {
+						return c.Notice("This site cannot be raised.");
+					}
+					state["hammer"] = state.Value<long>("hammer") - price;
+					site["level"] = site.Value<int>("level") + 1;
+					upgraded = "complete";
+				}
+				JObject view = SiteView(p, rule, site);
+				if (reward != null) {
+					view["reward"] = reward;
+					view["rewardhammer"] = 1;
+				}
+				view["upgradecomplete"] = upgraded;
+				view["adStart"] = started;
+				r[name] = view;
+			}
+			r["MAXLEVEL"] = rules["maxlevel"];
+			r["stageNum"] = Stage.LastCleared(p);
+			r["hammer"] = state["hammer"];
+			r["cashprice3"] = rules["cashprice3"];
+			r["cashprice6"] = rules["cashprice6"];
+			r["cashprice10"] = rules["cashprice10"];
+			r["gold"] = p.Get("gold");
+			r["adcoin"] = p.Get("advcoin");
+			r["cash"] = p.Get("cash");
+			r["stamina"] = p.Get("stamina");
+			return r;
+		}
+
+		/// <summary>
+		/// Whether the hero is away on an adventure.
+		/// </summary>
+		private static bool Away(Player p, long id)
+		{
+			foreach (JProperty site in ((JObject)RuinsState(p)["sites"]).Properties()) {
+				if (site.Value.Value<long?>("unit") == id) {
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// unit.jsp ruinsSelectLoad (RuinsUnitSelectManager): the heroes free to set out.
+		/// </summary>
+		public static JObject RuinsSelectLoad(Call c)
+		{
+			JObject r = c.Reply("ruinsSelectLoad");
+			r["unitList"] = c.P.UnitViews(u => !Away(c.P, u.Value<long>("id")));
+			return r;
+		}
+	}
+}
