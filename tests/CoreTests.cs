@@ -3,7 +3,7 @@ using Xunit;
 
 // The core: the models' value guard, the language placeholders, and the data tables parsed the way
 // the game loads them (FileDecryptManager) into ServerData's hashes and Lang's table.
-[Collection("ServerData")]
+[Collection("Engine")]
 public class CoreTests
 {
 	[Fact]
@@ -39,14 +39,19 @@ public class CoreTests
 			+ "broken,row\n"
 			+ "atkup1,atkup1,atkup,1,0.1,0.01,0,0,0,0,10,0.5,1,0,BUF_ATKUP,0,0,1,BUFDESC_ATKUP,1,,0\n";
 
-		new FileDecryptManager().parseToBufCompnentData(csv);
+		try {
+			new FileDecryptManager().parseToBufCompnentData(csv);
 
-		Assert.Equal(2, ServerData.bufid2BufComponentDataHash.Count);
-		BufCompnentData stun = (BufCompnentData)ServerData.bufid2BufComponentDataHash["stun1"];
-		Assert.Equal("stun", stun.bufId);
-		Assert.False(stun.isBuf);
-		Assert.Equal("BUFDESC_STUN", stun.desc);
-		Assert.True(((BufCompnentData)ServerData.bufid2BufComponentDataHash["atkup1"]).isBuf);
+			Assert.Equal(2, ServerData.bufid2BufComponentDataHash.Count);
+			BufCompnentData stun = (BufCompnentData)ServerData.bufid2BufComponentDataHash["stun1"];
+			Assert.Equal("stun", stun.bufId);
+			Assert.False(stun.isBuf);
+			Assert.Equal("BUFDESC_STUN", stun.desc);
+			Assert.True(((BufCompnentData)ServerData.bufid2BufComponentDataHash["atkup1"]).isBuf);
+		} finally {
+			// The table is the game's one static copy, which the sign-in of a later test fills.
+			ServerData.bufid2BufComponentDataHash.Clear();
+		}
 	}
 
 	[Fact]

@@ -24,27 +24,6 @@ public class GameServerTests
 		return new string(chars);
 	}
 
-	// The checkout's root: the folder above this file's folder (tests/).
-	private static string Root([CallerFilePath] string file = "")
-	{
-		return Path.GetDirectoryName(Path.GetDirectoryName(file));
-	}
-
-	private static Process Start(out int port)
-	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", "run --project " + Path.Combine(Root(), "stubs", "GameServer") + " -- --port " + port);
-		start.RedirectStandardOutput = true;
-		Process server = Process.Start(start);
-		string line;
-		while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening")) {
-		}
-		return server;
-	}
-
 	private static JObject Post(int port, string page, string request)
 	{
 		Dictionary<string, string> form = new Dictionary<string, string> {
@@ -59,7 +38,7 @@ public class GameServerTests
 	public void GoldPurchaseSpendsRubiesAndGivesGold()
 	{
 		int port;
-		Process server = Start(out port);
+		Process server = GameServerProcess.Start(out port);
 		try {
 			JObject reply = Post(port, "shop", "{\"uid\":10001,\"id\":\"gold1000\",\"command\":\"goldpurchase\"}");
 
@@ -75,13 +54,35 @@ public class GameServerTests
 	public void CostumeBuySpendsRubiesAndGivesTheCostume()
 	{
 		int port;
-		Process server = Start(out port);
+		Process server = GameServerProcess.Start(out port);
 		try {
 			JObject reply = Post(port, "costumeload", "{\"uid\":10001,\"costume_id\":\"L003_COS1\",\"command\":\"buy\"}");
 
 			Assert.Equal("buy", reply.Value<string>("command"));
 			Assert.Equal(200, reply.Value<int>("Rgold"));
 			Assert.Equal("L003_COS1", reply["costumelist"][0].Value<string>("costume_id"));
+		} finally {
+			server.Kill(true);
+		}
+	}
+
+	[Fact]
+	public void ArenaFightSpendsATicketAndPaysHonorCoinsOnce()
+	{
+		int port;
+		Process server = GameServerProcess.Start(out port);
+		try {
+			string enemy = Post(port, "pvp_matchup", "{\"uid\":10001,\"command\":\"matchup\"}").Value<string>("enemy_uid");
+			Post(port, "pvp", "{\"uid\":10001,\"command\":\"useticket\"}");
+			string result = "{\"uid\":10001,\"enemyuid\":\"" + enemy + "\",\"command\":\"victory\"}";
+			JObject won = Post(port, "pvp", result);
+			JObject again = Post(port, "pvp", result);
+			JObject lobby = Post(port, "pvp", "{\"uid\":10001,\"pvptype\":\"PVP\",\"command\":\"load\"}");
+
+			Assert.Equal(10, won.Value<int>("hcoin"));
+			Assert.Equal("notice", again.Value<string>("command"));
+			Assert.Equal(4, lobby.Value<int>("ticket"));
+			Assert.Equal(1220, lobby.Value<int>("score"));
 		} finally {
 			server.Kill(true);
 		}

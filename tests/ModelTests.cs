@@ -3,14 +3,27 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The unit model's stat calculation from the data tables, and the parse of a unit and a passive row.
-[Collection("ServerData")]
-public class ModelTests
+[Collection("Engine")]
+public class ModelTests : System.IDisposable
 {
+	// The game's tables as a sign-in left them: each test works on tables of its own and puts these back.
+	readonly System.Collections.Hashtable stats = ServerData.unitidGrade2UnitBaseStatModelHash,
+		marks = ServerData.unitidEnchantLevel2MarkItemModelHash, items = ServerData.itemId2BaseItemModelHash;
+	readonly long[,] exp = ServerData.expTable;
+
+	public void Dispose()
+	{
+		ServerData.unitidGrade2UnitBaseStatModelHash = stats;
+		ServerData.unitidEnchantLevel2MarkItemModelHash = marks;
+		ServerData.itemId2BaseItemModelHash = items;
+		ServerData.expTable = exp;
+	}
+
 	public ModelTests()
 	{
-		ServerData.unitidGrade2UnitBaseStatModelHash.Clear();
-		ServerData.unitidEnchantLevel2MarkItemModelHash.Clear();
-		ServerData.itemId2BaseItemModelHash.Clear();
+		ServerData.unitidGrade2UnitBaseStatModelHash = new System.Collections.Hashtable();
+		ServerData.unitidEnchantLevel2MarkItemModelHash = new System.Collections.Hashtable();
+		ServerData.itemId2BaseItemModelHash = new System.Collections.Hashtable();
 		ServerData.expTable = new long[,] { { 0, 100, 200, 300 }, { 0, 150, 300, 450 }, { 0, 200, 400, 600 } };
 
 		// Stat row of unit T0001 at grade 3: hp 1000 (+50 a level), atk 100 (+10), p.def 40 (+4),

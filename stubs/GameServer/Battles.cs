@@ -191,12 +191,17 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// p_raid.jsp raidlist and summonlist (PersonalRaidManager): the raid bosses of the rules.
+		/// p_raid.jsp raidlist and summonlist (PersonalRaidManager): the raid bosses of the rules, with the hit points
+		/// the player's fights left them.
 		/// </summary>
 		public static JObject RaidList(Call c)
 		{
 			JObject r = c.Reply(c.Str("command"));
-			r["list"] = c.P.Rules["raids"];
+			JArray list = (JArray)c.P.Rules["raids"].DeepClone();
+			foreach (JToken boss in list) {
+				boss["currenthp"] = Pvp.RaidHp(c.P, boss);
+			}
+			r["list"] = list;
 			return r;
 		}
 

@@ -154,16 +154,5 @@ namespace GameServer
 			r["currentaccecount"] = c.P.Accessories.Count;
 			return r;
 		}
-
-		/// <summary>
-		/// mission.jsp missionload (MissionDialog): no missions or events run here.
-		/// </summary>
-		public static JObject MissionLoad(Call c)
-		{
-			JObject r = c.Reply("missionload");
-			r["list"] = new JArray();
-			r["eventList"] = new JArray();
-			return r;
-		}
 	}
 }

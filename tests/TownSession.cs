@@ -1,0 +1,93 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+// The game server stand-in as a process on a free port of this machine.
+public static class GameServerProcess {
+	// The checkout's root: the folder above this file's folder (tests/).
+	public static string Root([CallerFilePath] string file = "") {
+		return Path.GetDirectoryName(Path.GetDirectoryName(file));
+	}
+
+	public static Process Start(out int port) {
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "run --project " + Path.Combine(Root(), "stubs", "GameServer") + " -- --port " + port);
+		start.RedirectStandardOutput = true;
+		Process server = Process.Start(start);
+		string line;
+		while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening")) {
+		}
+		return server;
+	}
+}
+
+// A player run as the Player runs it: from the first scene, through the language choice, the host file, the data
+// tables and the title tap, signed in against its own game server stand-in and standing in the town. A test class
+// that takes it as a fixture signs in once; TownSession.BackToTown() loads the town again between its tests.
+public class TownSession : IDisposable {
+	readonly Process server;
+	readonly string state;
+
+	public TownSession() {
+		server = GameServerProcess.Start(out int port);
+		state = Path.Combine(Path.GetTempPath(), "town-session-" + port);
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(state, "data"));
+		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(state, "prefs.json"));
+		// HttpUrlFactory reads GAME_SERVER once; another session may have read it already.
+		string url = "http://127.0.0.1:" + port + "/";
+		HttpUrlFactory.HOSTFILE_URL = url + "game-cdn/data/serverUrl_";
+		HttpUrlFactory.CDN_URL = url + "assetbundle/";
+		HttpUrlFactory.DATA_URL = url + "data/";
+		try {
+			SignIn();
+		} catch {
+			Dispose();
+			throw;
+		}
+	}
+
+	void SignIn() {
+		EngineHost.Reset();
+		Program.Boot();
+		Program.Load(Program.FirstScene);
+		EngineHost.Run(1f);
+		Tap("PopUp/selectLanguageDialog(Clone)", "clickedEnglish");
+		EngineHost.Run(20f);
+		// The title's collider sends both of its handlers.
+		Tap("IntroAnim", "clicked");
+		Tap("IntroAnim", "stageGame");
+		EngineHost.Run(20f);
+	}
+
+	// A tap on the active object at path, then the frames for the given seconds.
+	public void Tap(string path, string method, string arg = null, float seconds = 0f) {
+		Assert.True(Program.Send(path, method, arg), "no active object at " + path);
+		EngineHost.Run(seconds);
+	}
+
+	public string Screen() {
+		return Program.Screen();
+	}
+
+	public void BackToTown() {
+		Program.Load("town");
+		EngineHost.Run(10f);
+	}
+
+	public void Dispose() {
+		server.Kill(true);
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", null);
+		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", null);
+		EngineHost.Reset();
+		if (Directory.Exists(state))
+			Directory.Delete(state, true);
+	}
+}
