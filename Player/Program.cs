@@ -29,19 +29,73 @@ public static class Program {
 			"IntroAnimationManager:IntroAnimationManager") },
 		{ "town", Join(uiRoots, "Camera:Camera", "TownPanel", "TutorialManager:TutorialManager", "TownLoader:TownLoader") },
 		{ "guildwar_town", Join(uiRoots, "Camera:Camera", "TownPanel", "TutorialManager:TutorialManager", "TownLoader:TownLoader") },
-		{ "cutScene", Join(uiRoots, "CCRoot", "CCRoot/Camera:Camera", "CutSceneManager:CutSceneManager") },
+		{ "cutScene", Join(uiRoots, "CCRoot", "CCRoot/Camera:Camera", "testSkip", "DialogPanel/skipButton*", "CutSceneManager:CutSceneManager",
+			"CutSceneManager/unitcontainer", "CutSceneManager/unitskillcontainer") },
 		{ "DevelopmentScene", Join(uiRoots, "DevelopmentManager:DevelopmentManager") },
 		{ "battle", Join(new[] { "Battlemanager:BattleManager" }, battleRoots) },
 		{ "tutorialbattle", Join(new[] { "Battlemanager:TutorialBattleManager" }, battleRoots) },
 		{ "godjailbattle", Join(new[] { "Battlemanager:GodJailBattleManager" }, battleRoots) },
 		{ "guildwarbattle", Join(new[] { "Battlemanager:GuildWarBattleManager" }, battleRoots) },
+		{ "pvp", Join(new[] { "Battlemanager:PvpBattleManager" }, battleRoots) },
+		{ "pvpproto01", Join(new[] { "Battlemanager:PvpProto01BattleManager" }, battleRoots) },
+		{ "relaypvp", Join(new[] { "Battlemanager:RelayPvpBattleManager" }, battleRoots) },
+		{ "towerbattle", Join(new[] { "Battlemanager:TowerBattleManager_20150104" }, battleRoots) },
+		{ "personalraid", Join(new[] { "Battlemanager:PersonalRaidBattleManager" }, battleRoots) },
 		{ "infinitygate", Join(new[] { "Battlemanager:InfinityBattleManager" }, battleRoots) },
-		{ "specialdungeon", Join(new[] { "Battlemanager:InfinityBattleManager" }, battleRoots) },
+		{ "specialdungeon", Join(new[] { "Battlemanager:SpecialDungeonBattleManager" }, battleRoots) },
 	};
 
-	// The scripts that a prefab's root carries where nothing asks for them before they must run (by prefab name).
+	// The scripts that a prefab's root carries where nothing asks for them before they must run (by prefab name, or by
+	// "scene/prefab name" where each scene loads its own prefab of that name from its own folder).
 	static readonly Dictionary<string, string> prefabs = new Dictionary<string, string> {
 		{ "Interface", "InterfaceManager" },
+		{ "battle/BattleInterface", "StageBattleInterface" },
+		{ "infinitygate/BattleInterface", "InfinityBattleInterface" },
+		{ "specialdungeon/BattleInterface", "SpecialDungeonBattleInterface" },
+		{ "tutorialbattle/BattleInterface", "TutorialBattleInterface" },
+		{ "dailyStageDialogPrefab", "DailyStageManager" },
+		{ "specialdungeonDialog", "SpecialDungeonDialog" },
+		{ "pvp/BattleInterface", "PvpBattleInterface" },
+		{ "proto01BattleInterface", "PvpProto01BattleInterface" },
+		{ "relaypvp/BattleInterface", "RelayPvPBattleInterface" },
+		{ "towerbattle/BattleInterface", "TowerBattleInterface" },
+		{ "personalraid/BattleInterface", "PersonalRaidBattleInterface" },
+		{ "godjailbattle/BattleInterface", "GodJailBattleInterface" },
+		{ "guildwarbattle/BattleInterface", "GuildWarBattleInterface" },
+		{ "InvenHeroDialog", "InvenHeroDialog" },
+		{ "sellHeroDialog", "InvenHeroDialog" },
+		{ "trainingCampDialog", "UnitTrainingInfoManager" },
+		{ "encyclopediaMenuDialog", "EncyclopediaMenuDialog" },
+		{ "FriendDialog", "FriendDialog" },
+		{ "MessageDialog", "MessageDialog" },
+		{ "MissionDialog", "MissionDialog" },
+		{ "familyMissionDialog", "FamilyMissionManager" },
+		{ "guideMissionDialog", "GuideMissionManager" },
+		{ "guildDialog", "GuildManager" },
+		{ "AccountInfoDialog", "AccountInfoManager" },
+		{ "accountRewardPrefab", "AccountRewardManager" },
+		{ "InvenItemDialog", "InvenItemDialog" },
+		{ "invenEquipDialog", "InvenEquipDialogManager" },
+		{ "acceEquipInfoDialog", "acceEquipInfoDialog" },
+		{ "zodiacListItemButton", "ZodiacListItemButton" },
+		{ "relayPvPDialog", "PvpDialog" },
+		{ "ChallengeDialog", "ChallengeDialog" },
+		{ "personalRaidDialogPrefab", "PersonalRaidManager" },
+		{ "beginnerGoodsPrefab", "BeginnerFamilyPackage" },
+		{ "expertGoodsPrefab", "ExpertFamilyPackage" },
+		{ "masterGoodsPrefab", "MasterFamilyPackage" },
+		{ "grandmasterGoodsPrefab", "GrandMasterFamilyPackage" },
+		{ "grandmasterGoodsPrefab2", "HighMasterFamilyPackage" },
+		{ "packageShopDialog", "PackageShopDialog" },
+		{ "specialSummonSelectDialog", "SpecialSummonSelectDialog" },
+		{ "specialSummonDialog", "SpecialSummonDialog" },
+		{ "godjailDialog", "GodJailDialogManager" },
+	};
+
+	// Children that a prefab's root held and that its script finds by name from anywhere (GameObject.Find), made on the
+	// blank prefab before its script runs.
+	static readonly Dictionary<string, string[]> prefabChildren = new Dictionary<string, string[]> {
+		{ "sellHeroDialog", new[] { "SellHeroGoldLabel" } },
 	};
 
 	static string[] Join(string[] a, params string[] b) {
@@ -85,7 +139,10 @@ public static class Program {
 	public static void Boot() {
 		EngineHost.SceneBuilder = Build;
 		EngineHost.PrefabBuilder = (name, go) => {
-			if (prefabs.TryGetValue(name, out string script))
+			if (prefabChildren.TryGetValue(name, out string[] children))
+				foreach (string child in children)
+					go.transform.Find(child);
+			if (prefabs.TryGetValue(Application.loadedLevelName + "/" + name, out string script) || prefabs.TryGetValue(name, out script))
 				AddScript(go, script);
 		};
 	}

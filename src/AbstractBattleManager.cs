@@ -16,8 +16,9 @@ public abstract partial class AbstractBattleManager : MonoBehaviour
 	public const float SKILL_PAUSE_TIMESCALE = 0.1f;
 	protected const float DUPLICATE_CHECK_DELAY = 1f;
 	protected const float SPEED2_TIMESCALE = 1.5f;
-	private const string AUTOBATTLE_KEY = "autobattle";
-	private const string SPEED2_KEY = "speed2on";
+	// The keys the stage's repeat options (StageRepeatOptionManager) set with the player's uid.
+	private const string AUTOBATTLE_KEY = "stageautobattle";
+	private const string SPEED2_KEY = "stagespeedon";
 	private const float PERFECT_CANCEL_TIME_LIMIT = 0.5f;
 	private const float COMBO_KEEP_TIME = 3f;
 	// The data tables a battle needs, as the cut scene loads them; downloadMeta fetches them from DATA_URL.
@@ -153,6 +154,34 @@ public abstract partial class AbstractBattleManager : MonoBehaviour
 
 	protected virtual void Awake()
 	{
+		// Bullets and effects that leave the screen are parked under the battle's root until they are used again.
+		CommonPool.init(gameObject);
+		StartCoroutine(preLoadBundles());
+	}
+
+	/// <summary>
+	/// The battle's effect bundles (those the bundle list marks BATTLE, which the town unloads) are
+	/// downloaded again before the effects are loaded.
+	/// </summary>
+	private IEnumerator preLoadBundles()
+	{
+		BetterList<CCAssetBundle> bundles = new BetterList<CCAssetBundle>();
+		foreach (CCAssetBundle bundle in ResourceFactory.getAllBundleValues()) {
+			if (bundle.loadingType == CCAssetBundle.LOADING_TYPE.BATTLE && bundle.assetBundle == null) {
+				bundles.Add(bundle);
+			}
+		}
+		string url = HttpUrlFactory.getAssetBundleUrl();
+		foreach (CCAssetBundle bundle in bundles) {
+			WWW www = WWW.LoadFromCacheOrDownload(System.IO.Path.Combine(url, bundle.bundleName), bundle.version);
+			yield return www;
+			if (www.error != null) {
+				CCLog.LogError(bundle.bundleName + "  " + www.error);
+				break;
+			}
+			bundle.assetBundle = www.assetBundle;
+			bundle.isDone = true;
+		}
 		preLoadEffect();
 	}
 
@@ -746,7 +775,8 @@ public abstract partial class AbstractBattleManager : MonoBehaviour
 
 	/// <summary>
 	/// Spawns one wave of enemies aheadX right of the screen, each at its appearSec after the wave
-	/// starts, waiting until the battle releases them. remainEnemyCount counts the entries still to come.
+	/// starts, standing on guard: an enemy that sees my team comes at it (and stops the stage's scroll);
+	/// their skills wait for the battle to start. remainEnemyCount counts the entries still to come.
 	/// </summary>
 	protected IEnumerator makeEnemyWave(JArray wave, float aheadX)
 	{
@@ -765,7 +795,7 @@ public abstract partial class AbstractBattleManager : MonoBehaviour
 			UnitManager unit = makeUnit(common, true);
 			if (unit != null) {
 				unit.MyTransform.localPosition = new Vector3(common.appearX + aheadX - battleScrollTran.localPosition.x, common.appearY, common.appearY / 10f);
-				unit.setUnitWait(!isBattleStarted);
+				unit.setUnitWait(false);
 				if (isBattleStarted) {
 					unit.setSkillEnableCallFromParent(true, 0f);
 				}

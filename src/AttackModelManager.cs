@@ -32,6 +32,8 @@ public class AttackModelManager
 		{
 			setData ();
 		}
+		// Until its first attack a unit's current attack is its normal one (a skill tapped before it reads it).
+		currentSkillModel = _normalAttackModel;
 	}
 
 	public AttackModel normalAttackModel

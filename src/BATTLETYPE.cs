@@ -12,5 +12,6 @@ public abstract partial class AbstractBattleManager
 		INFINITY,
 		GUILDWAR,
 		GODJAIL,
+		SPECIALDUNGEON,
 	}
 }

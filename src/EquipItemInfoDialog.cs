@@ -26,7 +26,8 @@ public class EquipItemInfoDialog : MonoBehaviour
 
 	protected UnitAcceTableModel dataTableModel;
 	protected UnitCommonModel unitCommonModel;
-	/// <summary>The right-hand copy that shows what the hero wears: no action buttons.</summary>
+	/// <summary>The right-hand copy: on the equipment screen the bag's item (its actions open on the
+	/// right); on the hero screens the copy of what the hero wears, with no action buttons.</summary>
 	protected bool isHeroRightInfo;
 	protected bool isSpecial;
 	protected int labelCount;
@@ -151,17 +152,25 @@ public class EquipItemInfoDialog : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Only the hero screens' right-hand copy (no equipment screen behind it) has no actions.
+	/// </summary>
+	protected bool noActions()
+	{
+		return isHeroRightInfo && parent == null;
+	}
+
+	/// <summary>
 	/// Action buttons by level and grade: below max level, level up; at max level, evolve and trade
-	/// below max grade, grinding at max grade. The right-hand copy shows none.
+	/// below max grade, grinding at max grade.
 	/// </summary>
 	protected void buttonSet()
 	{
 		bool maxLevel = model.level >= ServerData.ACCESSORYMAXLEVEL;
 		bool maxGrade = model.grade >= ServerData.ACCESSORYMAXGRADE;
-		levelupButtonObj.SetActive(!isHeroRightInfo && !maxLevel);
-		evolveButtonObj.SetActive(!isHeroRightInfo && maxLevel && !maxGrade);
-		tradeButtonObj.SetActive(!isHeroRightInfo && maxLevel && !maxGrade);
-		grindButtonObj.SetActive(!isHeroRightInfo && maxLevel && maxGrade);
+		levelupButtonObj.SetActive(!noActions() && !maxLevel);
+		evolveButtonObj.SetActive(!noActions() && maxLevel && !maxGrade);
+		tradeButtonObj.SetActive(!noActions() && maxLevel && !maxGrade);
+		grindButtonObj.SetActive(!noActions() && maxLevel && maxGrade);
 	}
 
 	/// <summary>
@@ -182,7 +191,7 @@ public class EquipItemInfoDialog : MonoBehaviour
 		equipButtonLabel.text = Lang.getString(model.isEquip ? "CL00107" : "CL00100");
 		titleLabel.text = Lang.getString(model.isEquip ? "CL01263" : "CL01264");
 		buttonSet();
-		equipButtonObj.SetActive(!isHeroRightInfo && unitCommonModel != null
+		equipButtonObj.SetActive(!noActions() && unitCommonModel != null
 			&& (model.isEquip || model.type != 4 || model.weaponType == unitCommonModel.weaponType));
 
 		resetLevelUpGage();

@@ -89,12 +89,12 @@ public class InfinityBattleManager : AbstractBattleManager
 			myTeamJsonData = result.Value<JArray>("myunitlist");
 			posManager = new PositionModelManager();
 			posManager.setData(result.Value<JToken>("position"));
-			nextStepData = result.Value<JArray>("step");
+			nextStepData = result.Value<JArray>("enemyList");
 			setBuff(result.Value<string>("buffid"));
 			StartCoroutine(delayFirstShowUnits());
 			break;
 		case "stepclear":
-			nextStepData = result.Value<JArray>("step");
+			nextStepData = result.Value<JArray>("enemyList");
 			setBuff(result.Value<string>("buffid"));
 			GameObject selectObj = NGUITools.AddChild(battleInterfaceGameObject, ResourceFactory.Load("prefabs/InfinityTower/infinitySelectDialog") as GameObject);
 			selectObj.GetComponent<InfinitySelectManager>().init(this, result);

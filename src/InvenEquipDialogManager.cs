@@ -91,9 +91,23 @@ public class InvenEquipDialogManager : MonoBehaviour
 		heroPanel.SetActive(false);
 	}
 
+	/// <summary>
+	/// From the town's production button (PRODUCTIONLOAD) the workshop opens over this screen at
+	/// once, and the bag loads when it closes (reset).
+	/// </summary>
 	void Start()
 	{
 		goldReset();
+		if(ServerData.PRODUCTIONLOAD) {
+			ServerData.PRODUCTIONLOAD = false;
+			productionClicked();
+			return;
+		}
+		requestLoad();
+	}
+
+	private void requestLoad()
+	{
 		requestAcceLoad();
 		request(HttpUrlFactory.UNIT_LOAD, "load", null);
 	}
@@ -384,7 +398,7 @@ public class InvenEquipDialogManager : MonoBehaviour
 	{
 		gameObject.SetActive(true);
 		goldReset();
-		requestAcceLoad();
+		requestLoad();
 	}
 
 	public void goldReset()

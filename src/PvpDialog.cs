@@ -28,6 +28,13 @@ public class PvpDialog : MonoBehaviour {
 		ticketLabel = labelPanel.FindChild("TicketLabel").GetComponent<UILabel>();
 	}
 
+	// The relay lobby's own prefab (InterfaceManager.relayPvpClicked) is opened without a type: it is the relay lobby.
+	void Start() {
+		if (pvpType == null) {
+			setPvpType("RELAYPVP");
+		}
+	}
+
 	public void setPvpType(string pvpType) {
 		this.pvpType = pvpType;
 		ServerData.ServerLoading();
@@ -75,6 +82,8 @@ public class PvpDialog : MonoBehaviour {
 	void start() {
 		if (pvpType == "RELAYPVP") {
 			ServerData.SceneLoading(3f, "relaypvp", true);
+		} else if (pvpType == "PVP_PROTO01") {
+			ServerData.SceneLoading(3f, "pvpproto01", true);
 		} else {
 			ServerData.SceneLoading(3f, "pvp", true);
 		}

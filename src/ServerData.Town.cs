@@ -110,7 +110,9 @@ namespace EVNEREN
 		}
 
 		/// <summary>
-		/// The open screen's top-bar buttons (account, stamina, ruby, gold, mail, chat) act for obj.
+		/// The open screen's top-bar buttons (account, stamina, ruby, gold, mail, chat) act for obj. The
+		/// handler sits on the top bar (CharacterInfoPanel), not on the Interface, whose own handlers of
+		/// the same names would then run twice for one tap.
 		/// </summary>
 		public static void addInterfaceFunc(GameObject obj)
 		{
@@ -118,9 +120,10 @@ namespace EVNEREN
 			if (iface == null) {
 				return;
 			}
-			InterfaceFuncManager func = iface.GetComponent<InterfaceFuncManager>();
+			GameObject bar = iface.transform.FindChild("CharacterInfoPanel").gameObject;
+			InterfaceFuncManager func = bar.GetComponent<InterfaceFuncManager>();
 			if (func == null) {
-				func = iface.AddComponent<InterfaceFuncManager>();
+				func = bar.AddComponent<InterfaceFuncManager>();
 			}
 			func.init(obj);
 		}

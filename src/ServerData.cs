@@ -89,7 +89,7 @@ namespace EVNEREN
 		public static string npaCode;
 		public static string npToken;
 		public static string loginType;
-		public static int uid;
+		public static string uid;
 		public static string connectValue;
 		public static long connectTime;
 		public static bool connectError;
@@ -508,7 +508,7 @@ namespace EVNEREN
 			Time.timeScale = 1f;
 			ServerLoadingDelete();
 			heroid = null;
-			uid = 0;
+			uid = null;
 			if (toLogin) {
 				account = null;
 			}

@@ -40,6 +40,8 @@ public class TeamDialog : MonoBehaviour
 	private UILabel attackScoreLabel;
 	private UILabel countLabel;
 	private GameObject gridObj;
+	/// <summary>Each unit's card by server id.</summary>
+	private Dictionary<long, Component> cards = new Dictionary<long, Component>();
 
 	void Awake()
 	{
@@ -100,6 +102,7 @@ public class TeamDialog : MonoBehaviour
 		ServerData.deleteItem(gridObj);
 		teamUnitList.Clear();
 		unitOrderList.Clear();
+		cards.Clear();
 		attackScore = 0;
 		GameObject prefab = ResourceFactory.Load(currentTeamName.Equals("STAGE") ? "prefabs/TeamDialog/UnitItemStage" : "prefabs/TeamDialog/UnitItem") as GameObject;
 		for(int i = 0; i < unitList.Count; i++) {
@@ -117,10 +120,15 @@ public class TeamDialog : MonoBehaviour
 			GameObject obj = NGUITools.AddChild(gridObj, prefab);
 			obj.name = i.ToString("000") + obj.name;
 			if(currentTeamName.Equals("STAGE")) {
+				cards[serverid] = obj.GetComponent<UnitItemStage>();
 				obj.GetComponent<UnitItemStage>().init(unitList[i], this, arrange);
 			}
 			else {
+				cards[serverid] = obj.GetComponent<UnitItem>();
 				obj.GetComponent<UnitItem>().init(unitList[i], this, arrange);
+			}
+			if(isInTeam) {
+				attackScore += battlePointOf(serverid);
 			}
 		}
 		gridObj.GetComponent<UIGrid>().Reposition();
@@ -147,6 +155,9 @@ public class TeamDialog : MonoBehaviour
 		}
 		teamUnitList.Add(token);
 		this.isMercenery |= isMercenery;
+		long serverid = token.Value<long>("serverid");
+		markCard(serverid, true);
+		attackScore += battlePointOf(serverid);
 		refreshLabels();
 	}
 
@@ -157,7 +168,39 @@ public class TeamDialog : MonoBehaviour
 		if(isMercenery) {
 			this.isMercenery = false;
 		}
+		markCard(serverid, false);
+		attackScore -= battlePointOf(serverid);
 		refreshLabels();
+	}
+
+	/// <summary>
+	/// Shows the unit's card picked or not.
+	/// </summary>
+	private void markCard(long serverid, bool picked)
+	{
+		Component card;
+		if(!cards.TryGetValue(serverid, out card)) {
+			return;
+		}
+		if(card is UnitItemStage) {
+			((UnitItemStage)card).setArrange(picked ? 1 : 0);
+		}
+		else {
+			((UnitItem)card).changeArrange(!picked);
+		}
+	}
+
+	/// <summary>
+	/// The battle point that the unit's card worked out (UnitCommonModel.calculateUnitStat).
+	/// </summary>
+	private int battlePointOf(long serverid)
+	{
+		Component card;
+		if(!cards.TryGetValue(serverid, out card)) {
+			return 0;
+		}
+		UnitCommonModel common = card is UnitItemStage ? ((UnitItemStage)card).common : ((UnitItem)card).common;
+		return common != null ? common.battlePoint : 0;
 	}
 
 	/// <summary>
@@ -247,6 +290,13 @@ public class TeamDialog : MonoBehaviour
 		case "teamsave":
 			if(currentTeamName.Equals("STAGE") && parentObj != null) {
 				parentObj.SendMessage("requestok_stagecheck", isMercenery, SendMessageOptions.DontRequireReceiver);
+			}
+			else if((currentTeamName.Equals("INFINITY") || currentTeamName.StartsWith("SPECIALDUNGEON")) && parentObj != null) {
+				// The daily dungeon enters its gate (and the gate's team choice goes on), the special
+				// dungeon its floor, with the saved team.
+				GameObject parent = parentObj;
+				close();
+				parent.SendMessage(currentTeamName.Equals("INFINITY") ? "joinButtonClicked" : "startDungeon", SendMessageOptions.DontRequireReceiver);
 			}
 			else {
 				close();

@@ -322,7 +322,7 @@ public class ToyLoginManager : MonoBehaviour, INPListener
 			StartCoroutine(downloadData());
 			break;
 		case "login":
-			ServerData.uid = result.Value<int>("uid");
+			ServerData.uid = result.Value<string>("uid");
 			ServerData.account = result.Value<string>("account");
 			ServerData.connectValue = result.Value<string>("connectvalue");
 			ServerData.playerName = result.Value<string>("playername");
@@ -349,6 +349,15 @@ public class ToyLoginManager : MonoBehaviour, INPListener
 			ServerData.playerExpTabel = new long[tab.Count];
 			for(int i = 0; i < tab.Count; i++) {
 				ServerData.playerExpTabel[i] = long.Parse(tab[i].ToString());
+			}
+			// The units' experience per grade and level, as the tutorial battle reads it from the same reply.
+			JArray unitTab = result.Value<JArray>("unitexptable");
+			ServerData.expTable = new long[unitTab.Count, unitTab[0].Value<JArray>().Count];
+			for(int i = 0; i < unitTab.Count; i++) {
+				JArray row = unitTab[i].Value<JArray>();
+				for(int j = 0; j < row.Count; j++) {
+					ServerData.expTable[i, j] = long.Parse(row[j].ToString());
+				}
 			}
 			JArray levels = result.Value<JArray>("transcendancelevel_list");
 			ServerData.UNITMAXLEVEL_ARRAY.Clear();

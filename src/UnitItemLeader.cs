@@ -4,7 +4,7 @@ using EVNEREN;
 
 /// <summary>
 /// One hero in the leader picker: picture, name, grade and level; a tap saves it as the account's
-/// leader with the costume it wears.
+/// leader with the look it shows (its costume, else its own model).
 /// </summary>
 public class UnitItemLeader : MonoBehaviour
 {
@@ -42,7 +42,7 @@ public class UnitItemLeader : MonoBehaviour
 		}
 		unitSprite.atlas = ServerData.changeStringToAtlas(newID);
 		unitSprite.spriteName = newSprite;
-		starSprite.spriteName = common.grade + "Star" + stat.maxGrade;
+		starSprite.spriteName = common.transcendance == 0 ? stat.maxGrade + "Star" + common.grade : "7Star" + common.transcendance;
 		nameLabel.text = ServerData.getUnitNameColor(common.grade) + stat.unitName;
 		levelLabel.text = "Lv." + common.level;
 	}
@@ -50,7 +50,6 @@ public class UnitItemLeader : MonoBehaviour
 	[Beebyte.Obfuscator.SkipRenameAttribute]
 	void clicked()
 	{
-		playerCostume costume = ServerData.getUseCostume(common.serverId);
-		parent.leaderSave(common.serverId, costume != null ? costume.costume_id : string.Empty);
+		parent.leaderSave(common.serverId, unitSprite.spriteName);
 	}
 }

@@ -42,7 +42,7 @@ public class UnitPreviewManager : MonoBehaviour
 		}
 		unitSprite.atlas = ServerData.changeStringToAtlas(spriteId);
 		unitSprite.spriteName = spriteName;
-		starSprite.spriteName = common.grade + "Star" + stat.maxGrade;
+		starSprite.spriteName = common.transcendance == 0 ? stat.maxGrade + "Star" + common.grade : "7Star" + common.transcendance;
 		nameLabel.text = ServerData.getUnitNameColor(common.grade) + stat.unitName;
 		levelLabel.text = "Lv." + common.level;
 		atkLabel.text = common.calculatedUnitAtk.ToString();

@@ -37,7 +37,7 @@ public class UnitTrainingItemButton : MonoBehaviour
 		UnitBaseStatModel stat = (UnitBaseStatModel)ServerData.unitidGrade2UnitBaseStatModelHash[common.unitId + common.grade];
 		unitSprite.atlas = ServerData.changeStringToAtlas(common.unitId);
 		unitSprite.spriteName = stat.prefabs;
-		starSprite.spriteName = common.grade + "Star" + stat.maxGrade;
+		starSprite.spriteName = common.transcendance == 0 ? stat.maxGrade + "Star" + common.grade : "7Star" + common.transcendance;
 		nameLabel.text = ServerData.getUnitNameColor(common.grade) + stat.unitName;
 		levelLabel.text = "Lv." + common.level;
 		string contents = token.Value<string>("contents");

@@ -119,16 +119,23 @@ public class UnitUpgradeDialog : MonoBehaviour
 		if(table == null || table.Length == 0) {
 			return 0;
 		}
-		return table[Mathf.Clamp(material.grade, 0, table.Length - 1)];
+		return table[Mathf.Clamp(material.grade - 1, 0, table.Length - 1)];
 	}
 
+	/// <summary>
+	/// Gold for the upgrade: each material costs the entry of its grade.
+	/// </summary>
 	private long upgradeGold()
 	{
 		long[] table = equipParent.unitParent.invenParent.goldTable;
 		if(table == null || table.Length == 0) {
 			return 0;
 		}
-		return table[Mathf.Clamp(equipParent.common.level, 0, table.Length - 1)] * selectItemList.Count;
+		long gold = 0;
+		foreach(UnitUpItemButton item in selectItemList) {
+			gold += table[Mathf.Clamp(item.getCommonModel().grade - 1, 0, table.Length - 1)];
+		}
+		return gold;
 	}
 
 	private void refreshLabels()

@@ -33,12 +33,19 @@ public class WorldMapDIalog : MonoBehaviour
 	}
 
 	/// <summary>
-	/// shortcutStageNum, when not 0, opens that stage's chapter and its information at once.
+	/// shortcutStageNum, when not 0, opens that stage's chapter and its information at once. Back from
+	/// a battle (STAGELOAD), the stage the result dialog chose (NEXTSTAGELOAD, nextStageNum) opens, or
+	/// the chapter it saved.
 	/// </summary>
 	public void init(InterfaceManager parent, int shortcutStageNum)
 	{
 		interfaceParent = parent;
 		isSwipe = true;
+		if(shortcutStageNum <= 0 && ServerData.NEXTSTAGELOAD) {
+			shortcutStageNum = ServerData.nextStageNum;
+		}
+		ServerData.STAGELOAD = false;
+		ServerData.NEXTSTAGELOAD = false;
 		if(shortcutStageNum > 0) {
 			IsDiffcultMode = shortcutStageNum >= HARD_OFFSET;
 			int stageNum = shortcutStageNum % HARD_OFFSET;
@@ -46,7 +53,8 @@ public class WorldMapDIalog : MonoBehaviour
 			openStage(stageNum);
 		}
 		else {
-			moveChapter(getOpenStage(false) / 100);
+			int savedChapter = PlayerPrefs.GetInt(ServerData.uid + "chapterNum");
+			moveChapter(savedChapter > 0 ? savedChapter : getOpenStage(false) / 100);
 		}
 	}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
@@ -77,8 +78,31 @@ public class TownSession : IDisposable {
 		return Program.Screen();
 	}
 
+	// The first T under the root object (the open dialog of that type), or null where there is none.
+	public T Open<T>(string root = "DialogPanel") where T : Component {
+		GameObject r = GameObject.Find(root);
+		return r == null ? null : r.GetComponentsInChildren<T>().FirstOrDefault();
+	}
+
+	// Every T under the root object.
+	public T[] All<T>(string root = "DialogPanel") where T : Component {
+		return GameObject.Find(root).GetComponentsInChildren<T>();
+	}
+
+	// The text of the label at path under c.
+	public string Text(Component c, string path) {
+		return c.transform.Find(path).GetComponent<UILabel>().text;
+	}
+
+	// A tap on c's object (the message its button sends), then the frames for the given seconds.
+	public void Send(Component c, string method, float seconds = 2f) {
+		c.SendMessage(method);
+		EngineHost.Run(seconds);
+	}
+
+	// The game's own way back to the town: the loading cover, then the town scene.
 	public void BackToTown() {
-		Program.Load("town");
+		EVNEREN.ServerData.SceneLoading(0f, "town");
 		EngineHost.Run(10f);
 	}
 

@@ -1,5 +1,6 @@
 // Stand-in for the game's server: the accessory and gear page (accessory): the bag, its tables, upgrading, evolving, trading, grinding, wearing, locking, selling.
 using System;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -107,7 +108,8 @@ namespace GameServer
 			r["maxexpansion"] = Rule(p)["maxinven"];
 			r["baseexpansion"] = Rule(p)["baseinven"];
 			r["maxexpansionpage"] = Rule(p)["maxpage"];
-			r["list"] = p.Accessories;
+			// With "type" (the enhancement dialogs): only that group, accessories (1 to 3) or gear (4 and up).
+			r["list"] = c.Str("type") == null ? p.Accessories : new JArray(p.Accessories.Where(a => a.Value<int>("type") > 3 == c.Num("type") > 3));
 			JObject exp = GradeLevelTable(p, (g, l) => ExpNeed(p, g, l));
 			JObject gold = GradeLevelTable(p, (g, l) => ByGrade(p, "upggold", g));
 			r["acceExpTable"] = exp;
@@ -128,11 +130,18 @@ namespace GameServer
 			foreach (string table in new string[] { "upgemnormaltable", "upgemelitetable", "upgemdiscipletable", "upgemmultitable", "acceupgemnormaltable", "acceupgemelitetable", "acceupgemdiscipletable" }) {
 				r[table] = gems;
 			}
+			// The upgrade stone and the evolve gems the player holds, keyed "0", "1", ...
 			JObject stones = new JObject();
-			JObject stone = new JObject();
-			stone["id"] = Rule(p)["stoneitem"];
-			stone["cnt"] = p.ItemCount(Rule(p).Value<string>("stoneitem"));
-			stones["0"] = stone;
+			JArray held = new JArray(Rule(p)["stoneitem"]);
+			held.Merge(Rule(p)["gemitems"]);
+			foreach (JToken id in held) {
+				if (p.ItemCount((string)id) > 0) {
+					JObject stone = new JObject();
+					stone["id"] = id;
+					stone["cnt"] = p.ItemCount((string)id);
+					stones[stones.Count.ToString()] = stone;
+				}
+			}
 			r["upgeminven"] = stones;
 			r["upgemacceexp"] = Rule(p)["stoneexp"];
 			return r;
@@ -202,14 +211,14 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// accessory.jsp gemevolve: the accessory serverid goes up a grade for one evolve gem (itemid).
+		/// accessory.jsp gemevolve: the accessory serverid goes up a grade for one evolve gem (itemid, one of gemitems).
 		/// </summary>
 		public static JObject GemEvolve(Call c)
 		{
 			Player p = c.P;
 			JObject acce = Find(p, c.Num("serverid"));
 			string gem = c.Str("itemid");
-			if (acce == null || gem != Rule(p).Value<string>("gemitem") || acce.Value<int>("grade") >= MaxGrade(p) || p.ItemCount(gem) < 1) {
+			if (acce == null || !Rule(p)["gemitems"].Values<string>().Contains(gem) || acce.Value<int>("grade") >= MaxGrade(p) || p.ItemCount(gem) < 1) {
 				return c.Notice("This accessory cannot evolve.");
 			}
 			p.GiveItem(gem, -1);
@@ -330,6 +339,10 @@ namespace GameServer
 				return c.Notice("There is no such accessory or hero.");
 			}
 			if (c.Str("command") == "equip") {
+				// Accessory slots 1 to 3 open with the hero's limit breaks (UnitCommonModel.isAccOpen1..3).
+				if (acce.Value<int>("type") <= 3 && unit.Value<int>("limit") < acce.Value<int>("type")) {
+					return c.Notice("This slot of the hero is locked.");
+				}
 				foreach (JObject worn in p.Accessories) {
 					if (worn.Value<long>("equip_id") == unit.Value<long>("id") && worn.Value<int>("type") == acce.Value<int>("type")) {
 						worn["equip_id"] = 0;

@@ -44,6 +44,7 @@ namespace GameServer
 			r["firsthero"] = c.P.State["heroid"];
 			r["playerexptable"] = c.P.Rules["playerexptable"];
 			r["transcendancelevel_list"] = c.P.Rules["transcendancelevel_list"];
+			r["unitexptable"] = Units.ExpTable(c.P);
 			return r;
 		}
 
@@ -106,7 +107,10 @@ namespace GameServer
 			r["accountExp"] = c.P.Get("exp");
 			r["accountExpMax"] = c.P.ExpMax();
 			r["leaderid"] = c.P.State["heroid"];
-			r["costume"] = c.P.State["costumeid"];
+			// A costume only when one is worn: the client shows any costume it is given.
+			if (!string.IsNullOrEmpty(c.P.State.Value<string>("costumeid"))) {
+				r["costume"] = c.P.State["costumeid"];
+			}
 			return r;
 		}
 	}

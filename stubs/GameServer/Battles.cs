@@ -36,23 +36,29 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// infinitytower.jsp join (InfinityBattleManager): the run starts at step 1 with the STAGE team,
-		/// for the gate's stamina.
+		/// infinitytower.jsp join (InfinityBattleManager): the run starts at step 1 with the INFINITY team,
+		/// for the gate's stamina and a ticket of the difficulty.
 		/// </summary>
 		public static JObject InfinityJoin(Call c)
 		{
 			Player p = c.P;
+			JArray tickets = (JArray)Dungeons.Daily(p)["tickets"];
+			int difficulty = (int)Math.Max(1, Math.Min(tickets.Count, c.Num("difficulty")));
+			if (tickets[difficulty - 1].Value<int>() < 1) {
+				return c.Notice("No ticket of this difficulty is left today.");
+			}
 			if (!p.Spend("stamina", p.Rules["infinity"].Value<long>("stamina"))) {
 				return c.Notice("Not enough stamina.");
 			}
+			tickets[difficulty - 1] = tickets[difficulty - 1].Value<int>() - 1;
 			JObject run = new JObject();
 			run["step"] = 1;
 			run["kills"] = 0;
 			p.State["infinity"] = run;
 			JObject r = c.WithBalances(c.Reply("join"));
-			r["myunitlist"] = p.TeamViews("STAGE");
+			r["myunitlist"] = p.TeamViews("INFINITY");
 			r["position"] = p.Rules["position"];
-			r["step"] = InfinityWave(p, 1);
+			r["enemyList"] = InfinityWave(p, 1);
 			r["buffid"] = InfinityBuff(p, 1);
 			return r;
 		}
@@ -72,10 +78,13 @@ namespace GameServer
 			run["kills"] = run.Value<int>("kills") + kills;
 			run["step"] = run.Value<int>("step") + 1;
 			JObject reward = new JObject();
-			reward["itemid"] = p.Rules["infinity"]["rewarditem"];
-			reward["count"] = (run.Value<int>("step") - 1) * p.Rules["infinity"].Value<int>("rewardperstep");
+			reward["type"] = "ITEM";
+			reward["content"] = p.Rules["infinity"]["rewarditem"];
+			reward["quantity"] = (run.Value<int>("step") - 1) * p.Rules["infinity"].Value<int>("rewardperstep");
+			reward["killcount"] = run["kills"];
 			JObject r = c.Reply("stepclear");
-			r["step"] = InfinityWave(p, run.Value<int>("step"));
+			r["step"] = run["step"];
+			r["enemyList"] = InfinityWave(p, run.Value<int>("step"));
 			r["buffid"] = InfinityBuff(p, run.Value<int>("step"));
 			r["killcount"] = run["kills"];
 			r["addkill"] = kills;
@@ -200,6 +209,8 @@ namespace GameServer
 			JArray list = (JArray)c.P.Rules["raids"].DeepClone();
 			foreach (JToken boss in list) {
 				boss["currenthp"] = Pvp.RaidHp(c.P, boss);
+				// The list names the boss by its stat key (unit id and grade), as PersonalRaidBossListItem looks it up.
+				boss["unitid"] = boss.Value<string>("unitid") + c.P.Rules["unitcatalog"][boss.Value<string>("unitid")]["grade"];
 			}
 			r["list"] = list;
 			return r;
@@ -220,6 +231,30 @@ namespace GameServer
 					r["command"] = c.Str("command");
 					r["result"] = "success";
 					r["currenthp"] = Pvp.RaidHp(p, boss);
+					r["grade"] = p.Rules["unitcatalog"][boss.Value<string>("unitid")]["grade"];
+					// The player's own card while the player has no ranking on this boss yet (no "myinfo").
+					r["myleaderid"] = p.State["heroid"];
+					r["mylevel"] = p.State["level"];
+					r["myname"] = p.State["playername"];
+					// The boss's damage ranking: the player, once the player's fights have hurt it.
+					JArray list = new JArray();
+					long damage = Pvp.RaidDamage(p, boss);
+					if (damage > 0) {
+						JObject me = new JObject();
+						me["uid"] = p.State["uid"].ToString();
+						me["name"] = p.State["playername"];
+						me["guild"] = p.State["guild"];
+						me["leaderid"] = p.State["heroid"];
+						me["costume"] = p.State["costumeid"];
+						me["level"] = p.State["level"];
+						me["ranking"] = 1;
+						me["score"] = damage;
+						list.Add(me);
+						JObject mine = (JObject)me.DeepClone();
+						mine["per"] = 100;
+						r["myinfo"] = mine;
+					}
+					r["list"] = list;
 					r["raidticket"] = p.State["raidticket"];
 					r["MAXTICKET"] = p.Rules["raidmaxticket"];
 					r["gentime"] = p.Rules["staminagentime"];

@@ -272,6 +272,14 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// A hero as the special summon's lists name it: the stat key, unitid and catalog grade.
+		/// </summary>
+		private static string HeroKey(Player p, string unitid)
+		{
+			return unitid + p.Rules["unitcatalog"][unitid].Value<int>("grade");
+		}
+
+		/// <summary>
 		/// The special summon's state: the chosen hero, the board of cards and today's draws.
 		/// </summary>
 		private static JObject Board(Player p)
@@ -302,7 +310,11 @@ namespace GameServer
 			JObject state = Board(p);
 			JObject r = c.Reply("specialsummonload");
 			r["isselhero"] = state.Value<string>("selhero").Length > 0;
-			r["selherolist"] = rule["heroes"];
+			JArray heroes = new JArray();
+			foreach (JToken hero in (JArray)rule["heroes"]) {
+				heroes.Add(HeroKey(p, hero.Value<string>()));
+			}
+			r["selherolist"] = heroes;
 			r["myselhero"] = state["selhero"];
 			r["summonlist"] = state["board"];
 			r["todaycount"] = state["todaycount"];
@@ -327,7 +339,7 @@ namespace GameServer
 			JToken rule = p.Rules["specialsummon"];
 			bool listed = false;
 			foreach (JToken hero in (JArray)rule["heroes"]) {
-				listed |= hero.Value<string>() == c.Str("selhero");
+				listed |= HeroKey(p, hero.Value<string>()) == c.Str("selhero");
 			}
 			JObject state = Board(p);
 			JObject r = c.Reply("specialselect");
@@ -340,6 +352,7 @@ namespace GameServer
 			JObject top = new JObject();
 			top["itemid"] = c.Str("selhero");
 			top["maintype"] = "unit";
+			top["itemtype"] = "UNIT";
 			top["count"] = 1;
 			board.Add(top);
 			foreach (JToken card in (JArray)rule["board"]) {
@@ -391,8 +404,11 @@ namespace GameServer
 			got["maintype"] = card["maintype"];
 			got["count"] = card["count"];
 			if (card.Value<string>("maintype") == "unit") {
-				JObject unit = p.GiveUnit(card.Value<string>("itemid"), p.Rules["unitcatalog"][card.Value<string>("itemid")].Value<int>("grade"));
-				got["rid"] = unit.Value<string>("unitid") + unit.Value<string>("grade");
+				string key = card.Value<string>("itemid");
+				string unitid = key.Substring(0, key.Length - 1);
+				JObject unit = p.GiveUnit(unitid, p.Rules["unitcatalog"][unitid].Value<int>("grade"));
+				// SpecialSummonResult reads the stat key (unitid and grade) with the grade after it.
+				got["rid"] = key + unit.Value<string>("grade");
 			} else {
 				p.GiveReward(card.Value<string>("itemid"), card.Value<long>("count"));
 				got["rid"] = card["itemid"];
@@ -552,9 +568,11 @@ namespace GameServer
 			if (recipe == null || count < 1 || count > p.Rules.Value<int>("maxproductnum")) {
 				return c.Notice("This cannot be made.");
 			}
-			for (int i = 1; i <= 4; i++) {
-				string stuff = recipe.Value<string>("materialitemid" + i);
-				if (!string.IsNullOrEmpty(stuff) && p.ItemCount(stuff) < recipe.Value<int>("materialamount" + i) * count) {
+			// Materials 1 to 4, then the unique material.
+			string[] slots = { "materialitemid1", "materialitemid2", "materialitemid3", "materialitemid4", "uniquematerialitemid1" };
+			foreach (string slot in slots) {
+				string stuff = recipe.Value<string>(slot);
+				if (!string.IsNullOrEmpty(stuff) && p.ItemCount(stuff) < recipe.Value<int>(slot.Replace("itemid", "amount")) * count) {
 					return c.Notice("Not enough materials.");
 				}
 			}
@@ -562,10 +580,10 @@ namespace GameServer
 			if (!p.Spend(pay, recipe.Value<long>("cost") * count)) {
 				return c.Notice("Not enough " + pay + ".");
 			}
-			for (int i = 1; i <= 4; i++) {
-				string stuff = recipe.Value<string>("materialitemid" + i);
+			foreach (string slot in slots) {
+				string stuff = recipe.Value<string>(slot);
 				if (!string.IsNullOrEmpty(stuff)) {
-					p.GiveItem(stuff, -recipe.Value<int>("materialamount" + i) * count);
+					p.GiveItem(stuff, -recipe.Value<int>(slot.Replace("itemid", "amount")) * count);
 				}
 			}
 			JArray made = new JArray();

@@ -64,7 +64,7 @@ namespace GameServer
 		/// <summary>
 		/// The daily dungeon's tickets of today, one count per difficulty.
 		/// </summary>
-		private static JObject Daily(Player p)
+		internal static JObject Daily(Player p)
 		{
 			string today = DateTime.Now.ToString("yyyy-MM-dd");
 			JObject state = p.State["daily"] as JObject;
@@ -184,7 +184,13 @@ namespace GameServer
 			data["topfloor"] = ((JObject)dungeon["floordata"]).Count;
 			data["desc"] = dungeon["desc"];
 			data["monsters"] = dungeon["monsters"];
-			data["floordata"] = dungeon["floordata"];
+			JObject floors = (JObject)dungeon["floordata"].DeepClone();
+			foreach (JProperty floor in floors.Properties()) {
+				// The recommended unit by its stat key (unit id and grade), as the dialog looks it up.
+				string unit = floor.Value.Value<string>("recommend");
+				floor.Value["recommend"] = unit + p.Rules["unitcatalog"][unit]["grade"];
+			}
+			data["floordata"] = floors;
 			data["rewards"] = dungeon["rewards"];
 			JObject players = new JObject();
 			foreach (JProperty floor in ((JObject)dungeon["floordata"]).Properties()) {
@@ -241,6 +247,75 @@ namespace GameServer
 			r["ticket"] = floor["ticket"];
 			r["buycount"] = floor["count"];
 			return r;
+		}
+
+		/// <summary>
+		/// specialdungeon.jsp join (SpecialDungeonBattleManager): a floor that is open (the first, or the one after a
+		/// cleared floor) is entered with a ticket and one of the entries bought; the reply gives the team of the
+		/// dungeon, the formation, the floor's enemies and its time limit.
+		/// </summary>
+		public static JObject SpecialJoin(Call c)
+		{
+			Player p = c.P;
+			JToken dungeon = SpecialDungeon(p, c.Num("dungeonid"));
+			string floorName = c.Num("floor").ToString();
+			if (dungeon == null || dungeon["floordata"][floorName] == null) {
+				return c.Notice("There is no such floor.");
+			}
+			if (c.Num("floor") > 1 && SpecialFloor(p, dungeon, (c.Num("floor") - 1).ToString()).Value<int>("isclear") != 1) {
+				return c.Notice("This floor is not open yet.");
+			}
+			JObject floor = SpecialFloor(p, dungeon, floorName);
+			if (floor.Value<int>("ticket") < 1 || floor.Value<int>("count") <= floor.Value<int>("clear")) {
+				return c.Notice("No entry to this floor is left.");
+			}
+			floor["ticket"] = floor.Value<int>("ticket") - 1;
+			floor["clear"] = floor.Value<int>("clear") + 1;
+			p.State["specialfight"] = dungeon["id"] + "-" + floorName;
+			JObject r = c.Reply("join");
+			r["myunitlist"] = p.TeamViews("SPECIALDUNGEON" + dungeon["id"]);
+			r["position"] = p.Rules["position"];
+			r["enemyList"] = dungeon["monsters"][floorName];
+			r["timelimit"] = dungeon["timelimit"] ?? 180;
+			return r;
+		}
+
+		/// <summary>
+		/// specialdungeon.jsp clear: the floor entered is won: it counts as cleared (the next floor opens) and its
+		/// rewards are given.
+		/// </summary>
+		public static JObject SpecialClear(Call c)
+		{
+			Player p = c.P;
+			JToken dungeon = SpecialDungeon(p, c.Num("dungeonid"));
+			string floorName = c.Num("floor").ToString();
+			if (dungeon == null || p.State.Value<string>("specialfight") != dungeon["id"] + "-" + floorName) {
+				return c.Notice("No fight on this floor was started.");
+			}
+			p.State.Remove("specialfight");
+			SpecialFloor(p, dungeon, floorName)["isclear"] = 1;
+			JArray rewards = new JArray();
+			foreach (JToken reward in (JArray)dungeon["rewards"][floorName]) {
+				p.GiveReward(reward.Value<string>("itemid"), reward.Value<long>("count"));
+				JObject item = new JObject();
+				item["id"] = reward["itemid"];
+				item["cnt"] = reward["count"].ToString();
+				rewards.Add(item);
+			}
+			JObject r = c.WithBalances(c.Reply("clear"));
+			r["rewardList"] = rewards;
+			r["newrecipe"] = 0;
+			r["istopfloor"] = c.Num("floor") == ((JObject)dungeon["floordata"]).Count ? 1 : 0;
+			return r;
+		}
+
+		/// <summary>
+		/// specialdungeon.jsp fail: the floor entered is lost; its entry stays spent.
+		/// </summary>
+		public static JObject SpecialFail(Call c)
+		{
+			c.P.State.Remove("specialfight");
+			return c.Reply("fail");
 		}
 
 		private static JObject RuinsState(Player p)

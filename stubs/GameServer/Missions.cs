@@ -123,6 +123,13 @@ namespace GameServer
 			GiveRewards(p, entry);
 			JObject r = c.WithBalances(c.Reply("reward"));
 			r["missiontype"] = entry["missiontype"];
+			JArray toast = new JArray();
+			for (int i = 1; i <= 3; i++) {
+				if (entry["reward" + i] != null) {
+					toast.Add(Toast(entry.Value<string>("reward" + i), entry.Value<long>("rewardcount" + i)));
+				}
+			}
+			r["toastreward"] = toast;
 			return r;
 		}
 
@@ -173,7 +180,7 @@ namespace GameServer
 
 		/// <summary>
 		/// familymission.jsp load (FamilyMissionManager): the family missions; "rewardN" takes a
-		/// finished mission's reward, "rewardS" the special hero of that many missions done.
+		/// finished mission's reward, "rewardS" the special hero of a finished grade (its poster).
 		/// </summary>
 		public static JObject FamilyMission(Call c)
 		{
@@ -187,7 +194,10 @@ namespace GameServer
 				GiveRewards(p, entry);
 			}
 			long count = Taken(p, "familymissions").Count;
-			if (c.Req["rewardS"] != null && !TakeSpecial(p, "familyspecial", c.Num("rewardS"), count)) {
+			// A special (its "condition" is the grade's poster, 1 to 3) comes once every mission of
+			// its grade is taken; all missions here are of grade 1.
+			long gradesDone = count >= ((JArray)p.Rules["familymissions"]).Count ? 1 : 0;
+			if (c.Req["rewardS"] != null && !TakeSpecial(p, "familyspecial", c.Num("rewardS"), gradesDone)) {
 				return c.Notice("This reward cannot be taken yet.");
 			}
 			JArray list = new JArray();
@@ -199,7 +209,7 @@ namespace GameServer
 			r["count"] = count;
 			r["missionGrade"] = 1;
 			r["missionList"] = list;
-			r["specialRewardList"] = Specials(p, "familyspecial", count);
+			r["specialRewardList"] = Specials(p, "familyspecial", gradesDone);
 			r["time"] = (DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds;
 			r["isQuestLock"] = false;
 			r["lockGrade"] = 0;
@@ -447,7 +457,7 @@ namespace GameServer
 
 		/// <summary>
 		/// unit.jsp encyclopediaload ("unittype"): the rules' encyclopedia with the heroes the player
-		/// has, the count per region and the stories with their rewards.
+		/// has, the number of sections per region and the stories with their rewards.
 		/// </summary>
 		public static JObject EncyclopediaLoad(Call c)
 		{
@@ -466,9 +476,9 @@ namespace GameServer
 				view["getunit"] = owned ? 1 : 0;
 				view["newunit"] = 0;
 				list.Add(view);
-				if (owned) {
-					r[entry.Value<string>("region")] = r.Value<int>(entry.Value<string>("region")) + 1;
-				}
+				// Each region's count is the number of its sections (titleNum 1 to count) that the client lists.
+				string region = entry.Value<string>("region");
+				r[region] = System.Math.Max(r.Value<int>(region), entry.Value<int>("titleNum"));
 			}
 			r["list"] = list;
 			r["newapostle"] = 0;

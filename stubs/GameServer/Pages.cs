@@ -291,6 +291,9 @@ namespace GameServer
 			{ "specialdungeon/specialopencheck", Dungeons.SpecialOpenCheck },
 			{ "specialdungeon/loadinfo", Dungeons.SpecialLoadInfo },
 			{ "specialdungeon/buyticket", Dungeons.SpecialBuyTicket },
+			{ "specialdungeon/join", Dungeons.SpecialJoin },
+			{ "specialdungeon/clear", Dungeons.SpecialClear },
+			{ "specialdungeon/fail", Dungeons.SpecialFail },
 			{ "ruins/load", Dungeons.RuinsLoad },
 			{ "unit/ruinsSelectLoad", Dungeons.RuinsSelectLoad },
 

@@ -102,6 +102,9 @@ namespace GameServer
 				}
 				refresh--;
 			}
+			if (p.Get(kind + "ticket") < 1) {
+				return c.Notice("No arena ticket is left.");
+			}
 			p.State[kind + "refresh"] = refresh;
 			JToken rival = NextRival(p, kind + "next");
 			JObject match = new JObject();
@@ -191,6 +194,7 @@ namespace GameServer
 			if (!p.Spend(match.Value<string>("kind") + "ticket", 1)) {
 				return c.Notice("No arena ticket is left.");
 			}
+			match["paid"] = true;
 			return c.Reply("useticket");
 		}
 
@@ -208,6 +212,10 @@ namespace GameServer
 			}
 			p.State.Remove("pvpmatch");
 			string kind = match.Value<string>("kind");
+			// A fight started without a rematch ticket (PvpStartDialog.startClicked) takes its ticket now.
+			if (match["paid"] == null) {
+				p.Spend(kind + "ticket", 1);
+			}
 			JToken rule = p.Rules["pvp"];
 			long coin = rule.Value<long>(win ? "wincoin" : "losecoin");
 			p.State[kind + "score"] = Math.Max(0, p.Get(kind + "score") + (win ? rule.Value<long>("winscore") : -rule.Value<long>("losescore")));
@@ -241,6 +249,11 @@ namespace GameServer
 		public static long RaidHp(Player p, JToken boss)
 		{
 			return RaidState(p, boss).Value<long>("hp");
+		}
+
+		public static long RaidDamage(Player p, JToken boss)
+		{
+			return RaidState(p, boss).Value<long>("damage");
 		}
 
 		private static JToken Boss(Call c)

@@ -28,7 +28,7 @@ namespace GameServer
 			return Rule(p).Value<long>(key) * grade * (Math.Max(0, index) + 1);
 		}
 
-		private static long MaxRunes(Player p)
+		public static long MaxRunes(Player p)
 		{
 			return p.State.Value<long?>("maxrune") ?? Rule(p).Value<long>("maxrune");
 		}

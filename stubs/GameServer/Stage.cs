@@ -139,12 +139,12 @@ namespace GameServer
 			r["unitlist"] = rule["enemies"];
 			r["itemlist"] = items;
 			r["runelist"] = runes;
-			r["maxUnitCount"] = p.Rules["units"]["maxUnitCount"];
+			r["maxUnitCount"] = Units.MaxUnits(p);
 			r["currentUnitCount"] = p.Units.Count;
-			r["currentMaxSlot"] = p.Team("STAGE").Count;
-			r["currentAcceCount"] = 0;
+			r["currentMaxSlot"] = Accessory.MaxInven(p);
+			r["currentAcceCount"] = p.Accessories.Count;
 			r["currentRuneCount"] = p.Runes.Count;
-			r["currentRuneMaxCount"] = p.Rules["units"]["maxUnitCount"];
+			r["currentRuneMaxCount"] = Runes.MaxRunes(p);
 			r["currentChapter"] = chapter;
 			r["currentClearCount"] = ChapterClears(p, chapter);
 			r["chapterClearCount"] = chapterRule == null ? 1 : chapterRule.Value<int>("clearcount");
@@ -200,8 +200,7 @@ namespace GameServer
 			p.Add("gold", rule.Value<long>("gold"));
 			p.GiveExp(rule.Value<long>("exp"));
 			foreach (JToken id in p.Team("STAGE")) {
-				JObject unit = p.Unit(id.Value<long>());
-				unit["exp"] = unit.Value<long>("exp") + rule.Value<long>("unitexp");
+				Units.GiveUnitExp(p, p.Unit(id.Value<long>()), rule.Value<long>("unitexp"));
 			}
 			JArray drops = new JArray();
 			foreach (JToken drop in (JArray)rule["drops"]) {
@@ -215,7 +214,9 @@ namespace GameServer
 				} else {
 					p.GiveReward(id, 1);
 				}
-				drops.Add(id);
+				// A dropped unit is named by its stat key (unit id and grade), as the result dialogs split it.
+				JToken unit = p.Rules["unitcatalog"][id];
+				drops.Add(unit != null ? id + unit["grade"] : id);
 			}
 			return drops;
 		}
@@ -332,7 +333,9 @@ namespace GameServer
 			}
 			r["reserveItemList"] = reserve;
 			r["dropAccName"] = rule["dropAccName"] ?? string.Empty;
-			r["bossPopup"] = rule["bossPopup"];
+			if (rule["bossPopup"] != null) {
+				r["bossPopup"] = rule["bossPopup"];
+			}
 			r["starcondition"] = p.Rules["starcondition"];
 			return r;
 		}

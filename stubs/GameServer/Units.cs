@@ -41,8 +41,8 @@ namespace GameServer
 
 		private static long SellGold(Player p, JObject unit)
 		{
-			JToken rule = p.Rules["unitcatalog"][unit.Value<string>("unitid")];
-			return rule == null ? 0 : rule.Value<long>("sellgold") * unit.Value<long>("grade");
+			// The price the client shows: sellgoldtable of the hero's grade (UnitSellConfirmManager).
+			return GradeTable(p, "sellgoldtable", unit.Value<int>("grade"));
 		}
 
 		/// <summary>
@@ -91,7 +91,8 @@ namespace GameServer
 			if (unit == null) {
 				return c.Notice("There is no such hero.");
 			}
-			c.P.State["heroid"] = unit["unitid"];
+			// The leader is named by its stat key (unit id and grade), as the client looks it up.
+			c.P.State["heroid"] = unit.Value<string>("unitid") + unit.Value<int>("grade");
 			c.P.State["costumeid"] = c.Str("costume_id") ?? string.Empty;
 			JObject r = c.Reply("leaderSave");
 			r["leaderid"] = c.P.State["heroid"];
@@ -129,6 +130,31 @@ namespace GameServer
 				unit["exp"] = unit.Value<long>("exp") - p.Rules.Value<long>("unitexpneed") * unit.Value<int>("level");
 				unit["level"] = unit.Value<int>("level") + 1;
 			}
+		}
+
+		/// <summary>
+		/// The experience a unit needs at each level, one row per grade (the same rule as GiveUnitExp),
+		/// every row as long as the highest level.
+		/// </summary>
+		public static JArray ExpTable(Player p)
+		{
+			JArray maxLevels = (JArray)p.Rules["unitmaxlevel"];
+			int top = 0;
+			foreach (JToken level in maxLevels) {
+				top = System.Math.Max(top, level.Value<int>());
+			}
+			foreach (JToken level in (JArray)p.Rules["transcendancelevel_list"]) {
+				top = System.Math.Max(top, level.Value<int>());
+			}
+			JArray table = new JArray();
+			for (int grade = 1; grade <= maxLevels.Count; grade++) {
+				JArray row = new JArray();
+				for (int level = 0; level <= top; level++) {
+					row.Add(p.Rules.Value<long>("unitexpneed") * level);
+				}
+				table.Add(row);
+			}
+			return table;
 		}
 
 		private static long GradeTable(Player p, string table, int grade)

@@ -450,6 +450,12 @@ namespace UnityEngine {
 			Time.time = Time.realtimeSinceStartup = (float)clock;
 			Time.frameCount++;
 			scaledTime = (float)scaledClock;
+			// What the host's taps between frames destroyed goes before this frame starts it, as the tap's own frame ends first.
+			while (pendingDestroy.Count > 0) {
+				Object o = pendingDestroy[0];
+				pendingDestroy.RemoveAt(0);
+				DestroyNow(o);
+			}
 
 			for (int pass = 0; pass < 10; pass++) {
 				bool any = false;

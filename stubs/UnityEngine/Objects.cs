@@ -33,6 +33,7 @@ namespace UnityEngine {
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static Object Instantiate(Object original) { return Engine.Clone(original, null); }
+		public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 			Object copy = Engine.Clone(original, null);
 			Transform t = Engine.TransformOf(copy);
@@ -125,6 +126,8 @@ namespace UnityEngine {
 				if (!includeInactive && !go.activeInHierarchy) continue;
 				foreach (Component c in go.components) if (!c.destroyed && type.IsInstanceOfType(c)) found.Add(c);
 			}
+			Component made = found.Count == 0 && placeholder ? Engine.MakeOnDemand(this, type) : null;
+			if (made != null) found.Add(made);
 			return found.ToArray();
 		}
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }

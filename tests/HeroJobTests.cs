@@ -1,0 +1,371 @@
+using System.Collections.Generic;
+using EVNEREN;
+using UnityEngine;
+using Xunit;
+
+// The heroes' jobs from the town: the hero list and a hero's dialog with its pages, the team, the encyclopedia, the
+// costumes, the leader and the training camp, each tapped as the Player taps them against the game server stand-in.
+// The seeded player has four heroes (by grade: L003, C0003, C0004 in the stage team, and C0006 free).
+static class Heroes {
+	public const string List = "DialogPanel/InvenHeroDialog(Clone)";
+	public const string Cards = List + "/ViewDrag/TeamUnitAddDrag(Clone)/Panel/";
+	public const string Dialog = "DialogPanel/UnitDialog(Clone)";
+	public const string Growth = Dialog + "/AddPanel/EquipPanel(Clone)";
+
+	public static string Label(string path) {
+		GameObject go = GameObject.Find(path);
+		Assert.True(go != null, "no active object at " + path);
+		return go.GetComponent<UILabel>().text;
+	}
+
+	public static void OpenList(TownSession session) {
+		session.BackToTown();
+		session.Tap("InterfacePanel/Interface", "heroClicked", null, 3f);
+	}
+
+	// Opens the dialog of the card at index (the list sorts by grade: 0 is L003, 3 is C0006).
+	public static UnitDialog OpenHero(TownSession session, int index) {
+		OpenList(session);
+		session.Tap(Cards + index.ToString("000") + "InvenUnitItemButton", "clicked", null, 3f);
+		return GameObject.Find(Dialog).GetComponent<UnitDialog>();
+	}
+}
+
+[Collection("Engine")]
+public class HeroJobTests : IClassFixture<TownSession> {
+	readonly TownSession session;
+
+	public HeroJobTests(TownSession session) {
+		this.session = session;
+	}
+
+	[Fact]
+	public void HeroListShowsTheHeroesAndACardOpensItsDialogWithTheModelsStats() {
+		Heroes.OpenList(session);
+		Assert.Equal("[5ab4ff]Knight Captain", Heroes.Label(Heroes.Cards + "000InvenUnitItemButton/Label/Name"));
+		Assert.Equal("Lv.5", Heroes.Label(Heroes.Cards + "003InvenUnitItemButton/Label/Level_Value"));
+
+		session.Tap(Heroes.Cards + "000InvenUnitItemButton", "clicked", null, 3f);
+		UnitDialog dialog = GameObject.Find(Heroes.Dialog).GetComponent<UnitDialog>();
+		Assert.Equal("L003", dialog.common.unitId);
+		Assert.StartsWith("[5ab4ff]Lv.12", Heroes.Label(Heroes.Dialog + "/unitHeroPanel/heroInfo/labelPanel/nameLabel"));
+		// The info page shows what UnitCommonModel works out from the hero's row of the stat table and its equipment.
+		UnitCommonModel model = new UnitCommonModel();
+		model.setUnitInfo(dialog.common.token);
+		model.calculateUnitStat(dialog.stat, new AttackModelManager("L0033", null));
+		Assert.True(model.calculatedUnitAtk > dialog.stat.baseAtk);
+		string info = Heroes.Dialog + "/AddPanel/unitEquipItemPanel(Clone)/addPanel/basicInfoPanel(Clone)/";
+		Assert.Equal(model.calculatedUnitAtk.ToString(), Heroes.Label(info + "AtkLabel"));
+		Assert.Equal(model.calculatedUnitMaxHp.ToString(), Heroes.Label(info + "HpLabel"));
+		Assert.Equal(model.calculatedUnitPDef.ToString(), Heroes.Label(info + "PDefLabel"));
+		Assert.Equal(model.calculatedUnitMDef.ToString(), Heroes.Label(info + "MDefLabel"));
+	}
+
+	[Fact]
+	public void GrowthPageLevelsTheAttackGearForItsPriceAndTheAttackRisesByTheGearsBonus() {
+		UnitDialog dialog = Heroes.OpenHero(session, 0);
+		session.Tap(Heroes.Dialog, "equipClicked", null, 1f);
+		string gear = Heroes.Growth + "/ItemPanel/equipItem1";
+		UnitStatUpModel before = dialog.common.statupAtkModel;
+		int level = before.level;
+		int price = before.getLevelUpPrice();
+		float bonus = before.getOptionValue1();
+		int atk = dialog.common.calculatedUnitAtk;
+		long gold = ServerData.gold;
+		Assert.Equal(ServerData.getNumberFormatComma(price), Heroes.Label(gear + "/GoldPanel/goldLabel"));
+
+		// A short tap on the level-up button: press, release.
+		session.Tap(gear, "levelupClicked");
+		session.Tap(gear, "levelup");
+		session.Tap(gear, "release", null, 2f);
+
+		Assert.Equal(gold - price, ServerData.gold);
+		Assert.Equal("Lv." + (level + 1), Heroes.Label(gear + "/ItemPanel/levelLabel"));
+		UnitStatUpModel after = dialog.common.statupAtkModel;
+		Assert.Equal(level + 1, after.level);
+		Assert.Equal(atk + (int)after.getOptionValue1() - (int)bonus, dialog.common.calculatedUnitAtk);
+	}
+
+	[Fact]
+	public void GrowthPageSubDialogsShowTheHeroTheyAreOpenedFor() {
+		foreach (string button in new[] { "evolveClicked", "limitClicked", "tradeClicked", "transcendanceClicked" }) {
+			UnitDialog dialog = Heroes.OpenHero(session, 0);
+			session.Tap(Heroes.Dialog, "equipClicked", null, 1f);
+			session.Tap(Heroes.Growth, button, null, 1f);
+			string screen = session.Screen();
+			Assert.Contains("Knight Captain", screen);
+			switch (button) {
+			case "evolveClicked":
+				// The evolve price of the hero's grade from the list's table.
+				UnitEvolveDialog evolve = GameObject.Find(Heroes.Growth + "/AddPanel/UnitEvolveDialog(Clone)").GetComponent<UnitEvolveDialog>();
+				Assert.Same(dialog.common, evolve.equipParent.common);
+				Assert.Contains("[label \"" + ServerData.getNumberFormatComma(dialog.invenParent.evolveGoldTable[3]) + "\"]", screen);
+				break;
+			case "limitClicked":
+				Assert.True(GameObject.Find(Heroes.Growth + "/AddPanel/UnitLimitDialog(Clone)") != null, screen);
+				break;
+			case "tradeClicked":
+				Assert.True(GameObject.Find(Heroes.Growth + "/AddPanel/UnitTradeDialog(Clone)") != null, screen);
+				break;
+			default:
+				Assert.True(GameObject.Find(Heroes.Growth + "/AddPanel/UnitTranscendanceDialog(Clone)") != null, screen);
+				break;
+			}
+		}
+	}
+
+	[Fact]
+	public void SlotExpansionShowsTheSlotsAndBuysFiveForRubies() {
+		Heroes.OpenList(session);
+		string count = Heroes.Label(Heroes.List + "/LabelPanel/countLabel");
+		int max = int.Parse(count.Substring(count.IndexOf('/') + 1).Trim());
+		long cash = ServerData.cash;
+		session.Tap(Heroes.List, "invenadd", null, 1f);
+		string popup = "PopUp/slotExpansionPopup(Clone)";
+		Assert.Equal(max.ToString(), Heroes.Label(popup + "/SlotPlusPaenl/LabelPanel/basicCostLabel"));
+		Assert.Equal((max + 5).ToString(), Heroes.Label(popup + "/SlotPlusPaenl/LabelPanel/afterCostLabel"));
+
+		session.Tap(popup, "ok", null, 2f);
+		Assert.Equal(cash - 50, ServerData.cash);
+		Assert.EndsWith("/" + (max + 5), Heroes.Label(Heroes.List + "/LabelPanel/countLabel"));
+	}
+
+	// The team's power is the sum of its heroes' battle points (UnitCommonModel.calculateUnitStat).
+	static int TeamPower(TeamDialog team) {
+		int power = 0;
+		foreach (UnitItemStage card in GameObject.Find("TeamDialogPanel/TeamDialog(Clone)/UnitPanel/Grid").GetComponentsInChildren<UnitItemStage>())
+			foreach (Newtonsoft.Json.Linq.JToken member in team.teamUnitList)
+				if (member.Value<long>("serverid") == card.common.serverId)
+					power += card.common.battlePoint;
+		return power;
+	}
+
+	[Fact]
+	public void TeamDialogShowsTheTeamsPowerAndSavesAChangedTeam() {
+		Heroes.OpenList(session);
+		session.Tap(Heroes.List, "showTeamClicked", null, 3f);
+		string path = "TeamDialogPanel/TeamDialog(Clone)";
+		TeamDialog team = GameObject.Find(path).GetComponent<TeamDialog>();
+		Assert.Equal(3, team.teamUnitList.Count);
+		Assert.Equal("3/5", Heroes.Label(path + "/CountLabel"));
+		Assert.True(TeamPower(team) > 0);
+		Assert.Equal(ServerData.getNumberFormatComma(TeamPower(team)), Heroes.Label(path + "/AttackScoreLabel"));
+
+		// Out goes C0003 (card 1), in comes C0006 (card 3); the cards show it and the power follows.
+		session.Tap(path + "/UnitPanel/Grid/001UnitItemStage(Clone)", "clicked");
+		session.Tap(path + "/UnitPanel/Grid/003UnitItemStage(Clone)", "clicked");
+		Assert.Null(GameObject.Find(path + "/UnitPanel/Grid/001UnitItemStage(Clone)/SelectSprite"));
+		Assert.NotNull(GameObject.Find(path + "/UnitPanel/Grid/003UnitItemStage(Clone)/SelectSprite"));
+		Assert.Equal(ServerData.getNumberFormatComma(TeamPower(team)), Heroes.Label(path + "/AttackScoreLabel"));
+		// Tapping a picked card again drops it.
+		session.Tap(path + "/UnitPanel/Grid/003UnitItemStage(Clone)", "clicked");
+		Assert.Equal("2/5", Heroes.Label(path + "/CountLabel"));
+		session.Tap(path + "/UnitPanel/Grid/003UnitItemStage(Clone)", "clicked");
+		session.Tap(path, "ok", null, 2f);
+		Assert.Null(GameObject.Find(path));
+
+		// The server kept it: the team loads again with C0006 and without C0003.
+		Heroes.OpenList(session);
+		session.Tap(Heroes.List, "showTeamClicked", null, 3f);
+		team = GameObject.Find(path).GetComponent<TeamDialog>();
+		var ids = new List<string>();
+		foreach (Newtonsoft.Json.Linq.JToken member in team.teamUnitList)
+			ids.Add(member.Value<string>("unitid"));
+		Assert.Contains("C0006", ids);
+		Assert.DoesNotContain("C0003", ids);
+		session.Tap(path, "close", null, 1f);
+	}
+
+	[Fact]
+	public void EncyclopediaListsARegionsHeroesAndShowsAHerosStatsAtLevelThirty() {
+		session.BackToTown();
+		session.Tap("InterfacePanel/Interface", "encyclopediaClicked", null, 3f);
+		session.Tap("DialogPanel/encyclopediaMenuDialog(Clone)", "normalClicked", null, 3f);
+		string dialog = "DialogPanel/EncyclopediaDialog(Clone)";
+		session.Tap(dialog, "eastern", null, 1f);
+		// The eastern region holds Shield Bearer and Archer, both owned.
+		Assert.Equal("2 / 2", Heroes.Label(dialog + "/labelPanel/unitCountLabel"));
+
+		session.Tap(dialog + "/gridPanel/Grid/EncyclopediaUnitItemButton(Clone)", "clicked", null, 3f);
+		string unit = "DialogPanel/EncyclopediaUnitDialog(Clone)";
+		Assert.Contains("Shield Bearer", Heroes.Label(unit + "/unitHeroPanel/heroInfo/labelPanel/nameLabel"));
+		UnitBaseStatModel stat = (UnitBaseStatModel)ServerData.unitidGrade2UnitBaseStatModelHash["C00032"];
+		UnitCommonModel model = new UnitCommonModel();
+		model.setEnemyInfo("C0003", "2", 30);
+		model.calculateUnitStat(stat, new AttackModelManager("C00032", null));
+		Assert.Equal(stat.baseAtk + Mathf.RoundToInt(stat.incAtk * 29), model.calculatedUnitAtk);
+		string panel = unit + "/AddPanel/EncyclopediaEquipPanel(Clone)/";
+		Assert.Equal(model.calculatedUnitAtk.ToString(), Heroes.Label(panel + "AtkLabel"));
+		Assert.Equal(model.calculatedUnitMaxHp.ToString(), Heroes.Label(panel + "HpLabel"));
+	}
+
+	[Fact]
+	public void EpisodeStoryPlaysItsCutSceneAndPaysItsRewardOnce() {
+		session.BackToTown();
+		session.Tap("InterfacePanel/Interface", "encyclopediaClicked", null, 3f);
+		session.Tap("DialogPanel/encyclopediaMenuDialog(Clone)", "episodeClicked", null, 3f);
+		string story = "DialogPanel/EncyclopediaDialog(Clone)/storyPanel/Grid/storyListButton(Clone)";
+		Assert.Equal("STORY_1", Heroes.Label(story + "/TitleLabel"));
+		Assert.NotNull(GameObject.Find(story + "/RewardSprite"));
+		long cash = ServerData.cash;
+
+		// The story plays in the cutScene scene, which ends back in the town's story list.
+		session.Tap(story, "clicked", null, 20f);
+		Assert.Equal("town", Application.loadedLevelName);
+		Assert.Equal(cash + 10, ServerData.cash);
+		Assert.NotNull(GameObject.Find(story));
+		Assert.Null(GameObject.Find(story + "/RewardSprite"));
+	}
+
+	[Fact]
+	public void CostumeDialogOpensFromTheHeroAndBuysAHerosCostume() {
+		Heroes.OpenHero(session, 0);
+		session.Tap(Heroes.Dialog, "costumeClicked", null, 3f);
+		string costumes = "DialogPanel/CostumeDialog(Clone)/ViewDrag/TeamUnitAddDrag(Clone)/Panel/";
+		Assert.Equal("Knight Captain", Heroes.Label(costumes + "001costumeUnitItemButton/Label/Name"));
+		session.Tap(costumes + "001costumeUnitItemButton", "clicked", null, 3f);
+		string detail = "DialogPanel/costumeDetailDialog(Clone)";
+		Assert.Contains("Knight Captain", Heroes.Label(detail + "/unitHeroPanel/heroInfo/nameLabel"));
+		string item = detail + "/ShopPanel/ShopCostumePanel/GridPanel/Grid/000costumeShopItemButton";
+		int price = int.Parse(Heroes.Label(item + "/ButtonPanel/BuyButton/CostLabel"));
+		long cash = ServerData.cash;
+
+		session.Tap(item, "requestbuy", null, 2f);
+		Assert.Equal(cash - price, ServerData.cash);
+		Assert.NotNull(ServerData.getPlayerCostume("L003_COS1"));
+	}
+
+	[Fact]
+	public void LeaderPickerListsTheLeadersAndMakesOneTheAccountsLeader() {
+		session.BackToTown();
+		session.Tap("InterfacePanel/Interface", "accountClicked", null, 2f);
+		session.Tap("DialogPanel/AccountInfoDialog(Clone)", "leader", null, 3f);
+		string card = "DialogPanel/accountLeaderPrefab(Clone)/ViewDrag/TeamUnitAddDrag(Clone)/Panel/0UnitItemLeaderButton(Clone)";
+		Assert.Equal("[5ab4ff]Knight Captain", Heroes.Label(card + "/Label/Name"));
+		Assert.Equal("6Star3", GameObject.Find(card + "/StarSprite").GetComponent<UISprite>().spriteName);
+
+		session.Tap(card, "clicked", null, 2f);
+		Assert.Equal("L0033", ServerData.heroid);
+		Assert.Null(GameObject.Find("DialogPanel/accountLeaderPrefab(Clone)"));
+		Assert.Equal("L003", GameObject.Find("InterfacePanel/Interface/CharacterInfoPanel/CharacterSprite").GetComponent<UISprite>().spriteName);
+	}
+
+	[Fact]
+	public void TrainingCampSendsAFreeHeroToTrain() {
+		session.BackToTown();
+		int stage = ServerData.stageNum;
+		ServerData.stageNum = ServerData.TRAININGLOCK;
+		try {
+			session.Tap("InterfacePanel/Interface", "training", null, 3f);
+		} finally {
+			ServerData.stageNum = stage;
+		}
+		string camp = "DialogPanel/trainingCampDialog(Clone)";
+		Assert.StartsWith("0/", Heroes.Label(camp + "/CountLabel"));
+		session.Tap(camp, "addClicked", null, 3f);
+		string select = "PopUp/trainingSelectDialog(Clone)";
+		Assert.NotNull(GameObject.Find(select));
+		UnitTrainingItemButton free = null;
+		foreach (UnitTrainingItemButton button in GameObject.Find(select).GetComponentsInChildren<UnitTrainingItemButton>())
+			if (button.transform.FindChild("Label/Name").GetComponent<UILabel>().text.EndsWith("Swordsman"))
+				free = button;
+		Assert.NotNull(free);
+		session.Tap(select + "/" + Path(free.transform, select), "clicked", null, 1f);
+		session.Tap("PopUp/trainingStartPopup(Clone)", "ok", null, 2f);
+		Assert.StartsWith("1/", Heroes.Label(camp + "/CountLabel"));
+	}
+
+	static string Path(Transform t, string root) {
+		string path = t.name;
+		while (t.parent != null && t.parent.gameObject != GameObject.Find(root)) {
+			t = t.parent;
+			path = t.name + "/" + path;
+		}
+		return path;
+	}
+}
+
+// Jobs that use up the one free hero (C0006): each signs in on its own.
+[Collection("Engine")]
+public class SellHeroJobTests : IClassFixture<TownSession> {
+	readonly TownSession session;
+
+	public SellHeroJobTests(TownSession session) {
+		this.session = session;
+	}
+
+	[Fact]
+	public void SellScreenListsTheFreeHeroesAndSellsThePickedOnesForTheirGradesPrice() {
+		Heroes.OpenList(session);
+		session.Tap(Heroes.List, "showSellHeroClicked", null, 3f);
+		string sell = "DialogPanel/sellHeroDialog(Clone)";
+		string card = sell + "/ViewDrag/TeamUnitAddDrag(Clone)/Panel/000InvenUnitItemButton";
+		// Locked heroes and the team's are not for sale: only C0006 is listed.
+		Assert.Equal("C0006", GameObject.Find(card + "/UnitSprite").GetComponent<UISprite>().spriteName);
+		Assert.Null(GameObject.Find(sell + "/ViewDrag/TeamUnitAddDrag(Clone)/Panel/001InvenUnitItemButton"));
+		InvenHeroDialog list = GameObject.Find(sell).GetComponent<InvenHeroDialog>();
+		int price = list.sellGoldTable[0];
+		long gold = ServerData.gold;
+
+		session.Tap(card, "clicked", null, 1f);
+		Assert.Equal(price.ToString(), Heroes.Label(sell + "/SellHeroGoldLabel"));
+		session.Tap(sell, "OnClickSellHero", null, 2f);
+		Assert.Equal(gold + price, ServerData.gold);
+		Assert.Equal("0", Heroes.Label(sell + "/SellHeroGoldLabel"));
+		Assert.StartsWith("3 /", Heroes.Label(sell + "/LabelPanel/countLabel"));
+	}
+}
+
+[Collection("Engine")]
+public class UpgradeHeroJobTests : IClassFixture<TownSession> {
+	readonly TownSession session;
+
+	public UpgradeHeroJobTests(TownSession session) {
+		this.session = session;
+	}
+
+	[Fact]
+	public void UpgradeFeedsTheFreeHeroToTheLeaderForTheMaterialsGradePrice() {
+		UnitDialog dialog = Heroes.OpenHero(session, 0);
+		session.Tap(Heroes.Dialog, "equipClicked", null, 1f);
+		session.Tap(Heroes.Growth, "upgradeClicked", null, 1f);
+		string up = Heroes.Growth + "/AddPanel/UnitUpgradeDialog(Clone)";
+		// The list of materials leaves the hero itself out.
+		Assert.Null(GameObject.Find(up + "/GridPanel/Grid/000UnitUpItemButton"));
+		long price = dialog.invenParent.goldTable[0];
+		int exp = dialog.invenParent.levelupExpTable[0];
+		long gold = ServerData.gold;
+		long heroExp = dialog.common.currentExp;
+
+		session.Tap(up + "/GridPanel/Grid/003UnitUpItemButton", "clicked", null, 1f);
+		Assert.Equal("1/5", Heroes.Label(up + "/SelectPanel/CountLabel"));
+		Assert.Equal("+" + exp, Heroes.Label(up + "/SelectPanel/ExpLabel"));
+		Assert.Equal(ServerData.getNumberFormatComma(price), Heroes.Label(up + "/ButtonPanel/UpgradeButton/GoldLabel"));
+
+		session.Tap(up, "upgradeClicked", null, 3f);
+		Assert.Equal(gold - price, ServerData.gold);
+		Assert.NotNull(GameObject.Find("PopUp/UnitUpgradeResultDialog(Clone)"));
+		Assert.Equal(heroExp + exp, dialog.common.currentExp);
+		Assert.StartsWith("3 /", dialog.invenParent.getInvenCountString());
+	}
+}
+
+[Collection("Engine")]
+public class StorageHeroJobTests : IClassFixture<TownSession> {
+	readonly TownSession session;
+
+	public StorageHeroJobTests(TownSession session) {
+		this.session = session;
+	}
+
+	[Fact]
+	public void StorageTakesThePickedHeroOutOfTheList() {
+		Heroes.OpenList(session);
+		session.Tap(Heroes.List, "storage", null, 3f);
+		string storage = "DialogPanel/heroStorageDialog(Clone)";
+		session.Tap(storage + "/ViewDrag/TeamUnitAddDrag(Clone)/Panel/003StorageUnitItemButton", "clicked", null, 1f);
+		session.Tap(storage, "storage", null, 3f);
+		Assert.Equal("C0006", GameObject.Find(storage + "/StoragePanel/GridPanel/Grid/storageItemButton(Clone)/Unit/UnitSprite").GetComponent<UISprite>().spriteName);
+		Assert.Null(GameObject.Find(storage + "/ViewDrag/TeamUnitAddDrag(Clone)/Panel/003StorageUnitItemButton"));
+	}
+}

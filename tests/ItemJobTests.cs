@@ -1,0 +1,167 @@
+using System.Linq;
+using EVNEREN;
+using UnityEngine;
+using Xunit;
+
+// The item jobs from the town: the bag of materials, the equipment screen (accessories: their info, level up, sale and
+// bag slots), the rune (zodiac) screen and the production workshop. Each goes through the game server stand-in and
+// back, and spends or gives what it should.
+[Collection("Engine")]
+public class ItemJobTests : IClassFixture<TownSession> {
+	readonly TownSession session;
+
+	public ItemJobTests(TownSession session) {
+		this.session = session;
+		session.BackToTown();
+	}
+
+	static int Count(string itemid) {
+		InvenItemModel model = ServerData.myInvenHash[itemid] as InvenItemModel;
+		return model != null ? model.count : 0;
+	}
+
+	[Fact]
+	public void BagShowsTheItemsAndSellsOne() {
+		session.Tap("InterfacePanel/Interface", "invenClicked", null, 3f);
+		InvenItemDialog bag = session.Open<InvenItemDialog>();
+		InvenItemButton[] tiles = bag.GetComponentsInChildren<InvenItemButton>();
+		Assert.Contains("Upgrade Stone", tiles.Select(t => session.Text(t, "Name")));
+		InvenItemButton stone = tiles.Single(t => t.getItemId() == "E3001");
+		int count = Count("E3001");
+		Assert.Equal("x" + count, session.Text(stone, "Count"));
+		long gold = ServerData.gold;
+
+		session.Send(stone, "clicked");
+		InvenItemInfo info = session.Open<InvenItemInfo>();
+		Assert.Equal("Low Evolve Stone", session.Text(info, "PanelButton/LabelPanel/NameLabel"));
+		Assert.Equal("50", session.Text(info, "PanelButton/SellPanel/SellLabel"));
+		session.Send(info, "sellClicked", 3f);
+		Assert.Equal(gold + 50, ServerData.gold);
+		Assert.Equal(count - 1, Count("E3001"));
+		Assert.Equal(string.Format("{0:N0}", ServerData.gold), session.Text(bag, "ButtonPanel/goldButton/GoldLabel"));
+	}
+
+	[Fact]
+	public void EquipmentScreenShowsAnAccessoryAndLevelsItUpWithStones() {
+		session.Tap("InterfacePanel/Interface", "equip", null, 3f);
+		InvenEquipDialogManager screen = session.Open<InvenEquipDialogManager>();
+		EquipAcceItemButton ring = screen.GetComponentsInChildren<EquipAcceItemButton>().First(b => b.model.itemid == "A1001");
+		int level = ring.model.level;
+		long gold = ServerData.gold;
+
+		session.Send(ring, "clicked");
+		EquipItemInfoDialog info = session.Open<EquipItemInfoDialog>();
+		Assert.IsType<acceEquipInfoDialog>(info);
+		Assert.Equal("[ffffff]Bronze Ring", session.Text(info, "LabelPanel/NameLabel"));
+		Assert.Equal("+" + level, session.Text(info, "LabelPanel/LevelLabel"));
+		Assert.True(info.transform.Find("ButtonPanel/LevelUpButton").gameObject.activeSelf);
+
+		session.Send(info, "levelUpClicked");
+		EquipItemUpDialog up = session.Open<EquipItemUpDialog>();
+		EquipAcceItemButton stones = up.GetComponentsInChildren<EquipAcceItemButton>().Single(b => b.getIsGetmButton());
+		Assert.Equal("E5005", stones.getGemItemId());
+		Assert.DoesNotContain(up.GetComponentsInChildren<EquipAcceItemButton>(), b => b.model != null && b.model.type > 3);
+		// The tap reserves one stone; a stone's exp is half of what a grade 1 accessory needs at level 1, so a short
+		// tap on the panel's plus (press, release) adds the second. Each stone costs its 100 gold.
+		session.Send(stones, "clicked");
+		up.SendMessage("plusClicked");
+		session.Send(up, "plusRelease", 0.5f);
+		Assert.Equal(2, up.acceUpstoneCount);
+		session.Send(up, "ok", 0f);
+		session.Send(up, "upgradeClicked", 3f);
+		Assert.Equal(level + 1, info.model.level);
+		Assert.Equal("+" + (level + 1), session.Text(info, "LabelPanel/LevelLabel"));
+		Assert.Equal(gold - 200, ServerData.gold);
+	}
+
+	[Fact]
+	public void EquipmentScreenSellsAnAccessoryAndBuysBagSlots() {
+		session.Tap("InterfacePanel/Interface", "equip", null, 3f);
+		InvenEquipDialogManager screen = session.Open<InvenEquipDialogManager>();
+		int bagCount = screen.invencount;
+		int slots = ServerData.accessoryMaxInven;
+		int cash = ServerData.cash;
+
+		session.Send(screen, "expansionSlotClicked", 1f);
+		AccePageExpansionPopup popup = session.Open<AccePageExpansionPopup>("PopUp");
+		Assert.Equal("50", session.Text(popup, "cashLabel"));
+		session.Send(popup, "ok", 3f);
+		Assert.Equal(slots + 5, ServerData.accessoryMaxInven);
+		Assert.Equal(cash - 50, ServerData.cash);
+		Assert.Equal(bagCount + " / " + (slots + 5), session.Text(screen, "ItemPanel/ButtonPanel/SlotButton/countLabel"));
+
+		long gold = ServerData.gold;
+		session.Send(screen, "equipTabClicked", 0f);
+		session.Send(screen, "sellClicked", 1f);
+		EquipItemSellManager sell = session.Open<EquipItemSellManager>();
+		EquipAcceItemButton gear = sell.GetComponentsInChildren<EquipAcceItemButton>().First();
+		long price = gear.model.price;
+		session.Send(gear, "clicked", 0f);
+		session.Send(sell, "sellclicked", 1f);
+		// An item above level 0 asks first.
+		session.Tap("PopUp/ConfirmDialog(Clone)", "ok", null, 3f);
+		Assert.Equal(gold + price, ServerData.gold);
+		Assert.Equal(bagCount - 1, screen.invencount);
+	}
+
+	[Fact]
+	public void AccessorySlotsAHeroHasNotOpenedRefuseTheAccessory() {
+		session.Tap("InterfacePanel/Interface", "equip", null, 3f);
+		InvenEquipDialogManager screen = session.Open<InvenEquipDialogManager>();
+		EquipUnitItemButton hero = screen.GetComponentsInChildren<EquipUnitItemButton>().First();
+		session.Send(hero, "clicked", 1f);
+		Assert.False(screen.nowSelectHeroModel.isAccOpen1);
+		EquipAcceItemButton ring = screen.GetComponentsInChildren<EquipAcceItemButton>().First(b => b.model.type == 1);
+		session.Send(ring, "clicked");
+		EquipItemInfoDialog info = session.Open<EquipItemInfoDialog>();
+		session.Send(info, "equipClicked", 3f);
+		Assert.Equal(0, info.model.equip_id);
+	}
+
+	[Fact]
+	public void RuneScreenPutsARuneOnTheChosenHero() {
+		session.Tap("InterfacePanel/Interface", "zodiacClicked", null, 3f);
+		ZodiacManager zodiac = session.Open<ZodiacManager>();
+		RuneItemButton[] runes = zodiac.GetComponentsInChildren<RuneItemButton>();
+		Assert.Equal(runes.Length + "/50", session.Text(zodiac, "RunePanel/CountLabel"));
+		ZodiacUnitItemButton hero = zodiac.GetComponentsInChildren<ZodiacUnitItemButton>().First();
+		session.Send(hero, "clicked", 1f);
+		RuneEquipPrefab board = zodiac.getRuneEquipPrefab();
+		Assert.NotNull(board);
+		Assert.StartsWith("ZODIAC_ARIES", session.Text(board, "LabelPanel/ZodiacLabel"));
+
+		session.Send(runes[0], "clicked", 1f);
+		RuneItemInfoManager info = session.Open<RuneItemInfoManager>();
+		Assert.Equal("Red Rune", session.Text(info, "LabelPanel/Name"));
+		session.Send(info, "equipClicked", 3f);
+		Assert.Equal(runes.Length - 1, zodiac.getCurrentRuneCount());
+		Assert.Equal("red_rune1", board.transform.Find("SlotPanel/item1Button/Rune").GetComponent<UISprite>().spriteName);
+
+		// The zodiac list opens from the board, one row a zodiac.
+		session.Send(board, "change", 1f);
+		Assert.Equal(2, zodiac.GetComponentsInChildren<ZodiacListItemButton>().Length);
+	}
+
+	[Fact]
+	public void ProductionFromTheTownMakesTheRecipesItem() {
+		session.Tap("InterfacePanel/Interface", "production", null, 3f);
+		ProductionItemDialog workshop = session.Open<ProductionItemDialog>();
+		Assert.False(session.Open<InvenEquipDialogManager>() != null && session.Open<InvenEquipDialogManager>().gameObject.activeSelf);
+		ProductionItemButton recipe = workshop.GetComponentsInChildren<ProductionItemButton>().Single();
+		Assert.Equal("High Evolve Stone", session.Text(recipe, "LabelPanel/nameLabel"));
+		Assert.Equal("Shield Bearer", session.Text(workshop.GetComponentsInChildren<UnitListItemButton>().Single(), "nameLabel"));
+		long gold = ServerData.gold;
+		int made = workshop.invenHash["E3003"] != null ? (int)workshop.invenHash["E3003"] : 0;
+
+		session.Send(recipe, "production", 1f);
+		session.Send(session.Open<ProductionOptionDialog>(), "OnClickCombination", 1f);
+		session.Tap("PopUp/productionPopup(Clone)", "ok", null, 4f);
+		Assert.Equal(gold - 2000, ServerData.gold);
+		Assert.Equal(made + 1, (int)workshop.invenHash["E3003"]);
+		Assert.Equal("High Evolve Stone", session.Text(session.Open<ProductionResultManager>(), "GridPanel/Grid/productionResultItem(Clone)/EquipItemInfoPanel/LabelPanel/nameLabel"));
+
+		// Closing the workshop returns to the equipment screen behind it.
+		session.Send(workshop, "close", 3f);
+		Assert.True(session.Open<InvenEquipDialogManager>().gameObject.activeSelf);
+	}
+}

@@ -1,0 +1,220 @@
+using System.Linq;
+using EVNEREN;
+using UnityEngine;
+using Xunit;
+
+// The town's social jobs: friends and their points, chat, the mailbox, the daily, family and guide missions, the account
+// and its level rewards, attendance, the guild and the town's NPCs. Each opens from the town's own handler, shows what
+// the server stand-in gave it, and its main action goes through the server and changes what it should.
+[Collection("Engine")]
+public class SocialJobTests : IClassFixture<TownSession> {
+	readonly TownSession session;
+
+	public SocialJobTests(TownSession session) {
+		this.session = session;
+		session.BackToTown();
+	}
+
+	string[] Toasts() {
+		return session.All<ToastManager>("PopUp").Select(t => t.GetComponent<UILabel>().text).ToArray();
+	}
+
+	void Town(string handler, float seconds = 3f) {
+		session.Tap("InterfacePanel/Interface", handler, null, seconds);
+	}
+
+	[Fact]
+	public void FriendListShowsTheFriendsAndSendingGivesSocietyPoints() {
+		Town("friendClicked");
+		FriendListPanel list = session.Open<FriendListPanel>();
+		GameFriendItemButton aria = session.All<GameFriendItemButton>().Single(f => session.Text(f, "LabelPanel/NameLabel") == "Aria");
+		Assert.Equal("Lv.15", session.Text(aria, "LabelPanel/LevelLabel"));
+		Assert.True(aria.transform.Find("ButtonPanel/SendButton").gameObject.activeSelf);
+		int points = ServerData.societypoint;
+
+		session.Send(aria, "send", 3f);
+		Assert.Equal(points + 10, ServerData.societypoint);
+		Assert.Equal(ServerData.societypoint + " / 1000", session.Text(list, "LabelPanel/SocialPoint"));
+		aria = session.All<GameFriendItemButton>().Single(f => session.Text(f, "LabelPanel/NameLabel") == "Aria");
+		Assert.False(aria.transform.Find("ButtonPanel/SendButton").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void InvitationsSendARequestAndAcceptOne() {
+		Town("friendClicked");
+		session.Send(session.Open<FriendDialog>(), "invnitationClicked", 3f);
+		RequestFriendItemButton cael = session.All<RequestFriendItemButton>().Single();
+		Assert.Equal("Cael", session.Text(cael, "LabelPanel/NameLabel"));
+		RecommendFriendItemButton borin = session.All<RecommendFriendItemButton>().Single(r => !(r is RequestFriendItemButton));
+		Assert.Equal("Borin", session.Text(borin, "LabelPanel/NameLabel"));
+
+		session.Send(borin, "add", 3f);
+		Assert.True(borin.transform.Find("ButtonPanel/RequestedSprite").gameObject.activeSelf);
+		session.Send(cael, "accept", 3f);
+		session.Send(session.Open<FriendDialog>(), "friendListClicked", 3f);
+		Assert.Contains("Cael", session.All<GameFriendItemButton>().Select(f => session.Text(f, "LabelPanel/NameLabel")));
+	}
+
+	[Fact]
+	public void FriendDetailShowsTheFriendsTeamAndAllHeroes() {
+		Town("friendClicked");
+		GameFriendItemButton aria = session.All<GameFriendItemButton>().Single(f => session.Text(f, "LabelPanel/NameLabel") == "Aria");
+		session.Send(aria, "view", 3f);
+		FriendDetailDialog detail = session.Open<FriendDetailDialog>();
+		Assert.Equal("Aria", session.Text(detail, "CharacterInfoPanel/NameLabel"));
+		Assert.Equal("Lv.15", session.Text(detail, "CharacterInfoPanel/LevelLabel"));
+		Assert.Equal(2, detail.GetComponentsInChildren<FriendUnitItem>().Length);
+		Assert.NotEqual("0", session.Text(detail, "labelPanel/battlepointLabel"));
+
+		session.Send(detail, "allunitClicked", 3f);
+		Assert.Equal(2, session.All<FriendUnitItemButton>().Length);
+	}
+
+	[Fact]
+	public void SocietySummonSpendsThePointsAndShowsTheHero() {
+		Town("friendClicked");
+		session.Send(session.Open<FriendListPanel>(), "purchase", 1f);
+		SocietyPointManager summon = session.Open<SocietyPointManager>();
+		Assert.Equal("100", session.Text(summon, "LabelPanel/PriceLabel"));
+		int points = ServerData.societypoint;
+
+		session.Send(summon, "ok", 3f);
+		Assert.Equal(points - 100, ServerData.societypoint);
+		Assert.NotNull(session.Open<ShopRandomPickDialog>());
+	}
+
+	[Fact]
+	public void ChatOpensWithOneTapWritesALineAndClosesWithTheNext() {
+		Chat chat = GameObject.Find("InterfacePanel/Interface/ChatPanel").GetComponent<Chat>();
+		Town("chatClicked", 2f);
+		Assert.True(chat.getIsChatDlgOpened());
+		chat.transform.Find("MultiLineChatDialog/ButtonPanel/ChatInputButton").GetComponent<UIInput>().value = "hello town";
+
+		session.Send(chat, "requestOnSubmit2", 5f);
+		Assert.Contains("[aaaaaa]Guest : hello town", chat.GetComponentsInChildren<MultiSystemButton>().Select(b => b.GetComponent<UILabel>().text));
+		Town("chatClicked", 1f);
+		Assert.False(chat.getIsChatDlgOpened());
+	}
+
+	[Fact]
+	public void MailboxGivesAPresentAndDropsItFromTheList() {
+		Town("messageButtonClicked");
+		PresentItemButton gold = session.All<PresentItemButton>().Single(p => session.Text(p, "countLabel") == "x1000");
+		Assert.Equal("GM", session.Text(gold, "ID"));
+		long before = ServerData.gold;
+
+		session.Send(gold, "receiveClicked", 3f);
+		Assert.Equal(before + 1000, ServerData.gold);
+		Assert.Equal("+1000", session.Text(session.Open<PresentPopUp>(), "GridPanel/Grid/PresentPopUpItemButton(Clone)/Label"));
+		Assert.DoesNotContain(session.All<PresentItemButton>(), p => session.Text(p, "countLabel") == "x1000");
+	}
+
+	[Fact]
+	public void DailyMissionsOpenPastTheirStageAndPayAFinishedMission() {
+		Town("dailyMissionClicked", 0.5f);
+		Assert.Null(session.Open<MissionDialog>());
+		Assert.Contains("CL01184", Toasts());
+
+		int stage = ServerData.stageNum;
+		ServerData.stageNum = ServerData.MISSIONLOCK;
+		try {
+			Town("dailyMissionClicked");
+		} finally {
+			ServerData.stageNum = stage;
+		}
+		MissionListItemButton done = session.All<MissionListItemButton>().Single(m => session.Text(m, "Label/Missiontitle") == "MISSION_STAGE_3");
+		Assert.Equal("(3/3)", session.Text(done, "Gage/Label"));
+		long gold = ServerData.gold;
+
+		session.Send(done, "rewardClicked", 3f);
+		Assert.Equal(gold + 1000, ServerData.gold);
+		Assert.Contains(session.All<ToastRewardDialog>("PopUp"), t => t.GetComponentInChildren<UILabel>().text == "CL00887");
+	}
+
+	[Fact]
+	public void FamilyMissionsPayAMissionAndKeepTheGradeRewardForAFullGrade() {
+		Town("familyMissionClicked");
+		FamilyMissionManager family = session.Open<FamilyMissionManager>();
+		Assert.Equal("[ffb333]0/2", session.Text(family, "labelPanel/achievementLabel"));
+		Assert.Equal("FAMILY_SPECIAL_1", session.Text(family, "unitPoster/moveObj/condition/unitTitleLabel"));
+		FamilyMissionItem stage = session.All<FamilyMissionItem>().Single(m => session.Text(m, "titleLabel") == "FAMILY_STAGE");
+
+		session.Send(stage, "reward", 3f);
+		Assert.Equal("[ffb333]1/2", session.Text(family, "labelPanel/achievementLabel"));
+		session.Send(family, "rewardS", 0.5f);
+		Assert.Contains("CL00420", Toasts());
+	}
+
+	[Fact]
+	public void GuideMissionShowsTheMissionUnderWayAndItsShortcut() {
+		Town("guideClicked");
+		GuideMissionManager guide = session.Open<GuideMissionManager>();
+		Assert.Equal("First Steps", session.Text(guide, "missionInfoPanel/labelPanel/missionLabel"));
+		Assert.Equal("Clear stage 1-3.", session.Text(guide, "missionInfoPanel/labelPanel/missionDescLabel"));
+
+		session.Send(guide, "reward", 1f);
+		Assert.Contains("CL01389", Toasts());
+		session.Send(guide, "shortcut", 3f);
+		Assert.Equal("1-3(Ruined Fort)", session.Text(session.Open<StageInfoDialog>(), "container/LabelPanel/StageNumberLabel"));
+	}
+
+	[Fact]
+	public void AccountInfoShowsTheLevelAndTheLeader() {
+		Town("accountClicked");
+		AccountInfoManager account = session.Open<AccountInfoManager>();
+		Assert.Equal("Lv." + ServerData.level, session.Text(account, "accountPanel/labelPanel/accountLevelLabel"));
+		Assert.Equal("Guest", session.Text(account, "accountPanel/labelPanel/userLabel"));
+		Assert.Equal("L003", account.transform.Find("accountPanel/labelPanel/unitSprite").GetComponent<UISprite>().spriteName);
+	}
+
+	[Fact]
+	public void AccountRewardPaysAReachedLevelOnce() {
+		Town("accountReward");
+		AccountRewardItem level10 = session.All<AccountRewardItem>().Single(r => session.Text(r, "titleLabel") == "10CL00408");
+		Assert.Equal("CL00409", session.Text(level10, "completeButton/label"));
+
+		session.Send(level10, "reward", 3f);
+		level10 = session.All<AccountRewardItem>().Single(r => session.Text(r, "titleLabel") == "10CL00408");
+		Assert.NotEqual("CL00409", session.Text(level10, "completeButton/label"));
+	}
+
+	[Fact]
+	public void AttendanceShowsTheMonthAndSwitchesToTheWeek() {
+		Town("attendanceClicked");
+		AttendanceDialog attendance = session.Open<AttendanceDialog>();
+		Assert.Equal(7, attendance.transform.Find("container/GridPanel/Grid").childCount);
+		UISprite tab = attendance.transform.Find("ButtonPanel/SwitchButton/IconSprite").GetComponent<UISprite>();
+		string shown = tab.spriteName;
+
+		session.Send(attendance, "changeContainer", 1f);
+		Assert.NotEqual(shown, tab.spriteName);
+	}
+
+	[Fact]
+	public void GuildJoinShowsTheGuildWithThePlayerFirst() {
+		Town("guildClicked");
+		GuildRecommendItem[] guilds = session.All<GuildRecommendItem>();
+		Assert.Equal(new[] { "Dawn", "Ember" }, guilds.Select(g => session.Text(g, "guildNameLabel")));
+
+		session.Send(guilds[0], "applyClicked", 3f);
+		Assert.Equal("Dawn", ServerData.guild);
+		GuildInfoManager info = session.Open<GuildInfoManager>();
+		Assert.Equal("Dawn", session.Text(info, "guildMainInfoPanel/labelPanel/nameLabel"));
+		Assert.Equal("Lv." + ServerData.level + " Guest", session.Text(info.GetComponentsInChildren<GuildMemberListItem>().First(), "nameLabel"));
+	}
+
+	[Fact]
+	public void TownNpcOpensItsDialogAndItsButtonsLeadOn() {
+		// The player walks to the merchant and taps it: the walk and the tap's target are the device's part.
+		ServerData.townmanager.playerTrans.localPosition = new Vector3(-400f, -40f, -4f);
+		ServerData.ClickObjectName = "Npc_Shop";
+		session.Tap("TownPanel/TOWN(Clone)/NpcPanel/Npc_Shop", "clicked", null, 2f);
+		NpcDialog npc = session.Open<NpcDialog>();
+		Assert.Equal("Merchant", session.Text(npc, "TextPanel/Name"));
+		NpcButtonScript[] buttons = npc.GetComponentsInChildren<NpcButtonScript>();
+		Assert.Equal(new[] { "Talk", "Summon", "Leave" }, buttons.Select(b => session.Text(b, "Label")));
+
+		session.Send(buttons[1], "clicked", 3f);
+		Assert.NotNull(session.Open<ShopDialog>());
+	}
+}
