@@ -33,7 +33,7 @@ public static class Program {
 			"CutSceneManager/unitcontainer", "CutSceneManager/unitskillcontainer") },
 		{ "DevelopmentScene", Join(uiRoots, "DevelopmentManager:DevelopmentManager") },
 		{ "battle", Join(new[] { "Battlemanager:BattleManager" }, battleRoots) },
-		{ "tutorialbattle", Join(new[] { "Battlemanager:TutorialBattleManager" }, battleRoots) },
+		{ "tutorialbattle", Join(new[] { "Battlemanager:TutorialBattleManager", "TutorialManager:TutorialManager" }, battleRoots) },
 		{ "godjailbattle", Join(new[] { "Battlemanager:GodJailBattleManager" }, battleRoots) },
 		{ "guildwarbattle", Join(new[] { "Battlemanager:GuildWarBattleManager" }, battleRoots) },
 		{ "pvp", Join(new[] { "Battlemanager:PvpBattleManager" }, battleRoots) },
@@ -90,12 +90,29 @@ public static class Program {
 		{ "specialSummonSelectDialog", "SpecialSummonSelectDialog" },
 		{ "specialSummonDialog", "SpecialSummonDialog" },
 		{ "godjailDialog", "GodJailDialogManager" },
+		{ "guildBattleDialog", "GuildWarBattleDialog" },
 	};
 
 	// Children that a prefab's root held and that its script finds by name from anywhere (GameObject.Find), made on the
 	// blank prefab before its script runs.
 	static readonly Dictionary<string, string[]> prefabChildren = new Dictionary<string, string[]> {
 		{ "sellHeroDialog", new[] { "SellHeroGoldLabel" } },
+	};
+
+	// Children that a prefab held inactive until its script shows them.
+	static readonly Dictionary<string, string[]> inactiveChildren = new Dictionary<string, string[]> {
+		{ "UnitItem", new[] { "BanPanel", "DefencePanel", "DeathPanel" } },
+	};
+
+	// The values that a scene's scripts hold in their serialized fields (set in the editor): "scene/Script.field" → value.
+	static readonly Dictionary<string, string> fields = new Dictionary<string, string> {
+		{ "tutorialbattle/TutorialBattleManager.myUnitData",
+			"[{\"id\":1,\"unitid\":\"L003\",\"grade\":3,\"level\":5},{\"id\":2,\"unitid\":\"C0003\",\"grade\":2,\"level\":5}]" },
+		{ "tutorialbattle/TutorialBattleManager.enemyUnitData",
+			"[{\"unitid\":\"C0006\",\"grade\":1,\"level\":1,\"role\":\"mob\",\"appeary\":-40},"
+			+ "{\"unitid\":\"C0006\",\"grade\":1,\"level\":1,\"role\":\"mob\",\"appearx\":60,\"appeary\":40},"
+			+ "{\"unitid\":\"C0008\",\"grade\":1,\"level\":2,\"role\":\"boss\",\"appearsec\":1,\"appearx\":150}]" },
+		{ "tutorialbattle/TutorialBattleManager.positionData", "{}" },
 	};
 
 	static string[] Join(string[] a, params string[] b) {
@@ -142,6 +159,9 @@ public static class Program {
 			if (prefabChildren.TryGetValue(name, out string[] children))
 				foreach (string child in children)
 					go.transform.Find(child);
+			if (inactiveChildren.TryGetValue(name, out children))
+				foreach (string child in children)
+					go.transform.Find(child).gameObject.SetActive(false);
 			if (prefabs.TryGetValue(Application.loadedLevelName + "/" + name, out string script) || prefabs.TryGetValue(name, out script))
 				AddScript(go, script);
 		};
@@ -186,8 +206,14 @@ public static class Program {
 			if (parts.Length > 1)
 				scripts.Add(new KeyValuePair<GameObject, string>(go, parts[1]));
 		}
-		foreach (var script in scripts)
+		foreach (var script in scripts) {
 			AddScript(script.Key, script.Value);
+			foreach (var field in fields)
+				if (field.Key.StartsWith(scene + "/" + script.Value + ".")) {
+					Component c = Array.Find(script.Key.GetComponents<Component>(), x => x.GetType().Name == script.Value);
+					c.GetType().GetField(field.Key.Substring(field.Key.LastIndexOf('.') + 1)).SetValue(c, field.Value);
+				}
+		}
 	}
 
 	// The scene's scripts are found by name: a script whose file is still pending leaves its root without it.

@@ -95,7 +95,7 @@ public abstract partial class AbstractBattleManager : MonoBehaviour
 	private UnitManager myAreaBuffer, enemyAreaBuffer;
 	private GameObject skillDarkLayerObj;
 	private bool isBattleFinishEffectShown;
-	private int metaTableCount;
+	private float duplicateCheckDelta;
 
 	private Transform _battleScrollTran;
 	private GameObject _unitContainer;
@@ -183,6 +183,46 @@ public abstract partial class AbstractBattleManager : MonoBehaviour
 			bundle.isDone = true;
 		}
 		preLoadEffect();
+	}
+
+	/// <summary>
+	/// The battle's interface (prefab under "InterfacePanel", hidden until the team stands) with its
+	/// skill buttons, and the auto and double speed settings the player left.
+	/// </summary>
+	protected void openBattleInterface(BATTLETYPE type, string prefabPath)
+	{
+		currentBattleType = type;
+		battleInterfaceGameObject = NGUITools.AddChild(GameObject.Find("InterfacePanel"), ResourceFactory.Load(prefabPath) as GameObject);
+		battleInterfaceGameObject.name = "BattleInterface";
+		skillButtonContainer = battleInterfaceGameObject.transform.FindChild("skillbuttoncontainer");
+		battleInterface = battleInterfaceGameObject.GetComponent<BattleInterface>();
+		initAutoBattleFromPrefs();
+		initSpeed2BattleFromPrefs();
+		battleInterface.gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// Loads the map and plays the battle music; callbackName (a message) starts the battle once the
+	/// data tables are there, downloading them first when they are not.
+	/// </summary>
+	protected void loadBattle(string bgMapPath, string callbackName)
+	{
+		ResourceFactory.instantiateAsyncBgMap(bgMapPath, null);
+		ServerData.playBGM(ResourceFactory.Load("sound/BGM/battle1") as AudioClip, 1f);
+		if (ServerData.unitidAtkNum2AttackModelHash.Count <= 0) {
+			downloadMeta(callbackName);
+		} else {
+			gameObject.SendMessage(callbackName, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	/// <summary>The interface shows, with the auto and double speed settings and the skill buttons at the bottom.</summary>
+	protected void showBattleInterface()
+	{
+		battleInterface.gameObject.SetActive(true);
+		battleInterface.setAutoBattleButton(isAutoBattle);
+		battleInterface.setSpeed2Button(isSpeed2Battle);
+		skillButtonContainer.localPosition = new Vector3(250f, -260f, 0f);
 	}
 
 	#region lists and properties
@@ -614,6 +654,36 @@ public abstract partial class AbstractBattleManager : MonoBehaviour
 	#endregion
 
 	#region units in formation
+	/// <summary>My team and its formation from the server's "myunitlist" and "position".</summary>
+	protected void setMyTeam(JToken data)
+	{
+		myTeamJsonData = data.Value<JArray>("myunitlist");
+		posManager = new PositionModelManager();
+		posManager.setData(data.Value<JToken>("position"));
+	}
+
+	/// <summary>My units stand on their formation slots, 138 right of the visible screen's left.</summary>
+	protected void placeMyUnitsInFormation()
+	{
+		float scrollX = battleScrollTran.localPosition.x;
+		for (int i = 0; i < myUnitList.size; i++) {
+			float[] pos = posManager.getPostion(i, myUnitList.size);
+			myUnitList[i].MyTransform.localPosition = new Vector3(pos[0] - scrollX + 138f, pos[1], pos[1] / 10f);
+		}
+	}
+
+	/// <summary>Once every DUPLICATE_CHECK_DELAY, units of mine that overlap are spread apart.</summary>
+	protected void spreadOverlappingUnits()
+	{
+		duplicateCheckDelta -= Time.deltaTime;
+		if (duplicateCheckDelta <= 0f) {
+			duplicateCheckDelta = DUPLICATE_CHECK_DELAY;
+			if (myUnitList.size > 1) {
+				adjustAllUnitPosition();
+			}
+		}
+	}
+
 	/// <summary>Keeps the list ordered by normal attack range, shortest first.</summary>
 	protected void orderMyUnitListByAtkRange(BetterList<UnitManager> list)
 	{
@@ -853,7 +923,6 @@ public abstract partial class AbstractBattleManager : MonoBehaviour
 	protected void downloadMeta(string callbackName)
 	{
 		ServerData.ServerLoading();
-		metaTableCount = 0;
 		StartCoroutine(delayDownloadMeta(callbackName));
 	}
 
@@ -869,7 +938,6 @@ public abstract partial class AbstractBattleManager : MonoBehaviour
 				yield break;
 			}
 			texts[i] = www.text;
-			metaTableCount++;
 		}
 		FileDecryptManager decryptManager = new FileDecryptManager();
 		decryptManager.parseToAttackModel(texts[0], null);
@@ -883,21 +951,10 @@ public abstract partial class AbstractBattleManager : MonoBehaviour
 		gameObject.SendMessage(callbackName, SendMessageOptions.DontRequireReceiver);
 	}
 
-	private Hashtable logParam(string command)
-	{
-		Hashtable param = new Hashtable();
-		param.Add("lang", ServerData.lang);
-		param.Add("svr", ServerData.svr);
-		param.Add("platform", ServerData.platform);
-		param.Add("uid", ServerData.uid);
-		param.Add("command", command);
-		return param;
-	}
-
 	/// <summary>Reports the best attack of each unit at the start; the reply's "logkey" comes back to ServerConnect.</summary>
 	protected void requestLogMaxAtk()
 	{
-		Hashtable param = logParam("logatk");
+		Hashtable param = new Hashtable();
 		ArrayList units = new ArrayList();
 		for (int i = 0; i < logModelList.size; i++) {
 			Hashtable unit = new Hashtable();
@@ -908,14 +965,13 @@ public abstract partial class AbstractBattleManager : MonoBehaviour
 		}
 		param.Add("units", units);
 		param.Add("mindef", minEnemyDef);
-		HTTPREQUEST.HttpRequest request = new HTTPREQUEST.HttpRequest(HttpUrlFactory.LOGSTAT, gameObject, JsonFx.Json.JsonWriter.Serialize(param), 1, 0, "ServerConnect");
-		StartCoroutine(request.send());
+		ServerData.requestWithoutLoading(this, HttpUrlFactory.LOGSTAT, "logatk", param);
 	}
 
 	/// <summary>Reports the biggest hit of each of my units under the key the first report got.</summary>
 	protected void requestLogStat()
 	{
-		Hashtable param = logParam("logstat");
+		Hashtable param = new Hashtable();
 		param.Add("logkey", logMaxAtkLogKey);
 		ArrayList units = new ArrayList();
 		for (int i = 0; i < totalMyUnitList.size; i++) {
@@ -930,8 +986,7 @@ public abstract partial class AbstractBattleManager : MonoBehaviour
 			units.Add(log);
 		}
 		param.Add("units", units);
-		HTTPREQUEST.HttpRequest request = new HTTPREQUEST.HttpRequest(HttpUrlFactory.LOGSTAT, gameObject, JsonFx.Json.JsonWriter.Serialize(param), 1, 0, "ServerConnect");
-		StartCoroutine(request.send());
+		ServerData.requestWithoutLoading(this, HttpUrlFactory.LOGSTAT, "logstat", param);
 	}
 
 	protected void tabjoyLogUnits()

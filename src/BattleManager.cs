@@ -24,7 +24,6 @@ public class BattleManager : AbstractBattleManager
 	private JArray reserveItemIdArray;
 	private JToken bossPopupData;
 	private int maxStep;
-	private float duplicateCheckDelta;
 	private bool checkCamera;
 	private bool isScrollStopping;
 	private bool isResultRequested;
@@ -33,38 +32,22 @@ public class BattleManager : AbstractBattleManager
 
 	private void Start()
 	{
-		currentBattleType = BATTLETYPE.STAGE;
-		battleInterfaceGameObject = NGUITools.AddChild(GameObject.Find("InterfacePanel"), ResourceFactory.Load("prefabs/battleInterface/BattleInterface") as GameObject);
-		battleInterfaceGameObject.name = "BattleInterface";
-		skillButtonContainer = battleInterfaceGameObject.transform.FindChild("skillbuttoncontainer");
-		battleInterface = battleInterfaceGameObject.GetComponent<BattleInterface>();
+		openBattleInterface(BATTLETYPE.STAGE, "prefabs/battleInterface/BattleInterface");
 		stageBattleInterface = battleInterface as StageBattleInterface;
-		initAutoBattleFromPrefs();
-		initSpeed2BattleFromPrefs();
-		battleInterface.gameObject.SetActive(false);
 		chatObj = NGUITools.AddChild(battleInterfaceGameObject, ResourceFactory.Load("prefabs/INTERFACE/ChatPanel") as GameObject);
 		chatObj.name = "ChatPanel";
 		chatObj.SetActive(false);
 		bg3Dposition = bgScrollManager.transform;
 
 		int mapId = ServerData.currentStageNum % 10000 / 100;
-		ResourceFactory.instantiateAsyncBgMap("prefabs/battle/stagebg/stage" + mapId + "/newstage" + mapId + "_1", null);
-		ServerData.playBGM(ResourceFactory.Load("sound/BGM/battle1") as AudioClip, 1f);
-
-		if (ServerData.unitidAtkNum2AttackModelHash.Count <= 0) {
-			downloadMeta("loadStage");
-		} else {
-			loadStage();
-		}
+		loadBattle("prefabs/battle/stagebg/stage" + mapId + "/newstage" + mapId + "_1", "loadStage");
 	}
 
 	[SkipRename]
 	private void loadStage()
 	{
 		JToken stage = ServerData.stageLoadedData;
-		myTeamJsonData = stage.Value<JArray>("myunitlist");
-		posManager = new PositionModelManager();
-		posManager.setData(stage.Value<JToken>("position"));
+		setMyTeam(stage);
 		enemyJsonData1 = stage.Value<JArray>("step1");
 		enemyJsonData2 = stage.Value<JArray>("step2");
 		enemyJsonData3 = stage.Value<JArray>("step3");
@@ -93,23 +76,11 @@ public class BattleManager : AbstractBattleManager
 		for (int i = 0; i < myUnitList.size; i++) {
 			myUnitList[i].setRunAction(true);
 		}
-		setmyUnitPosition();
-		battleInterface.gameObject.SetActive(true);
+		placeMyUnitsInFormation();
+		showBattleInterface();
 		chatObj.SetActive(true);
-		stageBattleInterface.setAutoBattleButton(isAutoBattle);
-		stageBattleInterface.setSpeed2Button(isSpeed2Battle);
-		skillButtonContainer.localPosition = new Vector3(250f, -260f, 0f);
 		skillButtonContainer.localScale = new Vector3(0.9f, 0.9f, 1f);
 		startNextWave();
-	}
-
-	protected override void setmyUnitPosition()
-	{
-		float scrollX = battleScrollTran.localPosition.x;
-		for (int i = 0; i < myUnitList.size; i++) {
-			float[] pos = posManager.getPostion(i, myUnitList.size);
-			myUnitList[i].MyTransform.localPosition = new Vector3(pos[0] - scrollX + 138f, pos[1], pos[1] / 10f);
-		}
 	}
 
 	/// <summary>The next wave comes in while the map scrolls forward.</summary>
@@ -233,12 +204,7 @@ public class BattleManager : AbstractBattleManager
 			return;
 		}
 		isResultRequested = true;
-		ServerData.ServerLoading();
 		Hashtable param = new Hashtable();
-		param.Add("lang", ServerData.lang);
-		param.Add("svr", ServerData.svr);
-		param.Add("platform", ServerData.platform);
-		param.Add("uid", ServerData.uid);
 		param.Add("stage", ServerData.currentStageNum);
 		if (isWin) {
 			param.Add("time", battleInterface.getElapseTimeLimit());
@@ -252,12 +218,8 @@ public class BattleManager : AbstractBattleManager
 				teamIds.Add(totalMyUnitList[i].commonModel.serverId);
 			}
 			param.Add("team", teamIds);
-			param.Add("command", "clear");
-		} else {
-			param.Add("command", "fail");
 		}
-		HTTPREQUEST.HttpRequest request = new HTTPREQUEST.HttpRequest(isWin ? HttpUrlFactory.STAGECLEAR : HttpUrlFactory.STAGEFAIL, gameObject, JsonFx.Json.JsonWriter.Serialize(param), 1, 0, "ServerConnect");
-		StartCoroutine(request.send());
+		ServerData.request(this, isWin ? HttpUrlFactory.STAGECLEAR : HttpUrlFactory.STAGEFAIL, isWin ? "clear" : "fail", param);
 	}
 
 	[SkipRename]
@@ -342,13 +304,7 @@ public class BattleManager : AbstractBattleManager
 	private void Update()
 	{
 		if (!isBattleFinished) {
-			duplicateCheckDelta -= Time.deltaTime;
-			if (duplicateCheckDelta <= 0f) {
-				duplicateCheckDelta = DUPLICATE_CHECK_DELAY;
-				if (myUnitList.size > 1) {
-					adjustAllUnitPosition();
-				}
-			}
+			spreadOverlappingUnits();
 		}
 		if (checkCamera) {
 			calculateMap();

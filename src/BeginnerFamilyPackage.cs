@@ -3,7 +3,6 @@ using System.Collections;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NPA;
-using HTTPREQUEST;
 using EVNEREN;
 
 /// <summary>
@@ -45,21 +44,13 @@ public class BeginnerFamilyPackage : MonoBehaviour, INPListener {
 	}
 
 	private void request(string command, string productid) {
-		ServerData.ServerLoading();
-		Hashtable ht = new Hashtable();
-		ht.Add("lang", ServerData.lang);
-		ht.Add("svr", ServerData.svr);
-		ht.Add("platform", ServerData.platform);
-		ht.Add("uid", ServerData.uid);
-		ht.Add("packageType", (int)packageType + 1);
+		Hashtable extra = new Hashtable();
+		extra.Add("packageType", (int)packageType + 1);
 		if (productid != null) {
-			ht.Add("server", ServerData.serverNum);
-			ht.Add("productid", productid);
+			extra.Add("server", ServerData.serverNum);
+			extra.Add("productid", productid);
 		}
-		ht.Add("command", command);
-		string json = JsonFx.Json.JsonWriter.Serialize(ht);
-		HttpRequest req = new HttpRequest(HttpUrlFactory.FAMILYPACKAGE, gameObject, json, 1, 0, "ServerConnect");
-		StartCoroutine(req.send());
+		ServerData.request(this, HttpUrlFactory.FAMILYPACKAGE, command, extra);
 	}
 
 	[Beebyte.Obfuscator.SkipRename]
@@ -79,11 +70,7 @@ public class BeginnerFamilyPackage : MonoBehaviour, INPListener {
 			pid = o.Value<string>("pid");
 			productName = Lang.getString(o.Value<string>("name"));
 			titleLabel.text = productName;
-			priceLabel.text = o.Value<string>("price");
-			Prime31.GoogleSkuInfo payment = IAPManager.iapManager.getFindGoogleSku(pid);
-			if (payment != null) {
-				priceLabel.text = payment.price;
-			}
+			priceLabel.text = ServerData.storePrice(pid, o.Value<string>("price"));
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
 			JArray list = o.Value<JArray>("list");
 			for (int i = 0; list != null && i < list.Count; i++) {
@@ -117,14 +104,6 @@ public class BeginnerFamilyPackage : MonoBehaviour, INPListener {
 	/// can pay for the package.
 	/// </summary>
 	public void OnResult(NPResult npResult) {
-		ServerData.isPurchaseClicked = false;
-		if (npResult.requestTag != NPRequestTypeTag.NPRequestTypeGetPolicy) {
-			return;
-		}
-		if (npResult.resultJson["errorCode"].AsInt == 0) {
-			IAPManager.iapManager.purchaseCash(pid);
-		} else {
-			ServerData.showToast(Lang.getString("CL01366"), false);
-		}
+		ServerData.settlementResult(npResult, pid);
 	}
 }

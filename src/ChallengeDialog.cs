@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using HTTPREQUEST;
 using EVNEREN;
 
 /// <summary>
@@ -28,16 +27,7 @@ public class ChallengeDialog : MonoBehaviour {
 	}
 
 	void Start() {
-		ServerData.ServerLoading();
-		Hashtable param = new Hashtable();
-		param.Add("lang", ServerData.lang);
-		param.Add("svr", ServerData.svr);
-		param.Add("platform", ServerData.platform);
-		param.Add("uid", ServerData.uid);
-		param.Add("command", "load");
-		string json = JsonFx.Json.JsonWriter.Serialize(param);
-		HttpRequest req = new HttpRequest(HttpUrlFactory.CHALLENGETOWER, gameObject, json, 1, 0, "ServerConnect");
-		StartCoroutine(req.send());
+		ServerData.request(this, HttpUrlFactory.CHALLENGETOWER, "load");
 	}
 
 	[Beebyte.Obfuscator.SkipRename]

@@ -10,7 +10,6 @@ public class ConfirmDialog : MonoBehaviour
 	private GameObject funcObject;
 	private string func;
 	private string cancelFunc;
-	private int type;
 
 	private UILabel textLabel;
 	private UILabel titleLabel;
@@ -35,7 +34,6 @@ public class ConfirmDialog : MonoBehaviour
 		this.funcObject = funcObject;
 		this.func = func;
 		this.cancelFunc = cancelFunc;
-		this.type = type;
 		textLabel.text = text;
 		transform.localScale = new Vector3(0.01f, 0.01f, 1);
 	}

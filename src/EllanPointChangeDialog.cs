@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using HTTPREQUEST;
 using EVNEREN;
 
 /// <summary>
@@ -36,16 +35,7 @@ public class EllanPointChangeDialog : MonoBehaviour {
 	}
 
 	private void request(string command) {
-		ServerData.ServerLoading();
-		Hashtable data = new Hashtable();
-		data.Add("lang", ServerData.lang);
-		data.Add("svr", ServerData.svr);
-		data.Add("platform", ServerData.platform);
-		data.Add("uid", ServerData.uid);
-		data.Add("command", command);
-		string json = JsonFx.Json.JsonWriter.Serialize(data);
-		HttpRequest req = new HttpRequest(HttpUrlFactory.CHANGEELLAN, gameObject, json, 1, 0, "ServerConnect");
-		StartCoroutine(req.send());
+		ServerData.request(this, HttpUrlFactory.CHANGEELLAN, command);
 	}
 
 	[Beebyte.Obfuscator.SkipRenameAttribute]

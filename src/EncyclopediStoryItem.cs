@@ -3,7 +3,6 @@ using System.Collections;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using EVNEREN;
-using HTTPREQUEST;
 
 /// <summary>
 /// One story of the encyclopedia's story list. A cleared story can be watched again; a story whose
@@ -11,7 +10,6 @@ using HTTPREQUEST;
 /// </summary>
 public class EncyclopediStoryItem : MonoBehaviour
 {
-	private EncyclopediaDialog parent;
 	private int scenarioId;
 	private int rewardNum;
 	private bool isClear;
@@ -30,7 +28,6 @@ public class EncyclopediStoryItem : MonoBehaviour
 
 	public void init(EncyclopediaDialog parent, JToken story)
 	{
-		this.parent = parent;
 		scenarioId = story.Value<int>("id");
 		rewardNum = story.Value<int>("num");
 		isClear = story.Value<bool>("isclear");
@@ -47,17 +44,9 @@ public class EncyclopediStoryItem : MonoBehaviour
 		if(!isClear) {
 			return;
 		}
-		ServerData.ServerLoading();
-		Hashtable hashTable = new Hashtable();
-		hashTable.Add("lang", ServerData.lang);
-		hashTable.Add("svr", ServerData.svr);
-		hashTable.Add("platform", ServerData.platform);
-		hashTable.Add("uid", ServerData.uid);
-		hashTable.Add("scenarioid", scenarioId);
-		hashTable.Add("command", "getdata");
-		string sendData = JsonFx.Json.JsonWriter.Serialize(hashTable);
-		HttpRequest http = new HttpRequest(HttpUrlFactory.SCENARIO, gameObject, sendData, 1, 0, "ServerConnect");
-		StartCoroutine(http.send());
+		Hashtable extra = new Hashtable();
+		extra.Add("scenarioid", scenarioId);
+		ServerData.request(this, HttpUrlFactory.SCENARIO, "getdata", extra);
 	}
 
 	[Beebyte.Obfuscator.SkipRenameAttribute]

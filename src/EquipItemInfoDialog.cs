@@ -5,7 +5,6 @@ using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using EVNEREN;
-using HTTPREQUEST;
 
 /// <summary>
 /// Info panel of one accessory (equipItemInfoDialog): picture, grade, name, level gauge, stat rows
@@ -440,21 +439,7 @@ public class EquipItemInfoDialog : MonoBehaviour
 	#region requests
 	protected void request(string command, Hashtable extra)
 	{
-		ServerData.ServerLoading();
-		Hashtable hash = new Hashtable();
-		hash.Add("lang", ServerData.lang);
-		hash.Add("svr", ServerData.svr);
-		hash.Add("platform", ServerData.platform);
-		hash.Add("uid", ServerData.uid);
-		if(extra != null) {
-			foreach(DictionaryEntry entry in extra) {
-				hash.Add(entry.Key, entry.Value);
-			}
-		}
-		hash.Add("command", command);
-		string json = JsonFx.Json.JsonWriter.Serialize(hash);
-		HttpRequest req = new HttpRequest(HttpUrlFactory.ACCESSORY, gameObject, json, 1, 0, "ServerConnect");
-		StartCoroutine(req.send());
+		ServerData.request(this, HttpUrlFactory.ACCESSORY, command, extra);
 	}
 
 	/// <summary>
@@ -472,11 +457,7 @@ public class EquipItemInfoDialog : MonoBehaviour
 
 	public void requestAccEvolve(long stuffServerId)
 	{
-		pendingStuffList = new JArray(stuffServerId);
-		Hashtable extra = new Hashtable();
-		extra.Add("serverid", model.serverid);
-		extra.Add("stuffid", stuffServerId);
-		request("evolve", extra);
+		requestWithStuff("evolve", stuffServerId);
 	}
 
 	public void requestUseGemEvolve(string gemItemId)
@@ -490,11 +471,19 @@ public class EquipItemInfoDialog : MonoBehaviour
 
 	public void requestAccTrade(long stuffServerId)
 	{
+		requestWithStuff("trade", stuffServerId);
+	}
+
+	/// <summary>
+	/// Evolves or trades this item, eating the accessory stuffServerId.
+	/// </summary>
+	private void requestWithStuff(string command, long stuffServerId)
+	{
 		pendingStuffList = new JArray(stuffServerId);
 		Hashtable extra = new Hashtable();
 		extra.Add("serverid", model.serverid);
 		extra.Add("stuffid", stuffServerId);
-		request("trade", extra);
+		request(command, extra);
 	}
 
 	/// <summary>
@@ -544,7 +533,7 @@ public class EquipItemInfoDialog : MonoBehaviour
 			}
 			return;
 		}
-		readBalances(reply);
+		ServerData.readBalances(reply);
 		switch(command) {
 		case "upgrade":
 			takeAccessory(reply);
@@ -592,17 +581,6 @@ public class EquipItemInfoDialog : MonoBehaviour
 			unlockCheck();
 			break;
 		}
-	}
-
-	private void readBalances(JToken reply)
-	{
-		if(!string.IsNullOrEmpty(reply.Value<string>("gold"))) {
-			ServerData.gold = reply.Value<long>("gold");
-		}
-		if(!string.IsNullOrEmpty(reply.Value<string>("cash"))) {
-			ServerData.cash = reply.Value<int>("cash");
-		}
-		ServerData.refreshGoldNCash();
 	}
 
 	/// <summary>

@@ -3,7 +3,6 @@ using System.Collections;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using EVNEREN;
-using HTTPREQUEST;
 
 /// <summary>
 /// The growth page of the hero dialog (EquipPanel): the four stat gear rows (UnitEquipmentItem:
@@ -149,18 +148,10 @@ public class EquipPanel : MonoBehaviour
 			return;
 		}
 		isRequesting = true;
-		ServerData.ServerLoading();
-		Hashtable json = new Hashtable();
-		json.Add("lang", ServerData.lang);
-		json.Add("svr", ServerData.svr);
-		json.Add("platform", ServerData.platform);
-		json.Add("uid", ServerData.uid);
-		json.Add("playerunit_id", common.serverId);
-		json.Add("equipNum", currentEquipNum);
-		json.Add("command", command);
-		string str = JsonFx.Json.JsonWriter.Serialize(json);
-		HttpRequest request = new HttpRequest(HttpUrlFactory.UNIT, gameObject, str, 1, 0, "ServerConnect");
-		StartCoroutine(request.send());
+		Hashtable extra = new Hashtable();
+		extra.Add("playerunit_id", common.serverId);
+		extra.Add("equipNum", currentEquipNum);
+		ServerData.request(this, HttpUrlFactory.UNIT, command, extra);
 	}
 
 	/// <summary>

@@ -19,27 +19,13 @@ public class InfinityBattleManager : AbstractBattleManager
 	private InfinityBattleInterface infinityBattleInterface;
 	private BufCompnentData myBuffData;
 	private JArray nextStepData;
-	private float duplicateCheckDelta;
 	private bool isResultRequested;
 
 	private void Start()
 	{
-		currentBattleType = BATTLETYPE.INFINITY;
-		battleInterfaceGameObject = NGUITools.AddChild(GameObject.Find("InterfacePanel"), ResourceFactory.Load("prefabs/InfinityTower/BattleInterface") as GameObject);
-		battleInterfaceGameObject.name = "BattleInterface";
-		skillButtonContainer = battleInterfaceGameObject.transform.FindChild("skillbuttoncontainer");
-		battleInterface = battleInterfaceGameObject.GetComponent<BattleInterface>();
+		openBattleInterface(BATTLETYPE.INFINITY, "prefabs/InfinityTower/BattleInterface");
 		infinityBattleInterface = battleInterface as InfinityBattleInterface;
-		initAutoBattleFromPrefs();
-		initSpeed2BattleFromPrefs();
-		battleInterface.gameObject.SetActive(false);
-		ResourceFactory.instantiateAsyncBgMap("prefabs/battle/stagebg/towerbg/towerbg", null);
-		ServerData.playBGM(ResourceFactory.Load("sound/BGM/battle1") as AudioClip, 1f);
-		if (ServerData.unitidAtkNum2AttackModelHash.Count <= 0) {
-			downloadMeta("requestJoin");
-		} else {
-			requestJoin();
-		}
+		loadBattle("prefabs/battle/stagebg/towerbg/towerbg", "requestJoin");
 	}
 
 	public InfinityBattleInterface getinfinityBattleInterface()
@@ -53,30 +39,18 @@ public class InfinityBattleManager : AbstractBattleManager
 		return myBuffData;
 	}
 
-	private Hashtable baseParam(string command)
+	/// <summary>Sends command to the gate's page with its difficulty and day and the extra fields.</summary>
+	private void request(string command, Hashtable extra)
 	{
-		Hashtable param = new Hashtable();
-		param.Add("lang", ServerData.lang);
-		param.Add("svr", ServerData.svr);
-		param.Add("platform", ServerData.platform);
-		param.Add("uid", ServerData.uid);
-		param.Add("difficulty", ServerData.currentDifficulty);
-		param.Add("day", ServerData.currentDailyDungeonDay);
-		param.Add("command", command);
-		return param;
-	}
-
-	private void send(Hashtable param)
-	{
-		ServerData.ServerLoading();
-		HTTPREQUEST.HttpRequest request = new HTTPREQUEST.HttpRequest(HttpUrlFactory.INFINITYTOWER, gameObject, JsonFx.Json.JsonWriter.Serialize(param), 1, 0, "ServerConnect");
-		StartCoroutine(request.send());
+		extra.Add("difficulty", ServerData.currentDifficulty);
+		extra.Add("day", ServerData.currentDailyDungeonDay);
+		ServerData.request(this, HttpUrlFactory.INFINITYTOWER, command, extra);
 	}
 
 	[SkipRename]
 	private void requestJoin()
 	{
-		send(baseParam("join"));
+		request("join", new Hashtable());
 	}
 
 	[SkipRename]
@@ -86,9 +60,7 @@ public class InfinityBattleManager : AbstractBattleManager
 		JToken result = JsonConvert.DeserializeObject<JToken>(text);
 		switch (result.Value<string>("command")) {
 		case "join":
-			myTeamJsonData = result.Value<JArray>("myunitlist");
-			posManager = new PositionModelManager();
-			posManager.setData(result.Value<JToken>("position"));
+			setMyTeam(result);
 			nextStepData = result.Value<JArray>("enemyList");
 			setBuff(result.Value<string>("buffid"));
 			StartCoroutine(delayFirstShowUnits());
@@ -124,10 +96,7 @@ public class InfinityBattleManager : AbstractBattleManager
 		}
 		ServerData.deleteLoadingItem(GameObject.Find("LoadingPanel"));
 		loadMyUnits();
-		battleInterface.gameObject.SetActive(true);
-		infinityBattleInterface.setAutoBattleButton(isAutoBattle);
-		infinityBattleInterface.setSpeed2Button(isSpeed2Battle);
-		skillButtonContainer.localPosition = new Vector3(250f, -260f, 0f);
+		showBattleInterface();
 		startNextStep();
 	}
 
@@ -151,10 +120,10 @@ public class InfinityBattleManager : AbstractBattleManager
 
 	protected override void battleWin()
 	{
-		Hashtable param = baseParam("stepclear");
-		param.Add("step", stepCount);
-		param.Add("time", battleInterface.getElapseTimeLimit());
-		send(param);
+		Hashtable extra = new Hashtable();
+		extra.Add("step", stepCount);
+		extra.Add("time", battleInterface.getElapseTimeLimit());
+		request("stepclear", extra);
 	}
 
 	protected override void battleDefeat()
@@ -163,9 +132,9 @@ public class InfinityBattleManager : AbstractBattleManager
 			return;
 		}
 		isResultRequested = true;
-		Hashtable param = baseParam("defeat");
-		param.Add("step", stepCount);
-		send(param);
+		Hashtable extra = new Hashtable();
+		extra.Add("step", stepCount);
+		request("defeat", extra);
 	}
 
 	/// <summary>Leaves the gate for town, where the daily stage dialog opens again.</summary>
@@ -179,15 +148,8 @@ public class InfinityBattleManager : AbstractBattleManager
 
 	private void Update()
 	{
-		if (isBattleFinished) {
-			return;
-		}
-		duplicateCheckDelta -= Time.deltaTime;
-		if (duplicateCheckDelta <= 0f) {
-			duplicateCheckDelta = DUPLICATE_CHECK_DELAY;
-			if (myUnitList.size > 1) {
-				adjustAllUnitPosition();
-			}
+		if (!isBattleFinished) {
+			spreadOverlappingUnits();
 		}
 	}
 }

@@ -358,6 +358,7 @@ public class IntroAnim : MonoBehaviour {
 				break;
 			}
 		}
+		reader.Close();
 		
 		if(isMatch) {
 			AwakeExe();

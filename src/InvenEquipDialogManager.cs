@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using EVNEREN;
-using HTTPREQUEST;
 
 /// <summary>
 /// The equipment bag (invenEquipDialog): the accessories (tab false) or the heroes' gear (tab true)
@@ -109,32 +108,13 @@ public class InvenEquipDialogManager : MonoBehaviour
 	private void requestLoad()
 	{
 		requestAcceLoad();
-		request(HttpUrlFactory.UNIT_LOAD, "load", null);
+		ServerData.request(this, HttpUrlFactory.UNIT_LOAD, "load");
 	}
 
 	#region requests
-	private void request(string url, string command, Hashtable extra)
-	{
-		ServerData.ServerLoading();
-		Hashtable hash = new Hashtable();
-		hash.Add("lang", ServerData.lang);
-		hash.Add("svr", ServerData.svr);
-		hash.Add("platform", ServerData.platform);
-		hash.Add("uid", ServerData.uid);
-		if(extra != null) {
-			foreach(DictionaryEntry entry in extra) {
-				hash.Add(entry.Key, entry.Value);
-			}
-		}
-		hash.Add("command", command);
-		string json = JsonFx.Json.JsonWriter.Serialize(hash);
-		HttpRequest req = new HttpRequest(url, gameObject, json, 1, 0, "ServerConnect");
-		StartCoroutine(req.send());
-	}
-
 	private void requestAcceLoad()
 	{
-		request(HttpUrlFactory.ACCESSORY, "accessoryload", null);
+		ServerData.request(this, HttpUrlFactory.ACCESSORY, "accessoryload");
 	}
 
 	[Beebyte.Obfuscator.SkipRename]
@@ -142,7 +122,7 @@ public class InvenEquipDialogManager : MonoBehaviour
 	{
 		Hashtable extra = new Hashtable();
 		extra.Add("currentmax", ServerData.accessoryMaxInven);
-		request(HttpUrlFactory.ACCESSORY, "expansioninven", extra);
+		ServerData.request(this, HttpUrlFactory.ACCESSORY, "expansioninven", extra);
 	}
 
 	[Beebyte.Obfuscator.SkipRename]
@@ -150,7 +130,7 @@ public class InvenEquipDialogManager : MonoBehaviour
 	{
 		Hashtable extra = new Hashtable();
 		extra.Add("sellList", sellList.ToString(Formatting.None));
-		request(HttpUrlFactory.ACCESSORY, "sell", extra);
+		ServerData.request(this, HttpUrlFactory.ACCESSORY, "sell", extra);
 	}
 
 	[Beebyte.Obfuscator.SkipRename]

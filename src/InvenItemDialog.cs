@@ -3,7 +3,6 @@ using System.Collections;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using EVNEREN;
-using HTTPREQUEST;
 
 /// <summary>
 /// The bag of materials (InvenItemDialog): one InvenItemButton per item the player holds. A tile
@@ -36,28 +35,9 @@ public class InvenItemDialog : MonoBehaviour
 		goldLabel.text = string.Format("{0:N0}", ServerData.gold);
 	}
 
-	private void request(string url, Hashtable extra, string command)
-	{
-		ServerData.ServerLoading();
-		Hashtable hash = new Hashtable();
-		hash.Add("lang", ServerData.lang);
-		hash.Add("svr", ServerData.svr);
-		hash.Add("platform", ServerData.platform);
-		hash.Add("uid", ServerData.uid);
-		if(extra != null) {
-			foreach(DictionaryEntry entry in extra) {
-				hash.Add(entry.Key, entry.Value);
-			}
-		}
-		hash.Add("command", command);
-		string json = JsonFx.Json.JsonWriter.Serialize(hash);
-		HttpRequest req = new HttpRequest(url, gameObject, json, 1, 0, "ServerConnect");
-		StartCoroutine(req.send());
-	}
-
 	private void requestLoad()
 	{
-		request(HttpUrlFactory.INVEN, null, "load");
+		ServerData.request(this, HttpUrlFactory.INVEN, "load");
 	}
 
 	public void requestSellItem(string itemid, int count)
@@ -65,7 +45,7 @@ public class InvenItemDialog : MonoBehaviour
 		Hashtable extra = new Hashtable();
 		extra.Add("itemid", itemid);
 		extra.Add("count", count);
-		request(HttpUrlFactory.ITEM, extra, "sell");
+		ServerData.request(this, HttpUrlFactory.ITEM, "sell", extra);
 	}
 
 	[Beebyte.Obfuscator.SkipRename]

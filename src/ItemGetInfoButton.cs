@@ -15,7 +15,6 @@ public class ItemGetInfoButton : MonoBehaviour
 
 	private int stageNum;
 	private bool isOpen;
-	private BaseItemModel item;
 
 	void Awake()
 	{
@@ -25,7 +24,6 @@ public class ItemGetInfoButton : MonoBehaviour
 
 	public void init(JToken stage, int myStageNum, int hardStageNum, BaseItemModel item)
 	{
-		this.item = item;
 		stageNum = stage.Value<int>("stagenum");
 		bool isHard = stageNum >= HARD_OFFSET;
 		isOpen = isHard ? stageNum <= hardStageNum + 1 : stageNum <= myStageNum + 1;

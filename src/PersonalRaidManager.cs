@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using HTTPREQUEST;
 using EVNEREN;
 
 /// <summary>
@@ -27,19 +26,11 @@ public class PersonalRaidManager : MonoBehaviour {
 	}
 
 	private void request(string command, long id) {
-		ServerData.ServerLoading();
-		Hashtable postData = new Hashtable();
-		postData.Add("lang", ServerData.lang);
-		postData.Add("svr", ServerData.svr);
-		postData.Add("platform", ServerData.platform);
-		postData.Add("uid", ServerData.uid);
+		Hashtable extra = new Hashtable();
 		if (id != 0) {
-			postData.Add("id", id);
+			extra.Add("id", id);
 		}
-		postData.Add("command", command);
-		string json = JsonFx.Json.JsonWriter.Serialize(postData);
-		HttpRequest req = new HttpRequest(HttpUrlFactory.PRAID, gameObject, json, 1, 0, "ServerConnect");
-		StartCoroutine(req.send());
+		ServerData.request(this, HttpUrlFactory.PRAID, command, extra);
 	}
 
 	[Beebyte.Obfuscator.SkipRename]

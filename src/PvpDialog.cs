@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using HTTPREQUEST;
 using EVNEREN;
 
 /// <summary>
@@ -37,18 +36,9 @@ public class PvpDialog : MonoBehaviour {
 
 	public void setPvpType(string pvpType) {
 		this.pvpType = pvpType;
-		ServerData.ServerLoading();
-		Hashtable data = new Hashtable();
-		data.Add("lang", ServerData.lang);
-		data.Add("svr", ServerData.svr);
-		data.Add("platform", ServerData.platform);
-		data.Add("uid", ServerData.uid);
-		data.Add("pvptype", pvpType);
-		data.Add("command", "load");
-		string json = JsonFx.Json.JsonWriter.Serialize(data);
-		string url = pvpType == "RELAYPVP" ? HttpUrlFactory.RELAY_PVP : HttpUrlFactory.PVP;
-		HttpRequest req = new HttpRequest(url, gameObject, json, 1, 0, "ServerConnect");
-		StartCoroutine(req.send());
+		Hashtable extra = new Hashtable();
+		extra.Add("pvptype", pvpType);
+		ServerData.request(this, pvpType == "RELAYPVP" ? HttpUrlFactory.RELAY_PVP : HttpUrlFactory.PVP, "load", extra);
 	}
 
 	[Beebyte.Obfuscator.SkipRename]

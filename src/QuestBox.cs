@@ -8,7 +8,6 @@ using EVNEREN;
 public class QuestBox : MonoBehaviour
 {
 	private NpcDialog parent;
-	private QuestModel model;
 
 	private UILabel titleLabel;
 	private UILabel descLabel;
@@ -28,7 +27,6 @@ public class QuestBox : MonoBehaviour
 	public void init(NpcDialog parent, QuestModel model)
 	{
 		this.parent = parent;
-		this.model = model;
 		if(model == null) {
 			return;
 		}

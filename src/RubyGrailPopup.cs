@@ -3,7 +3,6 @@ using System.Collections;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NPA;
-using HTTPREQUEST;
 using EVNEREN;
 
 /// <summary>
@@ -17,8 +16,6 @@ public class RubyGrailPopup : MonoBehaviour, INPListener {
 	private string pid;
 	private string premiumPid;
 	private string buyingPid;
-	private string buyingName;
-	private string buyingPrice;
 
 	private UILabel nameLabel;
 	private UILabel descLabel;
@@ -41,16 +38,7 @@ public class RubyGrailPopup : MonoBehaviour, INPListener {
 
 	public void init(InterfaceManager parent) {
 		this.parent = parent;
-		ServerData.ServerLoading();
-		Hashtable ht = new Hashtable();
-		ht.Add("lang", ServerData.lang);
-		ht.Add("svr", ServerData.svr);
-		ht.Add("platform", ServerData.platform);
-		ht.Add("uid", ServerData.uid);
-		ht.Add("command", "dailycashload");
-		string json = JsonFx.Json.JsonWriter.Serialize(ht);
-		HttpRequest req = new HttpRequest(HttpUrlFactory.SHOP, gameObject, json, 1, 0, "ServerConnect");
-		StartCoroutine(req.send());
+		ServerData.request(this, HttpUrlFactory.SHOP, "dailycashload");
 	}
 
 	[Beebyte.Obfuscator.SkipRename]
@@ -82,12 +70,8 @@ public class RubyGrailPopup : MonoBehaviour, INPListener {
 		}
 		name.text = Lang.getString(grail.Value<string>("name"));
 		desc.text = "x" + grail.Value<int>("dailycash") + " / " + grail.Value<int>("totalday");
-		price.text = grail.Value<string>("price");
 		string productId = grail.Value<string>("pid");
-		Prime31.GoogleSkuInfo payment = IAPManager.iapManager.getFindGoogleSku(productId);
-		if (payment != null) {
-			price.text = payment.price;
-		}
+		price.text = ServerData.storePrice(productId, grail.Value<string>("price"));
 		return productId;
 	}
 
@@ -107,24 +91,14 @@ public class RubyGrailPopup : MonoBehaviour, INPListener {
 		}
 		ServerData.isPurchaseClicked = true;
 		buyingPid = productId;
-		buyingName = name;
-		buyingPrice = price;
-		NPAccount.Instance.ShowSettlementFund(buyingName, buyingPrice, this);
+		NPAccount.Instance.ShowSettlementFund(name, price, this);
 	}
 
 	/// <summary>
 	/// Only an agreed settlement notice starts the store's billing, which alone pays for a grail.
 	/// </summary>
 	public void OnResult(NPResult npResult) {
-		ServerData.isPurchaseClicked = false;
-		if (npResult.requestTag != NPRequestTypeTag.NPRequestTypeGetPolicy) {
-			return;
-		}
-		if (npResult.resultJson["errorCode"].AsInt == 0) {
-			IAPManager.iapManager.purchaseCash(buyingPid);
-		} else {
-			ServerData.showToast(Lang.getString("CL01366"), false);
-		}
+		ServerData.settlementResult(npResult, buyingPid);
 	}
 
 	[Beebyte.Obfuscator.SkipRename]

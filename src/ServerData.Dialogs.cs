@@ -285,6 +285,32 @@ namespace EVNEREN
 		}
 
 		/// <summary>
+		/// The store's price of productId where the store knows the product, else price.
+		/// </summary>
+		public static string storePrice(string productId, string price)
+		{
+			Prime31.GoogleSkuInfo payment = IAPManager.iapManager.getFindGoogleSku(productId);
+			return payment != null ? payment.price : price;
+		}
+
+		/// <summary>
+		/// The settlement notice's answer for productId: only an agreed notice starts the store's
+		/// billing, which alone can pay for it.
+		/// </summary>
+		public static void settlementResult(NPA.NPResult npResult, string productId)
+		{
+			isPurchaseClicked = false;
+			if (npResult.requestTag != NPA.NPRequestTypeTag.NPRequestTypeGetPolicy) {
+				return;
+			}
+			if (npResult.resultJson["errorCode"].AsInt == 0) {
+				IAPManager.iapManager.purchaseCash(productId);
+			} else {
+				showToast(Lang.getString("CL01366"), false);
+			}
+		}
+
+		/// <summary>
 		/// A notice with one button; a connection error also stops the game until it is closed.
 		/// </summary>
 		public static void UserNotifyDialog(string text, GameObject obj = null, string func = null)

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using HTTPREQUEST;
 using EVNEREN;
 using Beebyte.Obfuscator;
 
@@ -38,17 +37,9 @@ public class ShopCostumeItemButton : costumeShopItemButton {
 
 	[SkipRename]
 	void requestbuy() {
-		ServerData.ServerLoading();
-		Hashtable obj = new Hashtable();
-		obj.Add("lang", ServerData.lang);
-		obj.Add("svr", ServerData.svr);
-		obj.Add("platform", ServerData.platform);
-		obj.Add("uid", ServerData.uid);
-		obj.Add("costume_id", costume_id);
-		obj.Add("command", "buy");
-		string jsonData = JsonFx.Json.JsonWriter.Serialize(obj);
-		HttpRequest request = new HttpRequest(HttpUrlFactory.COSTUME_LOAD, gameObject, jsonData, 1, 0, "ServerConnect");
-		StartCoroutine(request.send());
+		Hashtable extra = new Hashtable();
+		extra.Add("costume_id", costume_id);
+		ServerData.request(this, HttpUrlFactory.COSTUME_LOAD, "buy", extra);
 	}
 
 	[SkipRename]

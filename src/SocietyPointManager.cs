@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using HTTPREQUEST;
 using EVNEREN;
 
 /// <summary>
@@ -38,16 +37,7 @@ public class SocietyPointManager : MonoBehaviour {
 		if (!parent.isGetUnit(1)) {
 			return;
 		}
-		ServerData.ServerLoading();
-		Hashtable postData = new Hashtable();
-		postData.Add("lang", ServerData.lang);
-		postData.Add("svr", ServerData.svr);
-		postData.Add("platform", ServerData.platform);
-		postData.Add("uid", ServerData.uid);
-		postData.Add("command", "societysummon");
-		string data = JsonFx.Json.JsonWriter.Serialize(postData);
-		HttpRequest request = new HttpRequest(HttpUrlFactory.FRIEND, gameObject, data, 1, 0, "ServerConnect");
-		StartCoroutine(request.send());
+		ServerData.request(this, HttpUrlFactory.FRIEND, "societysummon");
 	}
 
 	[Beebyte.Obfuscator.SkipRename]

@@ -18,53 +18,27 @@ public class SpecialDungeonBattleManager : AbstractBattleManager
 	private SpecialDungeonBattleInterface specialBattleInterface;
 	private JArray enemyData;
 	private float timeLimit;
-	private float duplicateCheckDelta;
 	private bool isResultRequested;
 
 	private void Start()
 	{
-		currentBattleType = BATTLETYPE.SPECIALDUNGEON;
-		battleInterfaceGameObject = NGUITools.AddChild(GameObject.Find("InterfacePanel"), ResourceFactory.Load("prefabs/SpecialDungeon/BattleInterface") as GameObject);
-		battleInterfaceGameObject.name = "BattleInterface";
-		skillButtonContainer = battleInterfaceGameObject.transform.FindChild("skillbuttoncontainer");
-		battleInterface = battleInterfaceGameObject.GetComponent<BattleInterface>();
+		openBattleInterface(BATTLETYPE.SPECIALDUNGEON, "prefabs/SpecialDungeon/BattleInterface");
 		specialBattleInterface = battleInterface as SpecialDungeonBattleInterface;
-		initAutoBattleFromPrefs();
-		initSpeed2BattleFromPrefs();
-		battleInterface.gameObject.SetActive(false);
-		ResourceFactory.instantiateAsyncBgMap("prefabs/battle/stagebg/stage" + ServerData.specialdungeonMap + "/newstage" + ServerData.specialdungeonMap + "_1", null);
-		ServerData.playBGM(ResourceFactory.Load("sound/BGM/battle1") as AudioClip, 1f);
-		if (ServerData.unitidAtkNum2AttackModelHash.Count <= 0) {
-			downloadMeta("requestJoin");
-		} else {
-			requestJoin();
-		}
+		loadBattle("prefabs/battle/stagebg/stage" + ServerData.specialdungeonMap + "/newstage" + ServerData.specialdungeonMap + "_1", "requestJoin");
 	}
 
-	private Hashtable baseParam(string command)
+	/// <summary>Sends command to the dungeon's page with its dungeon and floor and the extra fields.</summary>
+	private void request(string command, Hashtable extra)
 	{
-		Hashtable param = new Hashtable();
-		param.Add("lang", ServerData.lang);
-		param.Add("svr", ServerData.svr);
-		param.Add("platform", ServerData.platform);
-		param.Add("uid", ServerData.uid);
-		param.Add("dungeonid", ServerData.currentSpecialDungeon);
-		param.Add("floor", ServerData.currentSpecialFloor);
-		param.Add("command", command);
-		return param;
-	}
-
-	private void send(Hashtable param)
-	{
-		ServerData.ServerLoading();
-		HTTPREQUEST.HttpRequest request = new HTTPREQUEST.HttpRequest(HttpUrlFactory.SPECIALDUNGEON, gameObject, JsonFx.Json.JsonWriter.Serialize(param), 1, 0, "ServerConnect");
-		StartCoroutine(request.send());
+		extra.Add("dungeonid", ServerData.currentSpecialDungeon);
+		extra.Add("floor", ServerData.currentSpecialFloor);
+		ServerData.request(this, HttpUrlFactory.SPECIALDUNGEON, command, extra);
 	}
 
 	[SkipRename]
 	private void requestJoin()
 	{
-		send(baseParam("join"));
+		request("join", new Hashtable());
 	}
 
 	[SkipRename]
@@ -74,9 +48,7 @@ public class SpecialDungeonBattleManager : AbstractBattleManager
 		JToken result = JsonConvert.DeserializeObject<JToken>(text);
 		switch (result.Value<string>("command")) {
 		case "join":
-			myTeamJsonData = result.Value<JArray>("myunitlist");
-			posManager = new PositionModelManager();
-			posManager.setData(result.Value<JToken>("position"));
+			setMyTeam(result);
 			enemyData = result.Value<JArray>("enemyList");
 			timeLimit = result.Value<float>("timelimit");
 			StartCoroutine(delayFirstShowUnits());
@@ -108,12 +80,9 @@ public class SpecialDungeonBattleManager : AbstractBattleManager
 		}
 		ServerData.deleteLoadingItem(GameObject.Find("LoadingPanel"));
 		loadMyUnits();
-		setmyUnitPosition();
-		battleInterface.gameObject.SetActive(true);
-		specialBattleInterface.setAutoBattleButton(isAutoBattle);
-		specialBattleInterface.setSpeed2Button(isSpeed2Battle);
+		placeMyUnitsInFormation();
+		showBattleInterface();
 		specialBattleInterface.setFloorData(ServerData.currentSpecialFloor.ToString(), timeLimit);
-		skillButtonContainer.localPosition = new Vector3(250f, -260f, 0f);
 		stepCount = 1;
 		for (int i = 0; i < myUnitList.size; i++) {
 			myUnitList[i].passiveManager.passiveOnAlways(false);
@@ -126,24 +95,15 @@ public class SpecialDungeonBattleManager : AbstractBattleManager
 		StartCoroutine(makeEnemyWave(enemyData, WAVE_AHEAD_X));
 	}
 
-	protected override void setmyUnitPosition()
-	{
-		float scrollX = battleScrollTran.localPosition.x;
-		for (int i = 0; i < myUnitList.size; i++) {
-			float[] pos = posManager.getPostion(i, myUnitList.size);
-			myUnitList[i].MyTransform.localPosition = new Vector3(pos[0] - scrollX + 138f, pos[1], pos[1] / 10f);
-		}
-	}
-
 	protected override void battleWin()
 	{
 		if (isResultRequested) {
 			return;
 		}
 		isResultRequested = true;
-		Hashtable param = baseParam("clear");
-		param.Add("time", battleInterface.getElapseTimeLimit());
-		send(param);
+		Hashtable extra = new Hashtable();
+		extra.Add("time", battleInterface.getElapseTimeLimit());
+		request("clear", extra);
 	}
 
 	protected override void battleDefeat()
@@ -152,20 +112,13 @@ public class SpecialDungeonBattleManager : AbstractBattleManager
 			return;
 		}
 		isResultRequested = true;
-		send(baseParam("fail"));
+		request("fail", new Hashtable());
 	}
 
 	private void Update()
 	{
-		if (isBattleFinished) {
-			return;
-		}
-		duplicateCheckDelta -= Time.deltaTime;
-		if (duplicateCheckDelta <= 0f) {
-			duplicateCheckDelta = DUPLICATE_CHECK_DELAY;
-			if (myUnitList.size > 1) {
-				adjustAllUnitPosition();
-			}
+		if (!isBattleFinished) {
+			spreadOverlappingUnits();
 		}
 	}
 }

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using HTTPREQUEST;
 using EVNEREN;
 
 /// <summary>
@@ -22,15 +21,7 @@ public class StaminaPurchaseManager : MonoBehaviour {
 
 	[Beebyte.Obfuscator.SkipRenameAttribute]
 	void ok() {
-		ServerData.ServerLoading();
-		Hashtable requestData = new Hashtable();
-		requestData.Add("lang", ServerData.lang);
-		requestData.Add("svr", ServerData.svr);
-		requestData.Add("uid", ServerData.uid);
-		requestData.Add("command", "staminaPurchase");
-		string jsonData = JsonFx.Json.JsonWriter.Serialize(requestData);
-		HttpRequest req = new HttpRequest(HttpUrlFactory.SHOP, gameObject, jsonData, 1, 0, "ServerConnect");
-		StartCoroutine(req.send());
+		ServerData.request(this, HttpUrlFactory.SHOP, "staminaPurchase");
 	}
 
 	[Beebyte.Obfuscator.SkipRenameAttribute]

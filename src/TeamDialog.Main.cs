@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using EVNEREN;
-using HTTPREQUEST;
 
 /// <summary>
 /// The team picker that every content opens before a battle (currentTeamName: STAGE, PVP, RELAYPVP,
@@ -77,24 +76,7 @@ public class TeamDialog : MonoBehaviour
 		Hashtable hash = new Hashtable();
 		hash.Add("teamname", currentTeamName);
 		hash.Add("stagenum", stageNum);
-		request("teamload", hash);
-	}
-
-	private void request(string command, Hashtable extra)
-	{
-		ServerData.ServerLoading();
-		Hashtable hash = new Hashtable();
-		hash.Add("lang", ServerData.lang);
-		hash.Add("svr", ServerData.svr);
-		hash.Add("platform", ServerData.platform);
-		hash.Add("uid", ServerData.uid);
-		foreach(DictionaryEntry entry in extra) {
-			hash.Add(entry.Key, entry.Value);
-		}
-		hash.Add("command", command);
-		string json = JsonFx.Json.JsonWriter.Serialize(hash);
-		HttpRequest req = new HttpRequest(HttpUrlFactory.UNIT, gameObject, json, 1, 0, "ServerConnect");
-		StartCoroutine(req.send());
+		ServerData.request(this, HttpUrlFactory.UNIT, "teamload", hash);
 	}
 
 	private void setGridItem(JArray unitList, JArray teamList)
@@ -264,7 +246,7 @@ public class TeamDialog : MonoBehaviour
 		hash.Add("teamname", currentTeamName);
 		hash.Add("team", team.ToString(Formatting.None));
 		hash.Add("order", order.ToString(Formatting.None));
-		request("teamsave", hash);
+		ServerData.request(this, HttpUrlFactory.UNIT, "teamsave", hash);
 	}
 
 	[Beebyte.Obfuscator.SkipRenameAttribute]
@@ -297,6 +279,12 @@ public class TeamDialog : MonoBehaviour
 				GameObject parent = parentObj;
 				close();
 				parent.SendMessage(currentTeamName.Equals("INFINITY") ? "joinButtonClicked" : "startDungeon", SendMessageOptions.DontRequireReceiver);
+			}
+			else if(currentTeamName.Equals("GUILDWAR") && parentObj != null) {
+				// The guild war's attack asks for its matchup with the saved team.
+				GameObject parent = parentObj;
+				close();
+				parent.SendMessage("requestjoinLoad", SendMessageOptions.DontRequireReceiver);
 			}
 			else {
 				close();

@@ -262,30 +262,15 @@ public class ToyLoginManager : MonoBehaviour, INPListener
 
 	void requestLoadServerData()
 	{
-		Hashtable send = new Hashtable();
-		send.Add("lang", ServerData.lang);
-		send.Add("svr", ServerData.svr);
-		send.Add("platform", ServerData.platform);
-		send.Add("uid", ServerData.uid);
-		send.Add("command", "loadserverdata");
-		string sendData = JsonFx.Json.JsonWriter.Serialize(send);
-		HttpRequest request = new HttpRequest(HttpUrlFactory.ACCOUNTMANAGE, gameObject, sendData, 1, 0, "ServerConnect");
-		StartCoroutine(request.send());
+		ServerData.requestWithoutLoading(this, HttpUrlFactory.ACCOUNTMANAGE, "loadserverdata");
 	}
 
 	void requestSetChannel()
 	{
-		Hashtable send = new Hashtable();
-		send.Add("lang", ServerData.lang);
-		send.Add("svr", ServerData.svr);
-		send.Add("platform", ServerData.platform);
-		send.Add("uid", ServerData.uid);
-		send.Add("account", ServerData.account);
-		send.Add("connectvalue", ServerData.connectValue);
-		send.Add("command", "channelset");
-		string sendData = JsonFx.Json.JsonWriter.Serialize(send);
-		HttpRequest request = new HttpRequest(HttpUrlFactory.CHANNEL, gameObject, sendData, 1, 0, "ServerConnect");
-		StartCoroutine(request.send());
+		Hashtable extra = new Hashtable();
+		extra.Add("account", ServerData.account);
+		extra.Add("connectvalue", ServerData.connectValue);
+		ServerData.requestWithoutLoading(this, HttpUrlFactory.CHANNEL, "channelset", extra);
 	}
 
 	void requestViewMap()
@@ -333,7 +318,8 @@ public class ToyLoginManager : MonoBehaviour, INPListener
 			string heroid = result.Value<string>("heroid");
 			if(string.IsNullOrEmpty(heroid)) {
 				// A new account has no hero yet: it starts with the opening story, which leads to
-				// the tutorial and the hero choice.
+				// the tutorial and the hero choice. The story's steps come with the reply.
+				ServerData.cutSceneData = result.Value<JArray>("scenarioData");
 				ServerData.ServerLoadingDelete();
 				Application.LoadLevel("introAnimation");
 			}

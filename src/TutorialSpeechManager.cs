@@ -5,7 +5,7 @@ using Beebyte.Obfuscator;
 /// <summary>
 /// The guide's speech in the tutorial battle. The prefab lists the language keys of the lines said
 /// before the fight and after it; a tap shows the next line, and after the last one the battle goes
-/// on: the fight starts, or the tutorial closes.
+/// on: the fight starts, or the first hero is chosen.
 /// </summary>
 public class TutorialSpeechManager : MonoBehaviour
 {
@@ -51,8 +51,10 @@ public class TutorialSpeechManager : MonoBehaviour
 			return;
 		}
 		if (isEnd) {
+			// The fight is over: the units step aside for the choice of the first hero.
 			battle.hideMyUnits();
-			battle.close();
+			GameObject choice = NGUITools.AddChild(transform.parent.gameObject, ResourceFactory.Load("prefabs/CharacterDialog/CharacterDetailDialog") as GameObject);
+			choice.GetComponent<CharacterDetailDialog>().startTween();
 		} else {
 			battle.startFirstBattle();
 		}

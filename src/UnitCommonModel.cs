@@ -193,12 +193,13 @@ public class UnitCommonModel
 	public InvenAccessoryModel accessory_item4;
 	public InvenAccessoryModel accessory_item5;
 	public InvenAccessoryModel accessory_item6;
-	public long accessory_id1;
-	public long accessory_id2;
-	public long accessory_id3;
-	public long accessory_id4;
-	public long accessory_id5;
-	public long accessory_id6;
+	/// <summary>The server id of the accessory worn in each slot, 0 for none.</summary>
+	public long accessory_id1 { get { return accessoryId(accessory_item1); } }
+	public long accessory_id2 { get { return accessoryId(accessory_item2); } }
+	public long accessory_id3 { get { return accessoryId(accessory_item3); } }
+	public long accessory_id4 { get { return accessoryId(accessory_item4); } }
+	public long accessory_id5 { get { return accessoryId(accessory_item5); } }
+	public long accessory_id6 { get { return accessoryId(accessory_item6); } }
 
 	// Zodiac and runes.
 	public string zodiacId;
@@ -358,12 +359,6 @@ public class UnitCommonModel
 		accessory_item4 = readAccessory(token, 4);
 		accessory_item5 = readAccessory(token, 5);
 		accessory_item6 = readAccessory(token, 6);
-		accessory_id1 = accessory_item1 != null ? accessory_item1.serverid : 0;
-		accessory_id2 = accessory_item2 != null ? accessory_item2.serverid : 0;
-		accessory_id3 = accessory_item3 != null ? accessory_item3.serverid : 0;
-		accessory_id4 = accessory_item4 != null ? accessory_item4.serverid : 0;
-		accessory_id5 = accessory_item5 != null ? accessory_item5.serverid : 0;
-		accessory_id6 = accessory_item6 != null ? accessory_item6.serverid : 0;
 
 		setZodiac(token.Value<JToken>("zodiac"));
 		zodiacList = token.Value<JArray>("zodiaclist");
@@ -511,6 +506,11 @@ public class UnitCommonModel
 		BaseItemModel copy = item.createCloneItemModel(item);
 		copy.isEquip = token != null && token.Value<int>(key) == 1;
 		return copy;
+	}
+
+	private static long accessoryId(InvenAccessoryModel acc)
+	{
+		return acc != null ? acc.serverid : 0;
 	}
 
 	private InvenAccessoryModel readAccessory(JToken token, int slot)

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using EVNEREN;
-using HTTPREQUEST;
 
 /// <summary>
 /// A hero's dialog (UnitDialog), opened from its card in the heroes' list (InvenHeroDialog): the
@@ -43,7 +42,6 @@ public class UnitDialog : MonoBehaviour
 	/// <summary>The open page.</summary>
 	public int tmpEquipNum;
 
-	private int indexNum;
 	private Transform addPanel;
 	private GameObject pageObj;
 	private UILabel nameLabel;
@@ -76,7 +74,6 @@ public class UnitDialog : MonoBehaviour
 	public void init(UnitCommonModel common, InvenHeroDialog invenParent, int indexNum)
 	{
 		this.invenParent = invenParent;
-		this.indexNum = indexNum;
 		setGoldLabel();
 		refreshStat(common);
 		refreshUnitAnimation();
@@ -256,16 +253,7 @@ public class UnitDialog : MonoBehaviour
 	/// </summary>
 	public void requestOneUnitLoad()
 	{
-		ServerData.ServerLoading();
-		Hashtable hash = new Hashtable();
-		hash.Add("lang", ServerData.lang);
-		hash.Add("svr", ServerData.svr);
-		hash.Add("platform", ServerData.platform);
-		hash.Add("uid", ServerData.uid);
-		hash.Add("command", "load");
-		string json = JsonFx.Json.JsonWriter.Serialize(hash);
-		HttpRequest req = new HttpRequest(HttpUrlFactory.UNIT_LOAD, gameObject, json, 1, 0, "ServerConnect");
-		StartCoroutine(req.send());
+		ServerData.request(this, HttpUrlFactory.UNIT_LOAD, "load");
 	}
 
 	[Beebyte.Obfuscator.SkipRename]

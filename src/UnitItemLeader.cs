@@ -10,7 +10,6 @@ public class UnitItemLeader : MonoBehaviour
 {
 	private AccountLeaderManager parent;
 	private UnitCommonModel common;
-	private int type;
 
 	private UISprite unitSprite;
 	private UISprite starSprite;
@@ -28,7 +27,6 @@ public class UnitItemLeader : MonoBehaviour
 	public void init(JToken unitToken, AccountLeaderManager parent, int type)
 	{
 		this.parent = parent;
-		this.type = type;
 		common = new UnitCommonModel();
 		common.setUnitInfo(unitToken);
 

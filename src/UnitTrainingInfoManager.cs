@@ -3,7 +3,6 @@ using System.Collections;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using EVNEREN;
-using HTTPREQUEST;
 
 /// <summary>
 /// The training camp (trainingCampDialog): the camp's level and the units training in it. A unit is
@@ -32,21 +31,7 @@ public class UnitTrainingInfoManager : MonoBehaviour
 
 	private void request(string command, Hashtable extra)
 	{
-		ServerData.ServerLoading();
-		Hashtable hash = new Hashtable();
-		hash.Add("lang", ServerData.lang);
-		hash.Add("svr", ServerData.svr);
-		hash.Add("platform", ServerData.platform);
-		hash.Add("uid", ServerData.uid);
-		if(extra != null) {
-			foreach(DictionaryEntry entry in extra) {
-				hash.Add(entry.Key, entry.Value);
-			}
-		}
-		hash.Add("command", command);
-		string json = JsonFx.Json.JsonWriter.Serialize(hash);
-		HttpRequest req = new HttpRequest(HttpUrlFactory.TRAINING, gameObject, json, 1, 0, "ServerConnect");
-		StartCoroutine(req.send());
+		ServerData.request(this, HttpUrlFactory.TRAINING, command, extra);
 	}
 
 	private void refresh(JToken result)

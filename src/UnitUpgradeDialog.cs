@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using EVNEREN;
-using HTTPREQUEST;
 
 /// <summary>
 /// The hero's level-up by feeding other heroes (UnitUpgradeDialog), opened from the growth page
@@ -172,18 +171,10 @@ public class UnitUpgradeDialog : MonoBehaviour
 		foreach(JToken token in selectTokenList) {
 			stuff.Add(token.Value<long>("id"));
 		}
-		ServerData.ServerLoading();
-		Hashtable hash = new Hashtable();
-		hash.Add("lang", ServerData.lang);
-		hash.Add("svr", ServerData.svr);
-		hash.Add("platform", ServerData.platform);
-		hash.Add("uid", ServerData.uid);
-		hash.Add("baseid", equipParent.common.serverId);
-		hash.Add("stuffList", stuff.ToString(Formatting.None));
-		hash.Add("command", "levelup");
-		string json = JsonFx.Json.JsonWriter.Serialize(hash);
-		HttpRequest req = new HttpRequest(HttpUrlFactory.UNIT, gameObject, json, 1, 0, "ServerConnect");
-		StartCoroutine(req.send());
+		Hashtable extra = new Hashtable();
+		extra.Add("baseid", equipParent.common.serverId);
+		extra.Add("stuffList", stuff.ToString(Formatting.None));
+		ServerData.request(this, HttpUrlFactory.UNIT, "levelup", extra);
 	}
 
 	[Beebyte.Obfuscator.SkipRename]

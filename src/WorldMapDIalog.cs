@@ -15,7 +15,6 @@ public class WorldMapDIalog : MonoBehaviour
 	public Vector2 startPos { get; set; }
 	public bool IsDiffcultMode { get; set; }
 
-	private InterfaceManager interfaceParent;
 	private int currentChapter = 1;
 
 	private UILabel chapterLabel;
@@ -39,7 +38,6 @@ public class WorldMapDIalog : MonoBehaviour
 	/// </summary>
 	public void init(InterfaceManager parent, int shortcutStageNum)
 	{
-		interfaceParent = parent;
 		isSwipe = true;
 		if(shortcutStageNum <= 0 && ServerData.NEXTSTAGELOAD) {
 			shortcutStageNum = ServerData.nextStageNum;

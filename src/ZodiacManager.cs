@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using EVNEREN;
-using HTTPREQUEST;
 
 /// <summary>
 /// The rune (zodiac) dialog (zodiacDialog): the heroes (ZodiacUnitItemButton) and the rune bag
@@ -115,21 +114,7 @@ public class ZodiacManager : MonoBehaviour
 	#region requests
 	private void request(string command, Hashtable extra)
 	{
-		ServerData.ServerLoading();
-		Hashtable hash = new Hashtable();
-		hash.Add("lang", ServerData.lang);
-		hash.Add("svr", ServerData.svr);
-		hash.Add("platform", ServerData.platform);
-		hash.Add("uid", ServerData.uid);
-		if(extra != null) {
-			foreach(DictionaryEntry entry in extra) {
-				hash.Add(entry.Key, entry.Value);
-			}
-		}
-		hash.Add("command", command);
-		string json = JsonFx.Json.JsonWriter.Serialize(hash);
-		HttpRequest req = new HttpRequest(HttpUrlFactory.RUNE, gameObject, json, 1, 0, "ServerConnect");
-		StartCoroutine(req.send());
+		ServerData.request(this, HttpUrlFactory.RUNE, command, extra);
 	}
 
 	/// <summary>
@@ -183,18 +168,23 @@ public class ZodiacManager : MonoBehaviour
 
 	public void runeEvlove(long serverid, long stuffid)
 	{
-		Hashtable extra = new Hashtable();
-		extra.Add("serverid", serverid);
-		extra.Add("stuffid", stuffid);
-		request("evolve", extra);
+		requestWithStuff("evolve", serverid, stuffid);
 	}
 
 	public void runeTrade(long serverid, long stuffid)
 	{
+		requestWithStuff("trade", serverid, stuffid);
+	}
+
+	/// <summary>
+	/// Evolves or trades the rune of that server id, eating the rune stuffid.
+	/// </summary>
+	private void requestWithStuff(string command, long serverid, long stuffid)
+	{
 		Hashtable extra = new Hashtable();
 		extra.Add("serverid", serverid);
 		extra.Add("stuffid", stuffid);
-		request("trade", extra);
+		request(command, extra);
 	}
 
 	/// <summary>
@@ -216,19 +206,24 @@ public class ZodiacManager : MonoBehaviour
 	[Beebyte.Obfuscator.SkipRename]
 	void zodiacChangeConfirmed()
 	{
-		Hashtable extra = new Hashtable();
-		extra.Add("playerunit_id", selectUnitModel.serverId);
-		extra.Add("zodiacId", pendingZodiacId);
-		request("zodiacchange", extra);
+		requestZodiac("zodiacchange");
 	}
 
 	[Beebyte.Obfuscator.SkipRename]
 	void zodiacPurchaseConfirmed()
 	{
+		requestZodiac("zodiacpurchase");
+	}
+
+	/// <summary>
+	/// Changes or buys the asked zodiac (pendingZodiacId) for the selected hero.
+	/// </summary>
+	private void requestZodiac(string command)
+	{
 		Hashtable extra = new Hashtable();
 		extra.Add("playerunit_id", selectUnitModel.serverId);
 		extra.Add("zodiacId", pendingZodiacId);
-		request("zodiacpurchase", extra);
+		request(command, extra);
 	}
 
 	/// <summary>
@@ -267,13 +262,7 @@ public class ZodiacManager : MonoBehaviour
 			ServerData.showToast(reply.Value<string>("msg"), false);
 			return;
 		}
-		if(!string.IsNullOrEmpty(reply.Value<string>("gold"))) {
-			ServerData.gold = reply.Value<long>("gold");
-		}
-		if(!string.IsNullOrEmpty(reply.Value<string>("cash"))) {
-			ServerData.cash = reply.Value<int>("cash");
-		}
-		ServerData.refreshGoldNCash();
+		ServerData.readBalances(reply);
 		setMoneyLabel();
 		switch(command) {
 		case "load":

@@ -126,6 +126,52 @@ public class BattleTests {
 		Assert.Equal(0, battle.increaseComboCount(1));
 	}
 
+	// A timed buff (BufFactory's TimeLimitedBufComponent) adds its share while it lasts and takes it back when its
+	// time runs out; a timed debuff takes its share and gives it back at its own end.
+	[Fact]
+	public void TimedBuffsAndDebuffsWearOffWhenTheirTimeRunsOut() {
+		UnitManager caster = unitAt(0f), target = unitAt(100f);
+		foreach (UnitManager unit in new[] { caster, target }) {
+			setField(unit, "_bufModel", new UnitBufModel(unit));
+			setField(unit, "_pasBufModel", new UnitBufModel(unit));
+		}
+		target.commonModel.unitOnlyMaxAtk = 100;
+		target.commonModel.unitOnlyMinAtk = 80;
+		BufCompnentData atkUp = new BufCompnentData("atk_up", 2f, 0, 1, 1f, 0.5f, "BUFDESC_ATKUP");
+		BufCompnentData hitDown = new BufCompnentData("hit_down", 3f, 0, 0, 1f, 0.25f, "BUFDESC_HITDOWN");
+		atkUp.bufLevel = hitDown.bufLevel = 1;
+		// The bundles of the buff's alert and effect, as a battle's loading leaves them (missing art: blank), in a
+		// list of this test's own; the game's list is put back after.
+		FieldInfo list = typeof(ResourceFactory).GetField("assetbundleList", BindingFlags.Static | BindingFlags.NonPublic);
+		object loaded = list.GetValue(null);
+		list.SetValue(null, new System.Collections.Hashtable());
+		foreach (string name in new[] { "prefabs/battleinterface.unity3d", "prefabs/battle/effect3d.unity3d" }) {
+			CCAssetBundle bundle = new CCAssetBundle();
+			bundle.assetBundle = new AssetBundle();
+			ResourceFactory.cacheLoadedAssetBundle(name, bundle);
+		}
+		try {
+			Assert.IsType<TimeLimitedBufComponent>(BufFactory.addBufComponent(target, caster, atkUp));
+			Assert.IsType<TimeLimitedDebufComponent>(BufFactory.addBufComponent(target, caster, hitDown));
+			Assert.Equal(50, target.bufModel.maxAtk);
+			Assert.Equal(40, target.bufModel.minAtk);
+			Assert.Equal(0.25f, target.bufModel.sumHitRatioDown);
+
+			EngineHost.Run(1.8f);
+			Assert.Equal(50, target.bufModel.maxAtk);
+			EngineHost.Run(0.5f);
+			Assert.Equal(0, target.bufModel.maxAtk);
+			Assert.Equal(0, target.bufModel.minAtk);
+			Assert.Null(target.GetComponent<TimeLimitedBufComponent>());
+			Assert.Equal(0.25f, target.bufModel.sumHitRatioDown);
+			EngineHost.Run(1f);
+			Assert.Equal(0f, target.bufModel.sumHitRatioDown);
+			Assert.Null(target.GetComponent<AbstractBufComponent>());
+		} finally {
+			list.SetValue(null, loaded);
+		}
+	}
+
 	// A blow hits by hit rate less evasion, is critical by critical rate, and deals the attack less
 	// the share def / (attack + def), raised by the critical damage rate and cut by damage-down buffs.
 	[Fact]

@@ -67,4 +67,16 @@ public class CoreTests
 		Assert.Equal("Hello,world", Lang.getString("CL00001", false));
 		Assert.Equal("CL99999", Lang.getString("CL99999"));
 	}
+
+	[Fact]
+	public void Lang_RefusesATextTableOfAnotherLanguage()
+	{
+		Lang.koreanHashGen.Clear();
+		ServerData.lang = (int)LanguageType.English;
+		string csv = "key,text\nversion,1\nlang,7\nCL00001,Annyeong\n";
+
+		Assert.False(new FileDecryptManager().parseToClientString(csv, 0));
+
+		Assert.Equal("CL00001", Lang.getString("CL00001"));
+	}
 }

@@ -15,12 +15,12 @@ public static class GameServerProcess {
 		return Path.GetDirectoryName(Path.GetDirectoryName(file));
 	}
 
-	public static Process Start(out int port) {
+	public static Process Start(out int port, string options = "") {
 		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 		free.Start();
 		port = ((IPEndPoint)free.LocalEndpoint).Port;
 		free.Stop();
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", "run --project " + Path.Combine(Root(), "stubs", "GameServer") + " -- --port " + port);
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "run --project " + Path.Combine(Root(), "stubs", "GameServer") + " -- --port " + port + options);
 		start.RedirectStandardOutput = true;
 		Process server = Process.Start(start);
 		string line;
@@ -37,8 +37,13 @@ public class TownSession : IDisposable {
 	readonly Process server;
 	readonly string state;
 
-	public TownSession() {
-		server = GameServerProcess.Start(out int port);
+	public TownSession() : this(false) {
+	}
+
+	// newAccount: the server signs this session's guest up as a new account with no hero, which the sign-in leaves in
+	// the opening story instead of the town.
+	protected TownSession(bool newAccount) {
+		server = GameServerProcess.Start(out int port, newAccount ? " --new-accounts" : "");
 		state = Path.Combine(Path.GetTempPath(), "town-session-" + port);
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(state, "data"));
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(state, "prefs.json"));

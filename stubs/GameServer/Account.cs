@@ -20,6 +20,10 @@ namespace GameServer
 				r[key] = c.P.State[key];
 			}
 			r["server"] = c.P.Rules["server"];
+			// A new account starts with the opening story (scenario 100).
+			if (string.IsNullOrEmpty(c.P.State.Value<string>("heroid"))) {
+				r["scenarioData"] = c.P.Rules["scenarios"]["100"];
+			}
 			return r;
 		}
 
@@ -45,6 +49,8 @@ namespace GameServer
 			r["playerexptable"] = c.P.Rules["playerexptable"];
 			r["transcendancelevel_list"] = c.P.Rules["transcendancelevel_list"];
 			r["unitexptable"] = Units.ExpTable(c.P);
+			// The story that leads a new hero into the town (scenario 9999; CharacterDetailDialog).
+			r["eventsceneData"] = c.P.Rules["scenarios"]["9999"];
 			return r;
 		}
 
@@ -57,6 +63,10 @@ namespace GameServer
 				c.P.State["playername"] = c.Str("name");
 			}
 			c.P.State["heroid"] = c.Str("heroid");
+			// A new account gets its first hero, in its stage team.
+			if (c.P.Units.Count == 0) {
+				c.P.Team("STAGE").Add(c.P.GiveUnit(c.Str("heroid"), c.P.Rules["unitcatalog"][c.Str("heroid")].Value<int>("grade"))["id"]);
+			}
 			return c.Reply("registherook");
 		}
 

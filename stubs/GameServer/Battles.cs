@@ -115,6 +115,21 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// The player's row in a ranking, without its score and rank.
+		/// </summary>
+		private static JObject MyRow(Player p)
+		{
+			JObject me = new JObject();
+			me["uid"] = p.State["uid"].ToString();
+			me["name"] = p.State["playername"];
+			me["guild"] = p.State["guild"];
+			me["leaderid"] = p.State["heroid"];
+			me["costume"] = p.State["costumeid"];
+			me["level"] = p.State["level"];
+			return me;
+		}
+
+		/// <summary>
 		/// The arena ranking: the rules' players and the player, by score.
 		/// </summary>
 		private static JArray Ranking(Player p, string kind)
@@ -131,13 +146,7 @@ namespace GameServer
 				row["score"] = other.Value<long>("level") * 100;
 				rows.Add(row);
 			}
-			JObject me = new JObject();
-			me["uid"] = p.State["uid"].ToString();
-			me["name"] = p.State["playername"];
-			me["guild"] = p.State["guild"];
-			me["leaderid"] = p.State["heroid"];
-			me["costume"] = p.State["costumeid"];
-			me["level"] = p.State["level"];
+			JObject me = MyRow(p);
 			me["score"] = p.State[kind + "score"];
 			rows.Add(me);
 			JArray sorted = new JArray();
@@ -240,13 +249,7 @@ namespace GameServer
 					JArray list = new JArray();
 					long damage = Pvp.RaidDamage(p, boss);
 					if (damage > 0) {
-						JObject me = new JObject();
-						me["uid"] = p.State["uid"].ToString();
-						me["name"] = p.State["playername"];
-						me["guild"] = p.State["guild"];
-						me["leaderid"] = p.State["heroid"];
-						me["costume"] = p.State["costumeid"];
-						me["level"] = p.State["level"];
+						JObject me = MyRow(p);
 						me["ranking"] = 1;
 						me["score"] = damage;
 						list.Add(me);

@@ -17,6 +17,12 @@ namespace GameServer
 			Rules = JsonConvert.DeserializeObject<JObject>(File.ReadAllText(rulesFile));
 		}
 
+		public Player(JObject state, JObject rules)
+		{
+			State = state;
+			Rules = rules;
+		}
+
 		public long Get(string key)
 		{
 			return State.Value<long>(key);

@@ -1,4 +1,4 @@
-// Stand-in for the game's server and data CDN: the start of the program (port from --port N or env GAME_SERVER).
+// Stand-in for the game's server and data CDN: the start of the program (port from --port N or env GAME_SERVER; --new-accounts: see Server).
 using System;
 using System.IO;
 
@@ -20,6 +20,7 @@ namespace GameServer
 			}
 			string dataDir = Path.Combine(AppContext.BaseDirectory, "data");
 			Server server = new Server(port, dataDir);
+			server.NewAccounts = Array.IndexOf(args, "--new-accounts") >= 0;
 			server.Start();
 			Console.WriteLine("game server stand-in listening on " + server.BaseUrl);
 			server.Run();

@@ -19,12 +19,21 @@ namespace GameServer
 		private string cdnDir;
 		public string BaseUrl;
 		public Player Player;
+		// With --new-accounts an account the server doesn't know signs up as a new player with no hero; else it
+		// signs in as the seeded player.
+		public bool NewAccounts;
+		private string dataDir;
+		private List<Player> players = new List<Player>();
+		private Player current;
 
 		public Server(int port, string dataDir)
 		{
 			BaseUrl = "http://127.0.0.1:" + port + "/";
 			cdnDir = Path.Combine(dataDir, "cdn");
 			Player = new Player(Path.Combine(dataDir, "player.json"), Path.Combine(dataDir, "rules.json"));
+			players.Add(Player);
+			current = Player;
+			this.dataDir = dataDir;
 			listener = new HttpListener();
 			listener.Prefixes.Add(BaseUrl);
 			listener.Prefixes.Add("http://localhost:" + port + "/");
@@ -67,7 +76,7 @@ namespace GameServer
 				string j;
 				form.TryGetValue("j", out j);
 				JObject request = JsonConvert.DeserializeObject<JObject>(Xor(j ?? string.Empty)) ?? new JObject();
-				JObject reply = Pages.Answer(page, request, Player);
+				JObject reply = Pages.Answer(page, request, Choose(page, request));
 				Write(context.Response, "text/plain; charset=utf-8", Encoding.UTF8.GetBytes("[" + Xor(reply.ToString(Formatting.None)) + "]"));
 				return;
 			}
@@ -77,6 +86,32 @@ namespace GameServer
 				return;
 			}
 			Write(context.Response, "application/octet-stream", body);
+		}
+
+		/// <summary>
+		/// The player a request acts on: a sign-in's by its account, any other request's by its uid, else the
+		/// player who signed in last.
+		/// </summary>
+		private Player Choose(string page, JObject request)
+		{
+			if (page == "user" && request.Value<string>("command") == "login") {
+				string account = request.Value<string>("account");
+				current = players.Find(p => p.State.Value<string>("account") == account) ?? (NewAccounts ? NewPlayer() : Player);
+				return current;
+			}
+			string uid = request["uid"] != null ? request["uid"].ToString() : null;
+			return players.Find(p => p.State["uid"].ToString() == uid) ?? current;
+		}
+
+		/// <summary>
+		/// A new account: data/newplayer.json under the next uid, with the world's rules.
+		/// </summary>
+		private Player NewPlayer()
+		{
+			Player p = new Player(JsonConvert.DeserializeObject<JObject>(File.ReadAllText(Path.Combine(dataDir, "newplayer.json"))), Player.Rules);
+			p.State["uid"] = Player.Get("uid") + players.Count;
+			players.Add(p);
+			return p;
 		}
 
 		private static void Write(HttpListenerResponse response, string type, byte[] body)

@@ -316,6 +316,10 @@ namespace GameServer
 			r["stagenum"] = stage;
 			r["stagename"] = rule["stagename"];
 			r["stagelabel"] = rule["stagelabel"];
+			// A stage with an opening scenario plays it first (StageInfoDialog).
+			if (rule["scenario"] != null) {
+				r["scenarioStartData"] = p.Rules["scenarios"][rule["scenario"].ToString()];
+			}
 			r["currentclear"] = Rank(p, stage) > 0 ? 1 : 0;
 			r["logid"] = p.NextId().ToString();
 			r["playerlevel"] = p.Get("level").ToString();

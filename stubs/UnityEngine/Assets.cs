@@ -41,11 +41,11 @@ namespace UnityEngine {
 		}
 
 		// A blank placeholder asset for a path with no file, named after the last part of the path: a GameObject,
-		// or an empty AudioClip for a path under sound/, or the type asked for.
-		static Object Placeholder(string path, Type type) {
+		// or an empty AudioClip for a path (or a bundle's) under sound/, or the type asked for.
+		static Object Placeholder(string path, Type type, string key) {
 			string name = path.Substring(path.LastIndexOf('/') + 1);
 			if (type == null || type == typeof(Object)) {
-				string lower = path.ToLowerInvariant();
+				string lower = key.ToLowerInvariant();
 				type = lower.StartsWith("sound/") || lower.Contains("/sound/") ? typeof(AudioClip) : typeof(GameObject);
 			}
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
@@ -70,7 +70,7 @@ namespace UnityEngine {
 				t.content = File.ReadAllText(file);
 				t.name = Path.GetFileNameWithoutExtension(file);
 				o = t;
-			} else o = Placeholder(path, type);
+			} else o = Placeholder(path, type, key);
 			if (o != null) cache[cacheKey] = o;
 			return o;
 		}

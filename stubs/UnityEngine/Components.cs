@@ -29,10 +29,9 @@ namespace UnityEngine {
 		public Mesh mesh { get; set; } = new Mesh();
 	}
 
-	// Particles are not simulated: the system keeps its settings, the particles set on it and whether it plays.
+	// Particles are not simulated: the system keeps its settings and the particles set on it, and plays on, as nothing stops it.
 	public class ParticleSystem : Component {
 		Particle[] particles = new Particle[0];
-		bool playing = true;
 
 		public struct Particle {
 			public Color32 color { get; set; }
@@ -43,13 +42,9 @@ namespace UnityEngine {
 		public float startRotation { get; set; }
 		public float startLifetime { get; set; } = 5f;
 		public float duration { get; set; } = 5f;
-		public bool loop { get; set; } = true;
 		public int particleCount { get { return particles.Length; } }
-		public bool isPlaying { get { return playing; } }
-		public bool isStopped { get { return !playing; } }
-		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
+		public bool isStopped { get { return false; } }
+		public void Play() { }
 		public void Clear() { particles = new Particle[0]; }
 		public int GetParticles(Particle[] buffer) {
 			int n = System.Math.Min(buffer.Length, particles.Length);
@@ -90,13 +85,10 @@ namespace UnityEngine {
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
-	// Animations are not played: the component remembers which one was asked for.
+	// Animations are not played.
 	public class Animation : Behaviour {
-		string playing;
-		public bool isPlaying { get { return playing != null; } }
-		public bool Play(string animation) { playing = animation; return true; }
-		public void PlayQueued(string animation) { if (playing == null) playing = animation; }
-		public void Stop() { playing = null; }
+		public bool Play(string animation) { return true; }
+		public void PlayQueued(string animation) { }
 	}
 
 	public class Animator : Behaviour {

@@ -1,4 +1,4 @@
-// Engine stand-in: the frame loop, messages by reflection, coroutines, invokes, Destroy, Instantiate and placeholders.
+// Engine stand-in: the frame loop, messages by reflection, coroutines, Destroy, Instantiate and placeholders.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,16 +9,14 @@ namespace UnityEngine {
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 		static readonly List<Object> pendingDestroy = new List<Object>();
 		static readonly List<KeyValuePair<float, Object>> delayedDestroy = new List<KeyValuePair<float, Object>>();
 		static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 		internal static string pendingLevel;
-		internal static float scaledTime;   // what WaitForSeconds, Invoke and delayed Destroy count in
+		internal static float scaledTime;   // what WaitForSeconds and delayed Destroy count in
 		static double clock, scaledClock;  // kept in double so that long runs do not drift
 		static int tick;                   // one per phase, so a coroutine resumes in a later phase than it yielded
 
-		class InvokeEntry { public MonoBehaviour owner; public string method; public float due, repeat; }
 
 		// ---- tree ----
 		internal static void Register(GameObject go) { roots.Add(go); }
@@ -271,26 +269,6 @@ namespace UnityEngine {
 			}
 		}
 
-		// ---- invoke ----
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) {
-			invokes.Add(new InvokeEntry { owner = owner, method = method, due = scaledTime + time, repeat = repeat });
-		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method) {
-			invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method) {
-			return invokes.Exists(e => e.owner == (object)owner && (method == null || e.method == method));
-		}
-		static void RunInvokes() {
-			foreach (InvokeEntry e in invokes.ToArray()) {
-				if (!invokes.Contains(e)) continue;
-				if (e.owner.destroyed) { invokes.Remove(e); continue; }
-				if (scaledTime < e.due) continue;
-				if (e.repeat > 0) e.due += e.repeat; else invokes.Remove(e);
-				if (!e.owner.go.asset) Invoke(e.owner, FindMethod(e.owner.GetType(), e.method), null, false);
-			}
-		}
-
 		// ---- destroy ----
 		internal static void Destroy(Object obj, float t) {
 			if (obj == null) return;
@@ -319,7 +297,6 @@ namespace UnityEngine {
 				if (b.awoken) Call(b, "OnDestroy");
 				RemoveRef(behaviours, b);
 				StopCoroutines(b, x => true);
-				CancelInvoke(b, null);
 			}
 			c.destroyed = true;
 		}
@@ -469,7 +446,6 @@ namespace UnityEngine {
 			}
 			Each("FixedUpdate");
 			Each("Update");
-			RunInvokes();
 			RunCoroutines(false);
 			Each("LateUpdate");
 			RunCoroutines(true);
@@ -507,7 +483,7 @@ namespace UnityEngine {
 				d.destroyed = true;
 				foreach (Component c in d.components) c.destroyed = true;
 			}
-			roots.Clear(); behaviours.Clear(); invokes.Clear(); pendingDestroy.Clear(); delayedDestroy.Clear();
+			roots.Clear(); behaviours.Clear(); pendingDestroy.Clear(); delayedDestroy.Clear();
 			foreach (Coroutine c in coroutines) c.done = true;
 			coroutines.Clear();
 			pendingLevel = null;

@@ -193,7 +193,6 @@ namespace UnityEngine {
 		Quaternion lr = Quaternion.identity;
 		Vector3 ls = Vector3.one;
 
-		internal GameObject goRef { get { return go; } }
 		public Transform parent { get { return parentTf; } set { SetParent(value, true); } }
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays) {
@@ -301,11 +300,6 @@ namespace UnityEngine {
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
-
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -86,7 +86,18 @@ internal static class NGUIMath {
 		return b;
 	}
 
-	public static void SortByName(List<Transform> list) {
-		list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+	// The active children of parent in order, or by name when sortByName: what a grid or a table lays out.
+	public static List<Transform> ActiveChildren(Transform parent, bool sortByName) {
+		List<Transform> list = new List<Transform>();
+		for (int i = 0; i < parent.childCount; i++) {
+			Transform t = parent.GetChild(i);
+			if (t.gameObject.activeSelf) {
+				list.Add(t);
+			}
+		}
+		if (sortByName) {
+			list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+		}
+		return list;
 	}
 }

@@ -26,17 +26,7 @@ public class UIGrid : MonoBehaviour {
 
 	// The active children in layout order.
 	public List<Transform> GetChildList() {
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < transform.childCount; i++) {
-			Transform t = transform.GetChild(i);
-			if (t.gameObject.activeSelf) {
-				list.Add(t);
-			}
-		}
-		if (sorting == Sorting.Alphabetic) {
-			NGUIMath.SortByName(list);
-		}
-		return list;
+		return NGUIMath.ActiveChildren(transform, sorting == Sorting.Alphabetic);
 	}
 
 	// Cell i goes to column i % maxPerLine of row i / maxPerLine (one line when maxPerLine is 0); Vertical swaps the axes.
@@ -78,16 +68,7 @@ public class UITable : MonoBehaviour {
 
 	public void Reposition() {
 		repositionNow = false;
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < transform.childCount; i++) {
-			Transform t = transform.GetChild(i);
-			if (t.gameObject.activeSelf) {
-				list.Add(t);
-			}
-		}
-		if (sorting == Sorting.Alphabetic) {
-			NGUIMath.SortByName(list);
-		}
+		List<Transform> list = NGUIMath.ActiveChildren(transform, sorting == Sorting.Alphabetic);
 		int cols = columns > 0 ? columns : Mathf.Max(1, list.Count);
 		int rows = (list.Count + cols - 1) / cols;
 		Bounds[] b = new Bounds[list.Count];
