@@ -91,6 +91,7 @@ public static class Program {
 		{ "specialSummonDialog", "SpecialSummonDialog" },
 		{ "godjailDialog", "GodJailDialogManager" },
 		{ "guildBattleDialog", "GuildWarBattleDialog" },
+		{ "ruinsDialogPrefab", "RuinsManager" },
 	};
 
 	// Children that a prefab's root held and that its script finds by name from anywhere (GameObject.Find), made on the

@@ -280,8 +280,8 @@ public class TeamDialog : MonoBehaviour
 				close();
 				parent.SendMessage(currentTeamName.Equals("INFINITY") ? "joinButtonClicked" : "startDungeon", SendMessageOptions.DontRequireReceiver);
 			}
-			else if(currentTeamName.Equals("GUILDWAR") && parentObj != null) {
-				// The guild war's attack asks for its matchup with the saved team.
+			else if((currentTeamName.Equals("GUILDWAR") || currentTeamName.Equals("PRAID")) && parentObj != null) {
+				// The guild war's attack asks for its matchup, the personal raid for its boss fight, with the saved team.
 				GameObject parent = parentObj;
 				close();
 				parent.SendMessage("requestjoinLoad", SendMessageOptions.DontRequireReceiver);

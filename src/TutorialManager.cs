@@ -1513,4 +1513,9 @@ public class TutorialManager : MonoBehaviour
 		// their own Start methods.
 		tutorialmanager = this;
 	}
+
+	void Start(){
+		// A scene with a tutorial resumes the player's saved steps.
+		setBaseStep();
+	}
 }

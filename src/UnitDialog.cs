@@ -249,7 +249,7 @@ public class UnitDialog : MonoBehaviour
 
 	/// <summary>
 	/// Loads the heroes again and takes this hero's new state (and the bag's items and
-	/// accessories); the page autoClickNum, or the open one, opens again.
+	/// accessories); the page autoClickNum, or the open one, opens again (the growth page is refreshed).
 	/// </summary>
 	public void requestOneUnitLoad()
 	{
@@ -267,6 +267,7 @@ public class UnitDialog : MonoBehaviour
 			}
 			return;
 		}
+		ServerData.readBalances(reply);
 		JArray items = reply.Value<JArray>("itemlist");
 		if(items != null) {
 			ServerData.myInvenHash = new Hashtable();
@@ -292,7 +293,14 @@ public class UnitDialog : MonoBehaviour
 			invenParent.changeInfo(model);
 		}
 		setGoldLabel();
-		openPage(autoClickNum >= 0 ? autoClickNum : tmpEquipNum);
+		// The growth page is refreshed in place: a dialog it opened (evolve, limit break) may still be
+		// playing its result.
+		int page = autoClickNum >= 0 ? autoClickNum : tmpEquipNum;
+		if(page == 1 && tmpEquipNum == 1 && pageObj != null) {
+			pageObj.GetComponent<EquipPanel>().init(this);
+		} else {
+			openPage(page);
+		}
 		autoClickNum = -1;
 	}
 

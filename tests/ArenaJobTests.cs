@@ -1,3 +1,4 @@
+using System.Linq;
 using EVNEREN;
 using UnityEngine;
 using Xunit;
@@ -123,5 +124,89 @@ public class ArenaJobTests : IClassFixture<TownSession> {
 		session.Tap("PopUp/ConfirmDialog(Clone)", "ok", null, 100f);
 		Assert.Equal(typeof(GodJailBattleManager), Battle());
 		Assert.NotNull(session.Open<GodJailResultManager>("InterfacePanel"));
+	}
+
+	[Fact]
+	public void TowerWinShowsTheRewardOfTheFloor() {
+		session.Tap("InterfacePanel/Interface", "challengeClicked", null, 3f);
+		session.Send(session.Open<ChallengeDialog>(), "start", 60f);
+		ChallengeResultManager result = session.Open<ChallengeResultManager>("InterfacePanel");
+		InfinityRewardItem reward = result.GetComponentInChildren<InfinityRewardItem>();
+		Assert.NotNull(reward);
+		Assert.Equal("E3002", reward.transform.Find("Item/itemSprite").GetComponent<UISprite>().spriteName);
+		Assert.Equal("Middle Evolve Stone", session.Text(reward, "Label/nameLabel"));
+	}
+
+	// The second raid boss has little life left: its tickets are bought, the team chosen for it fights it to the end,
+	// and a boss already dead is no longer joined (the lobby stays, no battle loads).
+	[Fact]
+	public void RaidTicketsAreBoughtTheChosenTeamFightsAndADeadBossIsNotJoined() {
+		session.Tap("InterfacePanel/Interface", "p_raidClicked", null, 3f);
+		PersonalRaidBossListItem boss = session.All<PersonalRaidBossListItem>()[1];
+		Assert.Equal("2000 / 20000", session.Text(boss, "HpLabel"));
+		session.Send(boss, "join", 3f);
+		PersonalRaidJoinManager join = session.Open<PersonalRaidJoinManager>();
+		int cash = ServerData.cash;
+		session.Send(join, "charge", 1f);
+		session.Tap("PopUp/ShopConfirmDialog(Clone)", "ok", null, 3f);
+		Assert.Equal(cash - 10, ServerData.cash);
+		join = session.Open<PersonalRaidJoinManager>();
+		Assert.Equal("x 5", session.Text(join, "RaidInfoPanel/LabelPanel/TicketLabel"));
+
+		session.Send(join, "raid", 3f);
+		session.Tap(Stages.Team + "/UnitPanel/Grid/000UnitItem(Clone)", "clicked");
+		session.Tap(Stages.Team, "ok");
+		Assert.True(Stages.RunUntil("InterfacePanel/BattleInterface/personalRaidResultDialog(Clone)", 120f), session.Screen());
+		Assert.Equal(typeof(PersonalRaidBattleManager), Battle());
+		session.Send(session.Open<PersonalRaidResultManager>("InterfacePanel"), "raid", 20f);
+		join = session.Open<PersonalRaidJoinManager>();
+		Assert.Equal("0 / 20000", session.Text(join, "RaidInfoPanel/LabelPanel/HpLabel"));
+		Assert.Equal("x 4", session.Text(join, "RaidInfoPanel/LabelPanel/TicketLabel"));
+
+		session.Send(join, "requestjoinLoad", 1f);
+		Assert.Contains("PopUp/toast(Clone) [label \"This raid is over.\"]", session.Screen());
+		EngineHost.Run(10f);
+		Assert.Equal("town", Application.loadedLevelName);
+		Assert.NotNull(session.Open<PersonalRaidJoinManager>());
+	}
+
+	// The box of a stage won opens into its rewards (sent to the mailbox), and the day's first reset is free and clears
+	// the map.
+	[Fact]
+	public void GodJailBoxOfAWonStageGivesItsRewardsAndTheFreeResetClearsTheMap() {
+		session.Tap("InterfacePanel/Interface", "godJailClicked", null, 3f);
+		int stage = ServerData.godjailCurrentStageNum;
+		session.Send(session.All<GodJailMapItemManager>().Single(m => m.name == "button" + stage), "clicked", 3f);
+		session.Send(session.Open<GodJailStartDialog>(), "startClicked", 1f);
+		session.Tap("PopUp/ConfirmDialog(Clone)", "ok", null, 100f);
+		GodJailResultManager result = session.Open<GodJailResultManager>("InterfacePanel");
+		Assert.True(result.transform.Find("AddPanel/Win").gameObject.activeSelf);
+		session.Send(result, "godjailClicked", 25f);
+		Assert.Equal(stage + 1, ServerData.godjailCurrentStageNum);
+
+		GodJailMapItemManager won = session.All<GodJailMapItemManager>().Single(m => m.name == "button" + stage);
+		Assert.Equal("Stagebutton2", won.transform.Find("StageButton").GetComponent<UISprite>().spriteName);
+		ServerData.newMessage = false;
+		session.Send(won, "clicked", 4f);
+		GodJailRewardItemManager[] rewards = session.All<GodJailRewardItemManager>("PopUp");
+		Assert.Equal(new[] { "x2000", "x2", "x1" }, rewards.Select(r => session.Text(r, "Value")));
+		Assert.True(ServerData.newMessage);
+		session.Send(session.Open<GodJailRewardPopupManager>("PopUp"), "close", 1f);
+
+		int cash = ServerData.cash;
+		GodJailMapManager map = session.Open<GodJailMapManager>();
+		Assert.Equal("2/2", session.Text(map, "ButtonPanel/RepeatButton/resetLabel"));
+		session.Send(map, "resetClicked", 1f);
+		GodJailResetConfirmDialog confirm = session.Open<GodJailResetConfirmDialog>("PopUp");
+		Assert.Equal("0", session.Text(confirm, "labelPanel/priceTextLabel"));
+		session.Send(confirm, "ok", 3f);
+		// A box that an earlier fight left closed is asked about first.
+		if (GameObject.Find("PopUp/ConfirmDialog(Clone)") != null) {
+			session.Tap("PopUp/ConfirmDialog(Clone)", "ok", null, 3f);
+		}
+		Assert.Equal(cash, ServerData.cash);
+		Assert.Equal("1/2", session.Text(session.Open<GodJailMapManager>(), "ButtonPanel/RepeatButton/resetLabel"));
+		Assert.Equal(1, ServerData.godjailCurrentStageNum);
+		Assert.Equal("Stagebutton1", session.All<GodJailMapItemManager>().Single(m => m.name == "button1").transform.Find("StageButton").GetComponent<UISprite>().spriteName);
 	}
 }

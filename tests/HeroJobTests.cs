@@ -5,7 +5,8 @@ using Xunit;
 
 // The heroes' jobs from the town: the hero list and a hero's dialog with its pages, the team, the encyclopedia, the
 // costumes, the leader and the training camp, each tapped as the Player taps them against the game server stand-in.
-// The seeded player has four heroes (by grade: L003, C0003, C0004 in the stage team, and C0006 free).
+// The seeded player has seven heroes (by grade: L003, C0003, C0004 in the stage team; free: two grade 6 C0003, the
+// locked one the fourth card, C0008 at the top level and C0006).
 static class Heroes {
 	public const string List = "DialogPanel/InvenHeroDialog(Clone)";
 	public const string Cards = List + "/ViewDrag/TeamUnitAddDrag(Clone)/Panel/";
@@ -23,7 +24,7 @@ static class Heroes {
 		session.Tap("InterfacePanel/Interface", "heroClicked", null, 3f);
 	}
 
-	// Opens the dialog of the card at index (the list sorts by grade: 0 is L003, 3 is C0006).
+	// Opens the dialog of the card at index (the list sorts by grade: 0 is L003, 4 the locked C0003, 5 C0008, 6 C0006).
 	public static UnitDialog OpenHero(TownSession session, int index) {
 		OpenList(session);
 		session.Tap(Cards + index.ToString("000") + "InvenUnitItemButton", "clicked", null, 3f);
@@ -43,7 +44,7 @@ public class HeroJobTests : IClassFixture<TownSession> {
 	public void HeroListShowsTheHeroesAndACardOpensItsDialogWithTheModelsStats() {
 		Heroes.OpenList(session);
 		Assert.Equal("[5ab4ff]Knight Captain", Heroes.Label(Heroes.Cards + "000InvenUnitItemButton/Label/Name"));
-		Assert.Equal("Lv.5", Heroes.Label(Heroes.Cards + "003InvenUnitItemButton/Label/Level_Value"));
+		Assert.Equal("Lv.5", Heroes.Label(Heroes.Cards + "006InvenUnitItemButton/Label/Level_Value"));
 
 		session.Tap(Heroes.Cards + "000InvenUnitItemButton", "clicked", null, 3f);
 		UnitDialog dialog = GameObject.Find(Heroes.Dialog).GetComponent<UnitDialog>();
@@ -285,7 +286,7 @@ public class HeroJobTests : IClassFixture<TownSession> {
 	}
 }
 
-// Jobs that use up the one free hero (C0006): each signs in on its own.
+// Jobs that use up a free hero (C0006, C0008, the grade 6 C0003s): each signs in on its own.
 [Collection("Engine")]
 public class SellHeroJobTests : IClassFixture<TownSession> {
 	readonly TownSession session;
@@ -299,10 +300,12 @@ public class SellHeroJobTests : IClassFixture<TownSession> {
 		Heroes.OpenList(session);
 		session.Tap(Heroes.List, "showSellHeroClicked", null, 3f);
 		string sell = "DialogPanel/sellHeroDialog(Clone)";
-		string card = sell + "/ViewDrag/TeamUnitAddDrag(Clone)/Panel/000InvenUnitItemButton";
-		// Locked heroes and the team's are not for sale: only C0006 is listed.
+		string card = sell + "/ViewDrag/TeamUnitAddDrag(Clone)/Panel/003InvenUnitItemButton";
+		// Locked heroes and the team's are not for sale: the free heroes are listed (C0006 last), the locked
+		// C0003's card (001) is not.
 		Assert.Equal("C0006", GameObject.Find(card + "/UnitSprite").GetComponent<UISprite>().spriteName);
 		Assert.Null(GameObject.Find(sell + "/ViewDrag/TeamUnitAddDrag(Clone)/Panel/001InvenUnitItemButton"));
+		Assert.Null(GameObject.Find(sell + "/ViewDrag/TeamUnitAddDrag(Clone)/Panel/004InvenUnitItemButton"));
 		InvenHeroDialog list = GameObject.Find(sell).GetComponent<InvenHeroDialog>();
 		int price = list.sellGoldTable[0];
 		long gold = ServerData.gold;
@@ -312,7 +315,7 @@ public class SellHeroJobTests : IClassFixture<TownSession> {
 		session.Tap(sell, "OnClickSellHero", null, 2f);
 		Assert.Equal(gold + price, ServerData.gold);
 		Assert.Equal("0", Heroes.Label(sell + "/SellHeroGoldLabel"));
-		Assert.StartsWith("3 /", Heroes.Label(sell + "/LabelPanel/countLabel"));
+		Assert.StartsWith("6 /", Heroes.Label(sell + "/LabelPanel/countLabel"));
 	}
 }
 
@@ -337,7 +340,7 @@ public class UpgradeHeroJobTests : IClassFixture<TownSession> {
 		long gold = ServerData.gold;
 		long heroExp = dialog.common.currentExp;
 
-		session.Tap(up + "/GridPanel/Grid/003UnitUpItemButton", "clicked", null, 1f);
+		session.Tap(up + "/GridPanel/Grid/006UnitUpItemButton", "clicked", null, 1f);
 		Assert.Equal("1/5", Heroes.Label(up + "/SelectPanel/CountLabel"));
 		Assert.Equal("+" + exp, Heroes.Label(up + "/SelectPanel/ExpLabel"));
 		Assert.Equal(ServerData.getNumberFormatComma(price), Heroes.Label(up + "/ButtonPanel/UpgradeButton/GoldLabel"));
@@ -346,7 +349,7 @@ public class UpgradeHeroJobTests : IClassFixture<TownSession> {
 		Assert.Equal(gold - price, ServerData.gold);
 		Assert.NotNull(GameObject.Find("PopUp/UnitUpgradeResultDialog(Clone)"));
 		Assert.Equal(heroExp + exp, dialog.common.currentExp);
-		Assert.StartsWith("3 /", dialog.invenParent.getInvenCountString());
+		Assert.StartsWith("6 /", dialog.invenParent.getInvenCountString());
 	}
 }
 
@@ -363,9 +366,186 @@ public class StorageHeroJobTests : IClassFixture<TownSession> {
 		Heroes.OpenList(session);
 		session.Tap(Heroes.List, "storage", null, 3f);
 		string storage = "DialogPanel/heroStorageDialog(Clone)";
-		session.Tap(storage + "/ViewDrag/TeamUnitAddDrag(Clone)/Panel/003StorageUnitItemButton", "clicked", null, 1f);
+		session.Tap(storage + "/ViewDrag/TeamUnitAddDrag(Clone)/Panel/006StorageUnitItemButton", "clicked", null, 1f);
 		session.Tap(storage, "storage", null, 3f);
 		Assert.Equal("C0006", GameObject.Find(storage + "/StoragePanel/GridPanel/Grid/storageItemButton(Clone)/Unit/UnitSprite").GetComponent<UISprite>().spriteName);
-		Assert.Null(GameObject.Find(storage + "/ViewDrag/TeamUnitAddDrag(Clone)/Panel/003StorageUnitItemButton"));
+		Assert.Null(GameObject.Find(storage + "/ViewDrag/TeamUnitAddDrag(Clone)/Panel/006StorageUnitItemButton"));
+	}
+}
+
+// The evolve page of the leader (grade 3, its category's medals E3001) and the stone combination it opens.
+[Collection("Engine")]
+public class EvolveHeroJobTests : IClassFixture<TownSession> {
+	readonly TownSession session;
+	const string Evolve = Heroes.Growth + "/AddPanel/UnitEvolveDialog(Clone)";
+
+	public EvolveHeroJobTests(TownSession session) {
+		this.session = session;
+	}
+
+	static int Count(string itemid) {
+		InvenItemModel model = ServerData.myInvenHash[itemid] as InvenItemModel;
+		return model != null ? model.count : 0;
+	}
+
+	UnitDialog OpenEvolve() {
+		UnitDialog dialog = Heroes.OpenHero(session, 0);
+		session.Tap(Heroes.Dialog, "equipClicked", null, 1f);
+		session.Tap(Heroes.Growth, "evolveClicked", null, 1f);
+		return dialog;
+	}
+
+	[Fact]
+	public void EvolveSpendsTheGoldAndMedalsOfTheHerosGradeAndTheHeroRisesAGrade() {
+		UnitDialog dialog = OpenEvolve();
+		int grade = dialog.common.grade;
+		int price = dialog.invenParent.evolveGoldTable[grade];
+		int medals = dialog.invenParent.evolveMedalTable[grade];
+		int owned = Count("E3001");
+		Assert.Equal(owned + "/" + medals, Heroes.Label(Evolve + "/_EvolvePanel/TypePanel/Label"));
+		long gold = ServerData.gold;
+
+		session.Tap(Evolve, "upgradeClicked", null, 10f);
+		Assert.Equal(gold - price, ServerData.gold);
+		Assert.Equal(owned - medals, Count("E3001"));
+		Assert.NotNull(GameObject.Find("DialogPanel/UnitEvolveResultDialog(Clone)"));
+		Assert.Equal(grade + 1, dialog.common.grade);
+		Assert.Equal("6Star" + (grade + 1), GameObject.Find(Heroes.Dialog + "/unitHeroPanel/heroInfo/spritePanel/starSprite").GetComponent<UISprite>().spriteName);
+	}
+
+	[Fact]
+	public void EvolvePagesStoneButtonCombinesTenShardsIntoAnEvolveStoneForItsPrice() {
+		OpenEvolve();
+		session.Tap(Evolve, "goStoneMix", null, 3f);
+		string mix = "DialogPanel/fragmentsCombinationDialog(Clone)";
+		string stone = mix + "/SelectItemPanel/RankStoneItemPanel/meleeStoneItem";
+		int shards = Count("E3000");
+		int stones = Count("E3001");
+		Assert.Equal(shards.ToString(), Heroes.Label(mix + "/UpgradeStonePanel/AmountLabel"));
+		Assert.Equal(stones.ToString(), Heroes.Label(stone + "/ItemPanel/CountLabel"));
+
+		session.Tap(stone, "OnClickEvolItem", null, 1f);
+		long price = ((BaseItemModel)ServerData.itemId2BaseItemModelHash["E3001"]).makePrice;
+		Assert.Equal(price.ToString(), Heroes.Label(mix + "/SelectItemPanel/CombinationPanel/CostPanel/LabelPanel/costLabel"));
+		Assert.Equal("x10", Heroes.Label(mix + "/MaterialStonePanel/SelectItem/countLabel"));
+		long gold = ServerData.gold;
+
+		session.Tap(mix, "OnClickStart", null, 5f);
+		Assert.Equal(gold - price, ServerData.gold);
+		Assert.Equal((shards - 10).ToString(), Heroes.Label(mix + "/UpgradeStonePanel/AmountLabel"));
+		Assert.Equal((stones + 1).ToString(), Heroes.Label(stone + "/ItemPanel/CountLabel"));
+		Assert.Equal("E3001", GameObject.Find("DialogPanel/fragmentsCompletePopup(Clone)/RewardItemPanel/FragmentsItembutton/SpritePanel/itemsprite").GetComponent<UISprite>().spriteName);
+	}
+}
+
+[Collection("Engine")]
+public class TradeHeroJobTests : IClassFixture<TownSession> {
+	readonly TownSession session;
+
+	public TradeHeroJobTests(TownSession session) {
+		this.session = session;
+	}
+
+	static int OfGrade(InvenHeroDialog list, int grade) {
+		int count = 0;
+		foreach (Newtonsoft.Json.Linq.JToken unit in list.sortedList)
+			if (unit.Value<int>("grade") == grade)
+				count++;
+		return count;
+	}
+
+	[Fact]
+	public void TradeTurnsTwoHeroesOfAGradeIntoOneOfTheNextForTheGradesPrice() {
+		UnitDialog dialog = Heroes.OpenHero(session, 6);
+		Assert.Equal("C0006", dialog.common.unitId);
+		InvenHeroDialog list = dialog.invenParent;
+		session.Tap(Heroes.Dialog, "equipClicked", null, 1f);
+		session.Tap(Heroes.Growth, "tradeClicked", null, 1f);
+		string trade = Heroes.Growth + "/AddPanel/UnitTradeDialog(Clone)";
+		int price = list.tradeGoldTable[dialog.common.grade];
+		Assert.Equal(ServerData.getWealthFormatComma(price), Heroes.Label(trade + "/MainBG/UnitBox/LabelChild/GOLD"));
+		session.Tap(trade, "touchClicked", null, 1f);
+		// The partners: free heroes of the grade at the top level and enchantment, here C0008 alone.
+		UnitTradeItemButton partner = Assert.Single(GameObject.Find(trade).GetComponentsInChildren<UnitTradeItemButton>());
+		Assert.Equal("C0008", partner.common.unitId);
+		int ones = OfGrade(list, 1);
+		int twos = OfGrade(list, 2);
+		long gold = ServerData.gold;
+
+		session.Send(partner, "clicked", 1f);
+		session.Tap(trade, "upgradeClicked", null, 10f);
+		Assert.Equal(gold - price, ServerData.gold);
+		Assert.NotNull(GameObject.Find("DialogPanel/UnitTradeResultDialog(Clone)"));
+		Assert.Null(GameObject.Find(Heroes.Dialog));
+		Assert.Equal(ones - 2, OfGrade(list, 1));
+		Assert.Equal(twos + 1, OfGrade(list, 2));
+		Assert.StartsWith("6 /", list.getInvenCountString());
+	}
+}
+
+// The locked grade 6 Shield Bearer (the fourth card) with the other one as the material.
+[Collection("Engine")]
+public class LimitHeroJobTests : IClassFixture<TownSession> {
+	readonly TownSession session;
+
+	public LimitHeroJobTests(TownSession session) {
+		this.session = session;
+	}
+
+	[Fact]
+	public void LimitBreakUsesUpATopGradeHeroAndOpensThePickedAccessorySlotForItsPrice() {
+		UnitDialog dialog = Heroes.OpenHero(session, 4);
+		Assert.Equal(6, dialog.common.grade);
+		Assert.False(dialog.common.isAccOpen1);
+		session.Tap(Heroes.Dialog, "equipClicked", null, 1f);
+		session.Tap(Heroes.Growth, "limitClicked", null, 1f);
+		string limit = Heroes.Growth + "/AddPanel/UnitLimitDialog(Clone)";
+		int price = dialog.invenParent.unitLimitPrice;
+		Assert.Equal(ServerData.getWealthFormatComma(price), Heroes.Label(limit + "/MainBG/UnitBox/LabelChild/GOLD"));
+		UnitLimitItemButton material = Assert.Single(GameObject.Find(limit).GetComponentsInChildren<UnitLimitItemButton>());
+		Assert.Equal(6, material.common.grade);
+		long gold = ServerData.gold;
+
+		session.Send(material, "clicked", 1f);
+		session.Tap(limit, "limitClicked", null, 1f);
+		session.Tap("PopUp/LimitSlotSelectPopup(Clone)", "earClicked", null, 3f);
+		Assert.NotNull(GameObject.Find("DialogPanel/unitLimitResult(Clone)"));
+		Assert.True(dialog.common.isAccOpen1);
+		Assert.False(dialog.common.isAccOpen2);
+		Assert.Equal(gold - price, ServerData.gold);
+		Assert.StartsWith("6 /", dialog.invenParent.getInvenCountString());
+	}
+}
+
+[Collection("Engine")]
+public class TranscendHeroJobTests : IClassFixture<TownSession> {
+	readonly TownSession session;
+
+	public TranscendHeroJobTests(TownSession session) {
+		this.session = session;
+	}
+
+	[Fact]
+	public void TranscendenceUsesUpAFullyGrownTwinAndRaisesTheHerosLevelCap() {
+		UnitDialog dialog = Heroes.OpenHero(session, 4);
+		session.Tap(Heroes.Dialog, "equipClicked", null, 1f);
+		session.Tap(Heroes.Growth, "transcendanceClicked", null, 1f);
+		string transcend = Heroes.Growth + "/AddPanel/UnitTranscendanceDialog(Clone)";
+		int price = dialog.invenParent.unitTranscendanceGoldTable[dialog.common.transcendance];
+		Assert.Equal(ServerData.getWealthFormatComma(price), Heroes.Label(transcend + "/MainBG/UnitBox/LabelChild/GOLD"));
+		session.Tap(transcend, "touchClicked", null, 1f);
+		UnitTranscendanceItemButton twin = Assert.Single(GameObject.Find(transcend).GetComponentsInChildren<UnitTranscendanceItemButton>());
+		Assert.Equal(dialog.common.unitId, twin.common.unitId);
+		int level = dialog.common.level;
+		long gold = ServerData.gold;
+
+		session.Send(twin, "clicked", 1f);
+		session.Tap(transcend, "upgradeClicked", null, 8f);
+		string result = "DialogPanel/unitTranscendanceResult(Clone)";
+		Assert.Equal("7Star1", GameObject.Find(result + "/UnitInfoPanel/starSprite").GetComponent<UISprite>().spriteName);
+		Assert.Equal(level.ToString(), Heroes.Label(result + "/LevelInfoPanel/BeforeLevel"));
+		Assert.Equal(ServerData.UNITMAXLEVEL_ARRAY[1].ToString(), Heroes.Label(result + "/LevelInfoPanel/AfterLevel"));
+		Assert.Equal(gold - price, ServerData.gold);
+		Assert.StartsWith("6 /", dialog.invenParent.getInvenCountString());
 	}
 }

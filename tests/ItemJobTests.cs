@@ -164,4 +164,166 @@ public class ItemJobTests : IClassFixture<TownSession> {
 		session.Send(workshop, "close", 3f);
 		Assert.True(session.Open<InvenEquipDialogManager>().gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void BagsShardsCombineIntoTheChosenEvolveStoneForItsPrice() {
+		session.Tap("InterfacePanel/Interface", "invenClicked", null, 3f);
+		InvenItemDialog bag = session.Open<InvenItemDialog>();
+		session.Send(bag.GetComponentsInChildren<InvenItemButton>().Single(t => t.getItemId() == "E3000"), "clicked");
+		InvenItemInfo info = session.Open<InvenItemInfo>();
+		Assert.Equal("Evolve Stone Shard", session.Text(info, "PanelButton/LabelPanel/NameLabel"));
+		session.Send(info, "combinationClicked", 2f);
+		EvolveStoneCombinationManager workshop = session.Open<EvolveStoneCombinationManager>();
+		int shards = Count("E3000");
+		int stones = Count("E3001");
+		// Ten shards a stone; the first stone (E3001) is chosen.
+		Assert.Equal(shards + "/10", session.Text(workshop, "combinationPanel/BeforeItem/ProgressBar/AmountLabel"));
+		Assert.Equal("E3001", workshop.transform.Find("combinationPanel/AfterItem/ItemSprite").GetComponent<UISprite>().spriteName);
+		long price = long.Parse(session.Text(workshop, "combinationPanel/LabelPanel/costLabel").Replace(",", ""));
+		Assert.True(price > 0);
+		long gold = ServerData.gold;
+
+		session.Send(workshop, "combinationClicked", 3f);
+		Assert.Equal(shards - 10, Count("E3000"));
+		Assert.Equal(stones + 1, Count("E3001"));
+		Assert.Equal((shards - 10) + "/10", session.Text(workshop, "combinationPanel/BeforeItem/ProgressBar/AmountLabel"));
+		// The workshop's answer carries no balance: the town's next load shows the gold spent.
+		session.BackToTown();
+		Assert.Equal(gold - price, ServerData.gold);
+	}
+}
+
+// The accessory screen's evolve, trade and grind use up its max-level items: each signs in on its own.
+static class Accessories {
+	public static InvenEquipDialogManager Open(TownSession session) {
+		session.BackToTown();
+		session.Tap("InterfacePanel/Interface", "equip", null, 3f);
+		return session.Open<InvenEquipDialogManager>();
+	}
+
+	// The info of the first Bronze Necklace (A2001, one of two at the top level), and the enhancement dialog its
+	// button opens (evolveClicked or tradeClicked) with the other necklace picked.
+	public static EquipItemUpDialog PickSecondNecklace(TownSession session, string button, out EquipItemInfoDialog info) {
+		InvenEquipDialogManager screen = Open(session);
+		EquipAcceItemButton necklace = screen.GetComponentsInChildren<EquipAcceItemButton>().First(b => b.model.itemid == "A2001");
+		Assert.Equal(ServerData.ACCESSORYMAXLEVEL, necklace.model.level);
+		session.Send(necklace, "clicked");
+		info = session.Open<EquipItemInfoDialog>();
+		Assert.False(info.transform.Find("ButtonPanel/LevelUpButton").gameObject.activeSelf);
+		session.Send(info, button);
+		EquipItemUpDialog up = session.Open<EquipItemUpDialog>();
+		long id = info.model.serverid;
+		EquipAcceItemButton other = up.GetComponentsInChildren<EquipAcceItemButton>().Single(b => !b.getIsGetmButton());
+		Assert.Equal("A2001", other.model.itemid);
+		Assert.NotEqual(id, other.model.serverid);
+		session.Send(other, "clicked");
+		return up;
+	}
+}
+
+[Collection("Engine")]
+public class AccessoryEvolveJobTests : IClassFixture<TownSession> {
+	readonly TownSession session;
+
+	public AccessoryEvolveJobTests(TownSession session) {
+		this.session = session;
+	}
+
+	[Fact]
+	public void EvolveEatsASecondTopLevelCopyAndTheAccessoryRisesAGradeForItsPrice() {
+		EquipItemInfoDialog info;
+		EquipItemUpDialog up = Accessories.PickSecondNecklace(session, "evolveClicked", out info);
+		InvenAccessoryModel before = info.model;
+		int price = session.Open<InvenEquipDialogManager>().getTableModel().realAccEvolveGoldTable[before.grade];
+		Assert.Equal(string.Format("{0:n0}", price), session.Text(up, "LabelPanel/Gold"));
+		int bag = ServerData.myInvenAcceHash.Count;
+		long gold = ServerData.gold;
+
+		session.Send(up, "upgradeClicked", 3f);
+		Assert.Equal(gold - price, ServerData.gold);
+		Assert.Equal(before.serverid, info.model.serverid);
+		Assert.Equal("A2001", info.model.itemid);
+		Assert.Equal(before.grade + 1, info.model.grade);
+		Assert.Equal(bag - 1, ServerData.myInvenAcceHash.Count);
+		Assert.NotNull(session.Open<InvenAcceComposeResultManager>("PopUp"));
+	}
+}
+
+[Collection("Engine")]
+public class AccessoryTradeJobTests : IClassFixture<TownSession> {
+	readonly TownSession session;
+
+	public AccessoryTradeJobTests(TownSession session) {
+		this.session = session;
+	}
+
+	[Fact]
+	public void TradeTurnsTwoTopLevelAccessoriesOfAGradeIntoOneOfTheNextForItsPrice() {
+		EquipItemInfoDialog info;
+		EquipItemUpDialog up = Accessories.PickSecondNecklace(session, "tradeClicked", out info);
+		InvenAccessoryModel before = info.model;
+		int price = session.Open<InvenEquipDialogManager>().getTableModel().realAccTradeGoldTable[before.grade];
+		Assert.Equal(string.Format("{0:n0}", price), session.Text(up, "LabelPanel/Gold"));
+		int bag = ServerData.myInvenAcceHash.Count;
+		long gold = ServerData.gold;
+
+		session.Send(up, "upgradeClicked", 3f);
+		Assert.Equal(gold - price, ServerData.gold);
+		Assert.Equal(before.serverid, info.model.serverid);
+		Assert.Equal(before.grade + 1, info.model.grade);
+		Assert.Equal(1, info.model.level);
+		Assert.Equal(bag - 1, ServerData.myInvenAcceHash.Count);
+		Assert.NotNull(session.Open<InvenAcceComposeResultManager>("PopUp"));
+	}
+}
+
+[Collection("Engine")]
+public class GrindJobTests : IClassFixture<TownSession> {
+	readonly TownSession session;
+
+	public GrindJobTests(TownSession session) {
+		this.session = session;
+	}
+
+	static int Count(string itemid) {
+		InvenItemModel model = ServerData.myInvenHash[itemid] as InvenItemModel;
+		return model != null ? model.count : 0;
+	}
+
+	static string Option(string id, float value) {
+		return ServerData.changeStateName(id) + "  +" + ServerData.changeStateValue(id, value) + (ServerData.statePercent(id) ? "%" : string.Empty);
+	}
+
+	[Fact]
+	public void GrindRollsTheGearsRandomOptionForItsStoneAndRubiesAndTheChosenRollStays() {
+		InvenEquipDialogManager screen = Accessories.Open(session);
+		session.Send(screen, "equipTabClicked", 1f);
+		EquipAcceItemButton blade = screen.GetComponentsInChildren<EquipAcceItemButton>().First(b => b.model.grade == ServerData.ACCESSORYMAXGRADE);
+		session.Send(blade, "clicked");
+		EquipItemInfoDialog info = session.Open<EquipItemInfoDialog>();
+		Assert.True(info.transform.Find("ButtonPanel/GrindButton").gameObject.activeSelf);
+		session.Send(info, "grindClicked", 1f);
+		InvenGrindOptionSelectDialog grind = session.Open<InvenGrindOptionSelectDialog>();
+		Assert.Equal(Option(info.model.random_option1, info.model.random_option1_value), session.Text(grind, "ButtonPanel/option1/label"));
+		// The first grind is paid in rubies, with the gear's own stone (E5006 for a type 4 gear).
+		session.Send(grind, "grinditem2");
+		int stones = Count("E5006");
+		Assert.Equal("( " + stones + " / 1 )", session.Text(grind, "equipItemPanel/Item2/itemcount"));
+		int price = info.model.grindPrice;
+		Assert.Equal(price.ToString(), session.Text(grind, "ButtonPanel/goldValue"));
+		int cash = ServerData.cash;
+
+		session.Send(grind, "grindClicked");
+		session.Tap("PopUp/ShopConfirmDialog(Clone)", "ok", null, 2f);
+		Assert.Equal(cash - price, ServerData.cash);
+		string rolled = GameObject.Find("PopUp/grindOptionFixDialog(Clone)/optionRouletteButton(Clone)").GetComponentInChildren<UILabel>().text;
+		session.Tap("PopUp/grindOptionFixDialog(Clone)", "changeClicked", null, 2f);
+		Assert.Equal(rolled, Option(info.model.random_option1, info.model.random_option1_value));
+		Assert.Equal(1, info.model.grindingCount);
+
+		// The stone was used up: the bag loads one fewer.
+		session.BackToTown();
+		session.Tap("InterfacePanel/Interface", "invenClicked", null, 3f);
+		Assert.Equal(stones - 1, Count("E5006"));
+	}
 }

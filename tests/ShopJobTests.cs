@@ -218,4 +218,44 @@ public class ShopJobTests : IClassFixture<TownSession> {
 		Assert.Equal(points - 100, ServerData.ellanpoint);
 		Assert.Contains("toastRewardItembutton(Clone)/SpritePanel/itemsprite [sprite E3002]", session.Screen());
 	}
+
+	// The premium tab lists its package and the recommended tab its package beside the summons: the packages are sold
+	// for real money and end unpaid, a summon paid with gold goes through.
+	[Fact]
+	public void PremiumAndRecommendedTabsListTheirPackagesAndTheirSummonSpendsGold() {
+		session.Tap("InterfacePanel/Interface", "cashClickedBase", null, 2f);
+		ShopDialog shop = session.Open<ShopDialog>();
+		session.Send(shop, "premiumClicked");
+		ShopItem premium = session.All<ShopItem>().Single();
+		Assert.Equal("Premium Package", session.Text(premium, "nameLabel"));
+		Assert.Equal("Rubies\nevery day", session.Text(premium, "bonusLabel"));
+		int cash = ServerData.cash;
+		session.Send(premium, "clicked");
+		session.Tap("PopUp/ShopConfirmDialog(Clone)", "ok", null, 0.5f);
+		Assert.Contains("PopUp/toast(Clone) [label \"The purchase was not paid: no billing receipt.\"]", session.Screen());
+		Assert.Equal(cash, ServerData.cash);
+
+		session.Send(shop, "recommendClicked");
+		ShopItem package = session.All<ShopItem>().Single();
+		Assert.Equal("Recommended Package", session.Text(package, "nameLabel"));
+		Assert.Equal("RECOMMEND1", package.transform.Find("Premium/PACKAGE").GetComponent<UISprite>().spriteName);
+		int bought = IAPManager.iapManager.purchases.Count;
+		ServerData.isRealPurchaseOn = true;
+		try {
+			session.Send(package, "clicked");
+			session.Tap("PopUp/ShopConfirmDialog(Clone)", "ok", null, 2f);
+		} finally {
+			ServerData.isRealPurchaseOn = false;
+		}
+		StorePurchase purchase = IAPManager.iapManager.purchases.Skip(bought).Single();
+		Assert.Equal("recommend_1", purchase.productId);
+		Assert.False(purchase.paid);
+		Assert.Equal(cash, ServerData.cash);
+
+		ShopSummonItemButton summon = session.All<ShopSummonItemButton>().Single(o => session.Text(o, "LabelPanel/Title") == "Gold Summon");
+		long gold = ServerData.gold;
+		session.Send(summon, "clicked");
+		Assert.Equal(gold - 5000, ServerData.gold);
+		Assert.NotNull(session.Open<ShopRandomPickDialog>());
+	}
 }

@@ -217,4 +217,54 @@ public class SocialJobTests : IClassFixture<TownSession> {
 		session.Send(buttons[1], "clicked", 3f);
 		Assert.NotNull(session.Open<ShopDialog>());
 	}
+
+	// The ruins open from their mission's shortcut (past the training stage). A hero sent for six hours instead of three
+	// brings back half as much again; rubies bring it back at once, with the site's rewards, a hammer and the hero's
+	// experience; two hammers raise the site.
+	[Fact]
+	public void RuinsOpenFromTheirMissionAndAHeroBroughtBackForRubiesGivesTheSitesRewards() {
+		int stage = ServerData.stageNum;
+		ServerData.stageNum = ServerData.TRAININGLOCK;
+		try {
+			Town("dailyMissionClicked");
+		} finally {
+			ServerData.stageNum = stage;
+		}
+		MissionListItemButton mission = session.All<MissionListItemButton>().Single(m => session.Text(m, "Label/Missiontitle") == "MISSION_RUINS_1");
+		session.Send(mission, "rewardClicked", 3f);
+		RuinsPopUpManager site = session.Open<RuinsPopUpManager>();
+		Assert.Equal("RUINS_1", session.Text(site, "labelPanel/upgradeTitleLabel"));
+		Assert.Equal("500", session.Text(site, "labelPanel/rewardLabel"));
+		session.Send(site, "plus", 0.5f);
+		Assert.Equal("750", session.Text(site, "labelPanel/rewardLabel"));
+		Assert.Equal("30 EXP", session.Text(site, "labelPanel/rewardExpLabel"));
+
+		for (int trip = 0; trip < 2; trip++) {
+			session.Send(site, "advStart", 1f);
+			session.Send(session.Open<RuinsStartManager>(), "unitSelect", 3f);
+			RuinsUnitItem hero = session.All<RuinsUnitItem>().First();
+			string name = session.Text(hero, "Label/Name");
+			session.Send(hero, "clicked", 1f);
+			session.Send(session.Open<RuinsStartManager>(), "ok", 3f);
+			Assert.True(site.transform.Find("buttonPanel/instantButton").gameObject.activeSelf);
+			int cash = ServerData.cash;
+			long gold = ServerData.gold;
+			session.Send(site, "cashcomplete", 3f);
+			RuinsResultManager result = session.Open<RuinsResultManager>("PopUp");
+			Assert.Equal(trip == 0 ? "X 750" : "X 500", session.Text(result, "labelPanel/rewardLabel"));
+			Assert.Equal(cash - (trip == 0 ? 20 : 10), ServerData.cash);
+			Assert.Equal(gold + (trip == 0 ? 750 : 500), ServerData.gold);
+			Assert.Equal((trip + 1).ToString(), session.Text(site, "labelPanel/hammerLabel"));
+			session.Send(result, "close", 2f);
+			// The hero's experience comes after the rewards.
+			RuinsUnitLevelUpManager levelup = session.Open<RuinsUnitLevelUpManager>("PopUp");
+			Assert.Equal(name, session.Text(levelup, "DiapatchLevelUp/LabelPanel/nameLabel"));
+			session.Send(levelup, "close", 3f);
+		}
+
+		session.Send(site, "upgrade", 1f);
+		session.Send(session.Open<RuinsUpgradeManager>("PopUp"), "upgrade", 5f);
+		Assert.Equal("200M", session.Text(site, "labelPanel/upgradeLabel"));
+		Assert.Equal("0", session.Text(site, "labelPanel/hammerLabel"));
+	}
 }

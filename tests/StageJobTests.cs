@@ -48,6 +48,24 @@ public class StageJobTests : IClassFixture<TownSession> {
 		this.session = session;
 	}
 
+	// The town resumes the tutorial at the step the player's progress saved (a finished one stays finished).
+	[Fact]
+	public void TownResumesTheSavedTutorialStep() {
+		string key = "newCurrentStep" + ServerData.uid;
+		try {
+			PlayerPrefs.SetInt(key, (int)TUTORIAL_SCRIPT.STAGE3_CLEAR24);
+			session.BackToTown();
+			Assert.Equal(TutorialFactory.TUTORIALSTEP.T24, TutorialManager.tutorialmanager.getCurrentStep());
+			Assert.False(TutorialManager.tutorialmanager.getTutorialComplete());
+			PlayerPrefs.SetInt(key, (int)TutorialFactory.TUTORIALSTEP.TUTOEND);
+			session.BackToTown();
+			Assert.True(TutorialManager.tutorialmanager.getTutorialComplete());
+		} finally {
+			PlayerPrefs.DeleteKey(key);
+			session.BackToTown();
+		}
+	}
+
 	[Fact]
 	public void WorldMapOpensTheStagesInformationFromTheServer() {
 		session.BackToTown();

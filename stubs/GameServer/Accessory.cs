@@ -251,20 +251,11 @@ namespace GameServer
 			return GradeUp(c, acce, made);
 		}
 
-		private static JToken GrindOption(Player p, string option)
-		{
-			foreach (JToken entry in (JArray)Rule(p)["grindoptions"]) {
-				if (entry.Value<string>("option_id") == option) {
-					return entry;
-				}
-			}
-			return null;
-		}
-
 		/// <summary>
-		/// accessory.jsp grind: rolls a new option in place of "option" of the accessory serverid, paid
-		/// with a grind item (itemid) and grindPrice gold, or with rubies (usecash 1). The roll waits for
-		/// grindconfirm.
+		/// accessory.jsp grind: rolls a new option in place of the random option "option" (ro1..ro3) of
+		/// the accessory serverid, for a grind stone (itemid, one of grinditems) and grindPrice rubies
+		/// (usecash 1, the first grind) or grindGold gold (InvenGrindOptionSelectDialog). The roll waits
+		/// for grindconfirm.
 		/// </summary>
 		public static JObject Grind(Call c)
 		{
@@ -272,7 +263,7 @@ namespace GameServer
 			JObject acce = Find(p, c.Num("serverid"));
 			int slot = 0;
 			for (int i = 1; acce != null && i <= 3; i++) {
-				if (acce.Value<string>("oid" + i) == c.Str("option")) {
+				if (acce.Value<string>("ro" + i) == c.Str("option")) {
 					slot = i;
 				}
 			}
@@ -280,15 +271,13 @@ namespace GameServer
 				return c.Notice("There is no such option to grind.");
 			}
 			bool cash = c.Num("usecash") == 1;
-			if (!cash && (c.Str("itemid") != Rule(p).Value<string>("grinditem") || p.ItemCount(c.Str("itemid")) < 1)) {
+			if (!Rule(p)["grinditems"].Values<string>().Contains(c.Str("itemid")) || p.ItemCount(c.Str("itemid")) < 1) {
 				return c.Notice("No grind stone.");
 			}
-			if (!p.Spend(cash ? "cash" : "gold", cash ? Rule(p).Value<long>("grindcash") : acce.Value<long>("grindPrice"))) {
+			if (!p.Spend(cash ? "cash" : "gold", acce.Value<long>(cash ? "grindPrice" : "grindGold"))) {
 				return c.Notice(cash ? "Not enough rubies." : "Not enough gold.");
 			}
-			if (!cash) {
-				p.GiveItem(c.Str("itemid"), -1);
-			}
+			p.GiveItem(c.Str("itemid"), -1);
 			JArray options = (JArray)Rule(p)["grindoptions"];
 			JToken rolled = options[Shop.Random.Next(options.Count)];
 			double value = Math.Round(rolled.Value<double>("min") + Shop.Random.NextDouble() * (rolled.Value<double>("max") - rolled.Value<double>("min")), 1);
@@ -318,9 +307,8 @@ namespace GameServer
 			}
 			if (c.Num("change") == 1) {
 				string slot = pending.Value<string>("slot");
-				acce["oid" + slot] = pending["option"];
-				acce["ov" + slot] = pending["optionvalue"];
-				acce["ovm" + slot] = GrindOption(p, pending.Value<string>("option"))["max"];
+				acce["ro" + slot] = pending["option"];
+				acce["rov" + slot] = pending["optionvalue"];
 			}
 			p.State.Remove("grind");
 			return Done(c, acce);

@@ -226,13 +226,20 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// p_raid.jsp raidinfo (PersonalRaidJoinManager): the boss "id" with the player's raid tickets.
+		/// p_raid.jsp raidinfo (PersonalRaidJoinManager): the boss "id" with the player's raid tickets;
+		/// joinload (the team chosen, PersonalRaidManager) the same, while the boss lives and a ticket is left.
 		/// </summary>
 		public static JObject RaidInfo(Call c)
 		{
 			Player p = c.P;
 			foreach (JToken boss in (JArray)p.Rules["raids"]) {
 				if (boss.Value<long>("id") == c.Num("id")) {
+					if (c.Str("command") == "joinload" && Pvp.RaidHp(p, boss) <= 0) {
+						return c.Notice("This raid is over.");
+					}
+					if (c.Str("command") == "joinload" && p.Get("raidticket") < 1) {
+						return c.Notice("No raid ticket is left.");
+					}
 					JObject r = c.WithBalances(c.Reply(c.Str("command")));
 					foreach (JProperty field in ((JObject)boss).Properties()) {
 						r[field.Name] = field.Value;

@@ -727,7 +727,7 @@ namespace GameServer
 
 		/// <summary>
 		/// unit.jsp accOpen ("playerunit_id", "openType", "stuffid", UnitLimitDialog): a hero of the top
-		/// grade breaks its limit, the stuff hero of that grade is used up.
+		/// grade breaks its limit for unitLimitPrice gold, the stuff hero of that grade is used up.
 		/// </summary>
 		public static JObject AccOpen(Call c)
 		{
@@ -741,9 +741,12 @@ namespace GameServer
 			if (unit.Value<int>("limit") >= c.Num("openType")) {
 				return c.Notice("This limit is already broken.");
 			}
+			if (!p.Spend("gold", p.Rules["units"].Value<long>("unitLimitPrice"))) {
+				return c.Notice("Not enough gold.");
+			}
 			stuff.Remove();
 			unit["limit"] = c.Num("openType");
-			JObject r = c.Reply("accOpen");
+			JObject r = c.WithBalances(c.Reply("accOpen"));
 			r["openType"] = c.Num("openType");
 			return r;
 		}
@@ -955,7 +958,8 @@ namespace GameServer
 			JArray levels = (JArray)p.Rules["transcendancelevel_list"];
 			int now = unit == null ? 0 : unit.Value<int>("transcendance");
 			if (unit == null || stuff == null || unit == stuff || now >= levels.Count || unit.Value<int>("level") < levels[now].Value<int>()
-				|| stuff.Value<string>("unitid") != unit.Value<string>("unitid") || p.InTeam(stuff.Value<long>("id")) || stuff.Value<string>("islock") == "true") {
+				|| stuff.Value<string>("unitid") != unit.Value<string>("unitid") || stuff.Value<int>("grade") != unit.Value<int>("grade")
+				|| stuff.Value<int>("level") < levels[now].Value<int>() || p.InTeam(stuff.Value<long>("id")) || stuff.Value<string>("islock") == "true") {
 				return c.Notice("This hero cannot transcend now.");
 			}
 			if (!p.Spend("gold", p.Rules["units"]["transcendanceGoldList"][now].Value<long>())) {

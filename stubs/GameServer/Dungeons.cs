@@ -55,9 +55,14 @@ namespace GameServer
 			}
 			p.State.Remove("challengefight");
 			p.State["challengefloor"] = floor + 1;
-			p.GiveReward(p.Rules["challenge"].Value<string>("rewarditem"), floor * p.Rules["challenge"].Value<long>("rewardperfloor"));
+			JObject reward = new JObject();
+			reward["type"] = "ITEM";
+			reward["content"] = p.Rules["challenge"]["rewarditem"];
+			reward["quantity"] = floor * p.Rules["challenge"].Value<long>("rewardperfloor");
+			p.GiveReward(reward.Value<string>("content"), reward.Value<long>("quantity"));
 			JObject r = c.Reply("win");
 			r["quest"] = false;
+			r["rewardList"] = new JArray(reward);
 			return r;
 		}
 
@@ -360,7 +365,7 @@ namespace GameServer
 			view["upgradeprice"] = rule.Value<int>("upgradeprice") * level;
 			view["nextminattackpower"] = 0;
 			long end = site.Value<long?>("end") ?? 0;
-			view["adhour"] = site["adhour"] ?? 0;
+			view["adhour"] = site["adhour"] ?? 3;
 			view["adtime"] = Math.Max(0, end - Now());
 			view["adComplete"] = end > 0 && end <= Now() ? 1 : 0;
 			view["rewardShow"] = view["adComplete"];
@@ -373,18 +378,37 @@ namespace GameServer
 		private static JObject Finish(Player p, JToken rule, JObject site)
 		{
 			int level = site.Value<int>("level");
+			// A longer adventure gives more, as RuinsPopUpManager shows it: 6 hours x1.5, 10 hours x2 (pickaxes x1).
+			double rate = site.Value<int>("adhour") == 10 ? 2 : site.Value<int>("adhour") == 6 ? 1.5 : 1;
 			JObject reward = new JObject();
 			string[] names = { string.Empty, "2", "3" };
 			for (int i = 0; i < names.Length; i++) {
 				string type = rule.Value<string>("rewardtype" + names[i]);
 				long count = rule.Value<long>("rewardcount" + names[i]) * level;
+				if (type != "PICKAXE") {
+					count = (long)(count * rate);
+				}
 				p.GiveReward(type, count);
 				reward["rewardType" + names[i]] = type;
 				reward["rewardValue" + names[i]] = count;
 			}
 			JObject unit = p.Unit(site.Value<long>("unit"));
 			if (unit != null) {
-				Units.GiveUnitExp(p, unit, rule.Value<long>("rewardexp") * level);
+				// The hero's experience before and after, as RuinsUnitLevelUpManager shows it.
+				long need = p.Rules.Value<long>("unitexpneed");
+				JObject levelup = new JObject();
+				levelup["playerunit_id"] = unit["id"];
+				levelup["unitid"] = unit["unitid"];
+				levelup["grade"] = unit["grade"];
+				levelup["unitLevel"] = unit["level"];
+				levelup["exp"] = unit["exp"];
+				levelup["maxExp"] = need * unit.Value<int>("level");
+				Units.GiveUnitExp(p, unit, (long)(rule.Value<long>("rewardexp") * level * rate));
+				levelup["unitAlevel"] = unit["level"];
+				levelup["unitAexp"] = unit["exp"];
+				levelup["maxAExp"] = need * unit.Value<int>("level");
+				levelup["unitData"] = p.UnitView(unit);
+				reward["unitLevelObj"] = levelup;
 			}
 			RuinsState(p)["hammer"] = RuinsState(p).Value<int>("hammer") + 1;
 			site.Remove("end");
@@ -404,6 +428,7 @@ namespace GameServer
 			JToken rules = p.Rules["ruins"];
 			JObject state = RuinsState(p);
 			JObject r = c.Reply("load");
+			long rewarded = 0;
 			foreach (JToken rule in (JArray)rules["list"]) {
 				string name = rule.Value<string>("ruins");
 				JObject site = Site(p, name);
@@ -419,6 +444,7 @@ namespace GameServer
 					site["end"] = Now() + hours * 3600;
 					site["adhour"] = hours;
 					site["unit"] = unit["id"];
+					p.State["ruinstries"] = (p.State.Value<long?>("ruinstries") ?? 0) + 1;
 					started = "start";
 				} else if (c.Str("complete") == name) {
 					if (site["end"] == null || site.Value<long>("end") > Now()) {
@@ -446,6 +472,7 @@ namespace GameServer
 				if (reward != null) {
 					view["reward"] = reward;
 					view["rewardhammer"] = 1;
+					rewarded++;
 				}
 				view["upgradecomplete"] = upgraded;
 				view["adStart"] = started;
@@ -453,7 +480,8 @@ namespace GameServer
 			}
 			r["MAXLEVEL"] = rules["maxlevel"];
 			r["stageNum"] = Stage.LastCleared(p);
-			r["hammer"] = state["hammer"];
+			// The client adds each site's rewardhammer to this count itself.
+			r["hammer"] = state.Value<long>("hammer") - rewarded;
 			r["cashprice3"] = rules["cashprice3"];
 			r["cashprice6"] = rules["cashprice6"];
 			r["cashprice10"] = rules["cashprice10"];

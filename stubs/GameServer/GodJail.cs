@@ -136,7 +136,8 @@ namespace GameServer
 			if (state.Value<int>("resetremain") < 1) {
 				return c.Notice("No reset is left today.");
 			}
-			if (!p.Spend("cash", price)) {
+			// The day's first reset is free, the last one costs the price (GodjailDialogManager's priceNeed).
+			if (!p.Spend("cash", state.Value<int>("resetremain") == 1 ? price : 0)) {
 				return c.Notice("Not enough cash.");
 			}
 			int remain = state.Value<int>("resetremain") - 1;

@@ -40,22 +40,16 @@ namespace GameServer
 
 		/// <summary>
 		/// item.jsp combination (StoneCombinationDialog, FragmentsCombinationDialog): makes "num" of the
-		/// item "itemid" from the stones whose rule combines into it, for gold.
+		/// item "itemid" from the item it is made of (its rule's "madeof", ten of the lower item a
+		/// piece), for its gold a piece.
 		/// </summary>
 		public static JObject Combination(Call c)
 		{
 			Player p = c.P;
-			string product = c.Str("itemid");
+			string product = c.Str("itemid") ?? string.Empty;
 			int num = (int)c.Num("num");
-			string material = null;
-			JToken recipe = null;
-			foreach (JProperty item in ((JObject)p.Rules["items"]).Properties()) {
-				JToken combine = item.Value["combine"];
-				if (combine != null && combine.Value<string>("into") == product) {
-					material = item.Name;
-					recipe = combine;
-				}
-			}
+			JToken recipe = p.Rules["items"][product] != null ? p.Rules["items"][product]["madeof"] : null;
+			string material = recipe != null ? recipe.Value<string>("item") : null;
 			if (recipe == null || num < 1) {
 				return c.Notice("This item cannot be made.");
 			}

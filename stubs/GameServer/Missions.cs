@@ -27,6 +27,8 @@ namespace GameServer
 				return p.Units.Count;
 			case "pvp_win":
 				return p.State.Value<long?>("pvpwins") ?? 0;
+			case "ruins_try":
+				return p.State.Value<long?>("ruinstries") ?? 0;
 			default:
 				return 0;
 			}

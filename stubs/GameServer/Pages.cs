@@ -166,7 +166,7 @@ namespace GameServer
 			{ "shop/cashload", Shop.ListLoad },
 			{ "shop/staminaload", Shop.ListLoad },
 			{ "shop/premiumload", Shop.ListLoad },
-			{ "shop/recommendload", Shop.ListLoad },
+			{ "shop/recommendload", Shop.RecommendLoad },
 			{ "shop/goldpurchase", Shop.Purchase },
 			{ "shop/staminapurchase", Shop.Purchase },
 			{ "shop/rubypurchase", Shop.RubyPurchase },

@@ -118,6 +118,10 @@ namespace GameServer
 			long id = unit.Value<long>("id");
 			view["serverid"] = id;
 			view["maxgrade"] = unit["grade"];
+			// The hero a transcendence uses up (UnitTranscendanceDialog): of its grade, at the level of the next step.
+			JArray steps = (JArray)Rules["transcendancelevel_list"];
+			view["tstuffgrade"] = unit["grade"];
+			view["tstufflevel"] = steps[System.Math.Min(unit.Value<int>("transcendance"), steps.Count - 1)];
 			foreach (JProperty option in ((JObject)Rules["equipitem"]["options"]).Properties()) {
 				JObject equip = new JObject();
 				equip["level"] = unit["equiplevel"] != null && unit["equiplevel"][option.Name] != null ? unit["equiplevel"][option.Name] : 1;

@@ -9,7 +9,7 @@ namespace GameServer
 		public static readonly Random Random = new Random();
 
 		/// <summary>
-		/// shop.jsp goldload, cashload, staminaload, premiumload, recommendload (ShopBuyPanel): the list of
+		/// shop.jsp goldload, cashload, staminaload, premiumload (ShopBuyPanel): the list of
 		/// the rules under that name.
 		/// </summary>
 		public static JObject ListLoad(Call c)
@@ -85,6 +85,18 @@ namespace GameServer
 			r["maxUnitCount"] = Units.MaxUnits(p);
 			r["currentUnitCount"] = p.Units.Count;
 			r["newFreeSummon"] = false;
+			return r;
+		}
+
+		/// <summary>
+		/// shop.jsp recommendload (ShopRecommendPanel): the recommended packages (premiumlist: the rules'
+		/// shop recommendload rows) beside the summons, as summonload gives them.
+		/// </summary>
+		public static JObject RecommendLoad(Call c)
+		{
+			JObject r = SummonLoad(c);
+			r["command"] = "recommendload";
+			r["premiumlist"] = c.P.Rules["shop"]["recommendload"];
 			return r;
 		}
 

@@ -294,7 +294,8 @@ namespace GameServer
 				return r;
 			}
 			int grade = unit.Value<int>("grade") + 1;
-			if (!p.Spend("gold", GradeTable(p, "tradeGoldList", grade - 1))) {
+			// The price the client shows: tradeGoldList at the heroes' grade (UnitTradeDialog).
+			if (!p.Spend("gold", p.Rules["units"]["tradeGoldList"][grade - 1].Value<long>())) {
 				r["result"] = "fail";
 				r["msg"] = "Not enough gold.";
 				return r;
@@ -311,25 +312,30 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// unit.jsp evolve (InvenHeroDialog): the hero (baseid) at the highest level of its grade goes
-		/// up a grade, for evolveGoldList of its grade.
+		/// unit.jsp evolve (InvenHeroDialog, UnitEvolveDialog): the hero (baseid) goes up a grade, for
+		/// evolveGoldList and evolveMedalTable at its grade (the client's index) in the medals of its
+		/// category (E3001..E3005).
 		/// </summary>
 		public static JObject Evolve(Call c)
 		{
 			Player p = c.P;
 			JObject unit = p.Unit(c.Num("baseid"));
 			JObject r = c.Reply("evolve");
-			JArray maxLevels = (JArray)p.Rules["unitmaxlevel"];
-			if (unit == null || unit.Value<int>("grade") >= maxLevels.Count || unit.Value<int>("level") < maxLevels[unit.Value<int>("grade") - 1].Value<int>()) {
+			JArray gold = (JArray)p.Rules["units"]["evolveGoldList"];
+			if (unit == null || unit.Value<int>("grade") >= gold.Count) {
 				r["result"] = "fail";
-				r["msg"] = "The hero must reach the highest level of its grade first.";
+				r["msg"] = "This hero cannot evolve.";
 				return r;
 			}
-			if (!p.Spend("gold", GradeTable(p, "evolveGoldList", unit.Value<int>("grade")))) {
+			int grade = unit.Value<int>("grade");
+			string medal = "E300" + p.Rules["unitcatalog"][unit.Value<string>("unitid")].Value<string>("category");
+			int medals = p.Rules["units"]["evolveMedalTable"][grade].Value<int>();
+			if (p.ItemCount(medal) < medals || !p.Spend("gold", gold[grade].Value<long>())) {
 				r["result"] = "fail";
-				r["msg"] = "Not enough gold.";
+				r["msg"] = "Not enough gold or medals.";
 				return r;
 			}
+			p.GiveItem(medal, -medals);
 			unit["grade"] = unit.Value<int>("grade") + 1;
 			unit["level"] = 1;
 			unit["exp"] = 0;
