@@ -74,7 +74,6 @@ public abstract partial class AbstractBattleManager : MonoBehaviour
 	protected bool isSpeed2Battle;
 	protected bool isRepeatBattle;
 	protected bool isGiveUp;
-	protected bool isForceTutorialPause;
 
 	protected UnitManager currentBufHero;
 	protected float specialInterval;
@@ -1076,7 +1075,6 @@ public abstract partial class AbstractBattleManager : MonoBehaviour
 
 	public void setIsForceTutorialPause(bool isPause)
 	{
-		isForceTutorialPause = isPause;
 		Time.timeScale = isPause ? 0f : (isSpeed2Battle ? SPEED2_TIMESCALE : 1f);
 	}
 

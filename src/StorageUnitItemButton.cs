@@ -367,7 +367,7 @@ public class StorageUnitItemButton : MonoBehaviour
     [Obfuscator.SkipRename]
     void clicked()
     {
-        // Selection toggles only in the NORMAL tab. The parent's entry, keyed by the server id
+        // Selection toggles only in the STORAGE tab. The parent's entry, keyed by the server id
         // string, changes together with the mark so the two stay in step.
         if (parent.currentTapType == HeroStorageManager.TAPTYPE.STORAGE) {
             if(!selectedItem.activeSelf) {

@@ -66,7 +66,6 @@ public class ToyLoginManager : MonoBehaviour, INPListener
 			ServerData.npToken = (string)npResult.resultJson["result"]["nptoken"];
 			ServerData.loginType = (string)npResult.resultJson["result"]["logintype"];
 			isSignedIn = true;
-			CCLog.Log("signed in " + ServerData.account);
 			if(isStartRequested || (isDirectLogin && isDataLoaded)) {
 				startToy(isDirectLogin);
 			}

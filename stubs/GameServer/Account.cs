@@ -98,7 +98,8 @@ namespace GameServer
 			foreach (string key in new string[] { "uid", "account", "playername", "heroid", "costumeid", "level", "exp", "town", "channel", "guild" }) {
 				r[key] = p.State[key];
 			}
-			r["expmax"] = p.ExpMax();
+			r["needexp"] = p.ExpMax();
+			r["herocostumeid"] = p.State["costumeid"];
 			r["staminamax"] = p.Rules["staminamax"];
 			r["gentime"] = p.Rules["staminagentime"];
 			r["stagenum"] = Stage.LastCleared(p);

@@ -194,14 +194,18 @@ namespace GameServer
 				return c.Notice("There is no such area.");
 			}
 			JArray list = new JArray();
+			bool held = true;
 			foreach (JToken domain in (JArray)area["domains"]) {
 				if (domain.Value<long>("detailAreaNum") == c.Num("detailAreaNum")) {
 					list.Add(DomainView(p, domain));
+					held &= Occupied(p, domain);
 				}
 			}
+			// The part of the area is the player's guild's once all its domains are occupied.
+			held &= list.Count > 0;
 			JObject info = new JObject();
-			info["guild"] = string.Empty;
-			info["mark"] = string.Empty;
+			info["guild"] = held ? Guild.Mine(p)["guild"].ToString() : string.Empty;
+			info["mark"] = held ? Guild.Mine(p)["mark"].ToString() : string.Empty;
 			info["detailAreaNum"] = c.Num("detailAreaNum");
 			JObject r = c.Reply("domainLoad");
 			r["detailAreaInfo"] = info;

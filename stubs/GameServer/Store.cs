@@ -265,6 +265,14 @@ namespace GameServer
 		private static JObject Market(Call c, string command)
 		{
 			Player p = c.P;
+			// The stock comes back every restockSeconds; the lists count down to the next restock.
+			long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			long period = p.Rules["blackmarket"].Value<long>("restockSeconds");
+			if (p.State["blackmarkettime"] == null || now >= p.Get("blackmarkettime") + period) {
+				p.State["blackmarketsold"] = new JArray();
+				p.State["blackmarkettime"] = now;
+			}
+			long remain = p.Get("blackmarkettime") + period - now;
 			JArray sold = Owned(p, "blackmarketsold");
 			JObject r = c.WithBalances(c.Reply(command));
 			foreach (JProperty list in ((JObject)p.Rules["blackmarket"]["lists"]).Properties()) {
@@ -276,16 +284,17 @@ namespace GameServer
 				}
 				r[list.Value.Value<string>("field")] = offers;
 			}
-			r["remainTimeGold"] = 3600;
-			r["remainTimeHonor"] = 3600;
-			r["remainTimeAdventure"] = 3600;
+			r["remainTimeGold"] = remain;
+			r["remainTimeHonor"] = remain;
+			r["remainTimeAdventure"] = remain;
 			r["refreshPrice"] = p.Rules["blackmarket"]["refreshPrice"];
 			r["refreshPrice2"] = p.Rules["blackmarket"]["refreshPrice"];
 			r["hcoin"] = p.Get("hcoin");
 			r["advcoin"] = p.Get("advcoin");
 			r["godjailbadge"] = p.Get("godjailbadge");
-			r["guildcoin"] = 0;
-			r["guildpoint"] = 0;
+			JObject guild = Guild.Mine(p);
+			r["guildcoin"] = guild != null ? guild["guildcoin"] : 0;
+			r["guildpoint"] = guild != null ? guild["guildpoint"] : 0;
 			return r;
 		}
 
@@ -314,8 +323,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// blackmarket.jsp buy: offer "num" of the list "type" (GOLD, HONOR, ADVENTURE, GODJAIL), once,
-		/// for its itemgold in the list's currency.
+		/// blackmarket.jsp buy and guildbuy: offer "num" of the list "type" (GOLD, HONOR, ADVENTURE, GODJAIL,
+		/// GUILD), once, for its itemgold in the list's currency (guild coins: the guild's).
 		/// </summary>
 		public static JObject MarketBuy(Call c)
 		{
@@ -331,12 +340,15 @@ namespace GameServer
 			if (offer == null || Owned(p, "blackmarketsold").ToString().Contains("\"" + key + "\"")) {
 				return c.Notice("This offer is gone.");
 			}
-			if (!p.Spend(list.Value<string>("currency"), offer.Value<long>("itemgold"))) {
-				return c.Notice("Not enough " + list.Value<string>("currency") + ".");
+			string currency = list.Value<string>("currency");
+			JObject purse = currency == "guildcoin" ? Guild.Mine(p) : p.State;
+			if (purse == null || purse.Value<long>(currency) < offer.Value<long>("itemgold")) {
+				return c.Notice("Not enough " + currency + ".");
 			}
+			purse[currency] = purse.Value<long>(currency) - offer.Value<long>("itemgold");
 			Owned(p, "blackmarketsold").Add(key);
 			p.GiveReward(offer.Value<string>("itemid"), offer.Value<long>("itemcount"));
-			JObject r = Market(c, "buy");
+			JObject r = Market(c, c.Str("command"));
 			r["itemid"] = offer["itemid"];
 			r["buycount"] = offer["itemcount"];
 			r["quest"] = false;
@@ -344,10 +356,13 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// blackmarket.jsp guildbuy: the guild's offers, for guild coins; the player has no guild.
+		/// blackmarket.jsp guildbuy: the guild's offers, for the guild's coins; only for a guild member.
 		/// </summary>
 		public static JObject MarketGuildBuy(Call c)
 		{
+			if (Guild.Mine(c.P) != null) {
+				return MarketBuy(c);
+			}
 			JObject r = c.Reply("guildbuy");
 			r["result"] = "fail";
 			r["msg"] = "Only guild members may buy here.";

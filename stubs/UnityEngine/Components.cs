@@ -45,7 +45,6 @@ namespace UnityEngine {
 		public int particleCount { get { return particles.Length; } }
 		public bool isStopped { get { return false; } }
 		public void Play() { }
-		public void Clear() { particles = new Particle[0]; }
 		public int GetParticles(Particle[] buffer) {
 			int n = System.Math.Min(buffer.Length, particles.Length);
 			System.Array.Copy(particles, buffer, n);
@@ -81,7 +80,6 @@ namespace UnityEngine {
 		public bool isPlaying { get { return playing && clip != null; } }
 		public void Play() { playing = true; }
 		public void Stop() { playing = false; }
-		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 

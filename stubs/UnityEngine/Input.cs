@@ -1,8 +1,8 @@
 // Engine stand-in: input with no device attached (no touches, no keys); taps are SendMessage calls.
 namespace UnityEngine {
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3 }
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	public struct Touch {
 		public Vector2 position { get; set; }
