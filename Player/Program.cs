@@ -105,6 +105,9 @@ public static class Program {
 		{ "UnitItem", new[] { "BanPanel", "DefencePanel", "DeathPanel" } },
 	};
 
+	// Prefabs whose root was saved inactive: their scripts wake when the game first shows them, under their parent.
+	static readonly HashSet<string> inactivePrefabs = new HashSet<string> { "battle/BattleInterface" };
+
 	// The values that a scene's scripts hold in their serialized fields (set in the editor): "scene/Script.field" → value.
 	static readonly Dictionary<string, string> fields = new Dictionary<string, string> {
 		{ "tutorialbattle/TutorialBattleManager.myUnitData",
@@ -163,6 +166,8 @@ public static class Program {
 			if (inactiveChildren.TryGetValue(name, out children))
 				foreach (string child in children)
 					go.transform.Find(child).gameObject.SetActive(false);
+			if (inactivePrefabs.Contains(Application.loadedLevelName + "/" + name))
+				go.SetActive(false);
 			if (prefabs.TryGetValue(Application.loadedLevelName + "/" + name, out string script) || prefabs.TryGetValue(name, out script))
 				AddScript(go, script);
 		};

@@ -3,9 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public static class NGUITools {
-	// An instance of prefab under parent (already there when its scripts wake), at the parent's origin, on the parent's layer.
+	// An instance of prefab (its scripts wake as it is made, before it has a parent), then put under parent, at the
+	// parent's origin, on the parent's layer.
 	public static GameObject AddChild(this GameObject parent, GameObject prefab) {
-		GameObject go = (GameObject)(parent != null ? Object.Instantiate(prefab, parent.transform) : Object.Instantiate(prefab));
+		GameObject go = (GameObject)Object.Instantiate(prefab);
 		if (go != null && parent != null) {
 			Transform t = go.transform;
 			t.parent = parent.transform;
