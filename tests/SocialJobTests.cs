@@ -218,6 +218,38 @@ public class SocialJobTests : IClassFixture<TownSession> {
 		Assert.NotNull(session.Open<ShopDialog>());
 	}
 
+	// The merchant's quest button offers its first quest; taken on, it counts the player's five clears; one stage more
+	// finishes it, and its gold and item come to the mailbox.
+	[Fact]
+	public void TownNpcQuestIsTakenOnFinishedByAStageAndPaysToTheMailbox() {
+		const string merchant = "TownPanel/TOWN(Clone)/NpcPanel/Npc_Shop";
+		session.Tap(merchant, "questButtonClicked", null, 3f);
+		NpcDialog npc = session.Open<NpcDialog>();
+		Assert.Equal("The roads out of town are full of goblins.", session.Text(npc, "TextPanel/Text"));
+		for (int i = 0; i < 3; i++) {
+			session.Send(npc, "nextClicked", 1f);
+		}
+		Assert.Equal("0/6", session.Text(session.Open<QuestBox>(), "ProgressLabel"));
+		session.Send(session.Open<QuestBox>(), "acceptClicked", 3f);
+		Assert.Null(session.Open<NpcDialog>());
+
+		session.Tap(merchant, "questButtonClicked", null, 3f);
+		Assert.Equal("5/6", session.Text(session.Open<QuestBox>(), "ProgressLabel"));
+		session.Send(session.Open<NpcDialog>(), "backClicked", 3f);
+		Town("adventure");
+		session.Tap(Stages.Map + "/StagePanel/101", "OnClick", null, 5f);
+		session.Tap(Stages.Info, "clear1", null, 5f);
+
+		session.Tap(merchant, "questButtonClicked", null, 3f);
+		QuestBox done = session.Open<QuestBox>();
+		Assert.Equal("6/6", session.Text(done, "ProgressLabel"));
+		session.Send(done, "completeClicked", 3f);
+		Assert.True(ServerData.newMessage);
+		session.BackToTown();
+		Town("messageButtonClicked");
+		Assert.Contains(session.All<PresentItemButton>(), p => session.Text(p, "ID") == "QUEST" && session.Text(p, "countLabel") == "x1500");
+	}
+
 	// The ruins open from their mission's shortcut (past the training stage). A hero sent for six hours instead of three
 	// brings back half as much again; rubies bring it back at once, with the site's rewards, a hammer and the hero's
 	// experience; two hammers raise the site.

@@ -363,7 +363,38 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// quest.jsp acceptquest ("questid", NpcDialog): the NPC's quest is taken on.
+		/// The NPCs of the player's town as NpcDialog reads them: "quest" is the NPC's first quest not
+		/// yet done (none once all are), "isAccept" 1 and its progress once it is taken on.
+		/// </summary>
+		public static JArray Npcs(Player p)
+		{
+			JArray npcs = new JArray();
+			foreach (JToken npc in (JArray)p.Rules["towns"][p.State.Value<string>("town")]["npcdata"]) {
+				npcs.Add(Npc(p, npc));
+			}
+			return npcs;
+		}
+
+		private static JObject Npc(Player p, JToken npc)
+		{
+			JObject view = (JObject)npc.DeepClone();
+			view.Remove("quest");
+			foreach (JToken quest in (JArray)npc["quest"]) {
+				string state = Quests(p).Value<string>(quest.Value<string>("questid"));
+				if (state != "done") {
+					JObject current = (JObject)quest.DeepClone();
+					current["isAccept"] = state == "accepted" ? 1 : 0;
+					current["progress"] = state == "accepted" ? Math.Min(quest.Value<long>("clearcount"), Progress(p, quest.Value<string>("cleartype"), quest.Value<long>("clearcondition"))) : 0;
+					view["quest"] = current;
+					break;
+				}
+			}
+			return view;
+		}
+
+		/// <summary>
+		/// quest.jsp acceptquest ("questid", NpcDialog): the NPC's quest is taken on; "questObj" is the
+		/// NPC again (the owner of the quest's list).
 		/// </summary>
 		public static JObject AcceptQuest(Call c)
 		{
@@ -373,7 +404,8 @@ namespace GameServer
 			}
 			Quests(c.P)[quest.Value<string>("questid")] = "accepted";
 			JObject r = c.Reply("acceptquest");
-			r["quest"] = false;
+			r["quest"] = true;
+			r["questObj"] = Npc(c.P, quest.Parent.Parent.Parent);
 			return r;
 		}
 
@@ -400,7 +432,7 @@ namespace GameServer
 				}
 			}
 			JObject r = c.Reply("questcomplete");
-			r["presentNew"] = 1;
+			r["newpresent"] = 1;
 			return r;
 		}
 

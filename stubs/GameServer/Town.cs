@@ -17,7 +17,8 @@ namespace GameServer
 			string town = p.State.Value<string>("town");
 			r["ishalloween"] = "false";
 			r["currenttown"] = town;
-			r["town"] = p.Rules["towns"][town];
+			r["town"] = p.Rules["towns"][town].DeepClone();
+			r["town"]["npcdata"] = Missions.Npcs(p);
 			r["itemlist"] = p.Items;
 			r["myUnitList"] = p.UnitViews();
 			r["guideObj"] = p.Rules["guide"];
@@ -119,7 +120,7 @@ namespace GameServer
 		public static JObject NpcRefresh(Call c)
 		{
 			JObject r = c.Reply("npcrefresh");
-			r["npcdata"] = c.P.Rules["towns"][c.P.State.Value<string>("town")]["npcdata"];
+			r["npcdata"] = Missions.Npcs(c.P);
 			return r;
 		}
 
