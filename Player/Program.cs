@@ -72,6 +72,7 @@ public static class Program {
 		{ "familyMissionDialog", "FamilyMissionManager" },
 		{ "guideMissionDialog", "GuideMissionManager" },
 		{ "guildDialog", "GuildManager" },
+		{ "guildMissionPanel", "GuildMissionManager" },
 		{ "AccountInfoDialog", "AccountInfoManager" },
 		{ "accountRewardPrefab", "AccountRewardManager" },
 		{ "InvenItemDialog", "InvenItemDialog" },

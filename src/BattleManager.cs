@@ -246,6 +246,10 @@ public class BattleManager : AbstractBattleManager
 		if (chatObj != null) {
 			chatObj.GetComponent<Chat>().multichatClose();
 		}
+		// The repeat toggle's win goes on as the repeat popup's repeat does: the complete dialog starts the stage again.
+		if (isRepeatBattle) {
+			ServerData.isAutoStage = true;
+		}
 		GameObject dialog = NGUITools.AddChild(battleInterfaceGameObject, ResourceFactory.Load("prefabs/battleInterface/stagecleardialog/stageCompleteDialog") as GameObject);
 		dialog.transform.localPosition = new Vector3(0f, 0f, -50f);
 		if (starConditionModel != null) {

@@ -239,6 +239,7 @@ public class BattleMenuManager : MonoBehaviour
 
 
                 remainTime = p.Value<double>("remaintime");
+                ServerData.isPvpJoined = p.Value<bool>("pvpjoined");
                 CCLog.Log("arenaclose is : " + arenaclose);
                 StartCoroutine(delayShowlegendArena());
                 break;

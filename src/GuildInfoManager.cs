@@ -192,6 +192,7 @@ public class GuildInfoManager : MonoBehaviour {
 		//출석 체크 보상 처리 관련
 		case "attendanceReward": {
 			ServerData.showToast (Lang.getString("CL01656"));
+			ServerData.viewmap();
 			getInfo();
 			} break;
 

@@ -101,12 +101,9 @@ public class WorldMapDIalog : MonoBehaviour
 
 	private void openStage(int stageNum)
 	{
-		if(stageNum > getOpenStage(IsDiffcultMode)) {
-			return;
-		}
 		GameObject dialog = NGUITools.AddChild(GameObject.Find("DialogPanel"), ResourceFactory.Load("prefabs/StageInfoDialog/StageInfoDialog") as GameObject);
 		int requestStageNum = IsDiffcultMode ? stageNum + HARD_OFFSET : stageNum;
-		dialog.GetComponent<StageInfoDialog>().init(stageNum, requestStageNum, this, true);
+		dialog.GetComponent<StageInfoDialog>().init(stageNum, requestStageNum, this, stageNum <= getOpenStage(IsDiffcultMode));
 	}
 
 	[Beebyte.Obfuscator.SkipRenameAttribute]

@@ -47,6 +47,17 @@ public class ArenaJobTests : IClassFixture<TownSession> {
 
 		session.Send(result, "home", 20f);
 		Assert.Equal(tickets - 1, Tickets(session.Open<PvpDialog>()));
+
+		// Past its stage, the battle menu's god jail opens for a player who has fought in the arena.
+		int stage = ServerData.stageNum;
+		ServerData.stageNum = 712;
+		try {
+			session.Tap("InterfacePanel/Interface", "fight", null, 3f);
+			session.Tap("DialogPanel/battleMenuDialog(Clone)", "godjailClicked", null, 3f);
+		} finally {
+			ServerData.stageNum = stage;
+		}
+		Assert.NotNull(session.Open<GodJailDialogManager>());
 	}
 
 	[Fact]
@@ -76,7 +87,8 @@ public class ArenaJobTests : IClassFixture<TownSession> {
 		ChallengeDialog tower = session.Open<ChallengeDialog>();
 		int floor = tower.selectfloor;
 		Assert.True(floor > 0);
-		Assert.True(tower.transform.Find("EnemyPanel/Grid").childCount > 0);
+		// The floor's own wave, not the player's team.
+		Assert.Equal("C0006", tower.transform.Find("EnemyPanel/Grid").GetChild(0).Find("unitSmallItem/UnitSprite").GetComponent<UISprite>().spriteName);
 
 		session.Send(tower, "start", 60f);
 		Assert.Equal(typeof(TowerBattleManager_20150104), Battle());

@@ -200,7 +200,20 @@ public class SocialJobTests : IClassFixture<TownSession> {
 		Assert.Equal("Dawn", ServerData.guild);
 		GuildInfoManager info = session.Open<GuildInfoManager>();
 		Assert.Equal("Dawn", session.Text(info, "guildMainInfoPanel/labelPanel/nameLabel"));
-		Assert.Equal("Lv." + ServerData.level + " Guest", session.Text(info.GetComponentsInChildren<GuildMemberListItem>().First(), "nameLabel"));
+		GuildMemberListItem[] rows = info.GetComponentsInChildren<GuildMemberListItem>();
+		Assert.Equal("Lv." + ServerData.level + " Guest", session.Text(rows[0], "nameLabel"));
+		// Only the player's own row, not checked in yet, offers the check-in.
+		Assert.True(rows[0].transform.Find("attendanceButton").gameObject.activeSelf);
+		Assert.False(rows[1].transform.Find("attendanceButton").gameObject.activeSelf);
+
+		// The reward of yesterday's check-ins shows in the town's labels at once.
+		long gold = ServerData.gold;
+		session.Send(info, "reward", 3f);
+		Assert.Equal(string.Format("{0:N0}", gold + 1000), Stages.Label("InterfacePanel/Interface/LabelPanel/GoldLabel"));
+
+		// The guild's missions open in their panel.
+		session.Send(info, "guildmission", 3f);
+		Assert.Equal(2, session.All<GuildMissionItem>().Length);
 	}
 
 	[Fact]

@@ -212,6 +212,45 @@ public class StageJobTests : IClassFixture<TownSession> {
 		}
 	}
 
+	// The battle's own repeat toggle (on a cleared stage) fights the stage again after its win, as the repeat popup does.
+	[Fact]
+	public void RepeatToggledInBattleFightsTheStageAgainAfterItsWin() {
+		AbstractBattleManager first = Stages.Enter(session, 101);
+		try {
+			session.Tap(Stages.Battle, "repeatClicked");
+			Assert.True(first.RepeatBattle && first.AutoBattle);
+			Assert.True(Stages.RunUntil(Stages.Complete, 60f), session.Screen());
+			Assert.True(RunWhile(() => first != null, 30f));
+			Assert.Equal("battle", Application.loadedLevelName);
+			Assert.True(Stages.RunUntil(Stages.Complete, 60f), session.Screen());
+			session.Tap(Stages.Complete, "repeatEnd", null, 20f);
+			Assert.Equal("town", Application.loadedLevelName);
+		} finally {
+			ServerData.isAutoStage = false;
+			PlayerPrefs.SetInt("AUTOSTAGE" + ServerData.uid, 0);
+			PlayerPrefs.SetInt("stageautobattle" + ServerData.uid, 0);
+			PlayerPrefs.SetInt("stagespeedon" + ServerData.uid, 0);
+		}
+	}
+
+	// A stage past the open one shows its information, but entering it only tells that it is locked.
+	[Fact]
+	public void LockedStageShowsItsInformationAndIsNotEntered() {
+		session.BackToTown();
+		session.Tap("InterfacePanel/Interface", "adventure", null, 3f);
+		int stage = ServerData.stageNum;
+		ServerData.stageNum = 101;
+		try {
+			session.Tap(Stages.Map + "/StagePanel/103", "OnClick", null, 5f);
+		} finally {
+			ServerData.stageNum = stage;
+		}
+		Assert.Equal("1-3(Ruined Fort)", Stages.Label(Stages.Info + "/container/LabelPanel/StageNumberLabel"));
+		session.Tap(Stages.Info, "join", null, 1f);
+		Assert.Contains("PopUp/toast(Clone) [label \"CL00559\"]", session.Screen());
+		Assert.Null(GameObject.Find(Stages.Team));
+	}
+
 	[Fact]
 	public void StageBattleGivenUpEndsInTheDefeatDialogAndGoesHome() {
 		AbstractBattleManager battle = Stages.Enter(session, 101);

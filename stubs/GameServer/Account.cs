@@ -103,6 +103,7 @@ namespace GameServer
 			r["staminamax"] = p.Rules["staminamax"];
 			r["gentime"] = p.Rules["staminagentime"];
 			r["stagenum"] = Stage.LastCleared(p);
+			r["stagenumhard"] = Stage.LastCleared(p, true);
 			r["hardmode_on"] = 0;
 			r["istapjoy_townbutton"] = 0;
 			return r;

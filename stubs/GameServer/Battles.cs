@@ -166,7 +166,7 @@ namespace GameServer
 
 		/// <summary>
 		/// pvp.jsp and relay_pvp.jsp load (PvpDialog): the player's ranking, score and tickets, the
-		/// ranking list and the reward tables (none in this stand-in).
+		/// ranking list and the reward tables of the rules.
 		/// </summary>
 		public static JObject PvpLoad(Call c)
 		{
@@ -183,15 +183,14 @@ namespace GameServer
 			r["ticket"] = p.State[kind + "ticket"];
 			r["maxticket"] = p.Rules["pvpmaxticket"];
 			r["list"] = ranking;
-			r["ranklist"] = new JArray();
-			r["dailylist"] = new JArray();
-			r["ranktablelist"] = new JArray();
-			r["legendlist"] = new JArray();
+			foreach (string list in new string[] { "ranklist", "dailylist", "ranktablelist", "legendlist" }) {
+				r[list] = p.Rules["pvp"][list];
+			}
 			return r;
 		}
 
 		/// <summary>
-		/// challengetower.jsp load (ChallengeDialog): the floor reached, its reward and the team.
+		/// challengetower.jsp load (ChallengeDialog): the floor reached, its reward and its wave.
 		/// </summary>
 		public static JObject ChallengeLoad(Call c)
 		{
@@ -204,7 +203,7 @@ namespace GameServer
 			JObject r = c.Reply("load");
 			r["myfloor"] = floor;
 			r["reward"] = reward;
-			r["unitlist"] = p.TeamViews("STAGE");
+			r["unitlist"] = Dungeons.Wave(p.Rules["challenge"]["wave"], floor - 1);
 			return r;
 		}
 

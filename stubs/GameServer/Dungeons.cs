@@ -14,7 +14,7 @@ namespace GameServer
 		/// <summary>
 		/// The rules' wave with each enemy "add" levels higher.
 		/// </summary>
-		private static JArray Wave(JToken wave, int add)
+		internal static JArray Wave(JToken wave, int add)
 		{
 			JArray list = (JArray)wave.DeepClone();
 			foreach (JObject enemy in list) {

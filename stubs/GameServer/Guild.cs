@@ -70,8 +70,9 @@ namespace GameServer
 			foreach (JObject member in (JArray)guild["members"]) {
 				JObject row = Person(p, member.Value<string>("uid"));
 				row["grade"] = member["grade"];
-				row["attendance"] = member.Value<string>("attended") == Today();
-				row["attendanceComplete"] = row["attendance"];
+				row["attendanceComplete"] = member.Value<string>("attended") == Today();
+				// The check-in button: the player's own row, before today's check-in.
+				row["attendance"] = member.Value<string>("uid") == Uid(p) && !row.Value<bool>("attendanceComplete");
 				list.Add(row);
 			}
 			return list;
@@ -357,7 +358,14 @@ namespace GameServer
 				applicants.Add(Person(p, uid.Value<string>()));
 			}
 			JObject r = c.Reply("guildmanagement");
-			r["memberList"] = Members(p, guild);
+			// The other members: the client counts the player on top of them.
+			JArray members = new JArray();
+			foreach (JToken member in Members(p, guild)) {
+				if (member.Value<string>("uid") != Uid(p)) {
+					members.Add(member);
+				}
+			}
+			r["memberList"] = members;
 			r["applyList"] = applicants;
 			r["guildmarklist"] = p.Rules["guild"]["marks"];
 			r["signup"] = guild["signup"];

@@ -73,7 +73,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// pvp.jsp legendopencheck (BattleMenuManager): no legend arena season runs in this stand-in.
+		/// pvp.jsp legendopencheck (BattleMenuManager): no legend arena season runs in this stand-in; whether the
+		/// player has joined the arena (the battle menu's god jail asks it).
 		/// </summary>
 		public static JObject LegendOpenCheck(Call c)
 		{
@@ -82,6 +83,8 @@ namespace GameServer
 			r["legendclose"] = false;
 			r["preclose"] = false;
 			r["remaintime"] = 0;
+			// Joined: an arena fight of the player has ended (its result keeps the run of wins).
+			r["pvpjoined"] = c.P.State["pvpwins"] != null;
 			return r;
 		}
 

@@ -28,14 +28,14 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The highest stage the player has cleared (0: none).
+		/// The highest stage the player has cleared (0: none), of the normal or (hard) the hard mode's stages.
 		/// </summary>
-		public static int LastCleared(Player p)
+		public static int LastCleared(Player p, bool hard = false)
 		{
 			int last = 0;
 			foreach (JProperty stage in ((JObject)p.State["stages"]).Properties()) {
 				int n = int.Parse(stage.Name);
-				if (stage.Value.Value<int>("rank") > 0 && n > last) {
+				if (stage.Value.Value<int>("rank") > 0 && n > last && n > 10000 == hard) {
 					last = n;
 				}
 			}
@@ -307,6 +307,10 @@ namespace GameServer
 				return r;
 			}
 			if (!p.Spend("stamina", rule.Value<long>("stamina"))) {
+				// A repeated run (StageCompleteDialog) ends its repeat on this answer.
+				if (c.Str("isAutoStage") != null) {
+					return c.Reply("staminaError");
+				}
 				r["result"] = "fail";
 				r["msg"] = "Not enough stamina.";
 				return r;
