@@ -412,12 +412,13 @@ public class EquipItemInfoDialog : MonoBehaviour
 	}
 
 	/// <summary>
-	/// After equipping or taking off: the equipment screen redraws its hero.
+	/// After equipping or taking off: the equipment screen redraws its hero and loads its bag again.
 	/// </summary>
 	protected virtual void equipChanged()
 	{
 		if(parent != null && parent.parent != null && unitCommonModel != null) {
 			parent.parent.setHeroPanel(unitCommonModel);
+			parent.parent.requestAcceLoad();
 		}
 	}
 

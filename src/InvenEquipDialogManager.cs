@@ -112,7 +112,7 @@ public class InvenEquipDialogManager : MonoBehaviour
 	}
 
 	#region requests
-	private void requestAcceLoad()
+	public void requestAcceLoad()
 	{
 		ServerData.request(this, HttpUrlFactory.ACCESSORY, "accessoryload");
 	}

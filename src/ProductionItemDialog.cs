@@ -498,6 +498,7 @@ public class ProductionItemDialog : MonoBehaviour
                 ServerData.cash = json.Value<int>("cash");
                 ServerData.ellan = json.Value<int>("ellan");
                 ServerData.ellanpoint = json.Value<long>("ellanpoint");
+                ServerData.refreshGoldNCash();
                 setMoneyLabel();
                 // After crafting, the recipe list and inventory are fetched again, so material
                 // counts and "new" markers reflect what was consumed.

@@ -48,6 +48,7 @@ public class ItemJobTests : IClassFixture<TownSession> {
 		EquipAcceItemButton ring = screen.GetComponentsInChildren<EquipAcceItemButton>().First(b => b.model.itemid == "A1001");
 		int level = ring.model.level;
 		long gold = ServerData.gold;
+		int slots = ServerData.accessoryMaxInven;
 
 		session.Send(ring, "clicked");
 		EquipItemInfoDialog info = session.Open<EquipItemInfoDialog>();
@@ -72,6 +73,8 @@ public class ItemJobTests : IClassFixture<TownSession> {
 		Assert.Equal(level + 1, info.model.level);
 		Assert.Equal("+" + (level + 1), session.Text(info, "LabelPanel/LevelLabel"));
 		Assert.Equal(gold - 200, ServerData.gold);
+		// The enhancement dialog's reload leaves the bag at its size (one page).
+		Assert.Equal(slots, ServerData.accessoryMaxInven);
 	}
 
 	[Fact]
@@ -119,6 +122,31 @@ public class ItemJobTests : IClassFixture<TownSession> {
 	}
 
 	[Fact]
+	public void GearOfTheHerosWeaponTypeIsWornByATapAndTakenOffFromItsSlot() {
+		session.Tap("InterfacePanel/Interface", "equip", null, 3f);
+		InvenEquipDialogManager screen = session.Open<InvenEquipDialogManager>();
+		session.Send(screen.GetComponentsInChildren<EquipUnitItemButton>().First(), "clicked", 1f);
+		session.Send(screen, "equipTabClicked", 1f);
+		int bag = screen.invencount;
+		EquipAcceItemButton gear = screen.GetComponentsInChildren<EquipAcceItemButton>().First();
+		long id = gear.model.serverid;
+		session.Send(gear, "clicked");
+		EquipItemInfoDialog info = session.Open<EquipItemInfoDialog>();
+		Assert.True(info.transform.Find("ButtonPanel/EquipButton").gameObject.activeSelf);
+		session.Send(info, "equipClicked", 3f);
+		Assert.Equal(bag - 1, screen.invencount);
+		Assert.DoesNotContain(screen.GetComponentsInChildren<EquipAcceItemButton>(), b => b.model != null && b.model.serverid == id);
+
+		// The worn slot opens the gear beside the hero; taking it off puts it back in the bag.
+		session.Send(screen.transform.Find("HeroPanel/equipItemPanel/equipItem4").GetComponent<UnitEquipAccessoryItem>(), "clicked");
+		Assert.NotNull(session.Open<equipItemBaseDialog>().nowbaseSelectUnit);
+		EquipItemInfoDialog worn = session.Open<EquipItemInfoDialog>();
+		Assert.Equal(id, worn.model.serverid);
+		session.Send(worn, "equipClicked", 3f);
+		Assert.Equal(bag, screen.invencount);
+	}
+
+	[Fact]
 	public void RuneScreenPutsARuneOnTheChosenHero() {
 		session.Tap("InterfacePanel/Interface", "zodiacClicked", null, 3f);
 		ZodiacManager zodiac = session.Open<ZodiacManager>();
@@ -157,6 +185,7 @@ public class ItemJobTests : IClassFixture<TownSession> {
 		session.Send(session.Open<ProductionOptionDialog>(), "OnClickCombination", 1f);
 		session.Tap("PopUp/productionPopup(Clone)", "ok", null, 4f);
 		Assert.Equal(gold - 2000, ServerData.gold);
+		Assert.Equal(string.Format("{0:N0}", ServerData.gold), GameObject.Find("InterfacePanel/Interface/LabelPanel/GoldLabel").GetComponent<UILabel>().text);
 		Assert.Equal(made + 1, (int)workshop.invenHash["E3003"]);
 		Assert.Equal("High Evolve Stone", session.Text(session.Open<ProductionResultManager>(), "GridPanel/Grid/productionResultItem(Clone)/EquipItemInfoPanel/LabelPanel/nameLabel"));
 
@@ -271,6 +300,7 @@ public class AccessoryTradeJobTests : IClassFixture<TownSession> {
 		Assert.Equal(gold - price, ServerData.gold);
 		Assert.Equal(before.serverid, info.model.serverid);
 		Assert.Equal(before.grade + 1, info.model.grade);
+		Assert.True(info.model.type <= 3);
 		Assert.Equal(1, info.model.level);
 		Assert.Equal(bag - 1, ServerData.myInvenAcceHash.Count);
 		Assert.NotNull(session.Open<InvenAcceComposeResultManager>("PopUp"));

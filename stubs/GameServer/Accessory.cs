@@ -69,6 +69,14 @@ namespace GameServer
 			return p.State.Value<long?>("accemaxinven") ?? Rule(p).Value<long>("baseinven");
 		}
 
+		/// <summary>
+		/// The index of the bag's last page: the client shows the bag in pages of 100 slots.
+		/// </summary>
+		public static long MaxPage(Player p)
+		{
+			return (MaxInven(p) - 1) / 100;
+		}
+
 		private static JObject Find(Player p, long id)
 		{
 			return Player.Find(p.Accessories, id);
@@ -104,7 +112,7 @@ namespace GameServer
 			r["maxgrade"] = maxGrade;
 			r["maxlevel"] = Rule(p)["maxlevel"];
 			r["maxinven"] = MaxInven(p);
-			r["maxpage"] = Rule(p)["maxpage"];
+			r["maxpage"] = MaxPage(p);
 			r["maxexpansion"] = Rule(p)["maxinven"];
 			r["baseexpansion"] = Rule(p)["baseinven"];
 			r["maxexpansionpage"] = Rule(p)["maxpage"];
@@ -227,7 +235,7 @@ namespace GameServer
 
 		/// <summary>
 		/// accessory.jsp trade: two accessories of one grade (serverid, stuffid) become a random one of
-		/// the next grade, for tradegold of their grade.
+		/// their group (accessories 1 to 3 or gear 4 and up) at the next grade, for tradegold of their grade.
 		/// </summary>
 		public static JObject Trade(Call c)
 		{
@@ -240,8 +248,8 @@ namespace GameServer
 			if (!p.Spend("gold", ByGrade(p, "tradegold", acce.Value<int>("grade")))) {
 				return c.Notice("Not enough gold.");
 			}
-			JArray catalog = (JArray)Rule(p)["catalog"];
-			JObject made = (JObject)catalog[Shop.Random.Next(catalog.Count)].DeepClone();
+			JToken[] catalog = Rule(p)["catalog"].Where(a => a.Value<int>("type") > 3 == acce.Value<int>("type") > 3).ToArray();
+			JObject made = (JObject)catalog[Shop.Random.Next(catalog.Length)].DeepClone();
 			made["id"] = acce["id"];
 			made["equip_id"] = 0;
 			made["isLock"] = 0;

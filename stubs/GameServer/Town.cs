@@ -150,7 +150,7 @@ namespace GameServer
 			r["maxUnitCount"] = Units.MaxUnits(c.P);
 			r["currentUnitCount"] = c.P.Units.Count;
 			r["maxacceslot"] = Accessory.MaxInven(c.P);
-			r["maxpage"] = c.P.Rules["accessory"]["maxpage"];
+			r["maxpage"] = Accessory.MaxPage(c.P);
 			r["currentaccecount"] = c.P.Accessories.Count;
 			return r;
 		}
