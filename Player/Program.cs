@@ -73,6 +73,7 @@ public static class Program {
 		{ "guideMissionDialog", "GuideMissionManager" },
 		{ "guildDialog", "GuildManager" },
 		{ "AccountInfoDialog", "AccountInfoManager" },
+		{ "OptionInfoDialog", "OptionInfoDialog" },
 		{ "accountRewardPrefab", "AccountRewardManager" },
 		{ "InvenItemDialog", "InvenItemDialog" },
 		{ "invenEquipDialog", "InvenEquipDialogManager" },

@@ -2113,6 +2113,7 @@ public class InterfaceManager : MonoBehaviour, INPListenerType, INPListener
 
 		case "staminaPurchase":
 			EVNEREN.ServerData.stamina = o.Value<int>("stamina");
+			EVNEREN.ServerData.cash = o.Value<int>("cash");
 			EVNEREN.ServerData.showToast(o.Value<string>("msg"));
 
 			if(o.Value<bool>("quest"))

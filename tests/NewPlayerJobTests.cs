@@ -2,10 +2,10 @@ using EVNEREN;
 using UnityEngine;
 using Xunit;
 
-// A new guest's session: the server signs it up as a new account with no hero, and the sign-in leaves it in the
-// opening story.
+// A new guest's session: the server signs it up as a new account with no hero, and the sign-in (in another language
+// than English, whose tables the server serves as well) leaves it in the opening story.
 public class NewGuestSession : TownSession {
-	public NewGuestSession() : base(true) {
+	public NewGuestSession() : base(true, "clickedKorean") {
 	}
 }
 
@@ -94,14 +94,14 @@ public class NewPlayerJobTests : IClassFixture<TownSession> {
 			Assert.True(battle.getIsBattleFinished());
 			Assert.Equal(0, battle.EnemyList.size);
 			EngineHost.Run(5f);
-			session.Tap(choice, "leftClicked", null, 2f);
-			Assert.Equal("Albento", Stages.Label(choice + "/LabelPanel/subnameLabel"));
+			session.Tap(choice, "rightClicked", null, 2f);
+			Assert.Equal("Masha", Stages.Label(choice + "/LabelPanel/subnameLabel"));
 			// A new player has no name yet: the choice asks for one, and the name registers the hero.
 			session.Tap(choice, "heroSelectClicked", null, 1f);
 			NameDialog name = session.Open<NameDialog>("InterfacePanel");
 			name.transform.Find("NameInput").GetComponent<UIInput>().value = "Newbie";
 			session.Send(name, "ok", 5f);
-			Assert.Equal("L003", ServerData.firstHero);
+			Assert.Equal("L010", ServerData.firstHero);
 			Assert.Equal(1, PlayerPrefs.GetInt("newCurrentStep" + ServerData.uid));
 			Assert.Equal("Welcome to the town. Your journey begins here.", Stages.Label(story + "/labelPanel/textLabel"));
 			session.Tap(story, "clicked");
@@ -109,7 +109,8 @@ public class NewPlayerJobTests : IClassFixture<TownSession> {
 			Assert.Equal("town", Application.loadedLevelName);
 			Assert.Equal("Newbie", Stages.Label("InterfacePanel/Interface/CharacterInfoPanel/NameLabel"));
 			Assert.Equal("Lv.1", Stages.Label("InterfacePanel/Interface/CharacterInfoPanel/LevelLabel"));
-			Assert.Equal("L003", ServerData.heroid);
+			Assert.Equal("L010", ServerData.heroid);
+			Assert.Equal((int)LanguageType.Korean, ServerData.lang);
 		}
 	}
 }

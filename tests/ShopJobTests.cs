@@ -19,7 +19,7 @@ public class ShopJobTests : IClassFixture<TownSession> {
 	public void SummonSpendsItsPriceAndShowsTheDrawnHero() {
 		session.Tap("InterfacePanel/Interface", "summonClicked", null, 2f);
 		ShopSummonItemButton[] offers = session.All<ShopSummonItemButton>();
-		Assert.Equal(new[] { "Friendship Summon", "Contract Summon", "Gold Summon" }, offers.Select(o => session.Text(o, "LabelPanel/Title")));
+		Assert.Equal(new[] { "Friendship Summon", "Contract Summon", "Gold Summon", "Name Change" }, offers.Select(o => session.Text(o, "LabelPanel/Title")));
 		long gold = ServerData.gold;
 
 		session.Send(offers.Single(o => session.Text(o, "ButtonPanel/SummonButton/Label") == "5,000"), "clicked");
@@ -148,9 +148,34 @@ public class ShopJobTests : IClassFixture<TownSession> {
 	[Fact]
 	public void StaminaPurchaseFromTheTownSpendsRubies() {
 		int stamina = ServerData.stamina;
+		int cash = ServerData.cash;
 		session.Tap("InterfacePanel/Interface", "staminaPurchase", null, 0.5f);
 		Assert.Equal(stamina + 30, ServerData.stamina);
+		Assert.Equal(cash - 5, ServerData.cash);
+		Assert.Equal(string.Format("{0:N0}", cash - 5), Stages.Label("InterfacePanel/Interface/LabelPanel/CashLabel"));
 		Assert.Contains("PopUp/toast(Clone) [label \"+30\"]", session.Screen());
+	}
+
+	// The rename offer: a name taken by another player is refused with a word; a free one is paid for and taken.
+	[Fact]
+	public void RenameRefusesATakenNameAndTakesAFreeOneForItsPrice() {
+		session.Tap("InterfacePanel/Interface", "summonClicked", null, 2f);
+		ShopSummonItemButton rename = session.All<ShopSummonItemButton>().Single(o => session.Text(o, "LabelPanel/Title") == "Name Change");
+		session.Send(rename, "clicked", 0.5f);
+		ShopItemNameChangePopup popup = session.Open<ShopItemNameChangePopup>();
+		popup.transform.Find("NameInput").GetComponent<UIInput>().value = "Aria";
+		session.Send(popup, "ok", 0.5f);
+		Assert.Contains("PopUp/toast(Clone) [label \"This name cannot be used.\"]", session.Screen());
+
+		int cash = ServerData.cash;
+		session.Send(rename, "clicked", 0.5f);
+		popup = session.Open<ShopItemNameChangePopup>();
+		popup.transform.Find("NameInput").GetComponent<UIInput>().value = "Hero";
+		session.Send(popup, "ok", 1f);
+		session.Tap("PopUp/ShopConfirmDialog(Clone)", "ok", null, 2f);
+		Assert.Equal(cash - 100, ServerData.cash);
+		session.BackToTown();
+		Assert.Equal("Hero", Stages.Label("InterfacePanel/Interface/CharacterInfoPanel/NameLabel"));
 	}
 
 	// The packages sold for real money (family, level-up, ruby grail, package shop) show their goods and go to the

@@ -165,6 +165,28 @@ public class SocialJobTests : IClassFixture<TownSession> {
 		Assert.Equal("Lv." + ServerData.level, session.Text(account, "accountPanel/labelPanel/accountLevelLabel"));
 		Assert.Equal("Guest", session.Text(account, "accountPanel/labelPanel/userLabel"));
 		Assert.Equal("L003", account.transform.Find("accountPanel/labelPanel/unitSprite").GetComponent<UISprite>().spriteName);
+		// The town's experience label shows the same fraction, floored.
+		string[] exp = session.Text(account, "accountPanel/labelPanel/levelExpLabel").Split('/');
+		Assert.Equal(100 * int.Parse(exp[0]) / int.Parse(exp[1]) + "%", Stages.Label("InterfacePanel/Interface/CharacterInfoPanel/ExpLabel"));
+	}
+
+	// The options switch the music off for this run and the next start (as IntroAnim reads it) and on again, and
+	// offer the language choice.
+	[Fact]
+	public void OptionsSwitchTheMusicAndOfferTheLanguageChoice() {
+		Town("accountClickedOption", 1f);
+		OptionInfoDialog options = session.Open<OptionInfoDialog>();
+		session.Send(options, "bgmClicked", 0f);
+		Assert.False(ServerData.optionBGMOn);
+		Assert.Equal(1, PlayerPrefs.GetInt("isBgm"));
+		Assert.DoesNotContain("OptionInfoDialog(Clone)/BgmButton/On", session.Screen());
+		session.Send(options, "bgmClicked", 0f);
+		Assert.True(ServerData.optionBGMOn);
+		Assert.Equal(2, PlayerPrefs.GetInt("isBgm"));
+		session.Send(options, "languageClicked", 0f);
+		Assert.NotNull(session.Open<SelectLanguageDialog>("PopUp"));
+		session.Send(options, "close", 0.5f);
+		Assert.Null(session.Open<OptionInfoDialog>());
 	}
 
 	[Fact]

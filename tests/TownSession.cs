@@ -37,12 +37,12 @@ public class TownSession : IDisposable {
 	readonly Process server;
 	readonly string state;
 
-	public TownSession() : this(false) {
+	public TownSession() : this(false, "clickedEnglish") {
 	}
 
 	// newAccount: the server signs this session's guest up as a new account with no hero, which the sign-in leaves in
-	// the opening story instead of the town.
-	protected TownSession(bool newAccount) {
+	// the opening story instead of the town. language: the language dialog's handler that the sign-in taps.
+	protected TownSession(bool newAccount, string language) {
 		server = GameServerProcess.Start(out int port, newAccount ? " --new-accounts" : "");
 		state = Path.Combine(Path.GetTempPath(), "town-session-" + port);
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(state, "data"));
@@ -53,19 +53,21 @@ public class TownSession : IDisposable {
 		HttpUrlFactory.CDN_URL = url + "assetbundle/";
 		HttpUrlFactory.DATA_URL = url + "data/";
 		try {
-			SignIn();
+			SignIn(language);
 		} catch {
 			Dispose();
 			throw;
 		}
 	}
 
-	void SignIn() {
+	void SignIn(string language) {
 		EngineHost.Reset();
+		// A new run has no language table loaded yet: the sign-in loads the chosen language's.
+		EVNEREN.Lang.koreanHashGen.Clear();
 		Program.Boot();
 		Program.Load(Program.FirstScene);
 		EngineHost.Run(1f);
-		Tap("PopUp/selectLanguageDialog(Clone)", "clickedEnglish");
+		Tap("PopUp/selectLanguageDialog(Clone)", language);
 		EngineHost.Run(20f);
 		// The title's collider sends both of its handlers.
 		Tap("IntroAnim", "clicked");

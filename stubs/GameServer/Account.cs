@@ -28,13 +28,14 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// version_296.jsp: the versions of the data files the CDN serves and their names under DATA_URL.
+		/// version_296.jsp: the versions of the data files the CDN serves and their names under DATA_URL (the language
+		/// tables by the language asked for).
 		/// </summary>
 		public static JObject Version(Call c)
 		{
 			JObject r = c.Reply(c.Str("command") ?? "version");
 			foreach (JProperty data in ((JObject)c.P.Rules["data"]).Properties()) {
-				r[data.Name] = data.Value;
+				r[data.Name] = data.Value.ToString().Replace("{lang}", c.Str("lang"));
 			}
 			return r;
 		}
@@ -101,7 +102,7 @@ namespace GameServer
 			r["needexp"] = p.ExpMax();
 			r["herocostumeid"] = p.State["costumeid"];
 			r["staminamax"] = p.Rules["staminamax"];
-			r["gentime"] = p.Rules["staminagentime"];
+			r["gentime"] = p.Get("staminatime") + p.Rules.Value<long>("staminagentime") - DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			r["stagenum"] = Stage.LastCleared(p);
 			r["hardmode_on"] = 0;
 			r["istapjoy_townbutton"] = 0;

@@ -449,7 +449,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// accountmanage.jsp checkname ("name"): whether the name may be taken.
+		/// accountmanage.jsp checkname ("name"): the name, when it may be taken; else a notice that says why, which is all
+		/// that ShopSummonItemButton shows of a refusal.
 		/// </summary>
 		public static JObject CheckName(Call c)
 		{
@@ -458,12 +459,12 @@ namespace GameServer
 			foreach (JToken other in (JArray)c.P.Rules["players"]) {
 				free &= other.Value<string>("name") != name;
 			}
-			JObject r = c.Reply("checkname");
-			r["success"] = free;
-			r["nickname"] = name;
 			if (!free) {
-				r["msg"] = "This name cannot be used.";
+				return c.Notice("This name cannot be used.");
 			}
+			JObject r = c.Reply("checkname");
+			r["success"] = true;
+			r["nickname"] = name;
 			return r;
 		}
 

@@ -5,6 +5,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -124,13 +125,18 @@ namespace GameServer
 		/// <summary>
 		/// The CDN: the host file "serverUrl_<version>.csv" made from data/cdn/serverUrl.csv, a file under
 		/// data/cdn, a folder under data/cdn asked for as "<folder>.zip" (or by its bare name), zipped, or
-		/// one table of data/cdn/csvFile by its file name.
+		/// one table of data/cdn/csvFile by its file name. "langCsvFile_<country>.zip" is data/cdn/langCsvFile with that
+		/// country number in each table's "lang" row: one set of rows serves every language.
 		/// The path may carry any prefix: its last segments are looked up.
 		/// </summary>
 		private byte[] ReadCdn(string path)
 		{
 			string[] segments = path.Trim('/').Split('/');
 			string name = segments[segments.Length - 1];
+			Match lang = Regex.Match(name, @"^langCsvFile_(\d+)\.zip$");
+			if (lang.Success) {
+				return Zip(Path.Combine(cdnDir, "langCsvFile"), text => Regex.Replace(text, @"(?m)^lang,\d+", "lang," + lang.Groups[1].Value));
+			}
 			if (name.StartsWith("serverUrl_") && name.EndsWith(".csv")) {
 				string version = name.Substring("serverUrl_".Length, name.Length - "serverUrl_".Length - ".csv".Length);
 				string text = File.ReadAllText(Path.Combine(cdnDir, "serverUrl.csv"));
@@ -160,7 +166,7 @@ namespace GameServer
 			return !name.Contains("..") && File.Exists(table) ? File.ReadAllBytes(table) : null;
 		}
 
-		private static byte[] Zip(string folder)
+		private static byte[] Zip(string folder, Func<string, string> change = null)
 		{
 			MemoryStream stream = new MemoryStream();
 			using (ZipArchive zip = new ZipArchive(stream, ZipArchiveMode.Create, true)) {
@@ -169,7 +175,7 @@ namespace GameServer
 				foreach (string file in files) {
 					ZipArchiveEntry entry = zip.CreateEntry(Path.GetFileName(file));
 					using (Stream s = entry.Open()) {
-						byte[] bytes = File.ReadAllBytes(file);
+						byte[] bytes = change == null ? File.ReadAllBytes(file) : Encoding.UTF8.GetBytes(change(File.ReadAllText(file)));
 						s.Write(bytes, 0, bytes.Length);
 					}
 				}
