@@ -74,6 +74,7 @@ public static class Program {
 		{ "guildDialog", "GuildManager" },
 		{ "guildMissionPanel", "GuildMissionManager" },
 		{ "AccountInfoDialog", "AccountInfoManager" },
+		{ "OptionInfoDialog", "OptionInfoDialog" },
 		{ "accountRewardPrefab", "AccountRewardManager" },
 		{ "InvenItemDialog", "InvenItemDialog" },
 		{ "invenEquipDialog", "InvenEquipDialogManager" },
