@@ -1,6 +1,7 @@
 // The start: the host's part of the engine stand-in. It builds the scenes that the Unity project held (a table of
 // root objects and the script each carries), runs frames on virtual time and takes the steps given in order:
-//   [--scene NAME] [--wait SECONDS] [--send PATH METHOD [ARG]] [--screen]
+//   [--scene NAME] [--wait SECONDS] [--send PATH METHOD [ARG]] [--type PATH TEXT] [--touch PATH [METHOD]] [--screen]
+// A path segment "Name[n]" is the n-th (from 1) of the same-named siblings, as --screen prints it.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -95,14 +96,31 @@ public static class Program {
 	};
 
 	// Children that a prefab's root held and that its script finds by name from anywhere (GameObject.Find), made on the
-	// blank prefab before its script runs.
+	// blank prefab before its script runs; "child:Script" where the child carried a script that nothing asks for.
 	static readonly Dictionary<string, string[]> prefabChildren = new Dictionary<string, string[]> {
 		{ "sellHeroDialog", new[] { "SellHeroGoldLabel" } },
+		{ "TOWN", new[] { "NpcPanel:OtherPanelMove", "OtherPlayerPanel:OtherPanelMove" } },
+	};
+
+	// The box colliders that a prefab's children held, by "prefab/child": the town's floor, which a touch anywhere in the
+	// town hits.
+	static readonly Dictionary<string, Vector3> colliders = new Dictionary<string, Vector3> {
+		{ "TOWN/PlayerPanel", new Vector3(4000f, 2000f, 100f) },
+	};
+
+	// The handler that an input field's submit reaches (NGUI's onSubmit, hooked in the prefab), by the field's name.
+	static readonly Dictionary<string, string> submits = new Dictionary<string, string> {
+		{ "CharInputButton", "requestOnSubmit1" }, { "ChatInputButton", "requestOnSubmit2" }, { "ChanelButton", "channelClicked" },
+		{ "SpeechButton", "OnSubmit" },
 	};
 
 	// Children that a prefab held inactive until its script shows them.
 	static readonly Dictionary<string, string[]> inactiveChildren = new Dictionary<string, string[]> {
 		{ "UnitItem", new[] { "BanPanel", "DefencePanel", "DeathPanel" } },
+		{ "runeItemButton", new[] { "SellSelectPanel" } },
+		{ "runeUpgradeItemButton", new[] { "childObj/SellSelectPanel" } },
+		{ "runeEvolveItemButton", new[] { "childObj/SellSelectPanel" } },
+		{ "runeTradeItemButton", new[] { "childObj/SellSelectPanel" } },
 	};
 
 	// The values that a scene's scripts hold in their serialized fields (set in the editor): "scene/Script.field" → value.
@@ -127,6 +145,7 @@ public static class Program {
 		if (args.Length == 0)
 			args = new[] { "--wait", "5", "--screen" };
 		Load(FirstScene);
+		string path;
 		for (int i = 0; i < args.Length; i++) {
 			switch (args[i]) {
 			case "--scene":
@@ -136,9 +155,23 @@ public static class Program {
 				EngineHost.Run(float.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture));
 				break;
 			case "--send":
-				string path = args[++i], method = args[++i];
+				path = args[++i];
+				string method = args[++i];
 				string arg = i + 1 < args.Length && !args[i + 1].StartsWith("--") ? args[++i] : null;
 				if (!Send(path, method, arg)) {
+					Console.Error.WriteLine("no active object at " + path);
+					return 1;
+				}
+				break;
+			case "--type":
+				if (!Type(path = args[++i], args[++i])) {
+					Console.Error.WriteLine("no active object at " + path);
+					return 1;
+				}
+				break;
+			case "--touch":
+				path = args[++i];
+				if (!Touch(path, i + 1 < args.Length && !args[i + 1].StartsWith("--") ? args[++i] : null)) {
 					Console.Error.WriteLine("no active object at " + path);
 					return 1;
 				}
@@ -158,8 +191,15 @@ public static class Program {
 		EngineHost.SceneBuilder = Build;
 		EngineHost.PrefabBuilder = (name, go) => {
 			if (prefabChildren.TryGetValue(name, out string[] children))
-				foreach (string child in children)
-					go.transform.Find(child);
+				foreach (string child in children) {
+					string[] parts = child.Split(':');
+					GameObject made = go.transform.Find(parts[0]).gameObject;
+					if (parts.Length > 1)
+						AddScript(made, parts[1]);
+				}
+			foreach (var box in colliders)
+				if (box.Key.StartsWith(name + "/"))
+					go.transform.Find(box.Key.Substring(name.Length + 1)).gameObject.AddComponent<BoxCollider>().size = box.Value;
 			if (inactiveChildren.TryGetValue(name, out children))
 				foreach (string child in children)
 					go.transform.Find(child).gameObject.SetActive(false);
@@ -175,7 +215,7 @@ public static class Program {
 	}
 
 	public static bool Send(string path, string method, string arg) {
-		GameObject target = GameObject.Find(path);
+		GameObject target = Find(path);
 		if (target == null)
 			return false;
 		if (arg == null)
@@ -184,6 +224,66 @@ public static class Program {
 			target.SendMessage(method, arg);
 		EngineHost.Step();
 		return true;
+	}
+
+	// Typing as the keyboard does: TEXT becomes the value of the input field at path, and its submit reaches the handler
+	// hooked to it on the field or the screen above it.
+	public static bool Type(string path, string text) {
+		GameObject target = Find(path);
+		if (target == null)
+			return false;
+		target.GetComponent<UIInput>().value = text;
+		if (submits.TryGetValue(target.name, out string handler))
+			for (Transform t = target.transform; t != null; t = t.parent)
+				t.gameObject.SendMessage(handler, SendMessageOptions.DontRequireReceiver);
+		EngineHost.Step();
+		return true;
+	}
+
+	// A touch as the device gives it: pressed at the object's screen point under the UI camera for one frame, released
+	// the next. NGUI's camera names the object's collider as what it hit and sends it OnPress, and on the release OnClick,
+	// or the handler that its button sends (method).
+	public static bool Touch(string path, string method) {
+		GameObject target = Find(path);
+		if (target == null)
+			return false;
+		Vector3 point = (GameObject.Find("Camera") ?? GameObject.Find("Main Camera")).GetComponent<Camera>().WorldToScreenPoint(target.transform.position);
+		UICamera.lastHit = new RaycastHit { collider = target.GetComponent<Collider>(), point = target.transform.position };
+		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		EngineHost.Touch(point, true);
+		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage(method ?? "OnClick", method == null ? SendMessageOptions.DontRequireReceiver : SendMessageOptions.RequireReceiver);
+		EngineHost.Touch(point, false);
+		return true;
+	}
+
+	// The active object at path, as GameObject.Find finds it; with a segment "Name[n]", walked from the roots.
+	public static GameObject Find(string path) {
+		if (!path.Contains("]"))
+			return GameObject.Find(path);
+		Transform t = null;
+		foreach (string part in path.Split('/')) {
+			int b = part.EndsWith("]") ? part.LastIndexOf('[') : -1;
+			string name = b < 0 ? part : part.Substring(0, b);
+			List<Transform> same = Children(t).FindAll(c => c.name == name);
+			int n = b < 0 ? 1 : int.Parse(part.Substring(b + 1, part.Length - b - 2));
+			if (n < 1 || n > same.Count)
+				return null;
+			t = same[n - 1];
+		}
+		return t.gameObject.activeInHierarchy ? t.gameObject : null;
+	}
+
+	// The roots (under null) or the children of t.
+	static List<Transform> Children(Transform t) {
+		var list = new List<Transform>();
+		if (t == null)
+			foreach (GameObject root in EngineHost.Roots)
+				list.Add(root.transform);
+		else
+			for (int i = 0; i < t.childCount; i++)
+				list.Add(t.GetChild(i));
+		return list;
 	}
 
 	static void Build(string scene) {
@@ -229,9 +329,16 @@ public static class Program {
 	// Every active object's path with the text of its active labels and the name of its active sprites.
 	public static string Screen() {
 		var sb = new StringBuilder();
-		foreach (GameObject root in EngineHost.Roots)
-			Print(root.transform, root.name, sb);
+		PrintAll(Children(null), "", sb);
 		return sb.ToString();
+	}
+
+	// Each of the siblings under the parent's path, with "[n]" after a name that more than one of them has.
+	static void PrintAll(List<Transform> siblings, string parent, StringBuilder sb) {
+		foreach (Transform t in siblings) {
+			List<Transform> same = siblings.FindAll(s => s.name == t.name);
+			Print(t, parent + t.name + (same.Count > 1 ? "[" + (same.FindIndex(s => ReferenceEquals(s, t)) + 1) + "]" : ""), sb);
+		}
 	}
 
 	static void Print(Transform t, string path, StringBuilder sb) {
@@ -245,9 +352,6 @@ public static class Program {
 			if (sprite.enabled)
 				sb.Append(" [sprite ").Append(sprite.spriteName).Append("]");
 		sb.Append('\n');
-		for (int i = 0; i < t.childCount; i++) {
-			Transform c = t.GetChild(i);
-			Print(c, path + "/" + c.name, sb);
-		}
+		PrintAll(Children(t), path + "/", sb);
 	}
 }

@@ -124,6 +124,15 @@ public class ItemJobTests : IClassFixture<TownSession> {
 		ZodiacManager zodiac = session.Open<ZodiacManager>();
 		RuneItemButton[] runes = zodiac.GetComponentsInChildren<RuneItemButton>();
 		Assert.Equal(runes.Length + "/50", session.Text(zodiac, "RunePanel/CountLabel"));
+		// In the sale mode one tap marks a rune and the next unmarks it.
+		GameObject mark = runes[0].transform.Find("SellSelectPanel").gameObject;
+		session.Send(zodiac, "sellClicked", 0f);
+		Assert.False(mark.activeSelf);
+		session.Send(runes[0], "clicked", 0f);
+		Assert.True(mark.activeSelf);
+		session.Send(runes[0], "clicked", 0f);
+		session.Send(zodiac, "sellClicked", 0f);
+		Assert.False(mark.activeSelf);
 		ZodiacUnitItemButton hero = zodiac.GetComponentsInChildren<ZodiacUnitItemButton>().First();
 		session.Send(hero, "clicked", 1f);
 		RuneEquipPrefab board = zodiac.getRuneEquipPrefab();

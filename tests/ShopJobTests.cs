@@ -22,7 +22,10 @@ public class ShopJobTests : IClassFixture<TownSession> {
 		Assert.Equal(new[] { "Friendship Summon", "Contract Summon", "Gold Summon" }, offers.Select(o => session.Text(o, "LabelPanel/Title")));
 		long gold = ServerData.gold;
 
-		session.Send(offers.Single(o => session.Text(o, "ButtonPanel/SummonButton/Label") == "5,000"), "clicked");
+		// The third of the grid's same-named offers, by its index as the screen prints it.
+		string third = "DialogPanel/ShopDialog(Clone)/ContentPanel/ShopSummonPanel(Clone)/GridPanel/Grid/ShopSummonItemButton(Clone)[3]";
+		Assert.Contains(third + "/ButtonPanel/SummonButton/Label [label \"5,000\"]", session.Screen());
+		session.Tap(third, "clicked", null, 2f);
 		Assert.Equal(gold - 5000, ServerData.gold);
 		ShopRandomPickDialog result = session.Open<ShopRandomPickDialog>();
 		Assert.NotNull(result);

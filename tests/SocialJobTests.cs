@@ -88,9 +88,10 @@ public class SocialJobTests : IClassFixture<TownSession> {
 		Chat chat = GameObject.Find("InterfacePanel/Interface/ChatPanel").GetComponent<Chat>();
 		Town("chatClicked", 2f);
 		Assert.True(chat.getIsChatDlgOpened());
-		chat.transform.Find("MultiLineChatDialog/ButtonPanel/ChatInputButton").GetComponent<UIInput>().value = "hello town";
 
-		session.Send(chat, "requestOnSubmit2", 5f);
+		// Typed as the keyboard does: its submit sends the line.
+		Assert.True(Program.Type("InterfacePanel/Interface/ChatPanel/MultiLineChatDialog/ButtonPanel/ChatInputButton", "hello town"));
+		EngineHost.Run(5f);
 		Assert.Contains("[aaaaaa]Guest : hello town", chat.GetComponentsInChildren<MultiSystemButton>().Select(b => b.GetComponent<UILabel>().text));
 		Town("chatClicked", 1f);
 		Assert.False(chat.getIsChatDlgOpened());
@@ -205,10 +206,11 @@ public class SocialJobTests : IClassFixture<TownSession> {
 
 	[Fact]
 	public void TownNpcOpensItsDialogAndItsButtonsLeadOn() {
-		// The player walks to the merchant and taps it: the walk and the tap's target are the device's part.
-		ServerData.townmanager.playerTrans.localPosition = new Vector3(-400f, -40f, -4f);
-		ServerData.ClickObjectName = "Npc_Shop";
-		session.Tap("TownPanel/TOWN(Clone)/NpcPanel/Npc_Shop", "clicked", null, 2f);
+		// A touch on the merchant walks the player there, and the merchant speaks once the player stands by.
+		Assert.True(Program.Touch("TownPanel/TOWN(Clone)/NpcPanel/Npc_Shop", "clicked"));
+		EngineHost.Run(0.5f);
+		Assert.Null(session.Open<NpcDialog>());
+		EngineHost.Run(2f);
 		NpcDialog npc = session.Open<NpcDialog>();
 		Assert.Equal("Merchant", session.Text(npc, "TextPanel/Name"));
 		NpcButtonScript[] buttons = npc.GetComponentsInChildren<NpcButtonScript>();

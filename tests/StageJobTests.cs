@@ -74,7 +74,7 @@ public class StageJobTests : IClassFixture<TownSession> {
 		session.Tap(Stages.Map + "/StagePanel/101", "OnClick", null, 5f);
 		Assert.Equal("1-1(Forest Road)", Stages.Label(Stages.Info + "/container/LabelPanel/StageNumberLabel"));
 		Assert.Equal("5", Stages.Label(Stages.Info + "/container/LabelPanel/SpendStaminaLabel"));
-		Assert.Contains(Stages.Info + "/container/UnitGridPanel/Grid/unitSmallItem(Clone)/unitSmallItem/UnitSprite [sprite C0008]", session.Screen());
+		Assert.Contains(Stages.Info + "/container/UnitGridPanel/Grid/unitSmallItem(Clone)[1]/unitSmallItem/UnitSprite [sprite C0008]", session.Screen());
 		// Entering opens the stage team, which the server fills with the saved team.
 		session.Tap(Stages.Info, "join", null, 5f);
 		Assert.Equal("3/5", Stages.Label(Stages.Team + "/CountLabel"));
@@ -132,7 +132,7 @@ public class StageJobTests : IClassFixture<TownSession> {
 		AbstractBattleManager battle = Stages.Enter(session, 101);
 		UnitManager lead = battle.MyUnitList[0];
 		Assert.Equal("L003", lead.commonModel.unitId);
-		GameObject button = GameObject.Find(Stages.Battle + "/skillbuttoncontainer/skillbuttonPrefab(Clone)");
+		string button = Stages.Battle + "/skillbuttoncontainer/skillbuttonPrefab(Clone)";
 		float reach = lead.atkModelManager.skillAttackModel1.attackRange;
 		Assert.True(Stages.RunUntil(Stages.Battle, 5f) && RunWhile(() => !battle.IsBattleStarted, 10f));
 		// The enemies are still far off: the press is refused with its message.
@@ -148,12 +148,10 @@ public class StageJobTests : IClassFixture<TownSession> {
 		Assert.True(Stages.RunUntil(Stages.Complete, 60f), session.Screen());
 	}
 
-	// A tap on a skill button as NGUI gives it: pressed, then released.
-	static void Press(GameObject button) {
-		button.SendMessage("OnPress", true);
-		EngineHost.Step();
-		button.SendMessage("OnPress", false);
-		EngineHost.Step();
+	// A tap on a skill button as NGUI gives it, by the Player's steps: pressed, then released.
+	static void Press(string button) {
+		Assert.True(Program.Send(button, "OnPress", "true"));
+		Assert.True(Program.Send(button, "OnPress", "false"));
 	}
 
 	static bool RunWhile(System.Func<bool> condition, float seconds) {

@@ -7,8 +7,24 @@ namespace UnityEngine {
 	public class BoxCollider : Collider {
 		public Vector3 center { get; set; }
 		public Vector3 size { get; set; } = Vector3.one;
-		// No physics: a ray hits nothing.
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
+		// Where the ray enters the box (in its object's space) within maxDistance; a ray that starts inside hits where it starts.
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) {
+			hitInfo = new RaycastHit();
+			Vector3 o = transform.InverseTransformPoint(ray.origin), d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
+			Vector3 lo = center - size * 0.5f, hi = center + size * 0.5f;
+			float near = 0f, far = maxDistance;
+			if (!Slab(o.x, d.x, lo.x, hi.x, ref near, ref far) || !Slab(o.y, d.y, lo.y, hi.y, ref near, ref far) || !Slab(o.z, d.z, lo.z, hi.z, ref near, ref far)) return false;
+			hitInfo = new RaycastHit { collider = this, point = ray.origin + ray.direction * near };
+			return true;
+		}
+
+		static bool Slab(float o, float d, float lo, float hi, ref float near, ref float far) {
+			if (d == 0f) return o >= lo && o <= hi;
+			float a = (lo - o) / d, b = (hi - o) / d;
+			near = System.Math.Max(near, System.Math.Min(a, b));
+			far = System.Math.Min(far, System.Math.Max(a, b));
+			return near <= far;
+		}
 	}
 
 	public class Renderer : Component {
@@ -68,6 +84,11 @@ namespace UnityEngine {
 			float unit = 2f * orthographicSize / Screen.height;
 			Vector3 local = new Vector3((position.x - Screen.width / 2f) * unit, (position.y - Screen.height / 2f) * unit, nearClipPlane);
 			return new Ray(transform.TransformPoint(local), transform.forward);
+		}
+		public Vector3 WorldToScreenPoint(Vector3 position) {
+			float unit = 2f * orthographicSize / Screen.height;
+			Vector3 local = transform.InverseTransformPoint(position);
+			return new Vector3(local.x / unit + Screen.width / 2f, local.y / unit + Screen.height / 2f, local.z);
 		}
 	}
 

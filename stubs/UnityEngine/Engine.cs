@@ -170,13 +170,15 @@ namespace UnityEngine {
 				object[] args = null;
 				if (ps.Length == 1) {
 					Type pt = ps[0].ParameterType;
+					// A host's text argument (the Player's step) reaches a bool, int or float handler in its type.
+					if (value is string && pt.IsPrimitive) value = Convert.ChangeType(value, pt, System.Globalization.CultureInfo.InvariantCulture);
 					args = new object[] { value == null && pt.IsValueType ? Activator.CreateInstance(pt) : value };
 				}
 				result = m.Invoke(b, args);
 			} catch (TargetInvocationException e) {
 				Debug.LogException(e.InnerException ?? e);
 				return true;
-			} catch (ArgumentException e) {
+			} catch (Exception e) when (e is ArgumentException || e is FormatException) {
 				Debug.LogException(e);
 				return true;
 			}
@@ -508,6 +510,14 @@ namespace UnityEngine {
 			while (Time.time < end) Engine.Step();
 		}
 		public static void Reset() { Engine.Reset(); }
+		// A touch at a screen point for the frame that it is pressed (or released) in.
+		public static void Touch(Vector3 point, bool pressed) {
+			Input.mousePosition = point;
+			Input.down = pressed;
+			Input.up = !pressed;
+			Engine.Step();
+			Input.down = Input.up = false;
+		}
 		public static List<GameObject> Roots { get { return Engine.roots; } }
 		// Marks a scene object whose content is missing art: its children and components are made on demand.
 		public static void MakePlaceholder(GameObject go) { go.placeholder = true; }

@@ -203,7 +203,6 @@ namespace UnityEngine {
 		public Vector3 direction { get; set; }
 	}
 
-	// No physics: nothing is ever hit, so a hit stays empty.
 	public struct RaycastHit {
 		public Vector3 point { get; set; }
 		public Collider collider { get; set; }

@@ -26,7 +26,7 @@ public class UIInput : MonoBehaviour {
 }
 
 public class UICamera : MonoBehaviour {
-	// What the last touch hit; with no device it stays empty unless a run or test sets it.
+	// What the last touch hit: the Player's touch step sets it.
 	public static RaycastHit lastHit;
 }
 
