@@ -95,6 +95,10 @@ public static class Program {
 		{ "godjailDialog", "GodJailDialogManager" },
 		{ "guildBattleDialog", "GuildWarBattleDialog" },
 		{ "ruinsDialogPrefab", "RuinsManager" },
+		{ "EquipUnitItemButton", "EquipUnitItemButton" },
+		{ "pvpRewardDailyItem", "PvpRewardDailyItem" },
+		{ "pvpRankTableItem", "PvpRewardRanktableItem" },
+		{ "arenaRewardRankItem", "ArenaRewardRankItem" },
 	};
 
 	// Children that a prefab's root held and that its script finds by name from anywhere (GameObject.Find), made on the

@@ -823,6 +823,7 @@ public partial class equipItemBaseDialog : MonoBehaviour
 		grid.Reposition();
 		
 		mainInfoModel = model;
+		opendetailpanel(model);
 		
 		getparentHeroList();
 		if (!initUnit) {
@@ -830,7 +831,6 @@ public partial class equipItemBaseDialog : MonoBehaviour
 			initUnit = true;
 			setUnitPanel();
 		}
-		opendetailpanel(model);
 		
 		bool isExist = chkParentHero();
 		
