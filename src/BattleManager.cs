@@ -229,6 +229,7 @@ public class BattleManager : AbstractBattleManager
 		JToken result = JsonConvert.DeserializeObject<JToken>(text);
 		switch (result.Value<string>("command")) {
 		case "clear":
+			ServerData.townCutSceneData = result.Value<JArray>("townCutSceneData");
 			StartCoroutine(showCompleteDialog(result));
 			break;
 		case "fail":
@@ -257,7 +258,7 @@ public class BattleManager : AbstractBattleManager
 			result.Value<JArray>("dropItemList"), result.Value<int>("unitexp"), result.Value<long>("currentexp"), result.Value<int>("gainexp"),
 			result.Value<int>("gaingold"), result.Value<int>("playerlevel"), result.Value<int>("playerpreviouslevel"), result.Value<int>("rank"),
 			starConditionModel, battleInterface.getElapseTimeLimit(), maxComboCount, GetSkillCancelCount(), result.Value<JToken>("firstClearResult"),
-			false, false, result.Value<JArray>("missionComplete"));
+			false, false, result.Value<JArray>("familycomple"));
 		if (ServerData.stageClearVibration) {
 			Handheld.Vibrate();
 		}

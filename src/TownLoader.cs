@@ -503,6 +503,8 @@ public class TownLoader : MonoBehaviour
 
 			ServerData.isShowWebEventButton = receiveData.Value<bool>("webevent");
 			ServerData.webEventUrl = receiveData.Value<string>("webeventurl");
+			ServerData.androidReview = receiveData.Value<bool>("androidReview");
+			ServerData.marketUrl = receiveData.Value<string>("marketUrl");
 
 			ServerData.refreshAllIndicator();
 			// Must be set before checkCanFadeOut, which gates on it. The unit, guide and rune data

@@ -211,7 +211,9 @@ public class HeroJobTests : IClassFixture<TownSession> {
 		long cash = ServerData.cash;
 
 		// The story plays in the cutScene scene, which ends back in the town's story list.
-		session.Tap(story, "clicked", null, 20f);
+		session.Tap(story, "clicked", null, 10f);
+		Assert.Equal("The fort on the border has fallen. We ride at dawn to take it back.", Heroes.Label("DialogPanel/cutSceneDialog(Clone)/labelPanel/textLabel"));
+		session.Tap("DialogPanel/cutSceneDialog(Clone)", "clicked", null, 20f);
 		Assert.Equal("town", Application.loadedLevelName);
 		Assert.Equal(cash + 10, ServerData.cash);
 		Assert.NotNull(GameObject.Find(story));

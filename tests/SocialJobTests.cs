@@ -129,6 +129,8 @@ public class SocialJobTests : IClassFixture<TownSession> {
 		session.Send(done, "rewardClicked", 3f);
 		Assert.Equal(gold + 1000, ServerData.gold);
 		Assert.Contains(session.All<ToastRewardDialog>("PopUp"), t => t.GetComponentInChildren<UILabel>().text == "CL00887");
+		// The reward's reply offers the store review, which the town's settings allow.
+		Assert.NotNull(session.Open<ReviewManager>("PopUp"));
 	}
 
 	[Fact]
@@ -143,6 +145,8 @@ public class SocialJobTests : IClassFixture<TownSession> {
 		Assert.Equal("[ffb333]1/2", session.Text(family, "labelPanel/achievementLabel"));
 		session.Send(family, "rewardS", 0.5f);
 		Assert.Contains("CL00420", Toasts());
+		session.Send(family, "growth", 1f);
+		Assert.Equal("FAMILY_LEVEL", session.Text(session.Open<FamilyMissionItem>(), "titleLabel"));
 	}
 
 	[Fact]
@@ -151,6 +155,7 @@ public class SocialJobTests : IClassFixture<TownSession> {
 		GuideMissionManager guide = session.Open<GuideMissionManager>();
 		Assert.Equal("First Steps", session.Text(guide, "missionInfoPanel/labelPanel/missionLabel"));
 		Assert.Equal("Clear stage 1-3.", session.Text(guide, "missionInfoPanel/labelPanel/missionDescLabel"));
+		Assert.Equal("Gold X1,000", session.Text(guide, "missionInfoPanel/labelPanel/rewatdLabel"));
 
 		session.Send(guide, "reward", 1f);
 		Assert.Contains("CL01389", Toasts());
@@ -182,12 +187,26 @@ public class SocialJobTests : IClassFixture<TownSession> {
 	public void AttendanceShowsTheMonthAndSwitchesToTheWeek() {
 		Town("attendanceClicked");
 		AttendanceDialog attendance = session.Open<AttendanceDialog>();
-		Assert.Equal(7, attendance.transform.Find("container/GridPanel/Grid").childCount);
+		Assert.Equal(28, attendance.transform.Find("container/GridPanel/Grid").childCount);
 		UISprite tab = attendance.transform.Find("ButtonPanel/SwitchButton/IconSprite").GetComponent<UISprite>();
 		string shown = tab.spriteName;
 
 		session.Send(attendance, "changeContainer", 1f);
 		Assert.NotEqual(shown, tab.spriteName);
+		// Each of the four weeks shows its six days and its prize (the 28th day is the last).
+		session.Send(attendance, "week4Clicked", 1f);
+		session.Send(attendance, "week2Clicked", 1f);
+		Assert.Equal("High Evolve Stone", session.Text(attendance, "container2/WeekReward/LabelPanel/nameLabel"));
+	}
+
+	[Fact]
+	public void ContinuousLoginShowsTheWeeksRewardsWithTodaysMarked() {
+		Town("continuousLoginClicked");
+		ContinuousLoginRewardItem[] days = session.All<ContinuousLoginRewardItem>();
+		Assert.Equal(7, days.Length);
+		Assert.Equal("X1000", session.Text(days[0], "LabelPanel/rewardLabel"));
+		Assert.True(days[0].transform.Find("CompleteEffect").gameObject.activeSelf);
+		Assert.False(days[1].transform.Find("CompleteEffect").gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -165,7 +165,11 @@ public class StageJobTests : IClassFixture<TownSession> {
 
 	[Fact]
 	public void BossStagesSecondWaveComesAfterTheFirstFallsAndTheDroppedHeroIsShown() {
+		// A player past the tutorial (the town loads its step from here), for the town's cut scene below.
+		string key = "newCurrentStep" + ServerData.uid;
+		PlayerPrefs.SetInt(key, (int)TutorialFactory.TUTORIALSTEP.TUTOEND);
 		AbstractBattleManager battle = Stages.Enter(session, 103);
+		PlayerPrefs.DeleteKey(key);
 		Assert.Equal(1, battle.getWave());
 		Assert.True(Stages.RunUntil(Stages.Complete, 60f), session.Screen());
 		Assert.Equal(2, battle.getWave());
@@ -174,6 +178,11 @@ public class StageJobTests : IClassFixture<TownSession> {
 		Assert.Equal("C0006", GameObject.Find(items + "stageUnitSmall(Clone)/unitSmallItem/UnitSprite").GetComponent<UISprite>().spriteName);
 		Assert.Equal("blue_rune1", GameObject.Find(items + "stageruneItemSmall(Clone)/ItemSprite").GetComponent<UISprite>().spriteName);
 		Assert.Equal("400", Stages.Label(Stages.Complete + "/AddPanel/BattleInfo/Label/goldvalue"));
+		// The first clear of 1-3 goes home through the town's cut scene.
+		session.Tap(Stages.Complete, "gotoHomeClicked", null, 6f);
+		Assert.Equal("Welcome to the town. Your journey begins here.", Stages.Label("DialogPanel/cutSceneDialog(Clone)/labelPanel/textLabel"));
+		session.Tap("DialogPanel/cutSceneDialog(Clone)", "clicked", null, 20f);
+		Assert.Equal("town", Application.loadedLevelName);
 	}
 
 	[Fact]

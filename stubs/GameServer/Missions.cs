@@ -1,5 +1,6 @@
-// Stand-in for the game's server: missions and rewards measured on the player's state: daily missions (mission), family missions and level rewards, guide missions, NPC quests, the defeat consolations (player), the encyclopedia and the login events this stand-in does not run.
+// Stand-in for the game's server: missions and rewards measured on the player's state: daily missions (mission), family missions and level rewards, guide missions, NPC quests, the defeat consolations (player), the encyclopedia and the login streak; the attendance event does not run here.
 using System;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -132,6 +133,8 @@ namespace GameServer
 				}
 			}
 			r["toastreward"] = toast;
+			r["familycomple"] = FamilyComplete(p);
+			r["review"] = true;
 			return r;
 		}
 
@@ -178,6 +181,23 @@ namespace GameServer
 			Taken(p, table).Add(condition.ToString());
 			p.GiveUnit(entry.Value<string>("unitid"), entry.Value<int>("grade"));
 			return true;
+		}
+
+		/// <summary>
+		/// The family missions finished and not yet told of, as the replies that may finish one carry
+		/// them ("familycomple": a toast each); each is told once.
+		/// </summary>
+		public static JArray FamilyComplete(Player p)
+		{
+			JArray list = new JArray();
+			foreach (JToken entry in (JArray)p.Rules["familymissions"]) {
+				string id = entry.Value<string>("missionid");
+				if (Done(p, entry) && !IsTaken(p, "familymissions", id) && !IsTaken(p, "familytold", id)) {
+					Taken(p, "familytold").Add(id);
+					list.Add(entry);
+				}
+			}
+			return list;
 		}
 
 		/// <summary>
@@ -290,6 +310,8 @@ namespace GameServer
 			JArray list = new JArray();
 			foreach (JToken guide in (JArray)p.Rules["guides"]) {
 				JObject view = View(p, "guides", "id", guide);
+				// A guide's "reward" is its item, as GuideMissionModel reads it (taken: isReward).
+				view["reward"] = guide["reward"];
 				view["isComplete"] = Done(p, guide);
 				view["isReward"] = IsTaken(p, "guides", guide.Value<string>("id"));
 				view["isCurMission"] = current != null && current.Value<string>("id") == guide.Value<string>("id");
@@ -439,12 +461,85 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// continuelogin.jsp load and getunit: the login-streak event does not run here (the town's
-		/// continuelogindata says so too).
+		/// The login streak: the days signed in ("day"), the last ("lastdate") and the bonuses taken.
 		/// </summary>
-		public static JObject NoLoginEvent(Call c)
+		public static JObject LoginState(Player p)
 		{
-			return c.Reply("event_not_exist");
+			if (p.State["continuelogin"] == null) {
+				JObject state = new JObject();
+				state["day"] = 0;
+				state["lastdate"] = string.Empty;
+				state["rewarded"] = new JArray();
+				p.State["continuelogin"] = state;
+			}
+			return (JObject)p.State["continuelogin"];
+		}
+
+		/// <summary>
+		/// continuelogin.jsp load (ContinuousLoginRewardDialog): the first load of a day counts one
+		/// day more and gives that day's reward of the week (rules "continuelogin" "days"); the bonus
+		/// of week 1 to 3 ("weeks") waits from the 7th, 14th and 21st day for getunit.
+		/// </summary>
+		public static JObject LoginLoad(Call c)
+		{
+			Player p = c.P;
+			JObject state = LoginState(p);
+			JToken rule = p.Rules["continuelogin"];
+			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			bool isNewDay = state.Value<string>("lastdate") != today;
+			int day = state.Value<int>("day") + (isNewDay ? 1 : 0);
+			JToken reward = rule["days"][(day - 1) % 7];
+			if (isNewDay) {
+				state["day"] = day;
+				state["lastdate"] = today;
+				p.GiveReward(reward.Value<string>("item1"), reward.Value<long>("count1"));
+			}
+			JArray taken = (JArray)state["rewarded"];
+			JObject r = c.WithBalances(c.Reply("load"));
+			r["continueday"] = (day - 1) % 7 + 1;
+			r["type"] = rule["type"];
+			r["totalreward"] = rule["days"];
+			r["todayreward"] = isNewDay ? 1 : 0;
+			r["rewardid"] = reward["item1"];
+			for (int week = 1; week <= 3; week++) {
+				bool rewarded = taken.Any(t => t.Value<int>() == week);
+				r["weeks" + week + "reward"] = rule["weeks"][week - 1];
+				r["rewarded" + week * 7] = rewarded ? 1 : 0;
+				r["canget" + week * 7 + "reward"] = !rewarded && day >= week * 7 ? 1 : 0;
+			}
+			return r;
+		}
+
+		/// <summary>
+		/// continuelogin.jsp getunit ("rewardType" 7day, 14day or 21day): that week's bonus, once the
+		/// streak has its days; a hero is named by its stat key (unit id and grade).
+		/// </summary>
+		public static JObject LoginBonus(Call c)
+		{
+			Player p = c.P;
+			JObject state = LoginState(p);
+			int days;
+			int.TryParse((c.Str("rewardType") ?? string.Empty).Replace("day", string.Empty), out days);
+			int week = days / 7;
+			JArray taken = (JArray)state["rewarded"];
+			JObject r = c.Reply("getunit");
+			if (week < 1 || week > 3 || days % 7 != 0 || state.Value<int>("day") < days || taken.Any(t => t.Value<int>() == week)) {
+				r["result"] = "fail";
+				r["msg"] = "This login bonus cannot be taken.";
+				return r;
+			}
+			taken.Add(week);
+			string id = p.Rules["continuelogin"]["weeks"][week - 1].Value<string>();
+			string unitid = id.Substring(0, id.Length - 1);
+			if (p.Rules["unitcatalog"][unitid] != null) {
+				p.GiveUnit(unitid, int.Parse(id.Substring(id.Length - 1)));
+			} else {
+				p.GiveReward(id, 1);
+			}
+			c.WithBalances(r);
+			r["get" + days + "reward"] = 1;
+			r["rewardid"] = id;
+			return r;
 		}
 
 		/// <summary>

@@ -256,6 +256,7 @@ namespace GameServer
 			r["droplist"] = drops;
 			r["dropAccList"] = new JArray();
 			r["dropEquipmentInfoList"] = new JArray();
+			r["familycomple"] = Missions.FamilyComplete(p);
 			return r;
 		}
 
@@ -372,7 +373,10 @@ namespace GameServer
 			r["unitexp"] = rule["unitexp"];
 			r["allUnitList"] = p.UnitViews();
 			r["dropItemList"] = drops;
-			r["missionComplete"] = new JArray();
+			// The first clear of a stage with a town scenario plays it on the way home (StageCompleteDialog).
+			if (rule["townscenario"] != null && Record(p, stage).Value<int>("clears") == 1) {
+				r["townCutSceneData"] = p.Rules["scenarios"][rule["townscenario"].ToString()];
+			}
 			return r;
 		}
 

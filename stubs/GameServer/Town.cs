@@ -23,6 +23,10 @@ namespace GameServer
 			r["guideObj"] = p.Rules["guide"];
 			r["runeDataList"] = p.Rules["runecatalog"];
 			r["continuedayType"] = -1;
+			r["isContinueLogin"] = true;
+			// The store review prompt is offered, on the store page of the app's package.
+			r["androidReview"] = true;
+			r["marketUrl"] = "market://details?id=com.example.app";
 			return r;
 		}
 
@@ -47,6 +51,10 @@ namespace GameServer
 			JObject r = AttendanceList(c, "attendance");
 			r["check"] = isNewDay ? 1 : 0;
 			r["isnewday"] = isNewDay ? 1 : 0;
+			// The town shows these toasts where it opens no attendance dialog.
+			if (!isNewDay) {
+				r["familycomple"] = Missions.FamilyComplete(p);
+			}
 			return r;
 		}
 
@@ -78,12 +86,16 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// town.jsp continuelogindata: this stand-in runs no login-streak event (-1).
+		/// town.jsp continuelogindata: the login streak (Missions.LoginLoad): its type, whether today's
+		/// reward is taken and whether a week's bonus waits.
 		/// </summary>
 		public static JObject ContinueLoginData(Call c)
 		{
+			JObject state = Missions.LoginState(c.P);
 			JObject r = c.Reply("continuelogindata");
-			r["continuedayType"] = -1;
+			r["continuedayType"] = c.P.Rules["continuelogin"]["type"];
+			r["continuedayIsGet"] = state.Value<string>("lastdate") == DateTime.Now.ToString("yyyy-MM-dd");
+			r["continuedayIsCan"] = Math.Min(state.Value<int>("day") / 7, 3) > ((JArray)state["rewarded"]).Count;
 			return r;
 		}
 
