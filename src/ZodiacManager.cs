@@ -574,6 +574,10 @@ public class ZodiacManager : MonoBehaviour
 	[Beebyte.Obfuscator.SkipRename]
 	void close()
 	{
+		UnitDialog opener = ServerData.dialogPanel.GetComponentInChildren<UnitDialog>();
+		if(opener != null) {
+			opener.requestOneUnitLoad();
+		}
 		Destroy(gameObject);
 	}
 }

@@ -259,6 +259,7 @@ public class costumeDetailDialog : MonoBehaviour {
 		statValueLabel.text = string.Empty;
 		
 		setGoldLabel();
+		setCashLabel();
 	}
 
 

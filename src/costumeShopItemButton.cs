@@ -160,8 +160,7 @@ public class costumeShopItemButton : MonoBehaviour {
 
 	[SkipRename]
 	void buy(){
-		// This compares ServerData.cash with price, whatever priceType says.
-		if (ServerData.cash >= price)
+		if ((priceType == "gold" ? ServerData.gold : ServerData.cash) >= price)
 		{
 			string name = Lang.getString(model.shopName, false);
 			string text = LangFormatString.formatString(Lang.getString("CL00587",false), name);

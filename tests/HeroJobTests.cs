@@ -85,6 +85,25 @@ public class HeroJobTests : IClassFixture<TownSession> {
 		UnitStatUpModel after = dialog.common.statupAtkModel;
 		Assert.Equal(level + 1, after.level);
 		Assert.Equal(atk + (int)after.getOptionValue1() - (int)bonus, dialog.common.calculatedUnitAtk);
+
+		// Each of the four gears at Lv.30 (the locked grade 6 hero) adds a bonus that its stat can hold.
+		UnitCommonModel top = Heroes.OpenHero(session, 4).common;
+		foreach (UnitStatUpModel model in new[] { top.statupAtkModel, top.statupDefModel, top.statupMdefModel, top.statupHpModel })
+			Assert.InRange(model.getOptionValue1(), 1f, 100000f);
+		Assert.True(top.calculatedUnitAtk > 0 && top.calculatedUnitMaxHp > 0);
+	}
+
+	[Fact]
+	public void RunePutOnFromTheGrowthPageRaisesTheHerosStatsOnceTheRuneScreenCloses() {
+		UnitDialog dialog = Heroes.OpenHero(session, 0);
+		session.Tap(Heroes.Dialog, "equipClicked", null, 1f);
+		int atk = dialog.common.calculatedUnitAtk;
+		session.Tap(Heroes.Growth, "rune", null, 3f);
+		ZodiacManager zodiac = session.Open<ZodiacManager>();
+		session.Send(zodiac.GetComponentsInChildren<RuneItemButton>()[0], "clicked", 1f);
+		session.Send(session.Open<RuneItemInfoManager>(), "equipClicked", 3f);
+		session.Send(zodiac, "close", 3f);
+		Assert.True(dialog.common.calculatedUnitAtk > atk);
 	}
 
 	[Fact]
@@ -224,16 +243,21 @@ public class HeroJobTests : IClassFixture<TownSession> {
 		session.Tap(Heroes.Dialog, "costumeClicked", null, 3f);
 		string costumes = "DialogPanel/CostumeDialog(Clone)/ViewDrag/TeamUnitAddDrag(Clone)/Panel/";
 		Assert.Equal("Knight Captain", Heroes.Label(costumes + "001costumeUnitItemButton/Label/Name"));
-		session.Tap(costumes + "001costumeUnitItemButton", "clicked", null, 3f);
+		// Shield Bearer's costume is priced in gold, above the rubies the player has.
+		session.Tap(costumes + "000costumeUnitItemButton", "clicked", null, 3f);
 		string detail = "DialogPanel/costumeDetailDialog(Clone)";
-		Assert.Contains("Knight Captain", Heroes.Label(detail + "/unitHeroPanel/heroInfo/nameLabel"));
+		Assert.Contains("Shield Bearer", Heroes.Label(detail + "/unitHeroPanel/heroInfo/nameLabel"));
+		Assert.Equal(ServerData.getNumberFormatComma(ServerData.cash), Heroes.Label(detail + "/ButtonPanel/CashButton/CashLabel"));
 		string item = detail + "/ShopPanel/ShopCostumePanel/GridPanel/Grid/000costumeShopItemButton";
 		int price = int.Parse(Heroes.Label(item + "/ButtonPanel/BuyButton/CostLabel"));
-		long cash = ServerData.cash;
+		long gold = ServerData.gold;
+		int cash = ServerData.cash;
 
-		session.Tap(item, "requestbuy", null, 2f);
-		Assert.Equal(cash - price, ServerData.cash);
-		Assert.NotNull(ServerData.getPlayerCostume("L003_COS1"));
+		session.Tap(item, "buy", null, 1f);
+		session.Tap("PopUp/ShopConfirmDialog(Clone)", "ok", null, 2f);
+		Assert.Equal(gold - price, ServerData.gold);
+		Assert.Equal(cash, ServerData.cash);
+		Assert.NotNull(ServerData.getPlayerCostume("C0003_COS1"));
 	}
 
 	[Fact]
@@ -370,6 +394,7 @@ public class StorageHeroJobTests : IClassFixture<TownSession> {
 		session.Tap(storage, "storage", null, 3f);
 		Assert.Equal("C0006", GameObject.Find(storage + "/StoragePanel/GridPanel/Grid/storageItemButton(Clone)/Unit/UnitSprite").GetComponent<UISprite>().spriteName);
 		Assert.Null(GameObject.Find(storage + "/ViewDrag/TeamUnitAddDrag(Clone)/Panel/006StorageUnitItemButton"));
+		Assert.Equal("1 / 20", Heroes.Label(storage + "/ButtonPanel/StorageAddButton/countLabel"));
 	}
 }
 
@@ -512,6 +537,7 @@ public class LimitHeroJobTests : IClassFixture<TownSession> {
 		Assert.NotNull(GameObject.Find("DialogPanel/unitLimitResult(Clone)"));
 		Assert.True(dialog.common.isAccOpen1);
 		Assert.False(dialog.common.isAccOpen2);
+		Assert.Equal(2, dialog.common.skillLevel);
 		Assert.Equal(gold - price, ServerData.gold);
 		Assert.StartsWith("6 /", dialog.invenParent.getInvenCountString());
 	}

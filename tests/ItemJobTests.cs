@@ -133,13 +133,25 @@ public class ItemJobTests : IClassFixture<TownSession> {
 		session.Send(runes[0], "clicked", 1f);
 		RuneItemInfoManager info = session.Open<RuneItemInfoManager>();
 		Assert.Equal("Red Rune", session.Text(info, "LabelPanel/Name"));
+		Assert.Equal(Lang.getString("CL02555", false), session.Text(info, "LabelPanel/TypeLabel"));
 		session.Send(info, "equipClicked", 3f);
 		Assert.Equal(runes.Length - 1, zodiac.getCurrentRuneCount());
 		Assert.Equal("red_rune1", board.transform.Find("SlotPanel/item1Button/Rune").GetComponent<UISprite>().spriteName);
 
-		// The zodiac list opens from the board, one row a zodiac.
-		session.Send(board, "change", 1f);
-		Assert.Equal(2, zodiac.GetComponentsInChildren<ZodiacListItemButton>().Length);
+		// Taken off again from its slot, for the release price that the confirmation shows.
+		session.Send(board, "slotClicked1", 1f);
+		session.Send(session.Open<RuneItemInfoManager>(), "releaseClicked", 1f);
+		string shown = GameObject.Find("PopUp/ShopConfirmDialog(Clone)/TextLabel").GetComponent<UILabel>().text;
+		long gold = ServerData.gold;
+		session.Tap("PopUp/ShopConfirmDialog(Clone)", "ok", null, 3f);
+		Assert.EndsWith("\n" + (gold - ServerData.gold), shown);
+		Assert.Equal(runes.Length, zodiac.getCurrentRuneCount());
+
+		// The zodiac list opens from the board, one row a zodiac, with its slots counted by type.
+		session.Send(zodiac.getRuneEquipPrefab(), "change", 1f);
+		ZodiacListItemButton[] rows = zodiac.GetComponentsInChildren<ZodiacListItemButton>();
+		Assert.Equal(2, rows.Length);
+		Assert.Equal("2", session.Text(rows[0], "LabelPanel/redValueLabel"));
 	}
 
 	[Fact]

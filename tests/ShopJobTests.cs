@@ -114,8 +114,9 @@ public class ShopJobTests : IClassFixture<TownSession> {
 		session.Send(offer, "clicked", 1f);
 		Assert.NotNull(session.Open<BlackMarketItemPopup>());
 		long gold = ServerData.gold;
+		string shown = session.Text(offer, "Price");
 		session.Send(offer, "buy", 0.5f);
-		Assert.Equal(gold - 500, ServerData.gold);
+		Assert.Equal(shown, string.Format("{0:n0}", gold - ServerData.gold));
 		Assert.Contains("PopUp/toast(Clone) [label \"CL00638\"]", session.Screen());
 	}
 

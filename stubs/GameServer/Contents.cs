@@ -727,7 +727,8 @@ namespace GameServer
 
 		/// <summary>
 		/// unit.jsp accOpen ("playerunit_id", "openType", "stuffid", UnitLimitDialog): a hero of the top
-		/// grade breaks its limit for unitLimitPrice gold, the stuff hero of that grade is used up.
+		/// grade breaks its limit for unitLimitPrice gold, the stuff hero of that grade is used up, and
+		/// its skills rise a level.
 		/// </summary>
 		public static JObject AccOpen(Call c)
 		{
@@ -748,6 +749,13 @@ namespace GameServer
 			unit["limit"] = c.Num("openType");
 			JObject r = c.WithBalances(c.Reply("accOpen"));
 			r["openType"] = c.Num("openType");
+			// Each break raises the hero's skill and its three passives a level (a level never set is 1).
+			r["skillup"] = 1;
+			string[] skills = { "skilllevel", "passivelevel1", "passivelevel2", "passivelevel3" };
+			for (int i = 0; i < skills.Length; i++) {
+				unit[skills[i]] = (unit.Value<int?>(skills[i]) ?? 1) + 1;
+				r["skill" + (i + 1)] = unit[skills[i]];
+			}
 			return r;
 		}
 
@@ -887,8 +895,8 @@ namespace GameServer
 			r["list"] = p.UnitViews();
 			r["list2"] = stored;
 			r["removePrice"] = rule["removeprice"];
-			r["invenMax"] = StorageMax(p);
-			r["inven"] = stored.Count;
+			r["invenMax"] = rule["max"];
+			r["inven"] = StorageMax(p);
 			r["addPrice"] = rule["addprice"];
 			r["storageValue"] = rule["addcount"];
 			r["unitInvenMaxCount"] = Units.MaxUnits(p);

@@ -118,6 +118,10 @@ namespace GameServer
 			long id = unit.Value<long>("id");
 			view["serverid"] = id;
 			view["maxgrade"] = unit["grade"];
+			// A skill never raised (a limit break raises them) is at level 1.
+			foreach (string skill in new string[] { "skilllevel", "passivelevel1", "passivelevel2", "passivelevel3" }) {
+				view[skill] = unit[skill] ?? 1;
+			}
 			// The hero a transcendence uses up (UnitTranscendanceDialog): of its grade, at the level of the next step.
 			JArray steps = (JArray)Rules["transcendancelevel_list"];
 			view["tstuffgrade"] = unit["grade"];

@@ -12,20 +12,21 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// A price table of the rules' "key" base: entry i is base * grade * (i + 1).
+		/// A price table of the rules' "key" base for one rarity, indexed by the rune's grade as the
+		/// client reads it: entry i is base * rare * (i + 1).
 		/// </summary>
-		private static JArray Prices(Player p, string key, int grade)
+		private static JArray Prices(Player p, string key, int rare)
 		{
 			JArray table = new JArray();
 			for (int i = 0; i < Rule(p).Value<int>("maxlevel"); i++) {
-				table.Add(Rule(p).Value<long>(key) * grade * (i + 1));
+				table.Add(Price(p, key, rare, i));
 			}
 			return table;
 		}
 
-		private static long Price(Player p, string key, int grade, int index)
+		private static long Price(Player p, string key, int rare, int grade)
 		{
-			return Rule(p).Value<long>(key) * grade * (Math.Max(0, index) + 1);
+			return Rule(p).Value<long>(key) * rare * (Math.Max(0, grade) + 1);
 		}
 
 		public static long MaxRunes(Player p)
@@ -109,7 +110,7 @@ namespace GameServer
 			if (rune == null || rune.Value<long>("eqid") <= 0) {
 				return c.Notice("This rune is not worn.");
 			}
-			if (!p.Spend("gold", Price(p, "releasegold", 1, rune.Value<int>("grade") - 1))) {
+			if (!p.Spend("gold", Price(p, "releasegold", 1, rune.Value<int>("grade")))) {
 				return c.Notice("Not enough gold.");
 			}
 			rune["eqid"] = -1;
@@ -119,7 +120,7 @@ namespace GameServer
 
 		/// <summary>
 		/// rune.jsp upgrade: the runes of stuffList feed the rune serverid (stuffexp by their grade),
-		/// for runeLevelUpPrice of its grade and level each; it levels up by grade * rarity * level * 10.
+		/// for runeLevelUpPrice of its rarity and grade each; it levels up by grade * rarity * level * 10.
 		/// </summary>
 		public static JObject Upgrade(Call c)
 		{
@@ -134,7 +135,10 @@ namespace GameServer
 				}
 				exp += Rule(p).Value<long>("stuffexp") * s.Value<int>("grade");
 			}
-			if (stuff.Count == 0 || !p.Spend("gold", Price(p, "levelupgold", rune.Value<int>("grade"), rune.Value<int>("runeLevel") - 1) * stuff.Count)) {
+			if (stuff.Count == 0) {
+				return c.Notice("No rune is chosen to feed it.");
+			}
+			if (!p.Spend("gold", Price(p, "levelupgold", rune.Value<int>("rare"), rune.Value<int>("grade")) * stuff.Count)) {
 				return c.Notice("Not enough gold.");
 			}
 			foreach (JToken id in stuff) {
@@ -152,7 +156,7 @@ namespace GameServer
 
 		/// <summary>
 		/// rune.jsp evolve (a rune eats one of the same id and goes up a grade) and trade (two runes of
-		/// one grade become a random rune of the catalog a grade higher), for their price by grade.
+		/// one grade become a random rune of the catalog a grade higher), for their price by rarity and grade.
 		/// </summary>
 		public static JObject Compose(Call c)
 		{
@@ -163,7 +167,7 @@ namespace GameServer
 			if (rune == null || !Usable(stuff, rune.Value<long>("serverid")) || (evolve ? stuff.Value<string>("runeId") != rune.Value<string>("runeId") : stuff.Value<int>("grade") != rune.Value<int>("grade")) || rune.Value<int>("grade") >= 5) {
 				return c.Notice("These runes cannot be put together.");
 			}
-			if (!p.Spend("gold", Price(p, evolve ? "evolvegold" : "tradegold", rune.Value<int>("grade"), rune.Value<int>("rare") - 1))) {
+			if (!p.Spend("gold", Price(p, evolve ? "evolvegold" : "tradegold", rune.Value<int>("rare"), rune.Value<int>("grade")))) {
 				return c.Notice("Not enough gold.");
 			}
 			stuff.Remove();
@@ -197,7 +201,8 @@ namespace GameServer
 
 		/// <summary>
 		/// rune.jsp zodiacpurchase (buys the zodiac zodiacId for the hero, at its price and price type)
-		/// and zodiacchange (puts on one bought before, for its changePrice in gold); the runes worn come off.
+		/// and zodiacchange (puts on one bought before, for its changePrice and the release price of each
+		/// rune worn, in gold); the runes worn come off.
 		/// </summary>
 		public static JObject ZodiacChange(Call c)
 		{
@@ -220,7 +225,13 @@ namespace GameServer
 				return c.Notice(purchase ? "The hero has this zodiac already." : "The zodiac must be bought first.");
 			}
 			string pays = purchase ? (zodiac.Value<string>("priceType") == "cash" ? "cash" : "gold") : "gold";
-			if (!p.Spend(pays, zodiac.Value<long>(purchase ? "price" : "changePrice"))) {
+			long price = zodiac.Value<long>(purchase ? "price" : "changePrice");
+			foreach (JObject rune in p.Runes) {
+				if (!purchase && rune.Value<long>("eqid") == unit.Value<long>("id")) {
+					price += Price(p, "releasegold", 1, rune.Value<int>("grade"));
+				}
+			}
+			if (!p.Spend(pays, price)) {
 				return c.Notice("Not enough " + pays + ".");
 			}
 			if (purchase) {

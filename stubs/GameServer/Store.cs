@@ -324,7 +324,7 @@ namespace GameServer
 
 		/// <summary>
 		/// blackmarket.jsp buy and guildbuy: offer "num" of the list "type" (GOLD, HONOR, ADVENTURE, GODJAIL,
-		/// GUILD), once, for its itemgold in the list's currency (guild coins: the guild's).
+		/// GUILD), once, for its itemgold times its itemcount in the list's currency (guild coins: the guild's).
 		/// </summary>
 		public static JObject MarketBuy(Call c)
 		{
@@ -342,10 +342,11 @@ namespace GameServer
 			}
 			string currency = list.Value<string>("currency");
 			JObject purse = currency == "guildcoin" ? Guild.Mine(p) : p.State;
-			if (purse == null || purse.Value<long>(currency) < offer.Value<long>("itemgold")) {
+			long price = offer.Value<long>("itemgold") * offer.Value<long>("itemcount");
+			if (purse == null || purse.Value<long>(currency) < price) {
 				return c.Notice("Not enough " + currency + ".");
 			}
-			purse[currency] = purse.Value<long>(currency) - offer.Value<long>("itemgold");
+			purse[currency] = purse.Value<long>(currency) - price;
 			Owned(p, "blackmarketsold").Add(key);
 			p.GiveReward(offer.Value<string>("itemid"), offer.Value<long>("itemcount"));
 			JObject r = Market(c, c.Str("command"));
