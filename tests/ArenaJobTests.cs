@@ -33,6 +33,13 @@ public class ArenaJobTests : IClassFixture<TownSession> {
 		Assert.Equal(type, lobby.pvpType);
 		Assert.Equal(4, lobby.transform.Find("RankPanel/Grid").childCount);
 		int tickets = Tickets(lobby);
+		// Each reward tab lists its rows, the tabs hidden at the start too.
+		session.Send(lobby, "reward", 1f);
+		PvpRewardDialogManager rewards = session.Open<PvpRewardDialogManager>();
+		foreach (string view in new[] { "rankView", "dailyView", "ranktableView", "arenaView" }) {
+			Assert.NotEqual(0, rewards.transform.Find("Panel/" + view + "/dragPanel/table").childCount);
+		}
+		session.Send(rewards, "closeClicked");
 
 		session.Send(lobby, "start", 30f);
 		Assert.Equal(battle, Battle());
@@ -67,6 +74,13 @@ public class ArenaJobTests : IClassFixture<TownSession> {
 		Assert.Equal("RELAYPVP", lobby.pvpType);
 		Assert.Equal("relaypvpRankingItemButton0", lobby.transform.Find("RankPanel/Grid").GetChild(0).name);
 		int tickets = Tickets(lobby);
+		// Each reward tab lists its rows, the tabs hidden at the start too.
+		session.Send(lobby, "reward", 1f);
+		PvpRewardDialogManager rewards = session.Open<PvpRewardDialogManager>();
+		foreach (string view in new[] { "rankView", "dailyView", "ranktableView", "arenaView" }) {
+			Assert.NotEqual(0, rewards.transform.Find("Panel/" + view + "/dragPanel/table").childCount);
+		}
+		session.Send(rewards, "closeClicked");
 
 		session.Send(lobby, "start", 30f);
 		Assert.Equal(typeof(RelayPvpBattleManager), Battle());
