@@ -752,7 +752,7 @@ namespace GameServer
 			r["openType"] = c.Num("openType");
 			// Each break raises the hero's skill and its three passives a level (a level never set is 1).
 			r["skillup"] = 1;
-			string[] skills = { "skilllevel", "passivelevel1", "passivelevel2", "passivelevel3" };
+			string[] skills = Player.SkillLevels;
 			for (int i = 0; i < skills.Length; i++) {
 				unit[skills[i]] = (unit.Value<int?>(skills[i]) ?? 1) + 1;
 				r["skill" + (i + 1)] = unit[skills[i]];

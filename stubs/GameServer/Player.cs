@@ -109,6 +109,11 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// A hero's skill and its three passives, by the level fields the client reads (a level never set is 1).
+		/// </summary>
+		public static readonly string[] SkillLevels = { "skilllevel", "passivelevel1", "passivelevel2", "passivelevel3" };
+
+		/// <summary>
 		/// A unit as the client reads it: its own fields ("id"; some screens read "serverid"), with the
 		/// accessories it wears (accessory1..6 by type), its runes and its zodiac.
 		/// </summary>
@@ -119,7 +124,7 @@ namespace GameServer
 			view["serverid"] = id;
 			view["maxgrade"] = unit["grade"];
 			// A skill never raised (a limit break raises them) is at level 1.
-			foreach (string skill in new string[] { "skilllevel", "passivelevel1", "passivelevel2", "passivelevel3" }) {
+			foreach (string skill in SkillLevels) {
 				view[skill] = unit[skill] ?? 1;
 			}
 			// The hero a transcendence uses up (UnitTranscendanceDialog): of its grade, at the level of the next step.
