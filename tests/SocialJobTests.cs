@@ -222,14 +222,21 @@ public class SocialJobTests : IClassFixture<TownSession> {
 		Assert.Equal("High Evolve Stone", session.Text(attendance, "container2/WeekReward/LabelPanel/nameLabel"));
 	}
 
+	// The day's reward comes to the mailbox (the dialog reads no balances), and from there to the town's gold.
 	[Fact]
-	public void ContinuousLoginShowsTheWeeksRewardsWithTodaysMarked() {
+	public void ContinuousLoginShowsTheWeeksRewardsAndPaysTodaysToTheMailbox() {
+		long gold = ServerData.gold;
 		Town("continuousLoginClicked");
 		ContinuousLoginRewardItem[] days = session.All<ContinuousLoginRewardItem>();
 		Assert.Equal(7, days.Length);
 		Assert.Equal("X1000", session.Text(days[0], "LabelPanel/rewardLabel"));
 		Assert.True(days[0].transform.Find("CompleteEffect").gameObject.activeSelf);
 		Assert.False(days[1].transform.Find("CompleteEffect").gameObject.activeSelf);
+
+		session.Send(session.Open<ContinuousLoginRewardDialog>(), "closeClicked", 3f);
+		Town("messageButtonClicked");
+		session.Send(session.All<PresentItemButton>().Single(p => session.Text(p, "ID") == "LOGIN"), "receiveClicked", 3f);
+		Assert.Equal(string.Format("{0:N0}", gold + 1000), Stages.Label("InterfacePanel/Interface/LabelPanel/GoldLabel"));
 	}
 
 	[Fact]

@@ -509,7 +509,8 @@ namespace GameServer
 
 		/// <summary>
 		/// continuelogin.jsp load (ContinuousLoginRewardDialog): the first load of a day counts one
-		/// day more and gives that day's reward of the week (rules "continuelogin" "days"); the bonus
+		/// day more and sends that day's reward of the week (rules "continuelogin" "days") to the
+		/// mailbox, as the dialog reads no balances; the bonus
 		/// of week 1 to 3 ("weeks") waits from the 7th, 14th and 21st day for getunit.
 		/// </summary>
 		public static JObject LoginLoad(Call c)
@@ -524,7 +525,7 @@ namespace GameServer
 			if (isNewDay) {
 				state["day"] = day;
 				state["lastdate"] = today;
-				p.GiveReward(reward.Value<string>("item1"), reward.Value<long>("count1"));
+				Mail.Send(p, "LOGIN", reward.Value<string>("item1"), reward.Value<long>("count1"));
 			}
 			JArray taken = (JArray)state["rewarded"];
 			JObject r = c.WithBalances(c.Reply("load"));
