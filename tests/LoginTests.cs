@@ -15,5 +15,7 @@ public class LoginTests : IClassFixture<TownSession> {
 	public void TitleTapSignsInAndReachesTheTown() {
 		Assert.True(Application.loadedLevelName == "town", session.Screen());
 		Assert.Contains("InterfacePanel/Interface/BottomButton/HeroButton\n", session.Screen());
+		// The leader's picture, with no costume worn.
+		Assert.Equal("L003", GameObject.Find("InterfacePanel/Interface/CharacterInfoPanel/CharacterSprite").GetComponent<UISprite>().spriteName);
 	}
 }

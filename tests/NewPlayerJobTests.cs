@@ -109,7 +109,8 @@ public class NewPlayerJobTests : IClassFixture<TownSession> {
 			Assert.Equal("town", Application.loadedLevelName);
 			Assert.Equal("Newbie", Stages.Label("InterfacePanel/Interface/CharacterInfoPanel/NameLabel"));
 			Assert.Equal("Lv.1", Stages.Label("InterfacePanel/Interface/CharacterInfoPanel/LevelLabel"));
-			Assert.Equal("L010", ServerData.heroid);
+			Assert.Equal("L0103", ServerData.heroid);
+			Assert.Equal("L010", GameObject.Find("InterfacePanel/Interface/CharacterInfoPanel/CharacterSprite").GetComponent<UISprite>().spriteName);
 			Assert.Equal((int)LanguageType.Korean, ServerData.lang);
 		}
 	}

@@ -46,7 +46,7 @@ namespace GameServer
 		public static JObject LoadServerData(Call c)
 		{
 			JObject r = c.Reply("loadserverdata");
-			r["firsthero"] = c.P.State["heroid"];
+			r["firsthero"] = c.P.State["firsthero"];
 			r["playerexptable"] = c.P.Rules["playerexptable"];
 			r["transcendancelevel_list"] = c.P.Rules["transcendancelevel_list"];
 			r["unitexptable"] = Units.ExpTable(c.P);
@@ -56,14 +56,16 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// accountmanage.jsp registhero (with a name) and registheroOnly: the hero the player picked.
+		/// accountmanage.jsp registhero (with a name) and registheroOnly: the hero the player picked, the first hero (its
+		/// unit id) and the leader (its stat key, unit id and grade, as a leader change names it).
 		/// </summary>
 		public static JObject RegistHero(Call c)
 		{
 			if (c.Str("name") != null) {
 				c.P.State["playername"] = c.Str("name");
 			}
-			c.P.State["heroid"] = c.Str("heroid");
+			c.P.State["firsthero"] = c.Str("heroid");
+			c.P.State["heroid"] = c.Str("heroid") + c.P.Rules["unitcatalog"][c.Str("heroid")].Value<int>("grade");
 			// A new account gets its first hero, in its stage team.
 			if (c.P.Units.Count == 0) {
 				c.P.Team("STAGE").Add(c.P.GiveUnit(c.Str("heroid"), c.P.Rules["unitcatalog"][c.Str("heroid")].Value<int>("grade"))["id"]);
@@ -100,7 +102,10 @@ namespace GameServer
 				r[key] = p.State[key];
 			}
 			r["needexp"] = p.ExpMax();
-			r["herocostumeid"] = p.State["costumeid"];
+			// A costume only when one is worn: the client takes any value it is given for a costume.
+			if (!string.IsNullOrEmpty(p.State.Value<string>("costumeid"))) {
+				r["herocostumeid"] = p.State["costumeid"];
+			}
 			r["staminamax"] = p.Rules["staminamax"];
 			r["gentime"] = p.Get("staminatime") + p.Rules.Value<long>("staminagentime") - DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			r["stagenum"] = Stage.LastCleared(p);
