@@ -115,6 +115,13 @@ public class SocialJobTests : IClassFixture<TownSession> {
 		Town("dailyMissionClicked", 0.5f);
 		Assert.Null(session.Open<MissionDialog>());
 		Assert.Contains("CL01184", Toasts());
+		// Three stages cleared today finish MISSION_STAGE_3.
+		Town("adventure");
+		session.Tap(Stages.Map + "/StagePanel/101", "OnClick", null, 5f);
+		for (int i = 0; i < 3; i++) {
+			session.Tap(Stages.Info, "clear1", null, 5f);
+		}
+		session.BackToTown();
 
 		int stage = ServerData.stageNum;
 		ServerData.stageNum = ServerData.MISSIONLOCK;
@@ -274,10 +281,10 @@ public class SocialJobTests : IClassFixture<TownSession> {
 		Assert.NotNull(session.Open<ShopDialog>());
 	}
 
-	// The merchant's quest button offers its first quest; taken on, it counts the player's five clears; one stage more
-	// finishes it, and its gold and item come to the mailbox.
+	// The merchant's quest button offers its first quest; taken on, it counts the clears from then (not the player's
+	// five before); six finish it, and its gold and item come to the mailbox.
 	[Fact]
-	public void TownNpcQuestIsTakenOnFinishedByAStageAndPaysToTheMailbox() {
+	public void TownNpcQuestIsTakenOnFinishedBySixClearsAndPaysToTheMailbox() {
 		const string merchant = "TownPanel/TOWN(Clone)/NpcPanel/Npc_Shop";
 		session.Tap(merchant, "questButtonClicked", null, 3f);
 		NpcDialog npc = session.Open<NpcDialog>();
@@ -290,10 +297,11 @@ public class SocialJobTests : IClassFixture<TownSession> {
 		Assert.Null(session.Open<NpcDialog>());
 
 		session.Tap(merchant, "questButtonClicked", null, 3f);
-		Assert.Equal("5/6", session.Text(session.Open<QuestBox>(), "ProgressLabel"));
+		Assert.Equal("0/6", session.Text(session.Open<QuestBox>(), "ProgressLabel"));
 		session.Send(session.Open<NpcDialog>(), "backClicked", 3f);
 		Town("adventure");
 		session.Tap(Stages.Map + "/StagePanel/101", "OnClick", null, 5f);
+		session.Tap(Stages.Info, "clear5", null, 5f);
 		session.Tap(Stages.Info, "clear1", null, 5f);
 
 		session.Tap(merchant, "questButtonClicked", null, 3f);

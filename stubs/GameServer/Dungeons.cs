@@ -444,6 +444,7 @@ namespace GameServer
 					site["end"] = Now() + hours * 3600;
 					site["adhour"] = hours;
 					site["unit"] = unit["id"];
+					Missions.DayStart(p);
 					p.State["ruinstries"] = (p.State.Value<long?>("ruinstries") ?? 0) + 1;
 					started = "start";
 				} else if (c.Str("complete") == name) {

@@ -7,11 +7,12 @@ namespace GameServer
 {
 	/// <summary>
 	/// A mission's progress is read off the state by its clear type (stages cleared, a stage, the
-	/// level, the heroes, arena wins); the rewards taken are kept in the state's "taken" per table.
+	/// level, the heroes, arena wins; a daily mission counts its clears and ruins trips from the day's
+	/// start, a quest from its acceptance); the rewards taken are kept in the state's "taken" per table.
 	/// </summary>
 	public static class Missions
 	{
-		public static long Progress(Player p, string cleartype, long condition)
+		public static long Progress(Player p, string cleartype, long condition, JToken since = null)
 		{
 			long clears = 0;
 			foreach (JProperty stage in ((JObject)p.State["stages"]).Properties()) {
@@ -19,7 +20,7 @@ namespace GameServer
 			}
 			switch (cleartype) {
 			case "stage_clear":
-				return clears;
+				return clears - (since?.Value<long?>(cleartype) ?? 0);
 			case "stage_clear_target":
 				return Stage.LastCleared(p) >= condition ? 1 : 0;
 			case "level":
@@ -29,10 +30,47 @@ namespace GameServer
 			case "pvp_win":
 				return p.State.Value<long?>("pvpwins") ?? 0;
 			case "ruins_try":
-				return p.State.Value<long?>("ruinstries") ?? 0;
+				return (p.State.Value<long?>("ruinstries") ?? 0) - (since?.Value<long?>(cleartype) ?? 0);
 			default:
 				return 0;
 			}
+		}
+
+		/// <summary>
+		/// The counts that a daily mission or a quest counts from (stages cleared, ruins trips).
+		/// </summary>
+		private static JObject Counts(Player p)
+		{
+			JObject counts = new JObject();
+			counts["stage_clear"] = Progress(p, "stage_clear", 0);
+			counts["ruins_try"] = Progress(p, "ruins_try", 0);
+			return counts;
+		}
+
+		/// <summary>
+		/// The counts at the day's start, which the daily missions count from; a clear or a ruins trip
+		/// takes them before it counts.
+		/// </summary>
+		public static JObject DayStart(Player p)
+		{
+			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			if (p.State["daystart"]?.Value<string>("date") != today) {
+				p.State["daystart"] = Counts(p);
+				p.State["daystart"]["date"] = today;
+			}
+			return (JObject)p.State["daystart"];
+		}
+
+		/// <summary>
+		/// Where an entry counts from: a daily mission from the day's start, a quest from its
+		/// acceptance, any other from the start.
+		/// </summary>
+		private static JToken Since(Player p, JToken entry)
+		{
+			if (entry["questid"] != null) {
+				return p.State["questcounts"]?[entry.Value<string>("questid")];
+			}
+			return entry.Value<string>("missiontype") == "dailymission" ? DayStart(p) : null;
 		}
 
 		private static JArray Taken(Player p, string table)
@@ -87,14 +125,14 @@ namespace GameServer
 		private static JObject View(Player p, string table, string key, JToken entry)
 		{
 			JObject view = (JObject)entry.DeepClone();
-			view["progress"] = Math.Min(entry.Value<long>("clearcount"), Progress(p, entry.Value<string>("cleartype"), entry.Value<long>("clearcondition")));
+			view["progress"] = Math.Min(entry.Value<long>("clearcount"), Progress(p, entry.Value<string>("cleartype"), entry.Value<long>("clearcondition"), Since(p, entry)));
 			view["reward"] = IsTaken(p, table, entry.Value<string>(key)) ? 1 : 0;
 			return view;
 		}
 
 		private static bool Done(Player p, JToken entry)
 		{
-			return Progress(p, entry.Value<string>("cleartype"), entry.Value<long>("clearcondition")) >= entry.Value<long>("clearcount");
+			return Progress(p, entry.Value<string>("cleartype"), entry.Value<long>("clearcondition"), Since(p, entry)) >= entry.Value<long>("clearcount");
 		}
 
 		/// <summary>
@@ -406,7 +444,7 @@ namespace GameServer
 				if (state != "done") {
 					JObject current = (JObject)quest.DeepClone();
 					current["isAccept"] = state == "accepted" ? 1 : 0;
-					current["progress"] = state == "accepted" ? Math.Min(quest.Value<long>("clearcount"), Progress(p, quest.Value<string>("cleartype"), quest.Value<long>("clearcondition"))) : 0;
+					current["progress"] = state == "accepted" ? Math.Min(quest.Value<long>("clearcount"), Progress(p, quest.Value<string>("cleartype"), quest.Value<long>("clearcondition"), Since(p, quest))) : 0;
 					view["quest"] = current;
 					break;
 				}
@@ -425,6 +463,10 @@ namespace GameServer
 				return c.Notice("This quest cannot be taken on.");
 			}
 			Quests(c.P)[quest.Value<string>("questid")] = "accepted";
+			if (c.P.State["questcounts"] == null) {
+				c.P.State["questcounts"] = new JObject();
+			}
+			c.P.State["questcounts"][quest.Value<string>("questid")] = Counts(c.P);
 			JObject r = c.Reply("acceptquest");
 			r["quest"] = true;
 			r["questObj"] = Npc(c.P, quest.Parent.Parent.Parent);

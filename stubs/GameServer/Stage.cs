@@ -190,6 +190,7 @@ namespace GameServer
 				p.State["stages"][stage.ToString()] = record;
 			}
 			record["rank"] = Math.Max(record.Value<int>("rank"), rank);
+			Missions.DayStart(p);
 			record["clears"] = record.Value<int>("clears") + 1;
 			if (p.State["chapterclears"] == null) {
 				p.State["chapterclears"] = new JObject();
