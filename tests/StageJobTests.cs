@@ -127,6 +127,21 @@ public class StageJobTests : IClassFixture<TownSession> {
 		Assert.True(ServerData.stageNum >= 101);
 	}
 
+	// A hard stage (asked for as 10000 plus its number) plays on its normal stage's rule; its clear raises stagenumhard.
+	[Fact]
+	public void HardStageIsPlayedOnItsNormalStagesRuleAndItsClearRaisesTheHardProgress() {
+		session.BackToTown();
+		session.Tap("InterfacePanel/Interface", "adventure", null, 3f);
+		session.Tap(Stages.Map, "modeChanged");
+		session.Tap(Stages.Map + "/StagePanel/101", "OnClick", null, 5f);
+		Assert.Equal("1-1(Forest Road)", Stages.Label(Stages.Info + "/container/LabelPanel/StageNumberLabel"));
+		session.Tap(Stages.Info, "join", null, 5f);
+		session.Tap(Stages.Team, "ok");
+		Assert.True(Stages.RunUntil(Stages.Complete, 80f), session.Screen());
+		session.Tap(Stages.Complete, "gotoHomeClicked", null, 25f);
+		Assert.Equal(10101, ServerData.stageNumHard);
+	}
+
 	[Fact]
 	public void SkillButtonUsesTheHerosSkillOnlyWithAnEnemyInItsReach() {
 		AbstractBattleManager battle = Stages.Enter(session, 101);

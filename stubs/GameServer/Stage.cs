@@ -13,7 +13,7 @@ namespace GameServer
 
 		private static JToken Rule(Player p, int stage)
 		{
-			return p.Rules["stages"][stage.ToString()];
+			return p.Rules["stages"][(stage % 10000).ToString()];
 		}
 
 		private static JObject Record(Player p, int stage)
@@ -54,7 +54,7 @@ namespace GameServer
 			if (Rule(p, stage - 1) != null) {
 				return Rank(p, stage - 1) > 0;
 			}
-			return stage % 100 == 1 && (stage / 100 == 1 || LastCleared(p) / 100 == stage / 100 - 1);
+			return stage % 100 == 1 && (stage % 10000 / 100 == 1 || LastCleared(p, stage > 10000) / 100 == stage / 100 - 1);
 		}
 
 		private static JArray Team(Player p)
