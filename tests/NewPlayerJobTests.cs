@@ -65,6 +65,7 @@ public class NewPlayerJobTests : IClassFixture<TownSession> {
 		session.Tap("InterfacePanel/guildBattleResultDialog(Clone)", "guildwar", null, 20f);
 		domain = session.Open<GuildWarDomainDetailManager>();
 		Assert.Equal(tickets - 1, domain.ticketCount);
+		Assert.NotEqual("MAX", session.Text(domain, "TicketPanel/TimeLabel"));
 		Assert.Equal("Dawn", session.Text(domain, "InfoPanel/LabelPanel/TitleLabel"));
 	}
 

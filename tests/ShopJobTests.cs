@@ -121,6 +121,14 @@ public class ShopJobTests : IClassFixture<TownSession> {
 		session.Send(offer, "buy", 0.5f);
 		Assert.Equal(shown, string.Format("{0:n0}", gold - ServerData.gold));
 		Assert.Contains("PopUp/toast(Clone) [label \"CL00638\"]", session.Screen());
+		// The list's reload shows the bought offer sold out; a refresh charges the rubies its button shows.
+		EngineHost.Run(2f);
+		Assert.Equal("CL00621", session.Text(offer, "Price"));
+		BM_GoldAddPanel panel = session.Open<BM_GoldAddPanel>();
+		int cash = ServerData.cash;
+		session.Send(panel, "refreshClicked", 0.5f);
+		session.Tap("PopUp/ShopConfirmDialog(Clone)", "ok", null, 2f);
+		Assert.Equal(cash - int.Parse(session.Text(panel, "ButtonPanel/ChangeButton/Cash")), ServerData.cash);
 	}
 
 	[Fact]

@@ -260,7 +260,7 @@ namespace GameServer
 
 		/// <summary>
 		/// The black market's lists as BlackMarketDialog and its panels read them: each offer with
-		/// "soldout" once bought, until a refresh.
+		/// "itemcount" 0 once bought (BlackMarketItemButton shows it sold out), until a refresh.
 		/// </summary>
 		private static JObject Market(Call c, string command)
 		{
@@ -279,7 +279,7 @@ namespace GameServer
 				JArray offers = new JArray();
 				foreach (JToken offer in (JArray)list.Value["list"]) {
 					JObject entry = (JObject)offer.DeepClone();
-					entry["soldout"] = sold.ToString().Contains("\"" + list.Name + "/" + offer["num"] + "\"") ? 1 : 0;
+					entry["itemcount"] = sold.ToString().Contains("\"" + list.Name + "/" + offer["num"] + "\"") ? 0 : offer["itemcount"];
 					offers.Add(entry);
 				}
 				r[list.Value.Value<string>("field")] = offers;
