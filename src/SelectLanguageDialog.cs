@@ -22,6 +22,7 @@ public class SelectLanguageDialog : MonoBehaviour
 		PlayerPrefs.SetInt("lang", (int)type);
 		Destroy(gameObject);
 		if(isChange) {
+			Lang.koreanHashGen.Clear();
 			ServerData.resetGame(false);
 		}
 		else if(target != null) {

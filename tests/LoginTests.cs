@@ -16,4 +16,15 @@ public class LoginTests : IClassFixture<TownSession> {
 		Assert.True(Application.loadedLevelName == "town", session.Screen());
 		Assert.Contains("InterfacePanel/Interface/BottomButton/HeroButton\n", session.Screen());
 	}
+
+	// A language chosen from the options restarts at the title, and the town then shows that language's labels.
+	[Fact]
+	public void LanguageChangedInTheOptionsShowsItsLabelsAfterTheRestart() {
+		session.Tap("InterfacePanel/Interface", "accountClickedOption", null, 1f);
+		session.Tap("DialogPanel/OptionInfoDialog(Clone)", "languageClicked", null, 1f);
+		session.Tap("PopUp/selectLanguageDialog(Clone)", "clickedKorean", null, 20f);
+		session.Tap("IntroAnim", "clicked");
+		session.Tap("IntroAnim", "stageGame", null, 20f);
+		Assert.Contains("NpcPanel/Npc_Shop/Name [label \"상인\"]", session.Screen());
+	}
 }

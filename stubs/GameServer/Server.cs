@@ -125,8 +125,9 @@ namespace GameServer
 		/// <summary>
 		/// The CDN: the host file "serverUrl_<version>.csv" made from data/cdn/serverUrl.csv, a file under
 		/// data/cdn, a folder under data/cdn asked for as "<folder>.zip" (or by its bare name), zipped, or
-		/// one table of data/cdn/csvFile by its file name. "langCsvFile_<country>.zip" is data/cdn/langCsvFile with that
-		/// country number in each table's "lang" row: one set of rows serves every language.
+		/// one table of data/cdn/csvFile by its file name. "langCsvFile_<country>.zip" is data/cdn/langCsvFile_<country> where
+		/// that language has its own rows (Korean, 7), else data/cdn/langCsvFile with that country number in each table's
+		/// "lang" row: one set of rows serves every other language.
 		/// The path may carry any prefix: its last segments are looked up.
 		/// </summary>
 		private byte[] ReadCdn(string path)
@@ -134,7 +135,7 @@ namespace GameServer
 			string[] segments = path.Trim('/').Split('/');
 			string name = segments[segments.Length - 1];
 			Match lang = Regex.Match(name, @"^langCsvFile_(\d+)\.zip$");
-			if (lang.Success) {
+			if (lang.Success && !Directory.Exists(Path.Combine(cdnDir, "langCsvFile_" + lang.Groups[1].Value))) {
 				return Zip(Path.Combine(cdnDir, "langCsvFile"), text => Regex.Replace(text, @"(?m)^lang,\d+", "lang," + lang.Groups[1].Value));
 			}
 			if (name.StartsWith("serverUrl_") && name.EndsWith(".csv")) {
