@@ -132,6 +132,9 @@ public static class Program {
 	// Prefabs whose root was saved inactive: their scripts wake when the game first shows them, under their parent.
 	static readonly HashSet<string> inactivePrefabs = new HashSet<string> { "battle/BattleInterface" };
 
+	// The prefabs' own names where a path that loads them spells them in another case: a copy takes the asset's own name.
+	static readonly HashSet<string> assetNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "unitDialog" };
+
 	// The values that a scene's scripts hold in their serialized fields (set in the editor): "scene/Script.field" → value.
 	static readonly Dictionary<string, string> fields = new Dictionary<string, string> {
 		{ "tutorialbattle/TutorialBattleManager.myUnitData",
@@ -199,6 +202,8 @@ public static class Program {
 	public static void Boot() {
 		EngineHost.SceneBuilder = Build;
 		EngineHost.PrefabBuilder = (name, go) => {
+			if (assetNames.TryGetValue(name, out string own))
+				go.name = name = own;
 			if (prefabChildren.TryGetValue(name, out string[] children))
 				foreach (string child in children) {
 					string[] parts = child.Split(':');

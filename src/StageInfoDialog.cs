@@ -605,7 +605,7 @@ public class StageInfoDialog : MonoBehaviour
 
                     // When a unit dialog is open behind this one, it reloads its selected unit,
                     // since the clear may have granted items.
-                    GameObject unitDialogManager = GameObject.Find("UnitDialog(Clone)");
+                    GameObject unitDialogManager = GameObject.Find("unitDialog(Clone)");
                     if (unitDialogManager != null) {
                         UnitDialog unitDialog = unitDialogManager.GetComponent<UnitDialog>();
                         unitDialog.autoClickNum = unitDialog.tmpEquipNum;

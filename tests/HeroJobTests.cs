@@ -10,7 +10,7 @@ using Xunit;
 static class Heroes {
 	public const string List = "DialogPanel/InvenHeroDialog(Clone)";
 	public const string Cards = List + "/ViewDrag/TeamUnitAddDrag(Clone)/Panel/";
-	public const string Dialog = "DialogPanel/UnitDialog(Clone)";
+	public const string Dialog = "DialogPanel/unitDialog(Clone)";
 	public const string Growth = Dialog + "/AddPanel/EquipPanel(Clone)";
 
 	public static string Label(string path) {
@@ -260,6 +260,15 @@ public class HeroJobTests : IClassFixture<TownSession> {
 		Assert.Equal(gold - price, ServerData.gold);
 		Assert.Equal(cash, ServerData.cash);
 		Assert.NotNull(ServerData.getPlayerCostume("C0003_COS1"));
+	}
+
+	// The costume list shows the hero dialog that opened it again when it closes.
+	[Fact]
+	public void CostumeListClosedShowsTheHeroDialogAgain() {
+		Heroes.OpenHero(session, 0);
+		session.Tap(Heroes.Dialog, "costumeClicked", null, 3f);
+		session.Tap("DialogPanel/CostumeDialog(Clone)", "close", null, 2f);
+		Assert.True(GameObject.Find(Heroes.Dialog) != null, session.Screen());
 	}
 
 	[Fact]

@@ -24,7 +24,8 @@ namespace UnityEngine {
 	}
 
 	public static class Resources {
-		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+		// As in Unity, a path finds its asset whatever its case.
+		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 		static readonly string[] textExtensions = { ".txt", ".csv", ".json", ".bytes", ".xml" };
 
 		internal static void Clear() { cache.Clear(); }
