@@ -215,12 +215,13 @@ public abstract partial class AbstractBattleManager : MonoBehaviour
 		}
 	}
 
-	/// <summary>The interface shows, with the auto and double speed settings and the skill buttons at the bottom.</summary>
+	/// <summary>The interface shows, with the auto, double speed and repeat settings and the skill buttons at the bottom.</summary>
 	protected void showBattleInterface()
 	{
 		battleInterface.gameObject.SetActive(true);
 		battleInterface.setAutoBattleButton(isAutoBattle);
 		battleInterface.setSpeed2Button(isSpeed2Battle);
+		battleInterface.setRepeatButton(isRepeatBattle);
 		skillButtonContainer.localPosition = new Vector3(250f, -260f, 0f);
 	}
 

@@ -224,6 +224,9 @@ public class StageJobTests : IClassFixture<TownSession> {
 	public void RepeatToggledInBattleFightsTheStageAgainAfterItsWin() {
 		AbstractBattleManager first = Stages.Enter(session, 101);
 		try {
+			// The toggle starts off, showing its off label alone.
+			string repeat = Stages.Battle + "/ButtonPanel/RepeatButton/";
+			Assert.True(GameObject.Find(repeat + "labeloff") != null && GameObject.Find(repeat + "labelon") == null, session.Screen());
 			session.Tap(Stages.Battle, "repeatClicked");
 			Assert.True(first.RepeatBattle && first.AutoBattle);
 			Assert.True(Stages.RunUntil(Stages.Complete, 60f), session.Screen());
