@@ -18,4 +18,15 @@ public class LoginTests : IClassFixture<TownSession> {
 		// The leader's picture, with no costume worn.
 		Assert.Equal("L003", GameObject.Find("InterfacePanel/Interface/CharacterInfoPanel/CharacterSprite").GetComponent<UISprite>().spriteName);
 	}
+
+	// A language chosen from the options restarts at the title, and the town then shows that language's labels.
+	[Fact]
+	public void LanguageChangedInTheOptionsShowsItsLabelsAfterTheRestart() {
+		session.Tap("InterfacePanel/Interface", "accountClickedOption", null, 1f);
+		session.Tap("DialogPanel/OptionInfoDialog(Clone)", "languageClicked", null, 1f);
+		session.Tap("PopUp/selectLanguageDialog(Clone)", "clickedKorean", null, 20f);
+		session.Tap("IntroAnim", "clicked");
+		session.Tap("IntroAnim", "stageGame", null, 20f);
+		Assert.Contains("NpcPanel/Npc_Shop/Name [label \"상인\"]", session.Screen());
+	}
 }
