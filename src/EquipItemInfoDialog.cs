@@ -412,12 +412,24 @@ public class EquipItemInfoDialog : MonoBehaviour
 	}
 
 	/// <summary>
-	/// After equipping or taking off: the equipment screen redraws its hero and loads its bag again.
+	/// After equipping or taking off: the detail panel redraws its own hero, and the bag changed.
 	/// </summary>
 	protected virtual void equipChanged()
 	{
 		if(parent != null && parent.parent != null && unitCommonModel != null) {
-			parent.parent.setHeroPanel(unitCommonModel);
+			parent.setHeroPanel(unitCommonModel);
+		}
+		bagChanged();
+	}
+
+	/// <summary>
+	/// The bag's items changed: the detail panel counts its slots again and the equipment screen
+	/// loads its bag again.
+	/// </summary>
+	protected void bagChanged()
+	{
+		if(parent != null && parent.parent != null) {
+			parent.setSlotLabel();
 			parent.parent.requestAcceLoad();
 		}
 	}
@@ -614,20 +626,24 @@ public class EquipItemInfoDialog : MonoBehaviour
 
 	#region callbacks of the side dialogs
 	/// <summary>
-	/// The materials have flown into the item: the panel shows its new level and stats.
+	/// The materials have flown into the item: the panel shows its new level and stats, and the bag
+	/// loads without them.
 	/// </summary>
 	public void upgradeTweenCompleteCallback()
 	{
 		refreshInfo();
 		needLoading = false;
+		bagChanged();
 	}
 
 	/// <summary>
-	/// The evolve or trade result closed: the panel shows the new item and the side dialog goes.
+	/// The evolve or trade result closed: the panel shows the new item, the bag loads without the
+	/// material and the side dialog goes.
 	/// </summary>
 	public void resetItemList()
 	{
 		refreshInfo();
+		bagChanged();
 		GameObject up = upDialogObject();
 		if(up != null) {
 			up.SendMessage("closeFromParent", SendMessageOptions.DontRequireReceiver);

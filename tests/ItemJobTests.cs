@@ -136,8 +136,15 @@ public class ItemJobTests : IClassFixture<TownSession> {
 		session.Send(info, "equipClicked", 3f);
 		Assert.Equal(bag - 1, screen.invencount);
 		Assert.DoesNotContain(screen.GetComponentsInChildren<EquipAcceItemButton>(), b => b.model != null && b.model.serverid == id);
+		// The detail panel counts its slots again and its own hero wears the gear; the screen's hero stays under it.
+		equipItemBaseDialog detail = session.Open<equipItemBaseDialog>();
+		Assert.Equal((bag - 1) + " / " + ServerData.accessoryMaxInven, session.Text(detail, "ContentPanel/equipItemPrefab/ButtonPanel/SlotButton/countLabel"));
+		Assert.True(detail.transform.Find("unitHeroPanel/heroInfo/equipItemPanel/equipItem4/equipItem").gameObject.activeSelf);
+		Assert.False(screen.transform.Find("HeroPanel").gameObject.activeSelf);
 
-		// The worn slot opens the gear beside the hero; taking it off puts it back in the bag.
+		// Closed, the screen's hero shows again: the worn slot opens the gear beside the hero; taking it off puts it
+		// back in the bag.
+		session.Send(info, "close");
 		session.Send(screen.transform.Find("HeroPanel/equipItemPanel/equipItem4").GetComponent<UnitEquipAccessoryItem>(), "clicked");
 		Assert.NotNull(session.Open<equipItemBaseDialog>().nowbaseSelectUnit);
 		EquipItemInfoDialog worn = session.Open<EquipItemInfoDialog>();
@@ -287,6 +294,7 @@ public class AccessoryEvolveJobTests : IClassFixture<TownSession> {
 		int price = session.Open<InvenEquipDialogManager>().getTableModel().realAccEvolveGoldTable[before.grade];
 		Assert.Equal(string.Format("{0:n0}", price), session.Text(up, "LabelPanel/Gold"));
 		int bag = ServerData.myInvenAcceHash.Count;
+		int slots = session.Open<InvenEquipDialogManager>().invencount;
 		long gold = ServerData.gold;
 
 		session.Send(up, "upgradeClicked", 3f);
@@ -296,6 +304,9 @@ public class AccessoryEvolveJobTests : IClassFixture<TownSession> {
 		Assert.Equal(before.grade + 1, info.model.grade);
 		Assert.Equal(bag - 1, ServerData.myInvenAcceHash.Count);
 		Assert.NotNull(session.Open<InvenAcceComposeResultManager>("PopUp"));
+		// Closing the result loads the bag without the eaten copy.
+		session.Tap("PopUp/InvenAcceComposeResult(Clone)", "close", null, 2f);
+		Assert.Equal(slots - 1, session.Open<InvenEquipDialogManager>().invencount);
 	}
 }
 
