@@ -238,8 +238,8 @@ namespace EVNEREN
 
 		/// <summary>
 		/// Asks to spend price of priceType (ruby, gold, SOCIETYPOINT, or a real-money price "won")
-		/// on title. When the player has too little, errorText is shown instead (and, for ruby, the
-		/// way to the ruby shop).
+		/// on title. When the player has too little, errorText (where it is empty, the currency's
+		/// shortage notice) is shown instead (and, for ruby, the way to the ruby shop).
 		/// </summary>
 		public static void consumeDialog(GameObject target, string func, string title, string priceType, string price, string text, string errorText, string cancelFunc = null)
 		{
@@ -247,21 +247,24 @@ namespace EVNEREN
 			long.TryParse(price, out amount);
 			long owned = long.MaxValue;
 			bool isRuby = false;
+			string shortage = null;
 			switch (priceType != null ? priceType.ToUpper() : string.Empty) {
 			case "RUBY":
 			case "CASH":
 				owned = cash;
 				isRuby = true;
+				shortage = "CL00588";
 				break;
 			case "GOLD":
 				owned = gold;
+				shortage = "CL00590";
 				break;
 			case "SOCIETYPOINT":
 				owned = societypoint;
 				break;
 			}
 			if (owned < amount) {
-				showToast(errorText);
+				showToast(string.IsNullOrEmpty(errorText) ? Lang.getString(shortage) : errorText);
 				if (isRuby) {
 					rubyPurchaseDialog(target);
 				}

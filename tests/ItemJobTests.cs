@@ -175,8 +175,14 @@ public class ItemJobTests : IClassFixture<TownSession> {
 		Assert.Equal(runes.Length - 1, zodiac.getCurrentRuneCount());
 		Assert.Equal("red_rune1", board.transform.Find("SlotPanel/item1Button/Rune").GetComponent<UISprite>().spriteName);
 
-		// Taken off again from its slot, for the release price that the confirmation shows.
+		// Taken off again from its slot: short of gold, the gold shortage notice; else for the release price that the
+		// confirmation shows.
 		session.Send(board, "slotClicked1", 1f);
+		long owned = ServerData.gold;
+		ServerData.gold = 0;
+		session.Send(session.Open<RuneItemInfoManager>(), "releaseClicked", 0.5f);
+		ServerData.gold = owned;
+		Assert.Contains("PopUp/toast(Clone) [label \"" + Lang.getString("CL00590") + "\"]", session.Screen());
 		session.Send(session.Open<RuneItemInfoManager>(), "releaseClicked", 1f);
 		string shown = GameObject.Find("PopUp/ShopConfirmDialog(Clone)/TextLabel").GetComponent<UILabel>().text;
 		long gold = ServerData.gold;
