@@ -170,7 +170,7 @@ public class costumeShopItemButton : MonoBehaviour {
 		}else{
 			// When cash is short, a shop prompt is shown that reports back to the detail dialog's
 			// OnClickRuby.
-			ServerData.ShopConfirmDialog( costumeDetailDlg.gameObject, "OnClickRuby", Lang.getString("CL01475", false), Lang.getString("CL00499", false) );
+			ServerData.ShopConfirmDialog( costumeDetailDlg.gameObject, priceType == "gold" ? "goldClicked" : "OnClickRuby", Lang.getString(priceType == "gold" ? "CL00590" : "CL01475", false), Lang.getString(priceType == "gold" ? "CL00591" : "CL00499", false) );
 
 		}
 	}

@@ -254,6 +254,13 @@ public class HeroJobTests : IClassFixture<TownSession> {
 		int price = int.Parse(Heroes.Label(item + "/ButtonPanel/BuyButton/CostLabel"));
 		long gold = ServerData.gold;
 		int cash = ServerData.cash;
+		// Short of gold, the gold prompt, whose ok opens the gold shop.
+		ServerData.gold = price - 1;
+		session.Tap(item, "buy", null, 1f);
+		ServerData.gold = gold;
+		Assert.Equal(Lang.getString("CL00590"), Heroes.Label("PopUp/ShopConfirmDialog(Clone)/TextLabel"));
+		session.Tap("PopUp/ShopConfirmDialog(Clone)", "ok", null, 2f);
+		Assert.NotNull(session.Open<ShopDialog>());
 
 		session.Tap(item, "buy", null, 1f);
 		session.Tap("PopUp/ShopConfirmDialog(Clone)", "ok", null, 2f);
