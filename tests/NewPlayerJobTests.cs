@@ -5,7 +5,7 @@ using Xunit;
 // A new guest's session: the server signs it up as a new account with no hero, and the sign-in (in another language
 // than English, whose tables the server serves as well) leaves it in the opening story.
 public class NewGuestSession : TownSession {
-	public NewGuestSession() : base(true, "clickedKorean") {
+	public NewGuestSession() : base(true, "clickedJapanese") {
 	}
 }
 
@@ -112,7 +112,7 @@ public class NewPlayerJobTests : IClassFixture<TownSession> {
 			Assert.Equal("Lv.1", Stages.Label("InterfacePanel/Interface/CharacterInfoPanel/LevelLabel"));
 			Assert.Equal("L0103", ServerData.heroid);
 			Assert.Equal("L010", GameObject.Find("InterfacePanel/Interface/CharacterInfoPanel/CharacterSprite").GetComponent<UISprite>().spriteName);
-			Assert.Equal((int)LanguageType.Korean, ServerData.lang);
+			Assert.Equal((int)LanguageType.Japanese, ServerData.lang);
 		}
 	}
 }
