@@ -64,11 +64,12 @@ namespace GameServer
 			if (c.Str("name") != null) {
 				c.P.State["playername"] = c.Str("name");
 			}
+			int grade = c.P.Rules["unitcatalog"][c.Str("heroid")].Value<int>("grade");
 			c.P.State["firsthero"] = c.Str("heroid");
-			c.P.State["heroid"] = c.Str("heroid") + c.P.Rules["unitcatalog"][c.Str("heroid")].Value<int>("grade");
+			c.P.State["heroid"] = c.Str("heroid") + grade;
 			// A new account gets its first hero, in its stage team.
 			if (c.P.Units.Count == 0) {
-				c.P.Team("STAGE").Add(c.P.GiveUnit(c.Str("heroid"), c.P.Rules["unitcatalog"][c.Str("heroid")].Value<int>("grade"))["id"]);
+				c.P.Team("STAGE").Add(c.P.GiveUnit(c.Str("heroid"), grade)["id"]);
 			}
 			return c.Reply("registherook");
 		}

@@ -16,6 +16,12 @@ namespace GameServer
 			return p.Rules["stages"][(stage % 10000).ToString()];
 		}
 
+		// A hard chapter (100 plus its number) has its normal chapter's rule, as a hard stage has its normal stage's.
+		private static JToken ChapterRule(Player p, int chapter)
+		{
+			return p.Rules["chapters"][(chapter % 100).ToString()];
+		}
+
 		private static JObject Record(Player p, int stage)
 		{
 			return (JObject)p.State["stages"][stage.ToString()];
@@ -128,7 +134,7 @@ namespace GameServer
 			}
 
 			int chapter = stage / 100;
-			JToken chapterRule = p.Rules["chapters"][(chapter % 100).ToString()];
+			JToken chapterRule = ChapterRule(p, chapter);
 			JObject starCondition = (JObject)p.Rules["starcondition"].DeepClone();
 			for (int i = 1; i <= 3; i++) {
 				starCondition["starClear" + i] = rank >= i ? 1 : 0;
@@ -156,14 +162,14 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// stageload.jsp chapterreward: the chapter's repeat reward (a hard chapter, 100 plus its number, its normal
-		/// chapter's), once its clear count is reached (the count then starts again).
+		/// stageload.jsp chapterreward: the chapter's repeat reward, once its clear count is reached (the
+		/// count then starts again).
 		/// </summary>
 		public static JObject ChapterReward(Call c)
 		{
 			Player p = c.P;
 			int chapter = (int)c.Num("chapter");
-			JToken rule = p.Rules["chapters"][(chapter % 100).ToString()];
+			JToken rule = ChapterRule(p, chapter);
 			if (rule == null || ChapterClears(p, chapter) < rule.Value<int>("clearcount")) {
 				return c.Notice("The chapter reward is not ready yet.");
 			}
