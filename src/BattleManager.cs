@@ -87,7 +87,6 @@ public class BattleManager : AbstractBattleManager
 	private void startNextWave()
 	{
 		stepCount++;
-		isBattleFinished = false;
 		isScrollStopping = false;
 		JArray wave = stepCount == 1 ? enemyJsonData1 : (stepCount == 2 ? enemyJsonData2 : enemyJsonData3);
 		StartCoroutine(makeEnemyWave(wave, WAVE_AHEAD_X));
@@ -155,6 +154,9 @@ public class BattleManager : AbstractBattleManager
 		checkCamera = false;
 		cameraMove = false;
 		if (stepCount < maxStep) {
+			// Only the last wave finishes the battle; the next one is still to come.
+			isBattleFinished = false;
+			remainEnemyCount = 1;
 			bgScrollManager.setScrollUnitList(deadAlpahList);
 			StartCoroutine(delayNextWave());
 			return;
@@ -170,6 +172,9 @@ public class BattleManager : AbstractBattleManager
 	private IEnumerator delayNextWave()
 	{
 		yield return new WaitForSeconds(1.5f);
+		if (isBattleFinished) {
+			yield break;
+		}
 		for (int i = 0; i < myUnitList.size; i++) {
 			myUnitList[i].setRunAction(true);
 		}

@@ -184,6 +184,15 @@ public class StageJobTests : IClassFixture<TownSession> {
 		AbstractBattleManager battle = Stages.Enter(session, 103);
 		PlayerPrefs.DeleteKey(key);
 		Assert.Equal(1, battle.getWave());
+		// Between the waves the battle goes on: the repeat button stays and a pause opens its dialog.
+		Assert.True(RunWhile(() => !battle.isEnemyAllDead, 30f));
+		EngineHost.Run(0.5f);
+		Assert.Equal(1, battle.getWave());
+		Assert.True(GameObject.Find(Stages.Battle + "/ButtonPanel/RepeatButton") != null, session.Screen());
+		session.Tap(Stages.Battle, "pauseButtonClicked");
+		session.Tap("InterfacePanel/DialogPanel/battlepausePrefab(Clone)", "resumeClicked");
+		Assert.True(RunWhile(() => battle.getWave() == 1, 10f));
+		Assert.True(GameObject.Find(Stages.Battle + "/ButtonPanel/RepeatButton") != null, session.Screen());
 		Assert.True(Stages.RunUntil(Stages.Complete, 60f), session.Screen());
 		Assert.Equal(2, battle.getWave());
 		string items = Stages.Complete + "/AddPanel/BattleInfo/itemPanel/child0/";
@@ -278,15 +287,19 @@ public class StageJobTests : IClassFixture<TownSession> {
 
 	[Fact]
 	public void StageBattleGivenUpEndsInTheDefeatDialogAndGoesHome() {
-		AbstractBattleManager battle = Stages.Enter(session, 101);
+		AbstractBattleManager battle = Stages.Enter(session, 103);
+		// Given up while the first wave's fallen and the next is still to come: that wave does not follow.
+		Assert.True(RunWhile(() => !battle.isEnemyAllDead, 30f));
+		EngineHost.Run(0.5f);
 		session.Tap(Stages.Battle, "pauseButtonClicked");
-		Assert.Equal("Forest Road", Stages.Label("InterfacePanel/DialogPanel/battlepausePrefab(Clone)/labelPanel/stageLabel"));
+		Assert.Equal("Ruined Fort", Stages.Label("InterfacePanel/DialogPanel/battlepausePrefab(Clone)/labelPanel/stageLabel"));
 		// The stage's three star conditions, as the server gave them, none met yet.
 		Assert.Equal("[828282]CL00388", Stages.Label("InterfacePanel/DialogPanel/battlepausePrefab(Clone)/labelPanel/conditionLabel1"));
 		Assert.Equal("[828282]CL00390", Stages.Label("InterfacePanel/DialogPanel/battlepausePrefab(Clone)/labelPanel/conditionLabel3"));
 		session.Tap("InterfacePanel/DialogPanel/battlepausePrefab(Clone)", "closeClicked", null, 5f);
 		// The defeat dialog opens on the server's stagefail answer.
 		Assert.True(GameObject.Find(Stages.Defeat) != null, session.Screen());
+		Assert.Equal(1, battle.getWave());
 		Assert.True(battle.getIsBattleFinished());
 		session.Tap(Stages.Defeat, "gotoHomeClicked", null, 20f);
 		Assert.Equal("town", Application.loadedLevelName);
