@@ -140,11 +140,13 @@ namespace EVNEREN
 		}
 
 		/// <summary>
-		/// A reply's changed quest NPC ("questObj", with the NPC's "baseid"): that NPC is set again.
+		/// A reply's changed quest NPC ("questObj", with the NPC's "baseid"): that NPC is set again;
+		/// without one, all the NPCs from the server.
 		/// </summary>
 		public static void npcrefresh(JToken questObj)
 		{
 			if (questObj == null) {
+				npcrefresh();
 				return;
 			}
 			string baseid = questObj.Value<string>("baseid");

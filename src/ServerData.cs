@@ -421,7 +421,7 @@ namespace EVNEREN
 		public static int RAIDLOCK = 201;
 		public static int BLACKMARKETLOCK = 203;
 		public static int TRAININGLOCK = 205;
-		public static int RELAYPVPLOCK = 301;
+		public static int RELAYPVPLOCK = 512;
 		public static int GODJAILTABBLOCK = 303;
 		public static int SPECIALDUNGEON_LOCK = 10105;
 		public static float LONG_PRESS_DELAY = 0.5f;

@@ -69,7 +69,23 @@ public class ArenaJobTests : IClassFixture<TownSession> {
 
 	[Fact]
 	public void RelayArenaOpensOnItsOwnAndFightsToItsResult() {
-		session.Tap("InterfacePanel/Interface", "relayPvpClicked", null, 3f);
+		// The battle menu's relay lock and button agree: below stage 512 locked and refused, from 512 open.
+		int stage = ServerData.stageNum;
+		try {
+			foreach (int at in new[] { 511, 512 }) {
+				ServerData.stageNum = at;
+				session.Tap("InterfacePanel/Interface", "fight", null, 3f);
+				BattleMenuManager menu = session.Open<BattleMenuManager>();
+				Assert.Equal(at < 512, menu.transform.Find("relayPvpButton/lock").gameObject.activeSelf);
+				session.Send(menu, "relaypvp", 3f);
+				if (at < 512) {
+					Assert.Null(session.Open<PvpDialog>());
+					session.Send(menu, "closeClicked", 3f);
+				}
+			}
+		} finally {
+			ServerData.stageNum = stage;
+		}
 		PvpDialog lobby = session.Open<PvpDialog>();
 		Assert.Equal("RELAYPVP", lobby.pvpType);
 		Assert.Equal("relaypvpRankingItemButton0", lobby.transform.Find("RankPanel/Grid").GetChild(0).name);

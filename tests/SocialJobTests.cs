@@ -289,7 +289,7 @@ public class SocialJobTests : IClassFixture<TownSession> {
 	}
 
 	// The merchant's quest button offers its first quest; taken on, it counts the clears from then (not the player's
-	// five before); six finish it, and its gold and item come to the mailbox.
+	// five before); six finish it, its gold and item come to the mailbox, and the merchant offers the next quest at once.
 	[Fact]
 	public void TownNpcQuestIsTakenOnFinishedBySixClearsAndPaysToTheMailbox() {
 		const string merchant = "TownPanel/TOWN(Clone)/NpcPanel/Npc_Shop";
@@ -316,6 +316,8 @@ public class SocialJobTests : IClassFixture<TownSession> {
 		Assert.Equal("6/6", session.Text(done, "ProgressLabel"));
 		session.Send(done, "completeClicked", 3f);
 		Assert.True(ServerData.newMessage);
+		session.Tap(merchant, "questButtonClicked", null, 3f);
+		Assert.Equal("An archer still holds the ruined fort.", session.Text(session.Open<NpcDialog>(), "TextPanel/Text"));
 		session.BackToTown();
 		Town("messageButtonClicked");
 		Assert.Contains(session.All<PresentItemButton>(), p => session.Text(p, "ID") == "QUEST" && session.Text(p, "countLabel") == "x1500");
