@@ -161,8 +161,16 @@ public class ToyLoginManager : MonoBehaviour, INPListener
 		}
 		setProgress(string.Empty);
 
-		// The language tables come first: the content descriptions are looked up through Lang.
+		// The language tables come first: the names and content descriptions are looked up through Lang,
+		// so a language read again (a change from the options) has the data tables read again after it.
 		if(Lang.koreanHashGen.Count <= 0) {
+			ServerData.unitidAtkNum2AttackModelHash.Clear();
+			ServerData.itemId2BaseItemModelHash.Clear();
+			ServerData.unitidGrade2UnitBaseStatModelHash.Clear();
+			ServerData.bufid2BufComponentDataHash.Clear();
+			ServerData.unitid2PassiveBufModelHash.Clear();
+			ServerData.unitidEnchantLevel2MarkItemModelHash.Clear();
+			ServerData.contentDescDataHasg.Clear();
 			unZip(langPath);
 			FileDecryptManager decryptManager = new FileDecryptManager();
 			if(!decryptManager.parseToCsvString(tableTexts["csvstring"], 0)

@@ -19,14 +19,26 @@ public class LoginTests : IClassFixture<TownSession> {
 		Assert.Equal("L003", GameObject.Find("InterfacePanel/Interface/CharacterInfoPanel/CharacterSprite").GetComponent<UISprite>().spriteName);
 	}
 
-	// A language chosen from the options restarts at the title, and the town then shows that language's labels.
+	// A language chosen from the options restarts at the title, and the town then shows that language's labels, the
+	// hero names of the data tables too; back to English (as the later tests read them) both follow again.
 	[Fact]
 	public void LanguageChangedInTheOptionsShowsItsLabelsAfterTheRestart() {
+		ChangeLanguage("clickedKorean");
+		Assert.Contains("NpcPanel/Npc_Shop/Name [label \"상인\"]", session.Screen());
+		Heroes.OpenList(session);
+		Assert.Equal("[5ab4ff]기사단장", Heroes.Label(Heroes.Cards + "000InvenUnitItemButton/Label/Name"));
+		session.BackToTown();
+		ChangeLanguage("clickedEnglish");
+		Assert.Contains("NpcPanel/Npc_Shop/Name [label \"Merchant\"]", session.Screen());
+		Heroes.OpenList(session);
+		Assert.Equal("[5ab4ff]Knight Captain", Heroes.Label(Heroes.Cards + "000InvenUnitItemButton/Label/Name"));
+	}
+
+	void ChangeLanguage(string language) {
 		session.Tap("InterfacePanel/Interface", "accountClickedOption", null, 1f);
 		session.Tap("DialogPanel/OptionInfoDialog(Clone)", "languageClicked", null, 1f);
-		session.Tap("PopUp/selectLanguageDialog(Clone)", "clickedKorean", null, 20f);
+		session.Tap("PopUp/selectLanguageDialog(Clone)", language, null, 20f);
 		session.Tap("IntroAnim", "clicked");
 		session.Tap("IntroAnim", "stageGame", null, 20f);
-		Assert.Contains("NpcPanel/Npc_Shop/Name [label \"상인\"]", session.Screen());
 	}
 }
