@@ -20,8 +20,6 @@ namespace GameServer
 		{
 			if (p.State["guildwar"] == null) {
 				JObject fresh = new JObject();
-				fresh["tickets"] = Rule(p)["tickets"];
-				fresh["purchases"] = 0;
 				fresh["fallen"] = new JObject();
 				fresh["occupied"] = new JArray();
 				fresh["notices"] = new JArray();
@@ -31,7 +29,15 @@ namespace GameServer
 				fresh["rewarded"] = false;
 				p.State["guildwar"] = fresh;
 			}
-			return (JObject)p.State["guildwar"];
+			// The tickets are the rules' number again, and the purchases start again, each day.
+			JObject state = (JObject)p.State["guildwar"];
+			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			if (state.Value<string>("date") != today) {
+				state["date"] = today;
+				state["tickets"] = Rule(p)["tickets"];
+				state["purchases"] = 0;
+			}
+			return state;
 		}
 
 		private static string Key(JToken domain)

@@ -95,6 +95,22 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// The mark that a mission's reward is taken: a daily mission's names its day, a weekly mission's its
+		/// week (from Monday), so that it lasts that day or week; any other's is its id, for good.
+		/// </summary>
+		private static string Mark(Player p, JToken entry, string key)
+		{
+			switch (entry.Value<string>("missiontype")) {
+			case "dailymission":
+				return entry.Value<string>(key) + "@" + DayStart(p).Value<string>("date");
+			case "weeklymission":
+				return entry.Value<string>(key) + "@" + DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7)).ToString("yyyy-MM-dd");
+			default:
+				return entry.Value<string>(key);
+			}
+		}
+
+		/// <summary>
 		/// The rules' entry of that table whose "key" is "id" (null: none).
 		/// </summary>
 		private static JToken Entry(Player p, string table, string key, string id)
@@ -126,7 +142,7 @@ namespace GameServer
 		{
 			JObject view = (JObject)entry.DeepClone();
 			view["progress"] = Math.Min(entry.Value<long>("clearcount"), Progress(p, entry.Value<string>("cleartype"), entry.Value<long>("clearcondition"), Since(p, entry)));
-			view["reward"] = IsTaken(p, table, entry.Value<string>(key)) ? 1 : 0;
+			view["reward"] = IsTaken(p, table, Mark(p, entry, key)) ? 1 : 0;
 			return view;
 		}
 
@@ -151,16 +167,17 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// mission.jsp reward ("missionid"): a finished mission's rewards, once.
+		/// mission.jsp reward ("missionid"): a finished mission's rewards, once (a daily or weekly mission's once its day
+		/// or week).
 		/// </summary>
 		public static JObject MissionReward(Call c)
 		{
 			Player p = c.P;
 			JToken entry = Entry(p, "missions", "missionid", c.Num("missionid").ToString());
-			if (entry == null || !Done(p, entry) || IsTaken(p, "missions", entry.Value<string>("missionid"))) {
+			if (entry == null || !Done(p, entry) || IsTaken(p, "missions", Mark(p, entry, "missionid"))) {
 				return c.Notice("This mission has no reward to take.");
 			}
-			Taken(p, "missions").Add(entry["missionid"]);
+			Taken(p, "missions").Add(Mark(p, entry, "missionid"));
 			GiveRewards(p, entry);
 			JObject r = c.WithBalances(c.Reply("reward"));
 			r["missiontype"] = entry["missiontype"];
