@@ -135,6 +135,7 @@ namespace GameServer
 			if (guild == null) {
 				return NotGuild(c);
 			}
+			MissionDone(p, guild);
 			JObject r = c.Reply("guildinfo");
 			r["guildinfo"] = Model(p, guild);
 			r["memberList"] = Members(p, guild);
@@ -485,8 +486,33 @@ namespace GameServer
 		{
 			JObject model = (JObject)rule.DeepClone();
 			model["isLock"] = guild.Value<int>("level") < rule.Value<int>("level");
-			model["progress"] = guild["mission"] != null && guild["mission"].Value<int>("id") == rule.Value<int>("id") ? guild["mission"]["progress"] : 0;
+			model["progress"] = Taken(guild, rule) ? Math.Min(rule.Value<long>("clearcount"), Missions.Progress(p, rule.Value<string>("cleartype"), 0, guild["mission"])) : 0;
 			return model;
+		}
+
+		private static bool Taken(JObject guild, JToken rule)
+		{
+			return guild["mission"] != null && guild["mission"].Value<int>("id") == rule.Value<int>("id");
+		}
+
+		/// <summary>
+		/// The mission taken on ends once its count is reached: its exp goes to the guild, its rewards
+		/// to the mailbox (GOLD and RUBY as the state's gold and cash).
+		/// </summary>
+		private static void MissionDone(Player p, JObject guild)
+		{
+			foreach (JToken rule in (JArray)p.Rules["guild"]["missions"]) {
+				if (Taken(guild, rule) && Mission(p, guild, rule).Value<long>("progress") >= rule.Value<long>("clearcount")) {
+					guild["exp"] = guild.Value<long>("exp") + rule.Value<long>("exp");
+					for (int i = 1; i <= 2; i++) {
+						string item = rule.Value<string>("reward" + i);
+						if (!string.IsNullOrEmpty(item)) {
+							Mail.Send(p, "GUILD", item == "GOLD" ? "gold" : item == "RUBY" ? "cash" : item, rule.Value<long>("rewardcount" + i));
+						}
+					}
+					guild.Remove("mission");
+				}
+			}
 		}
 
 		/// <summary>
@@ -499,11 +525,12 @@ namespace GameServer
 			if (guild == null) {
 				return NotGuild(c);
 			}
+			MissionDone(p, guild);
 			JArray list = new JArray();
 			JObject r = c.Reply("missionLoad");
 			foreach (JToken rule in (JArray)p.Rules["guild"]["missions"]) {
 				list.Add(Mission(p, guild, rule));
-				if (guild["mission"] != null && guild["mission"].Value<int>("id") == rule.Value<int>("id")) {
+				if (Taken(guild, rule)) {
 					r["myMission"] = Mission(p, guild, rule);
 					long left = guild["mission"].Value<long>("until") - DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 					r["remainTime"] = Math.Max(0, left);
@@ -535,7 +562,8 @@ namespace GameServer
 				if (rule.Value<long>("id") == c.Num("id") && guild.Value<int>("level") >= rule.Value<int>("level")) {
 					JObject mission = new JObject();
 					mission["id"] = rule["id"];
-					mission["progress"] = 0;
+					// The count of its clear type now, which its progress counts from.
+					mission[rule.Value<string>("cleartype")] = Missions.Progress(p, rule.Value<string>("cleartype"), 0);
 					mission["until"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + p.Rules["guild"].Value<long>("missiontime");
 					guild["mission"] = mission;
 					return c.Reply("missionAccept");
