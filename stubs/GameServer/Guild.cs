@@ -135,7 +135,7 @@ namespace GameServer
 			if (guild == null) {
 				return NotGuild(c);
 			}
-			MissionDone(p, guild);
+			MissionDone(p);
 			JObject r = c.Reply("guildinfo");
 			r["guildinfo"] = Model(p, guild);
 			r["memberList"] = Members(p, guild);
@@ -499,8 +499,12 @@ namespace GameServer
 		/// The mission taken on ends once its count is reached: its exp goes to the guild, its rewards
 		/// to the mailbox (GOLD and RUBY as the state's gold and cash).
 		/// </summary>
-		private static void MissionDone(Player p, JObject guild)
+		public static void MissionDone(Player p)
 		{
+			JObject guild = Mine(p);
+			if (guild == null) {
+				return;
+			}
 			foreach (JToken rule in (JArray)p.Rules["guild"]["missions"]) {
 				if (Taken(guild, rule) && Mission(p, guild, rule).Value<long>("progress") >= rule.Value<long>("clearcount")) {
 					guild["exp"] = guild.Value<long>("exp") + rule.Value<long>("exp");
@@ -525,7 +529,7 @@ namespace GameServer
 			if (guild == null) {
 				return NotGuild(c);
 			}
-			MissionDone(p, guild);
+			MissionDone(p);
 			JArray list = new JArray();
 			JObject r = c.Reply("missionLoad");
 			foreach (JToken rule in (JArray)p.Rules["guild"]["missions"]) {

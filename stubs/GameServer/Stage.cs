@@ -225,6 +225,7 @@ namespace GameServer
 				JToken unit = p.Rules["unitcatalog"][id];
 				drops.Add(unit != null ? id + unit["grade"] : id);
 			}
+			Guild.MissionDone(p);
 			return drops;
 		}
 
