@@ -28,7 +28,7 @@ namespace GameServer
 			case "unit_count":
 				return p.Units.Count;
 			case "pvp_win":
-				return p.State.Value<long?>("pvpwins") ?? 0;
+				return p.Get("pvpvictories") - (since?.Value<long?>(cleartype) ?? 0);
 			case "ruins_try":
 				return (p.State.Value<long?>("ruinstries") ?? 0) - (since?.Value<long?>(cleartype) ?? 0);
 			default:

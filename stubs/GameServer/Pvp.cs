@@ -223,7 +223,9 @@ namespace GameServer
 			long coin = rule.Value<long>(win ? "wincoin" : "losecoin");
 			p.State[kind + "score"] = Math.Max(0, p.Get(kind + "score") + (win ? rule.Value<long>("winscore") : -rule.Value<long>("losescore")));
 			p.State[kind + "wins"] = win ? (p.State.Value<int?>(kind + "wins") ?? 0) + 1 : 0;
+			p.Add(kind + "victories", win ? 1 : 0);
 			p.Add("hcoin", coin);
+			Guild.MissionDone(p);
 			JObject r = c.Reply(c.Str("command"));
 			r["hcoin"] = coin;
 			r["tier"] = Tier(p, p.Get(kind + "score"));
