@@ -284,7 +284,7 @@ namespace GameServer
 		/// </summary>
 		private static JObject Board(Player p)
 		{
-			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			string today = Player.Today();
 			JObject state = p.State["specialsummon"] as JObject;
 			if (state == null) {
 				state = new JObject();

@@ -71,7 +71,7 @@ namespace GameServer
 		/// </summary>
 		internal static JObject Daily(Player p)
 		{
-			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			string today = Player.Today();
 			JObject state = p.State["daily"] as JObject;
 			if (state == null || state.Value<string>("date") != today) {
 				state = new JObject();

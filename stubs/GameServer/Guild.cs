@@ -16,11 +16,6 @@ namespace GameServer
 			return p.State["myguild"] as JObject;
 		}
 
-		private static string Today()
-		{
-			return DateTime.Now.ToString("yyyy-MM-dd");
-		}
-
 		private static JObject Member(JObject guild, string uid)
 		{
 			foreach (JObject member in (JArray)guild["members"]) {
@@ -70,7 +65,7 @@ namespace GameServer
 			foreach (JObject member in (JArray)guild["members"]) {
 				JObject row = Person(p, member.Value<string>("uid"));
 				row["grade"] = member["grade"];
-				row["attendanceComplete"] = member.Value<string>("attended") == Today();
+				row["attendanceComplete"] = member.Value<string>("attended") == Player.Today();
 				// The check-in button: the player's own row, before today's check-in.
 				row["attendance"] = member.Value<string>("uid") == Uid(p) && !row.Value<bool>("attendanceComplete");
 				list.Add(row);
@@ -82,7 +77,7 @@ namespace GameServer
 		{
 			int count = 0;
 			foreach (JObject member in (JArray)guild["members"]) {
-				if (member.Value<string>("attended") == Today()) {
+				if (member.Value<string>("attended") == Player.Today()) {
 					count++;
 				}
 			}
@@ -109,7 +104,7 @@ namespace GameServer
 			model["membercount"] = ((JArray)guild["members"]).Count;
 			model["save_attendance"] = guild["saveattendance"];
 			model["cur_attendance"] = Attended(guild);
-			model["attendancetime"] = Today();
+			model["attendancetime"] = Player.Today();
 			model["rank"] = 1;
 			return model;
 		}
@@ -151,7 +146,7 @@ namespace GameServer
 		/// </summary>
 		private static JToken AttendanceReward(Player p, JObject guild)
 		{
-			if (guild.Value<string>("rewarddate") == Today()) {
+			if (guild.Value<string>("rewarddate") == Player.Today()) {
 				return null;
 			}
 			foreach (JToken row in (JArray)p.Rules["guild"]["attendance"]) {
@@ -173,10 +168,10 @@ namespace GameServer
 				return NotGuild(c);
 			}
 			JObject me = Member(guild, Uid(c.P));
-			if (me.Value<string>("attended") == Today()) {
+			if (me.Value<string>("attended") == Player.Today()) {
 				return c.Notice("You have already checked in today.");
 			}
-			me["attended"] = Today();
+			me["attended"] = Player.Today();
 			return c.Reply("checkAttendance");
 		}
 
@@ -194,7 +189,7 @@ namespace GameServer
 			if (row == null) {
 				return c.Notice("There is no attendance reward now.");
 			}
-			guild["rewarddate"] = Today();
+			guild["rewarddate"] = Player.Today();
 			c.P.Add("stamina", row.Value<long>("stamina"));
 			c.P.Add("gold", row.Value<long>("gold"));
 			return c.WithBalances(c.Reply("attendanceReward"));
@@ -326,7 +321,7 @@ namespace GameServer
 			guild["notice"] = string.Empty;
 			guild["level"] = 1;
 			guild["exp"] = 0;
-			guild["createtime"] = Today();
+			guild["createtime"] = Player.Today();
 			guild["guildcoin"] = 0;
 			guild["guildpoint"] = 0;
 			guild["victory"] = 0;

@@ -31,7 +31,7 @@ namespace GameServer
 			}
 			// The tickets are the rules' number again, and the purchases start again, each day.
 			JObject state = (JObject)p.State["guildwar"];
-			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			string today = Player.Today();
 			if (state.Value<string>("date") != today) {
 				state["date"] = today;
 				state["tickets"] = Rule(p)["tickets"];

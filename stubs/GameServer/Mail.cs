@@ -1,5 +1,4 @@
 // Stand-in for the game's server: the mailbox of presents (message receivepresent, receiveallpresent, unitSelectLoad, unitSelectReceive, acceSelectReceive).
-using System;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -27,7 +26,7 @@ namespace GameServer
 			JObject present = new JObject();
 			present["num"] = p.NextId();
 			present["sendname"] = sender;
-			present["senddate"] = DateTime.Now.ToString("yyyy-MM-dd");
+			present["senddate"] = Player.Today();
 			present["item"] = item;
 			present["itemamount"] = amount;
 			present["remainmils"] = 7L * 24 * 3600 * 1000;

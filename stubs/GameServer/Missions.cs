@@ -53,7 +53,7 @@ namespace GameServer
 		/// </summary>
 		public static JObject DayStart(Player p)
 		{
-			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			string today = Player.Today();
 			if (p.State["daystart"]?.Value<string>("date") != today) {
 				p.State["daystart"] = Counts(p);
 				p.State["daystart"]["date"] = today;
@@ -577,7 +577,7 @@ namespace GameServer
 			Player p = c.P;
 			JObject state = LoginState(p);
 			JToken rule = p.Rules["continuelogin"];
-			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			string today = Player.Today();
 			bool isNewDay = state.Value<string>("lastdate") != today;
 			int day = state.Value<int>("day") + (isNewDay ? 1 : 0);
 			JToken reward = rule["days"][(day - 1) % 7];

@@ -1,4 +1,5 @@
 // Stand-in for the game's server: the one player it keeps in memory, seeded from data/player.json, and the game rules of data/rules.json.
+using System;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
@@ -21,6 +22,14 @@ namespace GameServer
 		{
 			State = state;
 			Rules = rules;
+		}
+
+		/// <summary>
+		/// Today's date as the state keeps its days (yyyy-MM-dd).
+		/// </summary>
+		public static string Today()
+		{
+			return DateTime.Now.ToString("yyyy-MM-dd");
 		}
 
 		public long Get(string key)

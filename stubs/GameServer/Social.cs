@@ -76,7 +76,7 @@ namespace GameServer
 		public static JObject FriendLoad(Call c)
 		{
 			Player p = c.P;
-			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			string today = Player.Today();
 			if (p.State.Value<string>("friendsentdate") != today) {
 				p.State["friendsentdate"] = today;
 				p.State["friendsent"] = new JArray();

@@ -40,7 +40,7 @@ namespace GameServer
 			Player p = c.P;
 			JObject state = (JObject)p.State["attendance"];
 			JArray rewards = (JArray)p.Rules["attendance"];
-			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			string today = Player.Today();
 			bool isNewDay = state.Value<string>("lastdate") != today;
 			if (isNewDay) {
 				int day = state.Value<int>("day") % rewards.Count + 1;
@@ -95,7 +95,7 @@ namespace GameServer
 			JObject state = Missions.LoginState(c.P);
 			JObject r = c.Reply("continuelogindata");
 			r["continuedayType"] = c.P.Rules["continuelogin"]["type"];
-			r["continuedayIsGet"] = state.Value<string>("lastdate") == DateTime.Now.ToString("yyyy-MM-dd");
+			r["continuedayIsGet"] = state.Value<string>("lastdate") == Player.Today();
 			r["continuedayIsCan"] = Math.Min(state.Value<int>("day") / 7, 3) > ((JArray)state["rewarded"]).Count;
 			return r;
 		}
