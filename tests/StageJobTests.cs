@@ -176,6 +176,14 @@ public class StageJobTests : IClassFixture<TownSession> {
 		return !condition();
 	}
 
+	// The repeat, auto battle and double speed that a repeating test turned on go off again for the later tests.
+	static void StopRepeating() {
+		ServerData.isAutoStage = false;
+		PlayerPrefs.SetInt("AUTOSTAGE" + ServerData.uid, 0);
+		PlayerPrefs.SetInt("stageautobattle" + ServerData.uid, 0);
+		PlayerPrefs.SetInt("stagespeedon" + ServerData.uid, 0);
+	}
+
 	[Fact]
 	public void BossStagesSecondWaveComesAfterTheFirstFallsAndTheDroppedHeroIsShown() {
 		// A player past the tutorial (the town loads its step from here), for the town's cut scene below.
@@ -236,10 +244,7 @@ public class StageJobTests : IClassFixture<TownSession> {
 			Assert.Equal("town", Application.loadedLevelName);
 			Assert.True(GameObject.Find(Stages.Map) != null, session.Screen());
 		} finally {
-			ServerData.isAutoStage = false;
-			PlayerPrefs.SetInt("AUTOSTAGE" + ServerData.uid, 0);
-			PlayerPrefs.SetInt("stageautobattle" + ServerData.uid, 0);
-			PlayerPrefs.SetInt("stagespeedon" + ServerData.uid, 0);
+			StopRepeating();
 		}
 	}
 
@@ -260,10 +265,7 @@ public class StageJobTests : IClassFixture<TownSession> {
 			session.Tap(Stages.Complete, "repeatEnd", null, 20f);
 			Assert.Equal("town", Application.loadedLevelName);
 		} finally {
-			ServerData.isAutoStage = false;
-			PlayerPrefs.SetInt("AUTOSTAGE" + ServerData.uid, 0);
-			PlayerPrefs.SetInt("stageautobattle" + ServerData.uid, 0);
-			PlayerPrefs.SetInt("stagespeedon" + ServerData.uid, 0);
+			StopRepeating();
 		}
 	}
 
