@@ -38,6 +38,8 @@ public class BattleManager : AbstractBattleManager
 		chatObj.name = "ChatPanel";
 		chatObj.SetActive(false);
 		bg3Dposition = bgScrollManager.transform;
+		// A run that a repeat started shows the repeat toggle on.
+		isRepeatBattle = ServerData.isAutoStage;
 
 		int mapId = ServerData.currentStageNum % 10000 / 100;
 		loadBattle("prefabs/battle/stagebg/stage" + mapId + "/newstage" + mapId + "_1", "loadStage");
@@ -252,10 +254,8 @@ public class BattleManager : AbstractBattleManager
 		if (chatObj != null) {
 			chatObj.GetComponent<Chat>().multichatClose();
 		}
-		// The repeat toggle's win goes on as the repeat popup's repeat does: the complete dialog starts the stage again.
-		if (isRepeatBattle) {
-			ServerData.isAutoStage = true;
-		}
+		// The repeat toggle decides whether the complete dialog starts the stage again, as the repeat popup's repeat does.
+		ServerData.isAutoStage = isRepeatBattle;
 		GameObject dialog = NGUITools.AddChild(battleInterfaceGameObject, ResourceFactory.Load("prefabs/battleInterface/stagecleardialog/stageCompleteDialog") as GameObject);
 		dialog.transform.localPosition = new Vector3(0f, 0f, -50f);
 		if (starConditionModel != null) {
@@ -264,7 +264,7 @@ public class BattleManager : AbstractBattleManager
 			starConditionModel.starClear3 = result.Value<int>("star3") == 1;
 		}
 		dialog.GetComponent<StageCompleteDialog>().setJson(result, result.Value<JArray>("allUnitList"), totalMyUnitList, totalEnemyUnitList,
-			result.Value<JArray>("dropItemList"), result.Value<int>("unitexp"), result.Value<long>("currentexp"), result.Value<int>("gainexp"),
+			result.Value<JArray>("dropItemList"), result.Value<int>("unitexp"), result.Value<long>("currentexp"), result.Value<int>("gainplayerexp"),
 			result.Value<int>("gaingold"), result.Value<int>("playerlevel"), result.Value<int>("playerpreviouslevel"), result.Value<int>("rank"),
 			starConditionModel, battleInterface.getElapseTimeLimit(), maxComboCount, GetSkillCancelCount(), result.Value<JToken>("firstClearResult"),
 			false, false, result.Value<JArray>("familycomple"));

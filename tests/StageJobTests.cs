@@ -113,10 +113,10 @@ public class StageJobTests : IClassFixture<TownSession> {
 		Assert.All(mine, u => Assert.True(u.commonModel.currentHp > 0));
 		// Cleared fast and with nobody lost: all three stars, as the server's answer confirms.
 		Assert.True(battle.starConditionModel.starClear1 && battle.starConditionModel.starClear2 && battle.starConditionModel.starClear3);
-		// The dialog shows the server's stageclear answer: the stage's gold, unit experience and drops.
+		// The dialog shows the server's stageclear answer: the stage's gold, the player's experience (not the heroes' 20) and drops.
 		string info = Stages.Complete + "/AddPanel/BattleInfo/";
 		Assert.Equal("300", Stages.Label(info + "Label/goldvalue"));
-		Assert.Equal("20", Stages.Label(info + "Label/expvalue"));
+		Assert.Equal("30", Stages.Label(info + "Label/expvalue"));
 		Assert.Equal("E3001", GameObject.Find(info + "itemPanel/child0/stageItemSmall(Clone)/ItemSprite").GetComponent<UISprite>().spriteName);
 
 		// On to the next stage: the town opens the map with stage 1-2's information, and the gold has come.
@@ -248,9 +248,10 @@ public class StageJobTests : IClassFixture<TownSession> {
 		}
 	}
 
-	// The battle's own repeat toggle (on a cleared stage) fights the stage again after its win, as the repeat popup does.
+	// The battle's own repeat toggle (on a cleared stage) fights the stage again after its win, as the repeat popup does;
+	// the repeated run's toggle shows on, and turned off there it ends the repeat at that run's win.
 	[Fact]
-	public void RepeatToggledInBattleFightsTheStageAgainAfterItsWin() {
+	public void RepeatToggledInBattleFightsTheStageAgainAfterItsWinUntilTurnedOff() {
 		AbstractBattleManager first = Stages.Enter(session, 101);
 		try {
 			// The toggle starts off, showing its off label alone.
@@ -261,8 +262,17 @@ public class StageJobTests : IClassFixture<TownSession> {
 			Assert.True(Stages.RunUntil(Stages.Complete, 60f), session.Screen());
 			Assert.True(RunWhile(() => first != null, 30f));
 			Assert.Equal("battle", Application.loadedLevelName);
+			Assert.True(Stages.RunUntil(Stages.Battle + "/LabelPanel", 20f), session.Screen());
+			AbstractBattleManager second = GameObject.Find("Battlemanager").GetComponent<AbstractBattleManager>();
+			Assert.True(second.RepeatBattle && GameObject.Find(repeat + "labelon") != null && GameObject.Find(repeat + "labeloff") == null, session.Screen());
+			session.Tap(Stages.Battle, "repeatClicked");
+			Assert.False(second.RepeatBattle);
 			Assert.True(Stages.RunUntil(Stages.Complete, 60f), session.Screen());
-			session.Tap(Stages.Complete, "repeatEnd", null, 20f);
+			// The win stays on its complete dialog: no third run starts.
+			EngineHost.Run(10f);
+			Assert.False(ServerData.isAutoStage);
+			Assert.True(second != null && GameObject.Find(Stages.Complete) != null, session.Screen());
+			session.Tap(Stages.Complete, "gotoHomeClicked", null, 20f);
 			Assert.Equal("town", Application.loadedLevelName);
 		} finally {
 			StopRepeating();
