@@ -124,9 +124,8 @@ public class BM_GoldAddPanel : MonoBehaviour {
 	
 	[Beebyte.Obfuscator.SkipRename]
 	void refresh() {
-		// Always checks against refreshPrice, even for non-GOLD types whose button price is
-		// refreshPrice2.
-		if(EVNEREN.ServerData.cash < bm_parant.refreshPrice)
+		// Checks against refreshPrice for GOLD and refreshPrice2 for the other types.
+		if(EVNEREN.ServerData.cash < (bm_parant.type == "GOLD" ? bm_parant.refreshPrice : bm_parant.refreshPrice2))
 		{
 			EVNEREN.ServerData.showToast(EVNEREN.Lang.getString("CL00269"), false);
 			
@@ -241,7 +240,7 @@ public class BM_GoldAddPanel : MonoBehaviour {
 			objList = new BetterList<GameObject>();
 		}
 
-		int startindex = 0;
+		int startindex = sortArray.Count;
 		for(int i=0;i<sortArray.Count;i++)
 		{
 			// Reuses the existing buttons by index. The first entry without an itemid marks where
