@@ -123,12 +123,12 @@ public class BackGroundManager : MonoBehaviour
 		if( isMove )
 		{
 			currentSpeed = SPEED;
-			if( isMoveUnit )
+			if( isMoveUnit || isScrollStopSlowly )
 			{
 				if( scrollTime > 0 )
 				{
-					// With units moving, the scroll lasts scrollTime seconds at an eighth of full
-					// speed and stops on its own.
+					// With units moving or a slow stop requested, the scroll lasts scrollTime seconds
+					// at an eighth of full speed and stops on its own.
 					scrollTime -= Time.deltaTime;
 					currentSpeed = HALF_SPEED;
 				}
