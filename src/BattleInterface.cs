@@ -219,15 +219,26 @@ public class BattleInterface : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Resumes only through the common dialog component; on stage or god-jail dialogs GetComponent
-	/// returns null and this throws.
+	/// Resumes through the dialog component that pauseButtonClicked put on the dialog: the stage,
+	/// god-jail or common one.
 	/// </summary>
 	[SkipRename]
 	public void cancelPauseFromBattleManager()
 	{
 		if (this.pauseDlg != null)
 		{
-			this.pauseDlg.GetComponent<BattlePauseCommonDialog>().resumeClicked();
+			if (this is StageBattleInterface)
+			{
+				this.pauseDlg.GetComponent<BattlePauseDialogManager>().resumeClicked();
+			}
+			else if (this is GodJailBattleInterface)
+			{
+				this.pauseDlg.GetComponent<GodjailBattlePauseDialog>().resumeClicked();
+			}
+			else
+			{
+				this.pauseDlg.GetComponent<BattlePauseCommonDialog>().resumeClicked();
+			}
 		}
 	}
 
@@ -398,7 +409,14 @@ public class BattleInterface : MonoBehaviour
 				// resumed, instead of opening another pause.
 				if (this.dialogPanel.transform.childCount > 0)
 				{
-					this.cancelCallback();
+					if (this.isPause)
+					{
+						this.cancelCallback();
+					}
+					else
+					{
+						this.ResetTimeScale();
+					}
 					GameObject gameObject = GameObject.Find("PopUp");
 					if (gameObject != null)
 					{
@@ -442,16 +460,9 @@ public class BattleInterface : MonoBehaviour
 					this.pauseDialog = (NGUITools.AddChild(GameObject.Find("PopUp"), ResourceFactory.LoadFromResource("gamePauseDialog") as GameObject) as GameObject);
 				}
 			}
-			else if (this.pauseDlg != null)
+			else
 			{
-				if (this is StageBattleInterface)
-				{
-					this.pauseDlg.GetComponent<BattlePauseDialogManager>().resumeClicked();
-				}
-				else
-				{
-					this.pauseDlg.GetComponent<BattlePauseCommonDialog>().resumeClicked();
-				}
+				this.cancelPauseFromBattleManager();
 			}
 		}
 	}
