@@ -195,8 +195,8 @@ public class BattleStarCheckManager
 				
 			case "enemyskill_all_cancel":
 				// Passes when the cancelled count covers every enemy skill; perfect cancels also
-				// raise skillCancelCount, so they count twice in this sum.
-				if (this.enemySkillCount <= this.skillCancelCount + this.skillPerfectCancelCount)
+				// raise skillCancelCount, so they are already included in it.
+				if (this.enemySkillCount <= this.skillCancelCount)
 				{
 					return true;
 				}
