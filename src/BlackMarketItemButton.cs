@@ -82,8 +82,8 @@ public class BlackMarketItemButton : MonoBehaviour
         base.gameObject.name = "BlackMarketItemButton" + this.num;
         this.checkSprite.enabled = false;
         // Each item type picks its icon atlas and, where a model exists, its name and grade.
-        // EQUIP, ACCESSORY and unknown types leave itemname as it was, and TICKET, GUILDMARK and
-        // RANDOMBOX keep it only when the lookup finds a model.
+        // EQUIP and ACCESSORY clear itemname, unknown types leave itemname as it was, and TICKET,
+        // GUILDMARK and RANDOMBOX keep it only when the lookup finds a model.
         if (this.itemtype.CompareTo("ITEM") == 0)
         {
             uIAtlas = (ResourceFactory.Load("prefabs/atlas/StuffItemIcon") as GameObject).GetComponent<UIAtlas>();
@@ -142,11 +142,13 @@ public class BlackMarketItemButton : MonoBehaviour
         {
             uIAtlas = (ResourceFactory.Load("prefabs/atlas/unitEquipItem") as GameObject).GetComponent<UIAtlas>();
             grade = token.Value<int>("grade");
+            this.itemname = string.Empty;
         }
         else if (this.itemtype.CompareTo("ACCESSORY") == 0)
         {
             uIAtlas = (ResourceFactory.Load("prefabs/atlas/AccessoryItemIcon") as GameObject).GetComponent<UIAtlas>();
             grade = token.Value<int>("grade");
+            this.itemname = string.Empty;
         }
         else if (this.itemtype.CompareTo("TICKET") == 0)
         {
@@ -324,7 +326,7 @@ public class BlackMarketItemButton : MonoBehaviour
         {
             num = ServerData.guildcoin;
         }
-        else if (type == "PROOFBADGE")
+        else if (type == "GODJAIL")
         {
             num = ServerData.godjailBadge;
         }
