@@ -49,7 +49,7 @@ public class BufFactory {
                 case "paralize":
                 case "frozen":
                 case "fear":
-                case "bleed":
+                case "bleeding":
                 case "burn":
                 case "poison":
                     // The debuff is handed to reflectDebufAction with the original target as the
@@ -2439,11 +2439,11 @@ public class BufFactory {
                     case "paralize":
                     case "frozen":
                     case "fear":
-                        // Crowd-control ids are attached as TimeLimitedBufComponent, and
+                        // Crowd-control ids are attached as TimeLimitedDebufComponent, and
                         // damage-over-time ids as DotDebufComponent.
-                        abstractBufComponent = opp.gameObject.AddComponent<TimeLimitedBufComponent>();
+                        abstractBufComponent = opp.gameObject.AddComponent<TimeLimitedDebufComponent>();
                         break;
-                    case "bleed":
+                    case "bleeding":
                     case "burn":
                     case "poison":
                         abstractBufComponent = opp.gameObject.AddComponent<DotDebufComponent>();
