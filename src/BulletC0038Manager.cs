@@ -35,6 +35,7 @@ public class BulletC0038Manager : MonoBehaviour
 	void OnEnable(){
 		// The first child fires on the first Update after enabling.
 		childDelay = 0.0f;
+		fullDelay = 4.5f;
 		isMakingChild = true;
 
 		transform.localPosition = new Vector3(0, -88, 0);
@@ -86,8 +87,7 @@ public class BulletC0038Manager : MonoBehaviour
 			}
 			
 			
-			// fullDelay is not reset in OnEnable, so a reused instance keeps what remains of the
-			// previous run.
+			// fullDelay is reset in OnEnable, so a reused instance runs for the full time again.
 			fullDelay -= Time.deltaTime;
 			if(fullDelay <= 0)
 			{
