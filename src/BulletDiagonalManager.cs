@@ -112,7 +112,7 @@ public class BulletDiagonalManager : MonoBehaviour {
 				myTransform.localRotation    = Quaternion.Euler(new Vector3(0,180,isTangent));			
 			} else {
 				for(int i = 0 ; i < particles.Length ; i++) {
-					particles[i].startRotation = Quaternion.AngleAxis(isTangent, Vector3.forward).z;			
+					particles[i].startRotation = isTangent * Mathf.Deg2Rad;			
 				}
 			}
 		} else {
@@ -120,7 +120,7 @@ public class BulletDiagonalManager : MonoBehaviour {
 				myTransform.localRotation    = Quaternion.Euler(new Vector3(0,0,-isTangent));		
 			} else {
 				for(int i = 0 ; i < particles.Length ; i++) {
-					particles[i].startRotation = -Quaternion.AngleAxis(isTangent, Vector3.forward).z;			
+					particles[i].startRotation = -isTangent * Mathf.Deg2Rad;			
 				}
 			}
 		}
