@@ -14,6 +14,8 @@ public class BulletL011Manager : BulletManager {
 		}
 
 		if(bulletAni == null) {
+			isBoom = true;
+			CommonPool.returnToPool(this.gameObject);
 			return;
 		}	
 
@@ -33,6 +35,7 @@ public class BulletL011Manager : BulletManager {
 
 	protected override void HandleEnd(Spine.AnimationState state, int trackIndex) {
 		//spine이 끝나면 
+		state.End -= this.HandleEnd;
 		
 		List<string> menber = new List<string>();
 		menber.Add("C0126");
