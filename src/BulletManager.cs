@@ -270,6 +270,8 @@ public class BulletManager : MonoBehaviour {
 		}
 
 		if(bulletAni == null) {
+			isBoom = true;
+			CommonPool.returnToPool(this.gameObject);
 			return;
 		}	
 
