@@ -268,7 +268,7 @@ public class BulletParabolaArrowManager : MonoBehaviour
 
         if (!isDeco)
         {
-            hittedUnit.hittedByBullet(attacker, attackModel, damageDevide, 0f, 0f, 1f, false, false);
+            hittedUnit.hittedByBullet(attacker, attackModel, damageDevide, 0f, 0f, 1f, false, isStack);
         }
 
         // The arrow is reparented to the hit unit so that it moves with the unit while the boom
