@@ -166,7 +166,7 @@ public class BulletParabolaOneTargetManager : MonoBehaviour
 
         float heightDelta = yPos - defaultY;
 
-        float constDuration = 0.884f * (1f + (heightDelta * 0.0011f));
+        float constDuration = 0.884f * (vy / 800f) * (1f + (heightDelta * 0.0011f));
         vx = targetXPos / constDuration;
 
         Vector3 tempScale = Vector3.one;
