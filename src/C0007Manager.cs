@@ -41,7 +41,7 @@ public class C0007Manager : UnitManager
 			{
 				// Checked latest first, so a late frame fires one hit, not all of them; hitCount
 				// gates the order.
-				if(skillAniEntry.Time>=2.4f && hitCount <3)
+				if(skillAniEntry.Time>=2.4f && hitCount ==2)
 				{
 					isSkillStart = false;
 					isResumeSkill =false;
@@ -50,17 +50,16 @@ public class C0007Manager : UnitManager
 					enemySkillHittedMotion();
 					hitCount++;
 				}
-				else if(skillAniEntry.Time>=1.45f && hitCount<2)
+				else if(skillAniEntry.Time>=1.45f && hitCount==1)
 				{
 					enemySkillHittedMotion();
 					hitCount++;
 				}
 				else if(skillAniEntry.Time>=_atkModelManager.skillAttackModel1.hitTimeAfterAttackStart&& hitCount <1)
 				{
-					// hitCount goes up before the hit, so the damage code sees 1 and takes the
-					// no-knockback branch.
-					hitCount++;
-					if(hitCount>= maxHitCount)
+					// hitCount goes up after the hit, so the damage code sees 0 and takes the
+					// knockback branch.
+					if(hitCount + 1>= maxHitCount)
 					{
 						isSkillStart = false;
 						isResumeSkill =false;
@@ -69,6 +68,7 @@ public class C0007Manager : UnitManager
 					}
 
 					enemySkillHittedMotion();
+					hitCount++;
 					releaseSkillPause();
 				}
 
@@ -105,14 +105,14 @@ public class C0007Manager : UnitManager
 			}
 			else if(skillAniEntry.Time>=_atkModelManager.skillAttackModel1.hitTimeAfterAttackStart&& hitCount<1)
 			{
-				hitCount++;
-				if(hitCount>= maxHitCount)
+				if(hitCount + 1>= maxHitCount)
 				{
 					isSkillStart = false;
 					forceVectorX = 0;
 					forceVectorY = 0;
 				}
 				enemySkillHittedMotion();
+				hitCount++;
 			}
 		}
 	}
