@@ -81,6 +81,10 @@ public class C0025Manager : UnitManager {
                     while (currentHitCount < maxContinueHitCount) {
                         enemySkillHittedMotion();
                         currentHitCount++;
+
+                        if(currentHitCount == 1) {
+                            releaseSkillPause();
+                        }
                     }
 
                     isSkillStart = false;
@@ -88,7 +92,7 @@ public class C0025Manager : UnitManager {
                 } else if(aniTime >= continueStartTime && aniTime < continueEndTime) {
                     // Hit n is due at continueStartTime + 0.2 * n. At most one hit fires per
                     // frame, and the end-of-window loop catches up any lag.
-                    if(aniTime >= (continueHitDelay * currentHitCount + continueStartTime)) {
+                    if(currentHitCount < maxContinueHitCount && aniTime >= (continueHitDelay * currentHitCount + continueStartTime)) {
                         enemySkillHittedMotion();
                         currentHitCount++;
 
@@ -109,7 +113,7 @@ public class C0025Manager : UnitManager {
 
                 isSkillStart = false;
             } else if(aniTime >= continueStartTime && aniTime < continueEndTime) {
-                if(aniTime >= (continueHitDelay * currentHitCount + continueStartTime)) {
+                if(currentHitCount < maxContinueHitCount && aniTime >= (continueHitDelay * currentHitCount + continueStartTime)) {
                     enemySkillHittedMotion();
                     currentHitCount++;
                 }
