@@ -56,6 +56,10 @@ public class C0026Manager : UnitManager {
                     while (currentHitCount < maxContinueHitCount) {
                         enemySkillHittedMotion();
                         currentHitCount++;
+
+                        if(currentHitCount == 1) {
+                            releaseSkillPause();
+                        }
                     }
 
                     isSkillStart = false;
