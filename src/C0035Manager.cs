@@ -132,7 +132,7 @@ public class C0035Manager : UnitManager
                     }
                     else
                     {
-                        CCLog.Log("C0035 / continueHitTime["+ continueHitTime + "] / skillAniEntry["+ skillAniEntry.Time + "] / skillBulletAniEntry[" + skillBulletAniEntry.Time + "]");
+                        CCLog.Log("C0035 / continueHitTime["+ continueHitTime + "] / skillAniEntry["+ skillAniEntry.Time + "] / skillBulletAniEntry[" + (skillBulletAniEntry != null ? skillBulletAniEntry.Time.ToString() : "null") + "]");
 
                         continueHitTime -= Time.deltaTime;
                     }
