@@ -40,6 +40,7 @@ public class C0036Manager : UnitManager
         {
             // 1. 자신에게 걸린 도트 디버프를 모두 가져옵니다.
             DotDebufComponent[] _debufs = gameObject.GetComponentsInChildren<DotDebufComponent>();
+            pasBufModel.queenActiveDamageCount = 0;
             // 2. 한번에 가져온 디버프가 존재 할때 처리 합니다.
             if (_debufs != null && _debufs.Length > 0)
             {
@@ -58,8 +59,8 @@ public class C0036Manager : UnitManager
                         debuff.destroyBuf(false);
                     }
                 }
-                // Written only when at least one dot debuff exists; otherwise the count from the
-                // last cast is kept.
+                // Written only when at least one dot debuff exists; otherwise the count stays at
+                // the zero set above.
                 pasBufModel.queenActiveDamageCount = _poisonDotCount;
             }
         }
@@ -182,7 +183,7 @@ public class C0036Manager : UnitManager
         }
     }
 
-    protected virtual void hitEnemyAction(UnitManager enemy)
+    protected override void hitEnemyAction(UnitManager enemy)
     {
         if (currentState != UNIT_STATE.DEAD && currentState != UNIT_STATE.SKILL_ATTACKING)
         {
