@@ -37,7 +37,7 @@ public class C0041Manager : UnitManager {
                 refreshSkillButtonRage();
 
                 // Random.Range with ints excludes its upper bound.
-                UnitManager enemy = enemyAllList[Random.Range(0, enemyAllList.size - 1)];
+                UnitManager enemy = enemyAllList.size > 0 ? enemyAllList[Random.Range(0, enemyAllList.size)] : null;
 				if(enemy != null)
                 {
                     string path = UnitFactory.get3DEffectPrefabPath(UnitId, UnitManager.EFFECT3D_TYPE.NORMAL_ATTACK);
