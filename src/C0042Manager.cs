@@ -76,7 +76,7 @@ public class C0042Manager : UnitManager
                 UnitManager enemy = getLeadEnemy();
                 if(enemy != null)
                 {
-                    float distanceX = enemy.MyTransform.localPosition.x - MyTransform.localPosition.x;
+                    float distanceX = MyTransform.localPosition.x - enemy.MyTransform.localPosition.x;
                     
                     if(distanceX <= _atkModelManager.currentSkillModel.areaRange)
                     {
