@@ -69,8 +69,10 @@ public class C0053Manager : UnitToggleManager {
 
         if (_commonModel.type != null) {
             if (_commonModel.type.CompareTo("tanker") == 0 || _commonModel.type.CompareTo("short") == 0) {
-                // This only ever sets the flag to true; nothing here resets it.
+                // The flag follows the type of the form just loaded.
                 isMeleeUnit = true;
+            } else {
+                isMeleeUnit = false;
             }
         }
 
