@@ -177,11 +177,13 @@ public class C0055Manager : UnitToggleManager {
                     float zStart = MyTransform.localPosition.z - 0.1f;
                     Vector3 startPoint = new Vector3(xStart, yStart, zStart);
 
-                    string prefabPath = _atkModelManager.normalAttackModel.rangeObjPath + "T";
-                    GameObject objProjectile = CommonPool.AddChild(myTransform.parent.gameObject, prefabPath);
-                    Bullet3DLaserManager projectile = objProjectile.GetComponent<Bullet3DLaserManager>();
-                    // 射撃位置は仕様上ターゲットのY座標で固定したいが、ちょいずれくさいので補正
-                    projectile.init(this, enemyList[0], startPoint, 0.0f, 0.3f);
+                    if (enemyList != null && enemyList.size > 0) {
+                        string prefabPath = _atkModelManager.normalAttackModel.rangeObjPath + "T";
+                        GameObject objProjectile = CommonPool.AddChild(myTransform.parent.gameObject, prefabPath);
+                        Bullet3DLaserManager projectile = objProjectile.GetComponent<Bullet3DLaserManager>();
+                        // 射撃位置は仕様上ターゲットのY座標で固定したいが、ちょいずれくさいので補正
+                        projectile.init(this, enemyList[0], startPoint, 0.0f, 0.3f);
+                    }
 
                     playUnitSound(_atkModelManager.normalAttackModel, SOUND_TYPE.SHOTSOUND);
                     playUnitSound(_atkModelManager.normalAttackModel, SOUND_TYPE.SHOTVOICE);
