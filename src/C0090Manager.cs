@@ -182,7 +182,7 @@ public class C0090Manager : UnitManager
 				
 				normalAtkBullet = bullet;
 				
-				checkRangeTarget(hitterList);
+				normalAtkBullet.init(this, aniObj.transform.localScale.x, getCommonModel(), hitterList, destoryDelay, isDeco, damageDevide, forceVectorX, forceVectorY, addX, addY );
 			}
 			else
 			{
