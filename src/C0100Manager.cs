@@ -50,7 +50,7 @@ public class C0100Manager : UnitManager
 						ani.state.SetAnimation(0, "Sbullet", false);
 
 						// Moves 400 along local x over 1 second.
-						iTween.MoveTo(bulletObj, iTween.Hash("x", (bulletXPos + 400), "islocal", true,  "time", 1f));
+						iTween.MoveTo(bulletObj, iTween.Hash("x", (IsEnemy ? bulletXPos - 400 : bulletXPos + 400), "islocal", true,  "time", 1f));
 		
 						// Queued on track 1 with a 1 second delay, so the boom plays as the 1
 						// second move ends.
