@@ -68,8 +68,7 @@ public class CCEffectManager : MonoBehaviour {
 		string aniName = null;
 		TrackEntry track = null;
 		
-		// SCAR_POISON and a few other types have no case here, so no animation is started for
-		// them.
+		// SCAR_POISON shares the poison clip.
 		switch (this.currentType) {
 		
 		case DEBUFTYPE.BLEED:
@@ -88,6 +87,7 @@ public class CCEffectManager : MonoBehaviour {
 			break;
 		
 		case DEBUFTYPE.POISON:
+		case DEBUFTYPE.SCAR_POISON:
 			aniName = "poison";
 			track = this.anim.state.SetAnimation(0, aniName, true);
 			break;
