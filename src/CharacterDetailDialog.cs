@@ -461,12 +461,13 @@ public class CharacterDetailDialog : MonoBehaviour
             ServerData.ServerLoadingDelete();
             ServerData.channel = jColums.Value<int>("channel");
             ServerData.connectTime = jColums.Value<long>("connecttime");
-            // The null check covers only setCurrentStep; the setBaseStep call below still needs a
-            // tutorial manager.
+            // The null check covers both setCurrentStep and setBaseStep.
             if(TutorialManager.tutorialmanager != null)
+            {
                 TutorialManager.tutorialmanager.setCurrentStep(1);
 
-            TutorialManager.tutorialmanager.setBaseStep();
+                TutorialManager.tutorialmanager.setBaseStep();
+            }
             viewmap();
             break;
         case "loadserverdata":
