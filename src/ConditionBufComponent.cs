@@ -20,7 +20,7 @@ public class ConditionBufComponent : AbstractBufComponent
 	public override void destroyBuf(bool isNature = true) {
 		// The stat is removed before base destroy, because base destroy destroys this component.
 		BufFactory.checkConditionBufValue(this.targetUnit, this.data, this, false);
-		base.destroyBuf();
+		base.destroyBuf(isNature);
 	}
 
 }
