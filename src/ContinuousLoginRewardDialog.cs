@@ -493,6 +493,7 @@ public class ContinuousLoginRewardDialog : MonoBehaviour
                             String grade = weeksData.item1.Substring(weeksData.item1.Length - 1);
 
                             name = LangFormatString.formatString(Lang.getString("CL01248"), new String[] { grade }) + " " + Lang.getString(unitBaseModel.unitName);
+                            unitId = weeksData.item1;
                             isUnit = true;
                         }
                         else
