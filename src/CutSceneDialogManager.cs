@@ -437,6 +437,7 @@ public class CutSceneDialogManager : MonoBehaviour
 			// "&&" in dialog text marks a line break.
 			string tempText = model.dialogtext.Replace("&&","\n");
 			bool isNameChange = false;
+			StopCoroutine("delayChangeTextLabel");
 			
 			if(!nameLabel.text.Equals(model.dialogname))
 			{
@@ -463,7 +464,7 @@ public class CutSceneDialogManager : MonoBehaviour
 				textLabel.alpha = 0.0f;
 				if(isNameChange)
 				{
-					StartCoroutine(delayChangeTextLabel(tempText));
+					StartCoroutine("delayChangeTextLabel", tempText);
 				}else
 				{
 					textLabel.text = tempText;	
