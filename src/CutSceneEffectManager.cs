@@ -90,6 +90,12 @@ public class CutSceneEffectManager : MonoBehaviour {
 		
 		vx = xLength / DURATION;
 		
+		float needVy = (model.moveY - myTransform.localPosition.y) / DURATION + 0.5f * g * DURATION;
+		if(needVy > vy)
+		{
+			vy = needVy;
+		}
+		
 		if(xLength > 0)
 		{
 			isEnemy = false;
@@ -125,8 +131,8 @@ public class CutSceneEffectManager : MonoBehaviour {
 		myTransform.localPosition = pos;
 		
 		// The 0.3 s guard stops a shot that starts at or below the target height from landing at
-		// once. After landing, Update no longer moves it.
-		if(!isBoom && arrowStartDelta > 0.3f && pos.y <= arrY)
+		// once; it lands only while falling. After landing, Update no longer moves it.
+		if(!isBoom && arrowStartDelta > 0.3f && pos.y <= arrY && vy < 0)
 		{
 			isBoom = true;
 			isMoveStart = false;
