@@ -160,7 +160,8 @@ public class CutsceneCharacter : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Arrival is detected on x only, then the position snaps to the target. The Dragon keeps a
+	/// Arrival is detected on x, or on y when there is no horizontal speed, then the position
+	/// snaps to the target. The Dragon keeps a
 	/// fixed z of -30, while the others sort by y/10 + 1.
 	/// </summary>
 	private void Update ()
@@ -176,7 +177,7 @@ public class CutsceneCharacter : MonoBehaviour
 			}
 			Player.localPosition = PlayerVector3;
 			if ((SPEEDX >= 0) && (SPEEDY >= 0)) {
-				if (PlayerVector3.x >= TargetX) {
+				if (SPEEDX != 0 ? PlayerVector3.x >= TargetX : PlayerVector3.y >= TargetY) {
 					isMove = 0;
 					PlayerVector3 = Player.localPosition;
 					PlayerVector3.x = TargetX;
@@ -192,7 +193,7 @@ public class CutsceneCharacter : MonoBehaviour
 					}
 				}
 			} else if ((SPEEDX >= 0) && (SPEEDY <= 0)) {
-				if (PlayerVector3.x >= TargetX) {
+				if (SPEEDX != 0 ? PlayerVector3.x >= TargetX : PlayerVector3.y <= TargetY) {
 					isMove = 0;
 					PlayerVector3 = Player.localPosition;
 					PlayerVector3.x = TargetX;
