@@ -490,8 +490,8 @@ public class DailyStageManager : MonoBehaviour {
 	
 	public void getInfo(int difficulty = 1)
 	{
-        // Only one load request is in flight at a time. The guard is cleared only when a
-        // "loadinfo" response arrives, so a "notice" response leaves every later load ignored.
+        // Only one load request is in flight at a time. The guard is cleared when a
+        // "loadinfo" or "notice" response arrives.
         if (isTouchEvent == false)
 		{
 			ServerData.ServerLoading();
@@ -670,6 +670,8 @@ public class DailyStageManager : MonoBehaviour {
                 grid.Reposition();
                 break;
             case "notice":
+                isTouchEvent = false;
+                isStartButtonLocked = false;
                 ServerData.showToast(result.Value<string>("msg"));
                 break;
         }
