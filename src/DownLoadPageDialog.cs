@@ -208,6 +208,6 @@ public class DownLoadPageDialog : MonoBehaviour {
 		page8 = transform.FindChild("BackgroundStoryPanel").FindChild("PagePanel").FindChild("Page8").gameObject;
 		page9 = transform.FindChild("BackgroundStoryPanel").FindChild("PagePanel").FindChild("Page9").gameObject;
 		init(true);
-		StartCoroutine(flow());
+		StartCoroutine("flow");
 	}
 }
