@@ -262,6 +262,7 @@ public class EncyclopediaUnitDialog : MonoBehaviour
         //액티브 스킬이 있으면 보여주고 아니면 버튼 자체를 꺼버림
         if (atkManager.skillAttackModel1 != null && passiveModel != null)
         {
+            activeObj.SetActive(true);
             activeSprite.spriteName = passiveModel.skillIcon1;
         }
         else
