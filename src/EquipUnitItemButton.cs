@@ -17,6 +17,7 @@ public class EquipUnitItemButton : MonoBehaviour {
     UISprite dicipleSprite;
 	UISprite unitCardSprite;
 	UISprite outLineSprite;
+	string defaultCardSpriteName;
 
 	GameObject maxlevelObj;
 	GameObject lockObj;
@@ -40,6 +41,7 @@ public class EquipUnitItemButton : MonoBehaviour {
         masterSprite = transform.FindChild("MasterSprite").GetComponent<UISprite>();
         dicipleSprite = transform.FindChild("DisciplesBG").GetComponent<UISprite>();
 		unitCardSprite = transform.FindChild("UnitcardBG").GetComponent<UISprite>();
+		defaultCardSpriteName = unitCardSprite.spriteName;
 		outLineSprite = transform.FindChild("OutLine").GetComponent<UISprite>();
 		upgradeLabel = transform.FindChild("UpgradeLabel").GetComponent<UILabel>();
 
@@ -135,7 +137,7 @@ public class EquipUnitItemButton : MonoBehaviour {
 			outLineSprite.spriteName="unitcard"+commongrade;
 
 			// Open accessory slots, 0 to 3, pick the card background "LimitBG1" to "LimitBG3";
-			// with none open the background keeps its previous sprite.
+			// with none open the background returns to its original sprite.
 			int openAccCnt = 0;
 			if(common.isAccOpen1)
 			{
@@ -154,6 +156,10 @@ public class EquipUnitItemButton : MonoBehaviour {
 			{
 				unitCardSprite.spriteName ="LimitBG"+openAccCnt;
 			}
+			else
+			{
+				unitCardSprite.spriteName = defaultCardSpriteName;
+			}
 
 			// The max grade shown is never below the current grade, so the star sprite name stays
 			// valid.
@@ -168,6 +174,7 @@ public class EquipUnitItemButton : MonoBehaviour {
 			else
 		        starSprite.spriteName = "7Star" + common.transcendance;
             //Single Hero, 타겟팅 여부 찾는 로직
+            skillTypeSprite.gameObject.SetActive(true);
             if (common.isToggleControlUnit || common.isSkillToggleControlUnit)
             {
                 skillTypeSprite.spriteName = "toggle";
@@ -182,8 +189,7 @@ public class EquipUnitItemButton : MonoBehaviour {
 			}
             else
             {
-                // Nothing here turns the icon back on, so a reused button keeps it hidden after
-                // showing such a hero.
+                // The icon is hidden for a hero without such a skill.
                 skillTypeSprite.gameObject.SetActive(false);
             }
         }
