@@ -165,6 +165,7 @@ public class EvolveStoneCombinationManager : MonoBehaviour {
 		{
 			// The message value is a language key, resolved before the toast is shown.
 			ServerData.showToast(Lang.getString(result.Value<string>("msg"), false), false);
+			canClickedCombination = true;
 			break;
 		}
 		}
