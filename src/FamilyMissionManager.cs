@@ -172,6 +172,8 @@ public class FamilyMissionManager : MonoBehaviour
 			else if(state == 1) {
 				this.isReward = true;
 				this.rewardButtonSprtie.spriteName = "OrangeButton_135x60";
+				this.rewardButtonSprtie.color = Color.white;
+				this.rewardButtonLabel.color = Color.white;
 				this.rewardButtonLabel.text = EVNEREN.Lang.getString("CL00302");
 			}
 			else if(state == 2) {
@@ -208,6 +210,8 @@ public class FamilyMissionManager : MonoBehaviour
 			else if(state == 1) {
 				this.isReward = true;
 				this.rewardButtonSprtie.spriteName = "OrangeButton_135x60";
+				this.rewardButtonSprtie.color = Color.white;
+				this.rewardButtonLabel.color = Color.white;
 				this.rewardButtonLabel.text = EVNEREN.Lang.getString("CL00302");
 			}
 			else if(state == 2) {
@@ -849,7 +853,7 @@ public class FamilyMissionManager : MonoBehaviour
             FamilyMissionModel model = new FamilyMissionModel();
             model.setModel(token);
 
-			if( model.isReward && model.progress >= model.clearcount ) {
+			if( model.isReward && model.progress >= model.clearcount && model.missiontypeDetail != null ) {
 				switch (model.missiontypeWide) {
 				case "adventure":
 					if(!this.adventureNew.activeSelf) {
