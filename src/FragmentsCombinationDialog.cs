@@ -62,6 +62,8 @@ public class FragmentsCombinationDialog : MonoBehaviour {
 
     private InvenFragmentItem clickedItem;
 
+    private InvenFragmentItem hotTimeEndItem;
+
     private int itemUpgradeFragmentAmount = 0;
 
     private UnitDialog parentDialog = null;
@@ -1310,6 +1312,7 @@ public class FragmentsCombinationDialog : MonoBehaviour {
 
                 break;
             case "hottimeEndNow":
+                hotTimeEndItem = clickedItem;
                 requestLoad();
 
                 if (parentDialog != null)
@@ -1326,7 +1329,8 @@ public class FragmentsCombinationDialog : MonoBehaviour {
                 break;
 
             case "error":
-
+                LoadingBlock.SetActive(false);
+                isPossableClicked = true;
                 break;
         }
     }
@@ -1338,6 +1342,7 @@ public class FragmentsCombinationDialog : MonoBehaviour {
     [SkipRename()]
     void hotTimeEndNowCallback()
     {
+        clickedItem = hotTimeEndItem;
         requestgetCreate(clickedItem);
     }
 
