@@ -110,6 +110,7 @@ using JsonFx.Json;
 			// Every button is reset before the chosen one is highlighted, so at most one is
 			// selected at a time.
 			for(int i=0;i<maxfriend;i++){
+				if(friendUnitButton[i] == null) continue;
 				friendUnitButton[i].bgSprite.spriteName = "friend_window";
 				friendUnitButton[i].selectSprite.spriteName = "button_1";
 				friendUnitButton[i].isselect = false;
@@ -122,6 +123,7 @@ using JsonFx.Json;
 		// 친구유닛 미선택
 		public void friendNonSelect(){
 			for(int i=0;i<maxfriend;i++){
+				if(friendUnitButton[i] == null) continue;
 				friendUnitButton[i].isselect = false;
 				friendUnitButton[i].bgSprite.spriteName = "friend_window";
 				friendUnitButton[i].selectSprite.spriteName = "button_1";
