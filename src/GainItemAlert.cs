@@ -13,7 +13,7 @@ public class GainItemAlert : MonoBehaviour {
 	{
 		string reward="";
 		string itemname="";
-		if(itemid.StartsWith("C")|| itemid.StartsWith("C")&&!itemid.Contains("TICKET"))
+		if(itemid.StartsWith("C")&&!itemid.Contains("TICKET"))
 		{
 			// NGUI colour tag that tints the whole line.
 			reward += "[7284FFFF]";
