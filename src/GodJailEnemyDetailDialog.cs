@@ -144,9 +144,11 @@ public class GodJailEnemyDetailDialog : MonoBehaviour {
 			float attackRange = attackModel.normalAttackModel.attackRange;
 			
 			int array_start = 0;
-			while(idx < tempArray.Count)
+			while(array_start < tempArray.Count)
 			{
-				float preAttackRange = attackModel.normalAttackModel.attackRange;
+				string preUnitid = tempArray[array_start].Value<string>("unitid");
+				int preGrade = tempArray[array_start].Value<int>("grade");
+				float preAttackRange = new AttackModelManager(preUnitid + preGrade, null).normalAttackModel.attackRange;
 				if(attackRange > preAttackRange)
 					index++;
 				else
