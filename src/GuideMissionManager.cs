@@ -147,7 +147,7 @@ public class GuideMissionManager : MonoBehaviour
 
 				string lastReward3 = result.Value<string> ("lastReward3");
 				int lastRewardCount3 = result.Value<int> ("lastRewardCount3");
-				string itemid;
+				string itemid = lastReward;
 				int itemcount;
 
 				currentMissionID = result.Value<int> ("currID");
@@ -197,9 +197,9 @@ public class GuideMissionManager : MonoBehaviour
 						break;
 					}
 				}
-				lastItemSprite.atlas = ServerData.changeStringToAtlas (lastReward);
-				lastItemSprite.spriteName = lastReward;
-				BaseItemModel tempBaseItemModel = ServerData.itemId2BaseItemModelHash [lastReward] as BaseItemModel;
+				lastItemSprite.atlas = ServerData.changeStringToAtlas (itemid);
+				lastItemSprite.spriteName = itemid;
+				BaseItemModel tempBaseItemModel = ServerData.itemId2BaseItemModelHash [itemid] as BaseItemModel;
 				lastRewardLabel.text = LangFormatString.formatString (Lang.getString ("CL01742"), new string[]{ tempBaseItemModel.itemName });
 				maxGrade = result.Value<int> ("maxgrade");
 				setMissionData ();
@@ -503,6 +503,7 @@ public class GuideMissionManager : MonoBehaviour
 			//투기장
 			if (ServerData.CHALLENGELOCK > ServerData.stageNum) {
 				ServerData.showToast (Lang.getString ("CL00449"));
+				return;
 			}
 			ServerData.townmanager.info.pvpClicked ();
 			break;
@@ -518,6 +519,7 @@ public class GuideMissionManager : MonoBehaviour
 			//레이드
 			if (ServerData.RAIDLOCK > ServerData.stageNum) {
 				ServerData.showToast (Lang.getString ("CL00451"));
+				return;
 			}
 			ServerData.townmanager.info.p_raidClicked ();
 			break;
