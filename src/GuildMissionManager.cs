@@ -63,7 +63,7 @@ public class GuildMissionManager : MonoBehaviour
 
                 // A missing or null "myMission" means no mission is accepted, so the progress
                 // panel is hidden and the empty label is shown instead.
-                if(missionModel != null){
+                if(missionModel != null && missionModel.Type != JTokenType.Null){
                     progressInfo.gameObject.SetActive(true);
                     emptyLabel.SetActive(false);
 
