@@ -534,7 +534,7 @@ public class GuildWarBattleManager : AbstractBattleManager {
 			//이 코드도 기존 몬스터 출력 방식으로 하게되면 뒷 몬스터 기준이 되는데 guildwar에서는 사용하지 않는게 나을 듯 하다. 
 			enemyList[i].MyTransform.localPosition = new Vector3(enemyList[i].MyTransform.localPosition.x + absData - 500,
 				enemyList[i].MyTransform.localPosition.y + posData[1],
-				enemyList[i].MyTransform.localPosition.y + posData[1] / 10);
+				(enemyList[i].MyTransform.localPosition.y + posData[1]) / 10);
 		}
     }
 
