@@ -46,7 +46,8 @@ namespace HTTPREQUEST
 
 		public HttpRequest clone()
 		{
-			HttpRequest re = new HttpRequest(url, target, data, 0, 0, "ServerConnect");
+			HttpRequest re = new HttpRequest(url, target, data, retryCount, type, functionName);
+			re.ignoreRetry = ignoreRetry;
 			return re;
 		}
 
@@ -153,6 +154,13 @@ namespace HTTPREQUEST
 				{
 					request.Dispose();
 					request = null;
+				}
+			}
+			else
+			{
+				if (!ignoreRetry)
+				{
+					EVNEREN.ServerData.connectionRetryConfirm(target, clone(), Lang.getFixedString(@"WINGS01508"));
 				}
 			}
 			
