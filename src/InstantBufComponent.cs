@@ -5,6 +5,8 @@ using UnityEngine;
 /// </summary>
 public class InstantBufComponent : AbstractBufComponent
 {
+	private int instantDamage;
+
 	public override void init( BufCompnentData data, UnitManager unit, UnitManager caster, bool isPassive, bool showAlert = true, int damage = 0 )
 	{
 		base.init( data, unit, caster, isPassive, showAlert );
@@ -12,6 +14,7 @@ public class InstantBufComponent : AbstractBufComponent
 		// Passive ids starting with "pas_" apply silently.
 		if( data.bufId.StartsWith( "pas_" ) == false ) showBufText();
 
+		instantDamage = damage;
 		BufFactory.addInstantBufValue( targetUnit, data, this, damage );
 	}
 
@@ -19,7 +22,7 @@ public class InstantBufComponent : AbstractBufComponent
 	{
 		BufFactory.removeInstantBufValue( targetUnit, data, this );
 
-		base.destroyBuf();
+		base.destroyBuf( isNature );
 	}
 
 	public override void setPauseBuf( float duration )
@@ -41,7 +44,7 @@ public class InstantBufComponent : AbstractBufComponent
 
 		// Re-adds only on a real change from paused to running.
 		if( isPause == false && before != isPause )
-			BufFactory.addInstantBufValue( targetUnit, data, this);
+			BufFactory.addInstantBufValue( targetUnit, data, this, instantDamage );
 	}
 
 	public override void setCooltime( bool isStart )
@@ -50,7 +53,7 @@ public class InstantBufComponent : AbstractBufComponent
 		if( isStart == true )
 			BufFactory.removeInstantBufValue( targetUnit, data, this );
 		else
-			BufFactory.addInstantBufValue( targetUnit, data, this );
+			BufFactory.addInstantBufValue( targetUnit, data, this, instantDamage );
 
 
 	}
