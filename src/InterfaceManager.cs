@@ -268,7 +268,7 @@ public class InterfaceManager : MonoBehaviour, INPListenerType, INPListener
 		{
 			developmentButton = transform.FindChild("developmentButton").gameObject;
 
-			if(EVNEREN.ServerData.serverType != EVNEREN.ServerType.LIVE)
+			if(EVNEREN.ServerData.serverType == EVNEREN.ServerType.LIVE)
 			{
 				developmentButton.SetActive(false);
 			}
@@ -2517,6 +2517,8 @@ public class InterfaceManager : MonoBehaviour, INPListenerType, INPListener
 
 		GameObject item = NGUITools.AddChild(GameObject.Find("DialogPanel"), ResourceFactory.Load("prefabs/INTERFACE/battleMenuDialog") as GameObject);
 		item.GetComponent<BattleMenuManager>().init(this);
+		// The battle menu opens its modes through this script's handlers, so it does not wait out the lock.
+		buttonFlag = false;
 	}
 
 	[Beebyte.Obfuscator.SkipRenameAttribute]
@@ -2615,6 +2617,7 @@ public class InterfaceManager : MonoBehaviour, INPListenerType, INPListener
 
 		StartCoroutine(resetButtonFlag());
 		EVNEREN.ServerData.PRODUCTIONLOAD = true;
+		buttonFlag = false;
 		equip();
 	}
 
@@ -3146,12 +3149,13 @@ public class InterfaceManager : MonoBehaviour, INPListenerType, INPListener
 	}
 
 	/// <summary>
-	/// Click debounce. When buttonFlag is true, the click handlers return early. This coroutine
-	/// clears the flag after 1.5 seconds, or after 2 seconds when a tutorial step has just
+	/// Click debounce. When buttonFlag is true, the click handlers return early. This coroutine sets
+	/// the flag and clears it after 1.5 seconds, or after 2 seconds when a tutorial step has just
 	/// advanced, and it consumes gonexttuto so only one wait gets the longer delay.
 	/// </summary>
 	IEnumerator resetButtonFlag()
 	{
+		buttonFlag = true;
 		float time = 1.5f;
 		
 		if(EVNEREN.ServerData.gonexttuto)

@@ -115,6 +115,8 @@ public class SocialJobTests : IClassFixture<TownSession> {
 		Town("dailyMissionClicked", 0.5f);
 		Assert.Null(session.Open<MissionDialog>());
 		Assert.Contains("CL01184", Toasts());
+		// A town button waits out the lock that the last tap set.
+		EngineHost.Run(1f);
 		// Three stages cleared today finish MISSION_STAGE_3.
 		Town("adventure");
 		session.Tap(Stages.Map + "/StagePanel/101", "OnClick", null, 5f);
