@@ -413,7 +413,12 @@ public class InvenAcceBaseDialog : MonoBehaviour
         }
 
         // Reached when the main info is missing, hidden, or an upgrade panel already exists; a
-        // missing main info throws at the GetComponent call below.
+        // missing main info returns null and creates nothing.
+        if (mainAcceInfoObj == null)
+        {
+            return null;
+        }
+
         if (acceUpObj != null)
         {
             Destroy(acceUpObj);
