@@ -1420,8 +1420,12 @@ public class InvenAcceUpDialog : MonoBehaviour
         int maxStoneCount = 0;
         int accUpgradeGaugePoint = 0;
 
-        // Counts exp from selectedAccItemList_equip, while isMaxLevelRegistered sums
-        // selectedAccItemList.
+        // Counts exp from selectedAccItemList, as isMaxLevelRegistered does, plus
+        // selectedAccItemList_equip.
+        for (int i = 0; i < selectedAccItemList.size; ++i)
+        {
+            accUpgradeGaugePoint += dataTableModel.getGradeExp(selectedAccItemList[i].accModel);
+        }
         for (int i = 0; i < selectedAccItemList_equip.size; ++i)
         {
             accUpgradeGaugePoint += dataTableModel.getGradeExp(selectedAccItemList_equip[i].model); 
