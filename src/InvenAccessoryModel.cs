@@ -289,8 +289,8 @@ public class InvenAccessoryModel
 	}
 	
 	/// <summary>
-	/// Updates exp and, on a level increase, rebuilds the base and random option sums with the new
-	/// level scaling.
+	/// Updates exp and, on a level increase, rebuilds the base, random and set option sums with the
+	/// new level scaling.
 	/// </summary>
 	public void refreshStatAfterUpgrade( int level, int exp )
 	{
@@ -331,6 +331,18 @@ public class InvenAccessoryModel
 			
 			if(random_option3 != null && random_option3 != string.Empty){
 				setting_option(random_option3, random_option3_value, 0);
+			}
+
+			if(!string.IsNullOrEmpty(equip_unitid)){
+				if( (!string.IsNullOrEmpty(s_unitid_1) && equip_unitid.Equals(s_unitid_1))
+				   || (!string.IsNullOrEmpty(s_unitid_2) && equip_unitid.Equals(s_unitid_2))
+				   || (!string.IsNullOrEmpty(s_unitid_3) && equip_unitid.Equals(s_unitid_3))
+				   || (!string.IsNullOrEmpty(s_unitid_4) && equip_unitid.Equals(s_unitid_4))
+				   || (!string.IsNullOrEmpty(s_unitid_5) && equip_unitid.Equals(s_unitid_5))
+				   || (!string.IsNullOrEmpty(s_unitid_6) && equip_unitid.Equals(s_unitid_6)) )
+				{
+					setting_option(s_option_id, s_option_value, 0);
+				}
 			}
 		}
 	}
