@@ -50,7 +50,7 @@ public class InvenGrindOptionSelectDialog  : MonoBehaviour{
 
 
     /// <summary>
-    /// This value is only compared against gold in grindClicked. The price the player actually sees
+    /// This value is not used in any price check. The price the player actually sees
     /// comes from model.grindGold or model.grindPrice.
     /// </summary>
     long grindPrice = 2000;
@@ -448,9 +448,9 @@ public class InvenGrindOptionSelectDialog  : MonoBehaviour{
     {
         if (model.grindingCount > 0)
         {// 두 번째 개조시.. 
-            // The check uses the fixed grindPrice field, but the confirm message quotes
-            // model.grindGold.
-            if (grindPrice > ServerData.gold)
+            // The check uses model.grindGold, the same amount the confirm message
+            // quotes.
+            if (model.grindGold > ServerData.gold)
             {
                 ServerData.showToast(Lang.getString("CL00110"));			// 보유중인 골드가 부족합니다.
                 return;
