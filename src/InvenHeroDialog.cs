@@ -768,23 +768,15 @@ public class InvenHeroDialog : MonoBehaviour
             // The running sale total is reset only after the server has confirmed the sale.
             tempSellMoney = 0;
             break;
-		// The reply is handled exactly like "invenadd": new slot price, new maximum, new cash
-		// balance and the same toast and analytics event.
+		// The reply reports the outcome to the evolve dialog through evolveID, like "evolve".
 		case "transcend":
-			expandPrice = model.Value<int>("expandPrice");
-			maxUnitCount = model.Value<int>("maxCount");
-			countLabel.text = currentUnitCount + "/" + maxUnitCount;
-			ServerData.cash = model.Value<int>("cash");
-
-			ServerData.refreshGoldNCash();
-			ServerData.showToast(Lang.getString ("CL01306"), false);
-
-			if(ServerData.isTapjoyOn)
-			{
-				JToken tapjoytoken = model.Value<JToken>("tapjoycashdata");
-				string actionId = "유닛슬롯 확장";
-				string parameters = TapjoyUnityManager.getCashParameter(tapjoytoken);
-				TapjoyUnityManager.trackEvent("Currency", "루비", actionId, parameters, 0);
+			ServerData.ServerLoadingDelete();
+			if(model.Value<string>("result").Equals("success")) {
+				evolveID = model.Value<string>("unitid");
+				evolveDialog.evolveStart();
+			} else {
+				ServerData.showToast(model.Value<string>("msg"), false);
+				evolveID = "fail";
 			}
 			break;
 		}
@@ -804,12 +796,12 @@ public class InvenHeroDialog : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Rebuilds sortedList from the unitList field and the team id arrays. During some tutorial
+	/// Rebuilds sortedList from the given list and the team id arrays. During some tutorial
 	/// steps it then moves one qualifying hero to index 0, so that hero gets the first button.
 	/// </summary>
 	public void sortAllUnits(JArray unitListm, int sortType = 0) {
 		tutorialCondition = false;
-		sortedList = SortUnitJArray.sortUnitJArrayInInvenHero (unitList, myTeamServerIdArray, myMineServerIdArray, sortType);
+		sortedList = SortUnitJArray.sortUnitJArrayInInvenHero (unitListm, myTeamServerIdArray, myMineServerIdArray, sortType);
 		
 		if(TutorialManager.tutorialmanager.getCurrentStep() == TutorialFactory.TUTORIALSTEP.T19) {
 			for(int count = 0; count < sortedList.Count; count++) {
