@@ -115,13 +115,14 @@ public class InvenItemButton : MonoBehaviour
 
     /// <summary>
     /// A count of 1 or less, or a tile with no base item, removes the tile instead of decrementing.
-    /// The count label is not refreshed after a decrement.
+    /// The count label is refreshed after a decrement.
     /// </summary>
     public void decreaseItemCount()
     {
         if (baseItem != null && count > 1)
         {
             count--;
+            countLabel.text = "x" + count.ToString();
         }
         else
         {
