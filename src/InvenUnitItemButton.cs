@@ -280,11 +280,11 @@ public class InvenUnitItemButton : MonoBehaviour
 		{
 			// During the start tutorial, steps T24 and T37 open a particular hero on their own so
 			// the tutorial can go on.
-			if ((TutorialManager.tutorialmanager.getCurrentStep() == TutorialFactory.TUTORIALSTEP.T24 && ServerData.firstHero.Contains(this.common.unitId)))
+			if ((TutorialManager.tutorialmanager.getCurrentStep() == TutorialFactory.TUTORIALSTEP.T24 && this.common.unitId != null && ServerData.firstHero.Contains(this.common.unitId)))
 			{
 				this.clicked();
 			}
-			else if (TutorialManager.tutorialmanager.getCurrentStep() == TutorialFactory.TUTORIALSTEP.T37 && this.common.unitId.Contains("C0080"))
+			else if (TutorialManager.tutorialmanager.getCurrentStep() == TutorialFactory.TUTORIALSTEP.T37 && this.common.unitId != null && this.common.unitId.Contains("C0080"))
 			{
 				this.clicked();
 			}
