@@ -161,10 +161,10 @@ public class L001Manager : UnitManager
     {
         if( currentState != UNIT_STATE.DEAD )
         {
-            // No null check on the list here, unlike the final-hit method.
+            // A null list is skipped here, as in the final-hit method.
             BetterList< UnitManager > list =  getHitEnemyList();
             UnitManager target = null;
-            for( int i = 0 ; i < list.size && i < this._atkModelManager.currentSkillModel.targetingCount ; i++ )
+            for( int i = 0 ; list != null && i < list.size && i < this._atkModelManager.currentSkillModel.targetingCount ; i++ )
             {
                 target = list[ i ];
                 if( target != null && target.CurrentState != UNIT_STATE.DEAD)
