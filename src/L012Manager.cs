@@ -35,10 +35,10 @@ public class L012Manager : UnitChargingManager
 	#region overide
 
 	/// <summary>
-	/// Declared virtual rather than override, so this method hides the base one instead of
-	/// replacing it when called through the base type.
+	/// Declared override, so this method replaces the base one when called through the base
+	/// type.
 	/// </summary>
-	protected virtual void checkNormalAttackActionOnFrame()
+	protected override void checkNormalAttackActionOnFrame()
 	{
 		if (isNormalAttackHitted == false && normalAttackAniEntry.Time >= _commonModel.rangeObjAppearTime)
 		{
