@@ -25,7 +25,7 @@ public class NpcButtonScript : MonoBehaviour
         this.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "OrangeButton_135x60";
         // A guild button ignores its script and sends the player to GUILDCAMP when
         // ServerData.guild is set and not empty, otherwise to GUILDWAITROOM.
-        if (name.CompareTo("guild") == 0)
+        if ("guild".CompareTo(token.Value<string>("buttonname")) == 0)
         {
             this.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "GrayButton_135x60";
             if (ServerData.guild != null && ServerData.guild.CompareTo(string.Empty) != 0)
