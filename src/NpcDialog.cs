@@ -389,7 +389,7 @@ public class NpcDialog : MonoBehaviour {
 
 	public void helloClicked(JToken token) {
 		StartCoroutine (delayAfterClose());
-		textLabel.text = token.Value<string>("script");
+		textLabel.text = Lang.getString(token.Value<string>("script"), false);
 		nextButtonObj.SetActive (true);
 		backButtonObj.SetActive (true);
 		acceptButtonObj.SetActive (false);
@@ -586,7 +586,7 @@ public class NpcDialog : MonoBehaviour {
 			close ();
 		} else {
 			StartCoroutine (startButtonMove());
-			textLabel.text = myToken.Value<string>("myscript");
+			textLabel.text = Lang.getString(myToken.Value<string>("myscript"), false);
 			nextButtonObj.SetActive (false);
 			backButtonObj.SetActive (false);
 			acceptButtonObj.SetActive (false);
