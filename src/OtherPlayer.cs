@@ -305,9 +305,11 @@ public class OtherPlayer : MonoBehaviour {
                 CCLog.Log("leaderid : " + this.leaderid);
                 UnitBaseStatModel stat = ServerData.unitidGrade2UnitBaseStatModelHash[this.leaderid] as UnitBaseStatModel;
                 string animName = stat.prefabs;
-                // heroCostumeid is a shared ServerData value, not this player's costume field.
-                if(!string.IsNullOrEmpty(ServerData.heroCostumeid))
-                    animName = ServerData.heroCostumeid;
+                // This player's own costume id wins over the leader's prefab.
+                if (result.Value<string>("costume") != null)
+                    costumeId = result.Value<string>("costume");
+                if(!string.IsNullOrEmpty(costumeId))
+                    animName = costumeId;
 
                 animObj = NGUITools.AddChild(animTrans.gameObject, ResourceFactory.Load("prefabs/battle/UNIT/" + animName) as GameObject);
                 Destroy(animObj.GetComponent<UnitManager>());
@@ -339,7 +341,7 @@ public class OtherPlayer : MonoBehaviour {
                     if (leaderTranscendance == 5)
                         transcendanceEffectAni.state.SetAnimation(0, "5", true);
                 }
-                else
+                else if (leaderTranscendance <= 0)
                 {
                     if (transcendanceEffectObj != null)
                     {
@@ -475,8 +477,8 @@ public class OtherPlayer : MonoBehaviour {
     }
 
     /// <summary>
-    /// Sets a per-axis speed so the longer axis moves at full speed and the other in proportion,
-    /// cut down to a whole number.
+    /// Sets a per-axis speed so the longer axis moves at full speed and the other in proportion;
+    /// a proportional y speed is cut down to a whole number.
     /// </summary>
     public void setMove(float x, float y)
     {
@@ -544,11 +546,11 @@ public class OtherPlayer : MonoBehaviour {
             {
                 if (distanceX < 0)
                 {
-                    speedX = ((int)(speed * (temp_X / temp_Y))) * -1;
+                    speedX = (speed * (temp_X / temp_Y)) * -1;
                 }
                 else
                 {
-                    speedX = (int)(speed * (temp_X / temp_Y));
+                    speedX = speed * (temp_X / temp_Y);
                 }
 
                 if (distanceY < 0)
