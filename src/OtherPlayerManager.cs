@@ -74,7 +74,7 @@ public class OtherPlayerManager : MonoBehaviour
                 int isDupplicate = 0;
 
                 // Tracks the entry with the oldest upddate. When the array is full, that entry's
-                // index is the slot that gets replaced.
+                // slot in the array is the one that gets replaced.
                 if (i == 0)
                 {
                     lastUserNum = i;
@@ -121,17 +121,27 @@ public class OtherPlayerManager : MonoBehaviour
                         }
                     }
 
-                    // The replaced slot uses an index from the incoming list, not the array, so
-                    // the avatar removed may belong to a different player.
+                    // The replaced slot is the array slot holding the oldest entry's uid.
                     if (fullotherplayercheck == true)
                     {
-                        if (otherPlayerArray[lastUserNum] != null)
+                        string lastUid = obj[lastUserNum].Value<string>("uid");
+                        int lastSlot = -1;
+                        for (int j = 0; j < otherPlayerArray.Length; j++)
                         {
-                            Destroy(otherPlayerArray[lastUserNum].gameObject);
+                            if (otherPlayerArray[j] != null && otherPlayerArray[j].uid == lastUid)
+                            {
+                                lastSlot = j;
+                                break;
+                            }
+                        }
 
-                            otherPlayerArray[lastUserNum] = NGUITools.AddChild(otherPlayerParentObj, ResourceFactory.Load("prefabs/TOWN/town_characters/OtherPlayer") as GameObject).GetComponent<OtherPlayer>();
-                            otherPlayerArray[lastUserNum].init(obj[i]);
-                            otherPlayerArray[lastUserNum].name += lastUserNum;
+                        if (lastSlot >= 0)
+                        {
+                            Destroy(otherPlayerArray[lastSlot].gameObject);
+
+                            otherPlayerArray[lastSlot] = NGUITools.AddChild(otherPlayerParentObj, ResourceFactory.Load("prefabs/TOWN/town_characters/OtherPlayer") as GameObject).GetComponent<OtherPlayer>();
+                            otherPlayerArray[lastSlot].init(obj[i]);
+                            otherPlayerArray[lastSlot].name += lastSlot;
                         }
                     }
                 }
