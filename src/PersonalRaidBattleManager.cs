@@ -781,7 +781,7 @@ public class PersonalRaidBattleManager : AbstractBattleManager
 	/// ended. With ignoreRetry the request is built with different constructor arguments and marked
 	/// to skip retries; otherwise it is built with retry allowed.
 	/// </summary>
-	private void requestraidDamageSave(bool ignoreRetry = true){
+	private void requestraidDamageSave(bool ignoreRetry = false){
 		if (!isRaidEnd) {
 			if(MyBossDamageSum >= bossUnitManager.commonModel.calculatedUnitMaxHp){
 				MyBossDamageSum = bossUnitManager.commonModel.calculatedUnitMaxHp;
