@@ -91,10 +91,11 @@ public class PresentItemButton : MonoBehaviour {
 							CCLog.Log ("original item name is : " + itemname + ", and unit id is : " + unitId);
 							check = true;
 						} else {
-							// The hash lookup returns null for an unknown id, and reading prefabs
-							// then throws.
+							// The hash lookup returns null for an unknown id; the item name then
+							// stays as the sprite name.
 							UnitBaseStatModel usm = (UnitBaseStatModel)ServerData.unitidGrade2UnitBaseStatModelHash [itemname];
-							sprName = usm.prefabs;
+							if (usm != null)
+								sprName = usm.prefabs;
 						}
 					} else {
 						UnitBaseStatModel usm = (UnitBaseStatModel)ServerData.unitidGrade2UnitBaseStatModelHash [itemname];
@@ -126,7 +127,7 @@ public class PresentItemButton : MonoBehaviour {
 
 		// More than two shown lines are cut to two, with "..." added to the second.
 		if (count > 2) {
-			UILabel temp = new UILabel ();
+			UILabel temp = msgLabel;
 			temp.text = split_str [1];
 
 			float wid = temp.relativeSize.x;
