@@ -37,7 +37,8 @@ public class PresentPopUpItemButton : MonoBehaviour {
 							check = true;
 						} else {
 							UnitBaseStatModel usm = (UnitBaseStatModel)ServerData.unitidGrade2UnitBaseStatModelHash [tempItem];
-							atlasName = usm.prefabs;
+							if (usm != null)
+								atlasName = usm.prefabs;
 						}
 					} else {
 						UnitBaseStatModel usm = (UnitBaseStatModel)ServerData.unitidGrade2UnitBaseStatModelHash [tempItem];
