@@ -167,8 +167,9 @@ public class ProductionOptionDialog : MonoBehaviour
 
 	public void doCombination()
 	{
-		if (selectLimit > 0)
+		if (selectLimit > 0 && checkStuff)
 		{
+			checkStuff = false;
 			EVNEREN.ServerData.showToast(EVNEREN.Lang.getString("CL03077", false), false);		// ※ 선택하지 않은 옵션이 있습니다. 원하지 않으시면 제조버튼을 다시 눌러 진행해주시기 바랍니다.
 			return;
 		}
