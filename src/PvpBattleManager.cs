@@ -569,7 +569,7 @@ public class PvpBattleManager : AbstractBattleManager
 		{
 			float[] postion = this.posManager.getPostion(i, size);
 			float num = Mathf.Abs(postion[0]);
-			this.enemyList[i].MyTransform.localPosition = new Vector3(this.enemyList[i].MyTransform.localPosition.x + num - 500f, this.enemyList[i].MyTransform.localPosition.y + postion[1], this.enemyList[i].MyTransform.localPosition.y + postion[1] / 10f);
+			this.enemyList[i].MyTransform.localPosition = new Vector3(this.enemyList[i].MyTransform.localPosition.x + num - 500f, this.enemyList[i].MyTransform.localPosition.y + postion[1], (this.enemyList[i].MyTransform.localPosition.y + postion[1]) / 10f);
 		}
 	}
 
