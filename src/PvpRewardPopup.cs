@@ -110,7 +110,7 @@ public class PvpRewardPopup : MonoBehaviour {
 
             // A daily popup without arena rewards has nothing after the daily page, so it is
             // marked complete up front.
-            if(firstRewardType.Equals("daily") && arenaReward == null){
+            if(firstRewardType.Equals("daily") && arenaReward == null && this.arenaReward == null){
                 isDailycomplete = true;
             }
 
