@@ -330,7 +330,14 @@ public class PvpStartDialog : MonoBehaviour
 			myAttackLabel.text = ServerData.getNumberFormatComma(num);
 			// Battle manager must get the new team too, otherwise the fight would use the old
 			// units.
-			battleManager.setMyTeam(jToken);
+			if (battleManager != null)
+			{
+				battleManager.setMyTeam(jToken);
+			}
+			else
+			{
+				relaybattleManager.setMyTeam(jToken);
+			}
 			refreshSpecialHeroBuf(myTeamList);
 			break;
 		}
