@@ -22,6 +22,7 @@ public class QuestAcceptDialog : MonoBehaviour {
 	}
 
 	public void init(string name) {
+		nameLabel.text = name;
 		iTween.MoveTo (nameLabel.gameObject,iTween.Hash("y",0.30000004f,"time",0.6f));
 		iTween.MoveTo (titleLabel.gameObject,iTween.Hash("y",0.56111115f,"time",0.6f));
 		StartCoroutine(delay());
