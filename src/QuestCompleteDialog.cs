@@ -30,6 +30,7 @@ public class QuestCompleteDialog : MonoBehaviour {
 
 		if (result.GetField ("name") != null) {
 			myName = result.GetField ("name").ToString ().Replace ("\"", string.Empty);
+			nameLabel.text = myName;
 		}
 
 		// The "#,###" format prints nothing for 0, and 1234567 becomes "1,234,567".
