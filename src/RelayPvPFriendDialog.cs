@@ -251,13 +251,15 @@ using EVNEREN;
 
 						float range = attackModelManager.normalAttackModel.attackRange;
 						int newListC = 0;
-						while(i < newList.Count)
+						while(newListC < newList.Count)
 						{
 		
 		
 		
 		
-							float range2 = attackModelManager.normalAttackModel.attackRange;
+							string unitId2 = newList[newListC].Value<string>("unitid");
+							int grade2 = newList[newListC].Value<int>("grade");
+							float range2 = new AttackModelManager(unitId2 + grade2).normalAttackModel.attackRange;
 		
 							if(range > range2)
 							{
