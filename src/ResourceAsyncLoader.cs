@@ -9,6 +9,7 @@ using System.Collections.Generic;
 public class ResourceAsyncLoader : MonoBehaviour {
 
     Queue<GameObject> loadWaitingQue = new Queue<GameObject>();
+    Dictionary<CCAssetBundle, int> bundleUsers = new Dictionary<CCAssetBundle, int>();
 
 	// Use this for initialization
 	void Start () {
@@ -70,6 +71,9 @@ public class ResourceAsyncLoader : MonoBehaviour {
             }
         }
 
+        int users;
+        bundleUsers.TryGetValue(ccBundle, out users);
+        bundleUsers[ccBundle] = users + 1;
         AssetBundleRequest req = ccBundle.assetBundle.LoadAssetAsync(resourceName);
         
          while (!req.isDone)
@@ -87,8 +91,13 @@ public class ResourceAsyncLoader : MonoBehaviour {
 			CCLog.Log ("assetbundle not found : " + resourcePath);
         }
         
-        // Unload(false) keeps the instantiated map but frees the bundle, so each call downloads or
-        // reads the cache again.
+        // Unload(false) keeps the instantiated map but frees the bundle once no other load uses it,
+        // so a later call downloads or reads the cache again.
+        bundleUsers[ccBundle]--;
+        if(bundleUsers[ccBundle] > 0) {
+            yield break;
+        }
+        bundleUsers.Remove(ccBundle);
         ccBundle.assetBundle.Unload(false);
         ccBundle.assetBundle = null;
         ccBundle.isDone = false;
