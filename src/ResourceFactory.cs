@@ -308,6 +308,9 @@ public class ResourceFactory
 	/// First result wins; a late duplicate from a second request is dropped.
 	/// </summary>
 	public static void addResourceFromAsync(string resourcePath, UnityEngine.Object loadedResource) {
+		if (resourceList == null) {
+			resourceList = new Hashtable();
+		}
 		if (!resourceList.Contains(resourcePath)) {
 			resourceList.Add(resourcePath, loadedResource);
 		}
