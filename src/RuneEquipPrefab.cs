@@ -240,6 +240,11 @@ public class RuneEquipPrefab : MonoBehaviour {
 		this.runeStarSprite7.spriteName = EVNEREN.ServerData.getRuneSlotStarSpriteName(common.zodiacSlot7);
 		this.runeStarSprite8.spriteName = EVNEREN.ServerData.getRuneSlotStarSpriteName(common.zodiacSlot8);
 		this.runeStarSprite9.spriteName = EVNEREN.ServerData.getRuneSlotStarSpriteName(common.zodiacSlot9);
+		this.runeStarSprite10.spriteName = EVNEREN.ServerData.getRuneSlotStarSpriteName(common.zodiacSlot10);
+		this.runeStarSprite11.spriteName = EVNEREN.ServerData.getRuneSlotStarSpriteName(common.zodiacSlot11);
+		this.runeStarSprite12.spriteName = EVNEREN.ServerData.getRuneSlotStarSpriteName(common.zodiacSlot12);
+		this.runeStarSprite13.spriteName = EVNEREN.ServerData.getRuneSlotStarSpriteName(common.zodiacSlot13);
+		this.runeStarSprite14.spriteName = EVNEREN.ServerData.getRuneSlotStarSpriteName(common.zodiacSlot14);
 
 		// 룬 이미지
 		if(common.runeModel1 != null && !string.IsNullOrEmpty(common.runeModel1.runeId)) {
