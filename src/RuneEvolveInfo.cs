@@ -69,6 +69,7 @@ public class RuneEvolveInfo : MonoBehaviour {
   /// </summary>
   public void init(RuneModel model, ZodiacManager zodiacManager) {
     this.zodiacManager = zodiacManager;
+    tmpModel = model;
 
     // 강화 비용 셋팅
     if (model.rare == 1) {
@@ -171,8 +172,8 @@ public class RuneEvolveInfo : MonoBehaviour {
         resultLevel = tmpModel.maxLevel;
         break;
       }
-      if (tmpModel.getMaxExp(tmpModel.runeLevel) <= tmpModel.runeExp) {
-        tmpModel.runeExp -= tmpModel.getMaxExp(tmpModel.runeLevel);
+      if (tmpModel.getMaxExp(resultLevel) <= tmpModel.runeExp) {
+        tmpModel.runeExp -= tmpModel.getMaxExp(resultLevel);
         resultLevel += 1;
         moveDistance += 1;
         // Only the first level-up loses the starting fill. Later ones count as whole widths.
@@ -186,10 +187,10 @@ public class RuneEvolveInfo : MonoBehaviour {
     }
 
     if (moveDistance >= 1f) {
-      moveDistance += (float)tmpModel.runeExp / (float)tmpModel.getMaxExp(tmpModel.runeLevel);
+      moveDistance += (float)tmpModel.runeExp / (float)tmpModel.getMaxExp(resultLevel);
     } else {
       // Without a level-up the starting fill has not been subtracted yet, so it is taken off here.
-      moveDistance += (float)tmpModel.runeExp / (float)tmpModel.getMaxExp(tmpModel.runeLevel) - firstValue;
+      moveDistance += (float)tmpModel.runeExp / (float)tmpModel.getMaxExp(resultLevel) - firstValue;
       firstValue = 0;
     }
 
