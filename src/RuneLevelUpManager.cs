@@ -362,7 +362,9 @@ public class RuneLevelUpManager : MonoBehaviour
 	/// </summary>
 	void setwall()
 	{
-		Glasswall = NGUITools.AddChild(GameObject.Find("PopUp"), GameObject.CreatePrimitive(PrimitiveType.Plane));
+		GameObject plane = GameObject.CreatePrimitive(PrimitiveType.Plane);
+		Glasswall = NGUITools.AddChild(GameObject.Find("PopUp"), plane);
+		Destroy(plane);
 		Glasswall.transform.localScale = new Vector3(1000f, 1f, 1000f);
 		Glasswall.transform.Rotate(-90f, 0f, 0f);
 		Glasswall.name = "Glasswall";
