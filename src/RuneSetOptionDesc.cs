@@ -11,8 +11,8 @@ public class RuneSetOptionDesc : MonoBehaviour
 {
 	/// <summary>
 	/// Holds the serverids of equipped runes that have already lit a rune item. It is shared by all
-	/// three items and is not cleared in this class, so ids claimed by earlier init calls on this
-	/// instance stay claimed. An equipped rune can therefore light at most one item.
+	/// three items and is cleared at the start of each init call. An equipped rune can therefore
+	/// light at most one item.
 	/// </summary>
 	private ArrayList useServerIdList = new ArrayList();
 	private RuneModel model;
@@ -45,6 +45,7 @@ public class RuneSetOptionDesc : MonoBehaviour
 	public void init(UnitCommonModel currentSelectUnit, RuneModel model, bool active)
 	{
 		this.model = model;
+		this.useServerIdList.Clear();
 		// An empty or null setOptionId blanks both set option labels. setOptionDisableObj is then
 		// left as it was.
 		if (!string.IsNullOrEmpty(this.model.setOptionId))
@@ -106,6 +107,7 @@ public class RuneSetOptionDesc : MonoBehaviour
 			// same runeId and an unclaimed serverid wins, so lower slots take priority.
 			if (currentSelectUnit != null)
 			{
+				this.runeDisable1.SetActive(true);
 				if (currentSelectUnit.runeModel1 != null && currentSelectUnit.runeModel1.serverid > -1L && !flag2)
 				{
 					// A slot that does not match dims the item. A later matching slot clears that
@@ -327,6 +329,7 @@ public class RuneSetOptionDesc : MonoBehaviour
 			if (currentSelectUnit != null)
 			{
 				// The checks run over slots 1 to 14 in the same priority order as for item 1.
+				this.runeDisable2.SetActive(true);
 				if (currentSelectUnit.runeModel1 != null && currentSelectUnit.runeModel1.serverid > -1L && !flag3)
 				{
 					if (currentSelectUnit.runeModel1.runeId.Equals(runeModel2.runeId) && !this.useServerIdList.Contains(currentSelectUnit.runeModel1.serverid))
@@ -544,6 +547,7 @@ public class RuneSetOptionDesc : MonoBehaviour
 			{
 				// The checks run over slots 1 to 14 in the same priority order as for items 1 and
 				// 2.
+				this.runeDisable3.SetActive(true);
 				if (currentSelectUnit.runeModel1 != null && currentSelectUnit.runeModel1.serverid > -1L && !flag4)
 				{
 					if (currentSelectUnit.runeModel1.runeId.Equals(runeModel3.runeId) && !this.useServerIdList.Contains(currentSelectUnit.runeModel1.serverid))
