@@ -435,7 +435,7 @@ public class RuneSetOptionModel
 	public ArrayList getRuneIds(long runeServerId)
 	{
 		ArrayList arrayList = new ArrayList();
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; list != null && i < list.Count; i++)
 		{
 			JToken jToken = list[i];
 			long num = jToken.Value<long>("rsid1");
@@ -467,7 +467,7 @@ public class RuneSetOptionModel
 	public string getOptionId(long runeServerId)
 	{
 		string result = null;
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; list != null && i < list.Count; i++)
 		{
 			JToken jToken = list[i];
 			long num = jToken.Value<long>("rsid1");
@@ -489,7 +489,7 @@ public class RuneSetOptionModel
 	public float getOptionValue(long runeServerId)
 	{
 		float result = 0f;
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; list != null && i < list.Count; i++)
 		{
 			JToken jToken = list[i];
 			long num = jToken.Value<long>("rsid1");
