@@ -308,6 +308,7 @@ public class RuneTradeManager : MonoBehaviour {
         // MAIN_SELECT.
         if (selectRuneModel != null)
         {
+            mainSelectCancel();
             selectMainRune(selectRuneModel);
             mainSelectComplete();
         }
