@@ -217,8 +217,8 @@ public class RuneUpgradeInfo : MonoBehaviour {
 				resultLevel = tmpModel.maxLevel;
 				break;
 			} else {
-				if (tmpModel.getMaxExp(tmpModel.runeLevel) <= tmpModel.runeExp) {
-					tmpModel.runeExp = tmpModel.runeExp - tmpModel.getMaxExp(tmpModel.runeLevel);
+				if (tmpModel.getMaxExp(resultLevel) <= tmpModel.runeExp) {
+					tmpModel.runeExp = tmpModel.runeExp - tmpModel.getMaxExp(resultLevel);
 					resultLevel++;
 					moveDistance++;
 					if (firstValue > 0) {
@@ -235,9 +235,9 @@ public class RuneUpgradeInfo : MonoBehaviour {
 		// level-up and 0.5 left over gives 1 - 0.25 + 0.5 = 1.25. With no level-up, going from
 		// 0.25 to 0.6 gives 0.35.
 		if (moveDistance >= 1) {
-			moveDistance += (float)tmpModel.runeExp / tmpModel.getMaxExp(tmpModel.runeLevel);
+			moveDistance += (float)tmpModel.runeExp / tmpModel.getMaxExp(resultLevel);
 		} else {
-			moveDistance += (float)tmpModel.runeExp / tmpModel.getMaxExp(tmpModel.runeLevel) - firstValue;
+			moveDistance += (float)tmpModel.runeExp / tmpModel.getMaxExp(resultLevel) - firstValue;
 			firstValue = 0;
 		}
 		
