@@ -172,6 +172,7 @@ public class ShopCostumePanel : MonoBehaviour
                 break;
             // The server message is a language key, looked up before it is shown as a toast.
             case "notice":
+                EVNEREN.ServerData.ServerLoadingDelete();
                 EVNEREN.ServerData.showToast(EVNEREN.Lang.getString(rootNode.Value<string>("msg"), false), false);
                 break;
         }
