@@ -23,6 +23,7 @@ public class ShopItem10PickItem : MonoBehaviour
 	private UISprite starImg;
 
 	private bool isClicked = false;
+	private bool isRevealed = false;
 	private bool canClick = false;
 
 
@@ -158,7 +159,7 @@ public class ShopItem10PickItem : MonoBehaviour
 
 	public bool isOpened()
 	{
-		return isClicked;
+		return isRevealed;
 	}
 
 	public void itemOpen()
@@ -183,6 +184,7 @@ public class ShopItem10PickItem : MonoBehaviour
 		unitInfoObj.SetActive(true);
 
 		boxObj.SetActive(false);
+		isRevealed = true;
 
 		// Called last, so the parent shows the close button only after this reveal.
 		parentDlg.itemOpenCallback();
