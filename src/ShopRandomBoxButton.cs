@@ -81,7 +81,7 @@ public class ShopRandomBoxButton : MonoBehaviour
         bool isUnitOn = shopParent.isGetUnit(summonCount + bonusCount);
         // Here count is treated as purchases remaining, even though the label above shows maxcount
         // minus count.
-        int restCount = maxcount - count;
+        int restCount = count;
         CCLog.Log("summoncount is : " + summonCount + ", and bonuscount is : " + bonusCount + ", and isAccessoryOn :" + isAccessoryOn + ", and isuniton : " + isUnitOn + ", and count is : " + restCount);
         // The toasts below follow a priority order: the purchase limit first, then accessory room,
         // then unit room.
