@@ -115,8 +115,10 @@ public class ShopRandomPickDialog : MonoBehaviour {
 
             yield return new WaitForSeconds(2.0f);
 
-            twelveDiscipleAni.state.SetAnimation(0, "stand", true);
-            mainBGAnim.state.SetAnimation(0, "stand_S", true);
+            if ( !isFirstClicked ) {
+                twelveDiscipleAni.state.SetAnimation(0, "stand", true);
+                mainBGAnim.state.SetAnimation(0, "stand_S", true);
+            }
             isTwelveDiscipleAniEnd= true;
         } else {
             canSkip= true;
@@ -293,6 +295,9 @@ public class ShopRandomPickDialog : MonoBehaviour {
                         // not start summonResult.
                         if ( !isFirstClicked ) {
                             isFirstClicked = true;
+                            twelveDiscipleAni.state.SetAnimation(0, "out", false);
+                            twelveDiscipleAni.state.End += twelveDiscipleAniEndHandler;
+                            TweenAlpha.Begin(twelveDiscipleObj, 1.0f, 0.0f);
                             StartCoroutine(summonResult());
                             closeBoxCol.enabled= true;
                             ServerData.playEffectSound(ResourceFactory.Load("sound/Effect/unit_one_buy") as AudioClip, 1f);
@@ -481,6 +486,12 @@ public class ShopRandomPickDialog : MonoBehaviour {
     void directShowSummonResult() {
         CCLog.Log("shopRandomPickDialog / directShowSummonResult()");
         StopAllCoroutines();
+
+        if ( isTwelveDisciplePick && !isTwelveDiscipleAniEnd && twelveDiscipleObj != null ) {
+            twelveDiscipleAni.state.SetAnimation(0, "out", false);
+            twelveDiscipleAni.state.End += twelveDiscipleAniEndHandler;
+            TweenAlpha.Begin(twelveDiscipleObj, 1.0f, 0.0f);
+        }
 
         infoPanel.GetComponent<UIPanel>().alpha= 0.0f;
 
