@@ -377,7 +377,7 @@ public class ShopSummonPanel : MonoBehaviour
                 this.grid.repositionNow = true;
                 ServerData.nextTutorial(base.gameObject.name);
                 // Scrolling stays locked during the early tutorial steps and during SLOTOPEN4.
-                if ((int)TutorialManager.tutorialmanager.getCurrentStep() <= 4)
+                if ((TutorialManager.tutorialmanager != null) && ((int)TutorialManager.tutorialmanager.getCurrentStep() <= 4))
                 {
                     this.gridPanel.GetComponent<UIScrollView>().enabled = false;
                 }
