@@ -396,7 +396,8 @@ public class SkillButtonManager : MonoBehaviour {
 		showSkillImgEnabled(false);
 		coolTimeLabel.text = string.Empty;
 		iconImg.color = new Color(0.2f, 0.2f, 0.2f);
-		deadObj.SetActive(true);
+		if (deadObj != null)
+			deadObj.SetActive(true);
 		if (effect != null) {
 			effect.SetActive(false);
 		}		
