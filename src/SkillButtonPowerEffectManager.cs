@@ -77,6 +77,7 @@ public class SkillButtonPowerEffectManager : MonoBehaviour {
 	/// </summary>
 	public void showEffect(int pile) {
 		if (pile >= 1 && pile <= 3 && this.pile != pile) {
+			this.pile = pile;
 			if (effectObj1 != null) {
 				DestroyImmediate(effectObj1);	
 				effectObj1 = null;
@@ -112,6 +113,7 @@ public class SkillButtonPowerEffectManager : MonoBehaviour {
 	}
 	
 	public void clean() {
+		pile = 0;
 		if (effectObj1 != null) {
 			DestroyImmediate(effectObj1);	
 			effectObj1 = null;
