@@ -434,12 +434,19 @@ public class SpecialDungeonDialog : MonoBehaviour
 						open = clear;
 					}
 				}
+				while (levelButtonList.size > topFloor)
+				{
+					var uselessLevel = levelButtonList.Pop().gameObject;
+					uselessLevel.SetActive(false);
+					Destroy(uselessLevel);
+				}
 				floorPanel.GetComponent<UIScrollView>().ResetPosition();
 				floorPanel.Refresh();
 				floorGrid.Reposition();
 				// selectFloor does nothing when this floor is already the selected one, so the
-				// info panel, tickets and selectedModel only refresh when the level number
-				// changes.
+				// selected floor is zeroed first to refresh the info panel, tickets and
+				// selectedModel from the new data.
+				selectedFloor = 0;
 				selectFloor(selectedLevel);
 				//INIT DUNGEON LIST
 				stageInfoDesc.text = Lang.getString(dungeonDataToken.Value<string>("desc"), false);
@@ -541,6 +548,7 @@ public class SpecialDungeonDialog : MonoBehaviour
 
 				break;
 			case "buyticket":
+				ServerData.ServerLoadingDelete();
 				ServerData.gold = payloadToken.Value<long>("gold");
 				ServerData.cash = payloadToken.Value<int>("cash");
 				ServerData.ellan = payloadToken.Value<int>("ellan");
