@@ -46,7 +46,7 @@ public class SpecialDungeonResultDialog : MonoBehaviour
 
                     // Null entries get no tile. The grid is laid out once, after every tile has
                     // been added.
-                    if (rewardToken != null)
+                    if (rewardToken != null && rewardToken.Type != JTokenType.Null)
                     {
                         var itemObj = CommonPool.AddChild(rewardGrid.gameObject, "prefabs/SpecialDungeon/specialdungeonRewardItem");
 
