@@ -199,7 +199,8 @@ public class SpecialSummonSelectDialog : MonoBehaviour {
 				// An empty list gives fullidx = -1, and nowforcusHero keeps its previous value.
 				fullidx = HeroList.Count - 1;
 				
-				SetSellHero();	
+				if(HeroList.Count > 0)
+					SetSellHero();	
 			}
 			
 			CCLog.Log("result is : " + result.ToString());
