@@ -294,12 +294,14 @@ public class StageClearManager : MonoBehaviour
 			float fillTime = playerPreviousExp + (playerGainExp * normalTime);
 			long currentExp = playerPreviousExp + currentIncExp;
 			
-			// Only one level-up per frame is handled, and playerPreviousExp is reset to 0 while
-			// the frame's gain is still counted in the next frame.
+			// Only one level-up per frame is handled; the old level's max is taken off so only
+			// the experience beyond it carries into the new level.
 			if(currentExp >= playerMaxExp)
 			{
 				serverPreviousLevel ++;
-				playerPreviousExp = 0;
+				playerPreviousExp -= playerMaxExp;
+				currentExp -= playerMaxExp;
+				fillTime -= playerMaxExp;
 				CCLog.Log("levelup : " + serverPreviousLevel);
 				playerLevelLabel.text = "Lv. " + serverPreviousLevel;
 				showLevelUp();
@@ -309,8 +311,8 @@ public class StageClearManager : MonoBehaviour
 				if(serverPreviousLevel <= ServerData.PLAYERMAXLEVEL)
 					playerMaxExp = ServerData.playerExpTabel[serverPreviousLevel-1];
 			}
-			// fillTime is not reset on level-up, so right after a level-up the fill can go past 1
-			// until the tween ends.
+			// fillTime is shifted by the old level's max on level-up, so the fill starts from the
+			// leftover experience.
 			totalExpForeImg.fillAmount = (fillTime) / playerMaxExp;
 			
 			if(currentExp < 0){
