@@ -337,6 +337,20 @@ public class StageCompleteDialog : MonoBehaviour {
             {
                 // On the first clear of a stage that unlocks training, black market, PvP, daily or
                 // raid, the boss pop-up is held back so that feature's own flow can run.
+                if (isShowFirstClear && (ServerData.currentStageNum == ServerData.TRAININGLOCK || ServerData.currentStageNum == ServerData.BLACKMARKETLOCK
+                    || ServerData.currentStageNum == ServerData.PVPLOCK || ServerData.currentStageNum == ServerData.DAILYLOCK || ServerData.currentStageNum == ServerData.RAIDLOCK))
+                {
+                    if (accountToken != null && accountToken.ToString().Length > 0)
+                    {
+                        ServerData.accountLevelUpDialog(accountToken, isShowFirstClear, this);
+                        isLevelUp = true;
+                        canLevelUpPopUp = false;
+                    }
+                    else
+                    {
+                        tutorial = checkStartTutorial();
+                    }
+                }
                 if (!(isShowFirstClear && ServerData.currentStageNum == ServerData.TRAININGLOCK))
                 {
                     if (!(isShowFirstClear && ServerData.currentStageNum == ServerData.BLACKMARKETLOCK))
@@ -1185,13 +1199,16 @@ public class StageCompleteDialog : MonoBehaviour {
         // Moves ids that some unit can equip but has not yet equipped toward the front of the
         // list.
         int j = 0;
-        for (int i = 1; i < itemIdArray.Length; i++)
+        for (int i = 0; i < itemIdArray.Length; i++)
         {
             if (!string.IsNullOrEmpty(itemIdArray[i]) && isCanEquipItem(itemIdArray[i], allUnitArray))
             {
                 temp = itemIdArray[j];
                 itemIdArray[j] = itemIdArray[i];
                 itemIdArray[i] = temp;
+                int tempCount = itemCountArray[j];
+                itemCountArray[j] = itemCountArray[i];
+                itemCountArray[i] = tempCount;
                 j++;
             }
         }
