@@ -251,14 +251,13 @@ public class StageCompleteUnitItem : MonoBehaviour {
 				isExpTweening = false;
 				return;
 			}
-			// The whole gain plays over tweenMax seconds. Progress is clamped at 1, which ends the
-			// animation.
+			// The whole gain plays over tweenMax seconds. Progress is clamped at 1, and the
+			// animation ends once no level-up remains.
 			deltaTime += Time.deltaTime;
 			float progress = deltaTime / tweenMax;
 			
 			if (progress >= 1f) {
 				progress = 1f;
-				isExpTweening = false;
 			}
 			
 			// saveExp holds the experience used to finish earlier levels. After a level-up,
@@ -302,6 +301,9 @@ public class StageCompleteUnitItem : MonoBehaviour {
 			expLabel.text = model.currentExp + " / " + model.maxExp;
 			float gaugeValue = (float)model.currentExp / (float)model.maxExp;
 			expFront.fillAmount = gaugeValue;
+			if (progress >= 1f && originCurrentExp + exp - saveExp < model.maxExp) {
+				isExpTweening = false;
+			}
 		}
 	}
 }
