@@ -85,6 +85,7 @@ public class StuffItemButton : MonoBehaviour
 		if(model != null && count > 1)
 		{
 			count -= 1;
+			countLabel.text = "x" + count;
 		}
 		else
 		{
