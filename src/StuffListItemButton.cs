@@ -82,6 +82,6 @@ public class StuffListItemButton : MonoBehaviour
 		
 		GameObject obj = NGUITools.AddChild(ServerData.dialogPanel, 
 			ResourceFactory.Load("prefabs/InvenItem/stuffItemInfoDialog") as GameObject);
-		obj.GetComponent<StuffItemInfoDialog>().init_pro(model, count, parent);
+		obj.GetComponent<StuffItemInfoDialog>().init_pro(model, haveStuffCount, parent);
 	}
 }
