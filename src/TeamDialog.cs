@@ -958,7 +958,7 @@ public class UnitItemStage : MonoBehaviour
 	void release()
 	{
 		// Long Press Bug fix // 2014-01-20
-		if (this.pressTime < ServerData.LONG_PRESS_DELAY)
+		if (this.isPress && this.pressTime < ServerData.LONG_PRESS_DELAY)
 		{
 			this.clicked();
 			this.resetPress();
