@@ -54,6 +54,7 @@ public class ToastManager : MonoBehaviour
 			label.alpha = 0f;
 			bg.height = 1;
 			label.text = desc;
+            lastTime = Time.realtimeSinceStartup;
             StartCoroutine(delayDestroy());
         }
     }
