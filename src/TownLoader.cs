@@ -893,7 +893,7 @@ public class TownLoader : MonoBehaviour
 						failLog = path + "\n" + www.error;
 						newBundle.isDone = false;
 						// The first failed download stops the rest of the town bundles. failLog is
-						// set but not read afterwards.
+						// shown below and loading stops there.
 						break;
 					} else {
 						newBundle.assetBundle = www.assetBundle;
@@ -902,6 +902,10 @@ public class TownLoader : MonoBehaviour
 					}
 				}
 
+			}
+			if (failLog != null) {
+				ServerData.gameOverDialog (this.gameObject, "quit", failLog, null, 0);
+				yield break;
 			}
 			CCLog.Log ("==town bundle " + (Time.realtimeSinceStartup - previous));
 		}
