@@ -1182,7 +1182,7 @@ public class TutorialManager : MonoBehaviour
 		// Looks up the model from the COMMON step and the active type together.
 		TutorialModel model = getTutorialModel((int)currStep);
 		if(model != null){
-			deleteTutorial(model.isClose);
+			GameObject.Destroy(deleteTutorial(model.isClose));
 		}
 	}
 
