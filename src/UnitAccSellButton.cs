@@ -117,6 +117,9 @@ public class UnitAccSellButton : MonoBehaviour {
 	/// toggle adds or removes this model's serverid exactly once.
 	/// </summary>
 	public void clicked() {
+		if (model == null) {
+			return;
+		}
 		if (isSell) {
 			isSell = false;
 		
