@@ -367,6 +367,7 @@ public class UnitAcceAddDialog : MonoBehaviour
 		if (item != null)
 		{
 			Destroy(item);
+			modelId2UnitAcceItemButtonHash.Remove(deleteItemId);
 		}
 		grid.repositionNow = true;
 	}
@@ -912,7 +913,8 @@ public class UnitAcceAddDialog : MonoBehaviour
 				
 				
 				// Reloading the whole list after a sale also rebuilds the grid without the sold
-				// item. The reload happens only when the open panel is an InvenAcceInfoDialog.
+				// item. The reload happens when no panel is open or the open panel is an
+				// InvenAcceInfoDialog.
 				if (leftAccInfoPanelObj != null)
 				{
 					if (leftAccInfoPanelObj.GetComponent<InvenAcceInfoDialog>() != null)
@@ -922,6 +924,10 @@ public class UnitAcceAddDialog : MonoBehaviour
 						requestLoad();
 					}
 				}		
+				else
+				{
+					requestLoad();
+				}
 
 				if (ServerData.isTapjoyOn)
 				{
