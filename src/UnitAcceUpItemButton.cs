@@ -60,8 +60,8 @@ public class UnitAcceUpItemButton : MonoBehaviour
 		this.unitAcceUpDialogParent = unitAcceParent;
 		this.accModel = model;
 		string itemid = model.itemid;
-		// A null itemid leaves a blank cell with a null accModel. Clicking it would then fail on
-		// accModel.serverid.
+		// A null itemid leaves a blank cell with a null accModel. Clicking it in upgrade mode does
+		// nothing.
 		if (itemid != null)
 		{
 			this.itemSprite.atlas = EVNEREN.ServerData.changeStringToAtlas(model.itemid);
@@ -91,6 +91,10 @@ public class UnitAcceUpItemButton : MonoBehaviour
 	{
 		if (this.unitAcceUpDialogParent.isUpgrade)
 		{
+			if (this.accModel == null)
+			{
+				return;
+			}
 			this.isSelect = !this.isSelect;
 			// Toggles first, then undoes the toggle if the target is already covered up to max
 			// level, so nothing is registered.
