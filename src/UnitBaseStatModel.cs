@@ -394,11 +394,17 @@ public class UnitBaseStatModel {
 			tempVariationAniNum = maxGrade;
 		}
 		variationAniNum = tempVariationAniNum;
-		// These three are read without a length check. They come after the optional voice and
+		// These three are read only when the row has the column. They come after the optional voice and
 		// weapon columns, so the index depends on whether those columns were present.
-		apo_buf1 = token[elementCounter++];
-		apo_buf2 = token[elementCounter++];
-		apo_buf3 = token[elementCounter++];
+		if(token.Length > elementCounter){
+			apo_buf1 = token[elementCounter++];
+		}
+		if(token.Length > elementCounter){
+			apo_buf2 = token[elementCounter++];
+		}
+		if(token.Length > elementCounter){
+			apo_buf3 = token[elementCounter++];
+		}
 
 		// popular is optional and keeps its current value when the row ends here.
 		if(token.Length > elementCounter){
