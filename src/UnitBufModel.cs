@@ -217,6 +217,7 @@ public class UnitBufModel
 	private float _slowRate;
 	private float _moveSpeedRate;
 	private float _coolTimeSlowRate;
+	private string coolTimeSlowUnique;
 	public float electricShockRate;
 
 	public bool isReplaceHeal;			//치료효과를 받을 때 다른 유닛한테 대신 치료시킬 건지 여부
@@ -653,14 +654,16 @@ public class UnitBufModel
 				this.isCoolTimeSlow = true;
 				// The unique value keys the effect in bufAlertHash. Removal must pass the same
 				// unique value, or the slowAlert fallback is used instead.
-				this.showCCEffect("skillcooltime_slow", comp.getBufData().unique);
+				this.coolTimeSlowUnique = comp.getBufData().unique;
+				this.showCCEffect("skillcooltime_slow", this.coolTimeSlowUnique);
 			}
 			this.coolTimeSlowList.Add(comp);
 		}else{
 			this.coolTimeSlowList.Remove(comp);
 			if(this.coolTimeSlowList.size <= 0){
 				this.isCoolTimeSlow = false;
-				this.removeCCEffect("skillcooltime_slow", comp.getBufData().unique);
+				this.removeCCEffect("skillcooltime_slow", this.coolTimeSlowUnique);
+				this.coolTimeSlowUnique = null;
 			}
 		}
 	}
@@ -1437,10 +1440,10 @@ public class UnitBufModel
 			this.dotDebufList.Remove(comp);
 			
 			int dotCount = 0;
-			// On removal of "poison", queen poison entries are counted too, so isPoison stays set
+			// On removal of either poison kind, both kinds are counted, so isPoison stays set
 			// while either kind remains. For example, one poison plus one queen poison left gives
 			// a count of 2.
-			bool isPoison = (bufId.CompareTo("poison") == 0);
+			bool isPoison = (bufId.CompareTo("poison") == 0 || bufId.CompareTo("queen_poison") == 0);
 			for(int i=0; i<this.dotDebufList.size; i++)
 			{
 				DotDebufComponent dotComp = this.dotDebufList[i];
@@ -1452,15 +1455,15 @@ public class UnitBufModel
 						dotCount++;
 					}
 					
-					if(isPoison && dotComp.getBufData().bufId.CompareTo("queen_poison") == 0)
+					else if(isPoison && (dotComp.getBufData().bufId.CompareTo("queen_poison") == 0 || dotComp.getBufData().bufId.CompareTo("poison") == 0))
 					{
 						dotCount++;
 					}
 				}
 			}
 			
-			// The flag is cleared only when no entry of the removed kind is left. Removing
-			// "queen_poison" counts only queen poison entries.
+			// The flag is cleared only when no entry of the removed kind is left. For poison,
+			// entries of either poison kind count.
 			if(dotCount == 0)
 			{
 				switch(bufId)
