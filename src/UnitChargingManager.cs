@@ -167,8 +167,8 @@ public class UnitChargingManager : UnitManager
 				shotChargingSkill();
 
 				if (chargingButtonManager != null) chargingButtonManager.showSkillImgEnabled(false);
-				// This call runs even when chargingButtonManager is null.
-				chargingButtonManager.setButtonEffect(false);
+				// This call runs only when chargingButtonManager is set.
+				if (chargingButtonManager != null) chargingButtonManager.setButtonEffect(false);
 			}
 		}
 		else
