@@ -118,6 +118,8 @@ public class UnitEquipAccessoryItem : MonoBehaviour {
 			if(isCanEquipCheck){
 				// The inventory scan runs only for an empty slot; a worn item gets no markers.
 				if(emptyAcc.activeSelf){
+					canEquipItem = false;
+					canSpecialEquipItem = false;
 					System.Collections.ArrayList tempKeys = new System.Collections.ArrayList(ServerData.myInvenAcceHash.Keys);
 					for(int i= 0 ; i < tempKeys.Count ; i++)
 					{
@@ -229,6 +231,8 @@ public class UnitEquipAccessoryItem : MonoBehaviour {
 			}
 			if(isCanEquipCheck){
 				if(emptyAcc.activeSelf){
+					canEquipItem = false;
+					canSpecialEquipItem = false;
 					System.Collections.ArrayList tempKeys = new System.Collections.ArrayList(ServerData.myInvenAcceHash.Keys);
 					for(int i= 0 ; i < tempKeys.Count ; i++)
 					{
@@ -237,8 +241,8 @@ public class UnitEquipAccessoryItem : MonoBehaviour {
 						if(model!=null){
 							if(!model.isEquip && model.type == type){
 								if(model.type != 4 || (model.type == 4 && model.weaponType == common.weaponType )) {
-									// Flags are not reset here, so a true from an earlier call
-									// stays until refreshCanItem clears it.
+									// Flags are reset before the scan, so only items found in
+									// this call set them.
 									canEquipItem = true;
 									if((!string.IsNullOrEmpty(model.s_unitid_1) && common.unitId.Equals(model.s_unitid_1))
 									   || (!string.IsNullOrEmpty(model.s_unitid_2) && (common.unitId.Equals(model.s_unitid_2)))
@@ -280,7 +284,7 @@ public class UnitEquipAccessoryItem : MonoBehaviour {
 
 	///장착 가능 여부 갱신 (인벤 아이템)
 	public void refreshCanItem() {
-		// Reset first, since init and init_hero only ever set these flags to true.
+		// Reset first, since the scan below only ever sets these flags to true.
 		canEquipItem = false;
 		canSpecialEquipItem = false;
 		System.Collections.ArrayList tempKeys = new System.Collections.ArrayList(ServerData.myInvenAcceHash.Keys);
