@@ -63,6 +63,7 @@ public class UnitEquipAccessoryManager : MonoBehaviour {
 	
 		positionSprite.spriteName = "position_" + common.type;
 		skillTypeBgSprite.SetActive(true);
+		skillTypeSprite.gameObject.SetActive(true);
 		if(common.isToggleControlUnit || common.isSkillToggleControlUnit){
 			skillTypeSprite.spriteName = "toggle";
 		}else if(common.isAimControlUnit){
@@ -70,7 +71,7 @@ public class UnitEquipAccessoryManager : MonoBehaviour {
 		}else if(common.isChargingUnit){
 			skillTypeSprite.spriteName = "charge";
 		}else{
-			// No control type hides the icon and its background; only the background is turned
+			// No control type hides the icon and its background; both are turned
 			// back on at the top of a later call.
 			skillTypeSprite.gameObject.SetActive(false);
 			skillTypeBgSprite.SetActive(false);
