@@ -284,20 +284,20 @@ public class UnitEquipUpgradeManager : UnityEngine.MonoBehaviour
         {
             this.upgradeLabel.text = (this.bModel.exp + this.addPoint) + "/" + this.bModel.getMaxExp(this.bModel.grade);
         }
-        // Stops any gauge tween still running so it cannot keep writing an old value over the new
-        // one.
-        iTween.Stop(this.gameObject);
+        // Stops any preview gauge tween still running so it cannot keep writing an old value over
+        // the new one.
+        iTween.StopByName(this.gameObject, "pointTween");
         StartCoroutine(delayPointAdd(exep));
     }
     private IEnumerator delayPointAdd(float to)
     {
-        // Waits one frame after iTween.Stop so the stopped tween is gone before the new one is
+        // Waits one frame after iTween.StopByName so the stopped tween is gone before the new one is
         // created.
         yield return null;
         // The tween starts from the gauge's current value, so quick repeated taps continue
         // smoothly instead of jumping. The "onupdate" method is found by name, so renaming
         // pointAddExe breaks the animation without any error.
-        iTween.ValueTo(this.gameObject, iTween.Hash("from", this.upgradeGage2.value, "to", to, "time", 0.1f, "onupdatetarget", this.gameObject, "onupdate", "pointAddExe"));
+        iTween.ValueTo(this.gameObject, iTween.Hash("name", "pointTween", "from", this.upgradeGage2.value, "to", to, "time", 0.1f, "onupdatetarget", this.gameObject, "onupdate", "pointAddExe"));
         yield break;
     }
     private void pointAddExe(float temp)
@@ -344,14 +344,14 @@ public class UnitEquipUpgradeManager : UnityEngine.MonoBehaviour
         {
             this.upgradeLabel.text = (this.bModel.exp + this.addPoint) + "/" + this.bModel.getMaxExp(this.bModel.grade);
         }
-        iTween.Stop(this.gameObject);
+        iTween.StopByName(this.gameObject, "pointTween");
         StartCoroutine(delayPointSub(exep));
     }
     private IEnumerator delayPointSub(float to)
     {
         yield return null;
         // pointSubExe is found by name by iTween.
-        iTween.ValueTo(this.gameObject, iTween.Hash("from", this.upgradeGage2.value, "to", to, "time", 0.2f, "onupdatetarget", this.gameObject, "onupdate", "pointSubExe"));
+        iTween.ValueTo(this.gameObject, iTween.Hash("name", "pointTween", "from", this.upgradeGage2.value, "to", to, "time", 0.2f, "onupdatetarget", this.gameObject, "onupdate", "pointSubExe"));
         yield break;
     }
     private void pointSubExe(float temp)

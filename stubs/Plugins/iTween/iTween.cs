@@ -110,6 +110,15 @@ public class iTween : MonoBehaviour {
 		Stop(target, null, includeChildren);
 	}
 
+	public static void StopByName(GameObject target, string name) {
+		foreach (iTween tween in target.GetComponents<iTween>()) {
+			if (name.Equals(tween.args["name"])) {
+				tween.isStopped = true;
+				Destroy(tween);
+			}
+		}
+	}
+
 	public static void Pause(GameObject target) {
 		foreach (iTween tween in target.GetComponents<iTween>()) {
 			tween.isPaused = true;
