@@ -297,7 +297,9 @@ public class UnitEvolveDialog : MonoBehaviour {
 		
 		
 		// 애니매이션 초기화 후 재생.
-		Destroy(base_anim);
+		if (base_anim != null) {
+			Destroy(base_anim.transform.parent.parent.gameObject);
+		}
 		base_anim = null;
 		
 		string prefabName = null;
