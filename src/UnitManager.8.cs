@@ -69,11 +69,11 @@ public partial class UnitManager : MonoBehaviour {
 			}
 			catch (Exception) {
 				GameObject dieObj = CommonPool.AddChild(getAniContainer(), UnitFactory.getHitEffectPrefabPath(AttackModel.HITEFFECT_TYPE.NORMAL));
-				dieObj.transform.position = new Vector3(Vector3.zero.x, Vector3.zero.y, getAniContainer().transform.position.z - 2.777778e-05f);
+				dieObj.transform.position = new Vector3(getAniContainer().transform.position.x, getAniContainer().transform.position.y, getAniContainer().transform.position.z - 2.777778e-05f);
 			}
 		} else {
 			GameObject dieObj = CommonPool.AddChild(getAniContainer(), UnitFactory.getHitEffectPrefabPath(hitEffectType));
-			dieObj.transform.position = new Vector3(Vector3.zero.x, Vector3.zero.y, getAniContainer().transform.position.z - 2.777778e-05f);
+			dieObj.transform.position = new Vector3(getAniContainer().transform.position.x, getAniContainer().transform.position.y, getAniContainer().transform.position.z - 2.777778e-05f);
 		}
 	}
 	
@@ -551,7 +551,7 @@ public partial class UnitManager : MonoBehaviour {
 					
 					if (_bufModel != null) {
 						if (_bufModel.manaGen > 0 || _bufModel.manaRatioGen > 0) {
-							ratioValue = _bufModel.manaGen;
+							ratioValue += _bufModel.manaGen;
 							ratioValue += Mathf.RoundToInt(_bufModel.manaRatioGen * tempMana);
 						}
 					}
