@@ -143,6 +143,11 @@ public class UnitRecommendEquipInfoManager : MonoBehaviour
 	{
 		// The row cursor must restart at zero, because the same card is reused for each accessory.
 		labelCount = 0;
+		for(int i=0; i<7; ++i)
+		{
+			stateLabelList[i].color = Color.white;
+			stateValueLabelList[i].color = Color.white;
+		}
 
 		itemSprite.atlas = ServerData.changeStringToAtlas(model.itemid);
 		itemSprite.spriteName = model.itemid + model.grade;
