@@ -542,7 +542,7 @@ public class UnitTradeDialog : MonoBehaviour {
 
 
 		// A non-empty selectType is what lets upgradeClicked go on to a trade.
-		selectType = stat.category;
+		selectType = string.Empty;
 
 		// The second unit slot stays hidden until a candidate is picked in setStuffUnit.
 		anim2Trans.gameObject.SetActive(false);
@@ -658,11 +658,11 @@ public class UnitTradeDialog : MonoBehaviour {
 
 		this.anim2Trans.gameObject.SetActive(true);
 
-		// Destroy here removes the SkeletonAnimation component only. Its GameObject stays under
-		// unitAnimPanel, so a new one is added on each pick.
+		// Destroy here removes the previous pick's whole unit object from unitAnimPanel before a
+		// new one is added.
 		if(this.stuffAnim != null)
 		{
-			Destroy(this.stuffAnim);
+			Destroy(this.stuffAnim.transform.parent.parent.gameObject);
 			this.stuffAnim = null;
 		}
 
@@ -707,6 +707,7 @@ public class UnitTradeDialog : MonoBehaviour {
 			// If the prefab load failed this throws, and stuffid has already been set to the new
 			// pick.
 			stuffAnim.state.SetAnimation(0,"stand",true);
+			selectType = stat.category;
 			
 			stuffStarSprite.spriteName = selectbtn.stat.maxGrade + "Star" + selectbtn.common.grade;
 			stuff_nameLabel.text = selectbtn.stat.unitName;
