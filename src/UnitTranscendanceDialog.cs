@@ -590,9 +590,8 @@ public class UnitTranscendanceDialog : MonoBehaviour {
                     var ress = equipParent.unitParent.invenParent.teamlist;
 
                     bool isSame = false;
-                    // The serverid match is only tried when the team list holds exactly one entry.
-                    // With two or more entries, isSame stays false.
-                    if (ress.Count == 1) {
+                    // The serverid match is tried whenever the team list holds at least one entry.
+                    if (ress.Count >= 1) {
                         var newRes = ress.Find(x => x.Value<string>("serverid").Equals(token.Value<long>("id").ToString()));
                         if (newRes != null)
                             isSame = true;
@@ -666,7 +665,7 @@ public class UnitTranscendanceDialog : MonoBehaviour {
         anim2Trans.gameObject.SetActive(true);
         //다음재료로 선택된 유닛 2return 시키기
         if (stuffAnim != null) {
-            Destroy(stuffAnim);
+            Destroy(stuffAnim.transform.parent.parent.gameObject);
             stuffAnim = null;
         }
 
