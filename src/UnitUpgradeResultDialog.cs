@@ -109,12 +109,10 @@ public class UnitUpgradeResultDialog : MonoBehaviour
         if (successLevel == 1)
         {
             successLabel.text = Lang.getString("CL01401");
-            successLabel.text = "대성공";
         }
         else if (successLevel == 2)
         {
             successLabel.text = Lang.getString("CL01402");
-            successLabel.text = "초 대성공";
         }
 
 
