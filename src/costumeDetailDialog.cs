@@ -74,6 +74,10 @@ public class costumeDetailDialog : MonoBehaviour {
 		gridItem = ResourceFactory.Load("prefabs/CostumeDialog/costumeShopItemButton") as GameObject;
 	}
 
+	void OnEnable(){
+		buttonFlag = false;
+	}
+
 	public void init(costumeModel model, GameObject dlg = null)
 	{
 		mainCostumeDlg = dlg;
@@ -82,7 +86,7 @@ public class costumeDetailDialog : MonoBehaviour {
 		// Only a dialog whose instance name is exactly "costumeEventPrefab(Clone)" is kept as the
 		// event dialog, and close() later calls show() on it. Any other caller dialog is only
 		// reached through mainCostumeDlg.
-		if (dlg.name.Equals("costumeEventPrefab(Clone)")) {
+		if (dlg != null && dlg.name.Equals("costumeEventPrefab(Clone)")) {
 			costumeEventDlg = dlg.gameObject.GetComponent<costumeEventPrefab>();
 		}
 
@@ -249,7 +253,7 @@ public class costumeDetailDialog : MonoBehaviour {
 		
 		stat = (UnitBaseStatModel) EVNEREN.ServerData.unitidGrade2UnitBaseStatModelHash[key];
 		// If the key is missing from the table, stat stays null and no preview is drawn.
-		// reDrawButton later reads stat.unitName, so it expects a successful lookup here.
+		// reDrawButton later reads stat.unitName only when this lookup succeeded.
 		if (stat != null) {
 			unitDraw(stat.prefabs, stat.unitnickname + " " + stat.unitName , stat.story_script);
 		}
@@ -321,7 +325,7 @@ public class costumeDetailDialog : MonoBehaviour {
 						}
 						// The preview switches to the selected costume's prefab, using the costume
 						// nickname plus the base unit name.
-						unitDraw(ItemButtonList[i].costume_id , EVNEREN.Lang.getString(EVNEREN.ServerData.costumeList[j].nick_name) +" "+ stat.unitName , EVNEREN.ServerData.costumeList[j].cos_story);
+						unitDraw(ItemButtonList[i].costume_id , EVNEREN.Lang.getString(EVNEREN.ServerData.costumeList[j].nick_name) +" "+ (stat != null ? stat.unitName : string.Empty) , EVNEREN.ServerData.costumeList[j].cos_story);
 						break;
 					}		
 				}
@@ -517,6 +521,7 @@ public class costumeDetailDialog : MonoBehaviour {
 	{
 		// While the lock is held this returns null, so callers must handle a missing shop dialog.
 		if(buttonFlag == true) return null;
+		buttonFlag = true;
 		StartCoroutine(resetButtonFlag());
 		GameObject obj = null;
 		
