@@ -683,7 +683,7 @@ public class GodJailBattleManager : AbstractBattleManager
 			float dist = Mathf.Abs(poss[0]);
 			// The further a slot sits from the centre, the further right the enemy starts: slot x
 			// of -200 moves it by 200 - 500 = -300. Depth z follows y, as for my units.
-			enemyList[i].MyTransform.localPosition = new Vector3(enemyList[i].MyTransform.localPosition.x + dist - 500f, enemyList[i].MyTransform.localPosition.y + poss[1], enemyList[i].MyTransform.localPosition.y + poss[1]/10f);
+			enemyList[i].MyTransform.localPosition = new Vector3(enemyList[i].MyTransform.localPosition.x + dist - 500f, enemyList[i].MyTransform.localPosition.y + poss[1], (enemyList[i].MyTransform.localPosition.y + poss[1])/10f);
 
 		}
 	}
