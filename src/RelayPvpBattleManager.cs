@@ -836,7 +836,7 @@ public class RelayPvpBattleManager : AbstractBattleManager
             float quaterposx = Mathf.Abs( pos[0] );
             tmpUnitList[j].MyTransform.localPosition
                 = new Vector3(tmpUnitList[j].MyTransform.localPosition.x + quaterposx - 500, tmpUnitList[j].MyTransform.localPosition.y + pos[1]
-                              , tmpUnitList[j].MyTransform.localPosition.y + pos[1] / 10);
+                              , (tmpUnitList[j].MyTransform.localPosition.y + pos[1]) / 10);
         }
 
     }
