@@ -139,6 +139,10 @@ public class C0004Manager : UnitChargingManager
 						currentFirePos = fireRandomBomb();
 						enemySkillHittedMotion(false,maxContinueHitCount);
 						currentHitCount++;
+						if(currentHitCount ==1)
+						{
+							releaseSkillPause();
+						}
 					}
 
 					isSkillStart = false;
@@ -148,7 +152,7 @@ public class C0004Manager : UnitChargingManager
 				{
 					// Bomb n is due at continueStartTime + n*0.2s; at most one drops per frame,
 					// and the catch-up above covers any lag.
-					if(currentTime>= continueHitDelay* currentHitCount + continueStartTime)
+					if(currentHitCount<maxContinueHitCount && currentTime>= continueHitDelay* currentHitCount + continueStartTime)
 					{
 						currentFirePos = fireRandomBomb();
 						enemySkillHittedMotion(false,maxContinueHitCount);
@@ -176,7 +180,7 @@ public class C0004Manager : UnitChargingManager
 			}
 			else if(currentTime>= continueStartTime && currentTime <continueEndTime)
 			{
-				if(currentTime>= continueHitDelay* currentHitCount + continueStartTime)
+				if(currentHitCount<maxContinueHitCount && currentTime>= continueHitDelay* currentHitCount + continueStartTime)
 				{
 					currentFirePos = fireRandomBomb();
 					enemySkillHittedMotion(false,maxContinueHitCount);
