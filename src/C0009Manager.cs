@@ -77,6 +77,10 @@ public class C0009Manager : UnitManager
 					{
 						enemySkillHittedMotion();
 						currentHitCount++;
+						if(currentHitCount ==1)
+						{
+							releaseSkillPause();
+						}
 					}
 					
 					isSkillStart = false;
@@ -85,7 +89,7 @@ public class C0009Manager : UnitManager
 				else if(currentTime>= continueStartTime && currentTime <continueEndTime)
 				{
 					// Hit n is due at start + n*0.12s, at most one per frame.
-					if(currentTime>= continueHitDelay* currentHitCount + continueStartTime)
+					if(currentHitCount<maxContinueHitCount && currentTime>= continueHitDelay* currentHitCount + continueStartTime)
 					{
 						enemySkillHittedMotion();
 						currentHitCount++;
@@ -111,7 +115,7 @@ public class C0009Manager : UnitManager
 			}
 			else if(currentTime>= continueStartTime && currentTime <continueEndTime)
 			{
-				if(currentTime>= continueHitDelay* currentHitCount + continueStartTime)
+				if(currentHitCount<maxContinueHitCount && currentTime>= continueHitDelay* currentHitCount + continueStartTime)
 				{
 					enemySkillHittedMotion();
 					currentHitCount++;
