@@ -96,13 +96,17 @@ public class C0021Manager : UnitChargingManager {
                         enemySkillHittedMotion(false, 1, false);
 
                         currentHitCount++;
+
+                        if(currentHitCount == 1) {
+                            releaseSkillPause();
+                        }
                     }
 
                     isSkillStart = false;
                     isResumeSkill = false;
                 } else if (skillAniTime >= continueStartTime && skillAniTime < continueEndTime) {
                     // 딜레이가 0.2f니까
-                    if (skillAniTime >= continueHitDelay * currentHitCount + continueStartTime) {
+                    if (currentHitCount < maxContinueHitCount && skillAniTime >= continueHitDelay * currentHitCount + continueStartTime) {
                         enemySkillHittedMotion(false, 1, false);
 
                         currentHitCount++;
@@ -130,7 +134,7 @@ public class C0021Manager : UnitChargingManager {
                 isSkillStart = false;
             } else if (skillAniTime >= continueStartTime && skillAniTime < continueEndTime) {
                 // 딜레이가 0.2f니까
-                if (skillAniTime >= continueHitDelay * currentHitCount + continueStartTime) {
+                if (currentHitCount < maxContinueHitCount && skillAniTime >= continueHitDelay * currentHitCount + continueStartTime) {
                     enemySkillHittedMotion(false, 1, false);
 
                     currentHitCount++;
