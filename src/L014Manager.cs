@@ -30,9 +30,8 @@ public class L014Manager : UnitChargingManager
 		BetterList<UnitManager> allEnemycList = getAllEnemyInsideRange(this, atkModelManager.currentSkillModel.attackRange);
 		if (allEnemycList != null && allEnemycList.size > 0)
 		{
-			// Random.Range with ints excludes the upper bound, so the last enemy in the list is
-			// never chosen unless it is the only one.
-			UnitManager enemy = allEnemycList[Random.Range(0,allEnemycList.size-1)];
+			// Random.Range with ints excludes its upper bound.
+			UnitManager enemy = allEnemycList[Random.Range(0,allEnemycList.size)];
 			targetPosition = enemy.MyTransform.localPosition;
 		}
 		else
