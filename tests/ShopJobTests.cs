@@ -132,6 +132,25 @@ public class ShopJobTests : IClassFixture<TownSession> {
 	}
 
 	[Fact]
+	public void BlackMarketJailTabSellsForJailBadges() {
+		int stage = ServerData.stageNum;
+		try {
+			ServerData.stageNum = ServerData.GODJAILTABBLOCK;
+			session.Tap("InterfacePanel/Interface", "blackMarketClicked", null, 3f);
+			ServerData.stageNum = ServerData.GODJAILTABBLOCK;
+			session.Send(session.Open<BlackMarketDialog>(), "godjailClicked", 2f);
+		} finally {
+			ServerData.stageNum = stage;
+		}
+		int badges = ServerData.godjailBadge;
+		BlackMarketItemButton offer = session.Open<BM_GodjailAddPanel>().GetComponentInChildren<BlackMarketItemButton>();
+		string shown = session.Text(offer, "Price");
+		session.Send(offer, "buy", 1f);
+		Assert.Contains("PopUp/toast(Clone) [label \"CL00638\"]", session.Screen());
+		Assert.Equal(shown, (badges - ServerData.godjailBadge).ToString());
+	}
+
+	[Fact]
 	public void SpecialSummonDealsTheChosenHerosBoard() {
 		session.Tap("InterfacePanel/Interface", "specialSummon", null, 3f);
 		SpecialSummonSelectDialog select = session.Open<SpecialSummonSelectDialog>();
