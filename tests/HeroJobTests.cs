@@ -524,6 +524,20 @@ public class TradeHeroJobTests : IClassFixture<TownSession> {
 		Assert.Equal(twos + 1, OfGrade(list, 2));
 		Assert.StartsWith("6 /", list.getInvenCountString());
 	}
+
+	[Fact]
+	public void TradeTappedBeforeAPartnerIsPickedAsksNothing() {
+		InvenHeroDialog list = Heroes.OpenHero(session, 1).invenParent;
+		session.Tap(Heroes.Dialog, "equipClicked", null, 1f);
+		session.Tap(Heroes.Growth, "tradeClicked", null, 1f);
+		string trade = Heroes.Growth + "/AddPanel/UnitTradeDialog(Clone)";
+		session.Tap(trade, "touchClicked", null, 1f);
+
+		session.Tap(trade, "upgradeClicked", null, 3f);
+		// No trade request went out: none was answered, and the back key still works.
+		Assert.Null(list.evolveID);
+		Assert.False(ServerData.isBackKeyLock);
+	}
 }
 
 // The locked grade 6 Shield Bearer (the fourth card) with the other one as the material.
