@@ -383,6 +383,7 @@ public class RuneEvolveManager : MonoBehaviour {
 		// A preselected rune jumps straight into the material phase.
 		if(selectRuneModel != null)
 		{
+			mainSelectCancel();
 			selectMainRune(selectRuneModel);
 			mainSelectComplete();
 		}
