@@ -229,6 +229,19 @@ public class ItemJobTests : IClassFixture<TownSession> {
 	}
 
 	[Fact]
+	public void ProductionMaterialsSaleIsCappedAtTheCountOwned() {
+		session.Tap("InterfacePanel/Interface", "production", null, 3f);
+		ProductionItemDialog workshop = session.Open<ProductionItemDialog>();
+		// The recipe's third material: Upgrade Stone (E3001), two a product.
+		session.Send(workshop.GetComponentsInChildren<StuffListItemButton>()[2], "clicked");
+		StuffItemInfoDialog info = session.Open<StuffItemInfoDialog>();
+		// Held down, the amount to sell climbs to the count owned and stops there.
+		session.Send(info, "plusClicked", 10f);
+		session.Send(info, "plusRelease", 0.5f);
+		Assert.Equal(workshop.invenHash["E3001"].ToString(), session.Text(info, "PanelButton/SellPanel/SellCountLabel"));
+	}
+
+	[Fact]
 	public void BagsShardsCombineIntoTheChosenEvolveStoneForItsPrice() {
 		session.Tap("InterfacePanel/Interface", "invenClicked", null, 3f);
 		InvenItemDialog bag = session.Open<InvenItemDialog>();
@@ -393,5 +406,20 @@ public class GrindJobTests : IClassFixture<TownSession> {
 		session.BackToTown();
 		session.Tap("InterfacePanel/Interface", "invenClicked", null, 3f);
 		Assert.Equal(stones - 1, Count("E5006"));
+
+		// A later grind is paid in the gear's grind gold, which a player holding just that much can pay.
+		screen = Accessories.Open(session);
+		session.Send(screen, "equipTabClicked", 1f);
+		session.Send(screen.GetComponentsInChildren<EquipAcceItemButton>().First(b => b.model.serverid == info.model.serverid), "clicked");
+		info = session.Open<EquipItemInfoDialog>();
+		session.Send(info, "grindClicked", 1f);
+		grind = session.Open<InvenGrindOptionSelectDialog>();
+		session.Send(grind, "grinditem2");
+		long gold = ServerData.gold;
+		ServerData.gold = info.model.grindGold;
+		session.Send(grind, "grindClicked");
+		ServerData.gold = gold;
+		session.Tap("PopUp/ConfirmDialog(Clone)", "ok", null, 2f);
+		Assert.Equal(gold - info.model.grindGold, ServerData.gold);
 	}
 }
