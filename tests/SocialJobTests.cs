@@ -40,6 +40,13 @@ public class SocialJobTests : IClassFixture<TownSession> {
 	}
 
 	[Fact]
+	public void ATownButtonTappedTwiceQuicklyOpensOneDialog() {
+		Town("friendClicked", 0.1f);
+		Town("friendClicked");
+		Assert.Single(session.All<FriendDialog>());
+	}
+
+	[Fact]
 	public void InvitationsSendARequestAndAcceptOne() {
 		Town("friendClicked");
 		session.Send(session.Open<FriendDialog>(), "invnitationClicked", 3f);
@@ -288,6 +295,17 @@ public class SocialJobTests : IClassFixture<TownSession> {
 
 		session.Send(buttons[1], "clicked", 3f);
 		Assert.NotNull(session.Open<ShopDialog>());
+	}
+
+	[Fact]
+	public void TownNpcTalksAndBackReturnsToItsGreeting() {
+		Assert.True(Program.Touch("TownPanel/TOWN(Clone)/NpcPanel/Npc_Shop", "clicked"));
+		EngineHost.Run(2.5f);
+		NpcDialog npc = session.Open<NpcDialog>();
+		session.Send(npc.GetComponentsInChildren<NpcButtonScript>()[0], "clicked", 1f);
+		Assert.Equal("Good to see you again.", session.Text(npc, "TextPanel/Text"));
+		session.Send(npc, "backClicked", 1f);
+		Assert.Equal("Welcome! Heroes answer the call here.", session.Text(npc, "TextPanel/Text"));
 	}
 
 	// The merchant's quest button offers its first quest; taken on, it counts the clears from then (not the player's
