@@ -142,7 +142,7 @@ public class AcceItemInfoDialog : EquipItemInfoDialog
             evolveButtonObj.SetActive(false);
             // Ratio of current exp to the table entry for this grade and level, e.g. 30 of 120
             // gives 0.25 and "25%".
-            float fillAmount = (float)model.exp / (float)dataTableModel.realAcceExpTable[model.grade, model.level];
+            float fillAmount = model.exp / (float)dataTableModel.realAcceExpTable[model.grade, model.level];
             levelUpGageLabel.text = Mathf.Round(fillAmount * 100) + "%";
             levelUpGageSprite.fillAmount = fillAmount;
         }

@@ -38,7 +38,7 @@ public class BasicInfoPanel : MonoBehaviour
 		levelLabel.text = "Lv." + common.level;
 		expSlider.gameObject.SetActive(!isOther);
 		if(!isOther && common.maxExp > 0) {
-			expSlider.value = (float)common.currentExp / (float)common.maxExp;
+			expSlider.value = common.currentExp / (float)common.maxExp;
 			expLabel.text = common.currentExp + "/" + common.maxExp;
 		}
 		atkLabel.text = common.calculatedUnitAtk.ToString();

@@ -170,7 +170,7 @@ public class BattleDetailViewDialog : MonoBehaviour {
 		if(myValue == 0 && enemyValue == 0){
 			this.slider.value = 0.5f;
 		}else{
-			this.slider.value = (float)((double)myValue/ (double)(myValue + enemyValue));
+			this.slider.value = (float)(myValue/ (double)(myValue + enemyValue));
 		}
 	}
 	

@@ -137,7 +137,7 @@ public class BattleDetailViewItem : MonoBehaviour {
 		if(amount <= 0){
 			this.dealRatio = 0.0f;
 		}else{
-			this.dealRatio = (float)amount/(float)this.totalAmount;
+			this.dealRatio = amount/(float)this.totalAmount;
 			// Rounds the ratio to a percentage with one decimal; 0.12345 becomes 12.3.
 			this.dealRatio = Mathf.Round(this.dealRatio * 1000)/10;
 		}
@@ -235,7 +235,7 @@ public class BattleDetailViewItem : MonoBehaviour {
 		if(amount <= 0){
 			this.dealRatio = 0.0f;
 		}else{
-			this.dealRatio = (float)amount/(float)this.totalAmount;
+			this.dealRatio = amount/(float)this.totalAmount;
 			this.dealRatio = Mathf.Round(this.dealRatio * 1000)/10;
 		}
 

@@ -158,7 +158,7 @@ public class C0021Manager : UnitChargingManager {
         float startZ = MyTransform.localPosition.z - 0.1f;
         Vector3 localPos = new Vector3(startX, startY, startZ);
         GameObject rangeObj = CommonPool.AddChild(this.myTransform.parent.gameObject, lightingPrefab);
-        BulletLightingManager bullet = rangeObj.GetComponent<BulletLightingManager>() as BulletLightingManager;
+        BulletLightingManager bullet = rangeObj.GetComponent<BulletLightingManager>();
 
         bullet.init(this, endUnit, localPos, 0);
 
@@ -173,7 +173,7 @@ public class C0021Manager : UnitChargingManager {
         localPos.z -= 0.1f;
 
         GameObject rangeObj = CommonPool.AddChild(this.myTransform.parent.gameObject, lightingPrefab);
-        BulletLightingManager bullet = rangeObj.GetComponent<BulletLightingManager>() as BulletLightingManager;
+        BulletLightingManager bullet = rangeObj.GetComponent<BulletLightingManager>();
 
         bullet.init(this, endUnit, localPos, delay);
 

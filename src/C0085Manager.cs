@@ -53,7 +53,7 @@ public class C0085Manager : UnitAimManager
 			BetterList<UnitManager> targetList = null;
 
 			//범위이내에 있는 모든 타겟
-			targetList = getAllEnemyInsideRange ((UnitManager)this, 4000f);
+			targetList = getAllEnemyInsideRange (this, 4000f);
 
 			BulletManager bullet = rangeObj.GetComponent<BulletManager> ();
 
@@ -159,7 +159,7 @@ public class C0085Manager : UnitAimManager
 
 				GameObject skillBulletObj = CommonPool.AddChild (myTransform.parent.gameObject, UnitFactory.getSkillBulletPrefabPath (_commonModel.unitId, 1f));
 
-				targetList = getAllEnemyInsideRange ((UnitManager)this, 4000f);
+				targetList = getAllEnemyInsideRange (this, 4000f);
 
 				float aimPosX = 0f;
 				float minXPos = 10000f;

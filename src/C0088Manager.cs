@@ -145,7 +145,7 @@ public class C0088Manager : UnitChargingManager
 			
 			// A powered attack fires no 3D bullet; a bolt goes to hitterList[0] after 0.3 seconds,
 			// or nothing is fired when no enemy is in range.
-			hitterList = getAllEnemyInsideRange((UnitManager)this, 4000f );
+			hitterList = getAllEnemyInsideRange(this, 4000f );
 			
 			// The prefab is loaded on every powered shot and is stored for the delayed coroutine,
 			// which spawns the bolt from it.
@@ -228,7 +228,7 @@ public class C0088Manager : UnitChargingManager
 
 			BetterList<UnitManager> hitterList = null;			
 			
-			hitterList = getAllEnemyInsideRange((UnitManager)this, 4000f );
+			hitterList = getAllEnemyInsideRange(this, 4000f );
 			
 			bullet.init(this, aniObj.transform.localScale.x, getCommonModel(), hitterList, destoryDelay, isDeco, damageDevide, customVectorX, customVectorY);		
 			

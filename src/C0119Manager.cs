@@ -39,8 +39,8 @@ public class C0119Manager : UnitManager
 			// sort in current HP
 			for (int i = 0; i < list.size; i ++) {
 				for (int j = (i + 1); j < list.size; j ++) {
-					float percent1 = (float)list [i].commonModel.currentHp / (float)list [i].commonModel.calculatedUnitMaxHp;
-					float percent2 = (float)list [j].commonModel.currentHp / (float)list [j].commonModel.calculatedUnitMaxHp;
+					float percent1 = list [i].commonModel.currentHp / (float)list [i].commonModel.calculatedUnitMaxHp;
+					float percent2 = list [j].commonModel.currentHp / (float)list [j].commonModel.calculatedUnitMaxHp;
 					if (percent1 > percent2) {
 						UnitManager temp1 = list [i];
 						UnitManager temp2 = list [j];

@@ -52,7 +52,7 @@ public class C0122Manager : UnitToggleManager {
 
 		// The perfect guard roll only applies when passive 4 is the "perfect_guard" buff;
 		// otherwise it is cleared and guard always costs mana.
-		perfectGuardBuf = passiveManager.passive4.bufId.Equals("perfect_guard") ? (BufCompnentData)passiveManager.passive4 : null;
+		perfectGuardBuf = passiveManager.passive4.bufId.Equals("perfect_guard") ? passiveManager.passive4 : null;
 		if (perfectGuardBuf != null) {
 			perfectGuardBuf.isBuf = true;
 		}

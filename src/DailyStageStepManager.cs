@@ -43,7 +43,7 @@ public class DailyStageStepManager : MonoBehaviour {
 		anim = NGUITools.AddChild(gameObject,ResourceFactory.Load("prefabs/battle/UNIT/"+prefab) as GameObject);
 		// The battle logic component is removed so the unit only serves as a display here.
 		Destroy(anim.GetComponent<UnitManager>());
-		UnitClickedEvent unitClickedEvent = anim.AddComponent<UnitClickedEvent>() as UnitClickedEvent;
+		UnitClickedEvent unitClickedEvent = anim.AddComponent<UnitClickedEvent>();
 		
 		float sPosX = 0;
 		float ePosX = 0;

@@ -288,7 +288,7 @@ public class EquipItemInfoDialog : MonoBehaviour
 			return;
 		}
 		int maxExp = currentMaxExp();
-		float per = maxExp > 0 ? (float)(model.exp + addExp) / (float)maxExp : 0f;
+		float per = maxExp > 0 ? (model.exp + addExp) / (float)maxExp : 0f;
 		levelUpGageLabel.text = Mathf.Round(per * 100f) + "%";
 		levelUpGageSprite.fillAmount = Mathf.Min(per, 1f);
 	}

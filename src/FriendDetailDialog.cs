@@ -130,7 +130,7 @@ public class FriendDetailDialog : MonoBehaviour{
 			// with a table entry of 1000 gives a slider value of 0.45 and the text "45%".
 			// Multiplying before dividing keeps the integer percent, which is truncated.
 			if (playerexp>0){
-				value = (float)playerexp/(float)ServerData.playerExpTabel[playerlevel];
+				value = playerexp/(float)ServerData.playerExpTabel[playerlevel];
 				expLabel.text =  ((int)(playerexp*100/ServerData.playerExpTabel[playerlevel])).ToString() + "%";
 			}else{
 				expLabel.text = "0%";

@@ -125,7 +125,7 @@ public class FriendInvenHeroDialog : MonoBehaviour
 		int k = 0;
 		foreach(JToken jToken in unitlist){
 			GameObject _item = NGUITools.AddChild(cameraDragSet.panelObj, gridItem);
-			_item.GetComponent<FriendUnitItemButton>().init(this, (JToken)jToken);
+			_item.GetComponent<FriendUnitItemButton>().init(this, jToken);
 			_item.GetComponent<UIDragCamera>().draggableCamera = cameraDragSet.myDragCamera;
 			_item.name = k.ToString() + "InvenUnitItemButton";
 			k++;

@@ -232,7 +232,7 @@ public class GodJailBattleManager : AbstractBattleManager
 		int count = myTeamJsonData.Count;
 		for(int i=0;i<count;i++)
 		{
-			JToken unitJson = (JToken)myTeamJsonData[i];
+			JToken unitJson = myTeamJsonData[i];
 			UnitCommonModel unitModel = new UnitCommonModel();
 			unitModel.setUnitInfo(unitJson, false, 0);
 
@@ -495,7 +495,7 @@ public class GodJailBattleManager : AbstractBattleManager
 		int godjailStageNum = ServerData.godjailCurrentStageNum;
 		// Integer division by 100 picks the recovery table: stage 57 gives 0 (normal) and stage
 		// 123 gives 1 (difficult).
-		int difficultStage = (int) godjailStageNum / 100;
+		int difficultStage = godjailStageNum / 100;
 		for (int i = 0; i < myUnitList.size; i++) {
 			UnitManager unit = myUnitList[i];
 			// Only survivors with HP left recover between floors.
@@ -568,7 +568,7 @@ public class GodJailBattleManager : AbstractBattleManager
 			BetterList<UnitManager> tempList = new BetterList<UnitManager>();
 			for(int i=0;i<count;i++)
 			{
-				JToken unitJson = (JToken)unitJsonData[i];
+				JToken unitJson = unitJsonData[i];
 				UnitCommonModel unitModel = new UnitCommonModel();
 				unitModel.setUnitInfo(unitJson, false, 0);
 				// The server's difficulty multipliers go onto the model before setUnitInfo, so the

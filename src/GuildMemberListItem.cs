@@ -31,7 +31,7 @@ public class GuildMemberListItem : MonoBehaviour {
 	public void init(JToken result, GuildInfoManager manager) {
 		JToken token = result;
 		common = new UnitCommonModel();
-		common.setUnitInfo(token as JToken);
+		common.setUnitInfo(token);
 		this.manager = manager;
 		
 		string unitId = result.Value<string>("leaderid");

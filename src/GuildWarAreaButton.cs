@@ -55,7 +55,7 @@ public class GuildWarAreaButton : MonoBehaviour {
 
          string command;
          JToken result = JsonConvert.DeserializeObject<JToken>(text);
-         command = (string)result.Value<string>("command");
+         command = result.Value<string>("command");
 
          switch(command)
          {
@@ -70,7 +70,7 @@ public class GuildWarAreaButton : MonoBehaviour {
             break;
          case "guildWarEntryBan":
 
-				string type = (string)result.Value<string>("type");
+				string type = result.Value<string>("type");
 
 				// Any type other than "free" gets the general entry-ban message.
 				if(type.Equals("free"))
@@ -150,7 +150,7 @@ public class GuildWarAreaButton : MonoBehaviour {
             if(!string.IsNullOrEmpty(guildName))
             {
                guildNameLabel.text = guildName;
-               guildMarkSprite.spriteName = "GuildIcon" + (string)result.Value<string>("mark");
+               guildMarkSprite.spriteName = "GuildIcon" + result.Value<string>("mark");
             }
             else
             {

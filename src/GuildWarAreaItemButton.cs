@@ -34,7 +34,7 @@ public class GuildWarAreaItemButton : MonoBehaviour {
             // "Fort" with nameNum "2" gives "Fort2".
             areaNameLabel.text = Lang.getString(result.Value<string>("name")) + result.Value<string>("nameNum"); 
 
-            string guildName = (string)result.Value<string>("guild");
+            string guildName = result.Value<string>("guild");
 
             if(!string.IsNullOrEmpty(guildName))
             {

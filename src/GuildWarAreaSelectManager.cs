@@ -27,7 +27,7 @@ public class GuildWarAreaSelectManager : MonoBehaviour {
       {
             this.parent = parent;
 
-            JArray array = (JArray)result.Value<JArray>("list");
+            JArray array = result.Value<JArray>("list");
 
             areaNameLabel.text = Lang.getString(result.Value<string>("areaName"));
 
@@ -37,7 +37,7 @@ public class GuildWarAreaSelectManager : MonoBehaviour {
             // then throws.
             for(int i=0;i<array.Count;i++)
             {
-                  NGUITools.AddChild(gridObject, areaPrefab).GetComponent<GuildWarAreaItemButton>().init((JToken)array[i], this);
+                  NGUITools.AddChild(gridObject, areaPrefab).GetComponent<GuildWarAreaItemButton>().init(array[i], this);
             }
 
             // The grid only lays out its children when Reposition is called, so it must run after

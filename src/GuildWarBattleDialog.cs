@@ -245,7 +245,7 @@ public class GuildWarBattleDialog : MonoBehaviour {
 
          string command;
          JToken result = JsonConvert.DeserializeObject<JToken>(text);
-         command = (string)result.Value<string>("command");
+         command = result.Value<string>("command");
 
          switch(command)
          {
@@ -253,20 +253,20 @@ public class GuildWarBattleDialog : MonoBehaviour {
 
                // The target fields are kept here and in ServerData so other screens can read them
                // without asking the server again.
-               targetAreaNum = (int)result.Value<int>("targetAreaNum");
-               targetDetailAreaNum = (int)result.Value<int>("targetDetailAreaNum");
-               targetDomainNum = (int)result.Value<int>("targetDomainNum");
-               targetType = (int)result.Value<int>("targetType");
+               targetAreaNum = result.Value<int>("targetAreaNum");
+               targetDetailAreaNum = result.Value<int>("targetDetailAreaNum");
+               targetDomainNum = result.Value<int>("targetDomainNum");
+               targetType = result.Value<int>("targetType");
 
                ServerData.TargetArea = targetAreaNum;
                ServerData.TargetDetailArea = targetDetailAreaNum;
                ServerData.TargetDomain = targetDomainNum;
                ServerData.TargetType = targetType;
 
-               ServerData.battleJoinScore = (int)result.Value<int>("battleJoinScore");
-               ServerData.killScore = (int)result.Value<int>("killScore");
-               ServerData.masterKillScore = (int)result.Value<int>("masterKillScore");
-               ServerData.lastKillScore = (int)result.Value<int>("lastKillScore");
+               ServerData.battleJoinScore = result.Value<int>("battleJoinScore");
+               ServerData.killScore = result.Value<int>("killScore");
+               ServerData.masterKillScore = result.Value<int>("masterKillScore");
+               ServerData.lastKillScore = result.Value<int>("lastKillScore");
 
 
                guildwarActive = result.Value<bool>("guildwarActive");
@@ -310,7 +310,7 @@ public class GuildWarBattleDialog : MonoBehaviour {
                }          
                
                
-               JArray banList = (JArray)result.Value<JArray>("banlist");
+               JArray banList = result.Value<JArray>("banlist");
 
               
 
@@ -368,7 +368,7 @@ public class GuildWarBattleDialog : MonoBehaviour {
                
                
                
-               JArray list = (JArray)result.Value<JArray>("areaTokenList");
+               JArray list = result.Value<JArray>("areaTokenList");
                
                // There are seven fixed buttons. Buttons with no server entry are hidden, and
                // entries beyond seven are ignored.
@@ -377,7 +377,7 @@ public class GuildWarBattleDialog : MonoBehaviour {
                      if(i < list.Count)
                      {
                            areaButtonList[i].gameObject.SetActive(true);
-                           areaButtonList[i].init((JToken)list[i], this);
+                           areaButtonList[i].init(list[i], this);
                      }
                      else
                      {
@@ -390,14 +390,14 @@ public class GuildWarBattleDialog : MonoBehaviour {
 
 
 
-               JToken seasonReward = (JToken)result.Value<JToken>("seasonReward");
+               JToken seasonReward = result.Value<JToken>("seasonReward");
 
                if(seasonReward != null)
                {
             	   StartCoroutine(delayRewardPopUp(seasonReward));
                }
 
-               JToken freeSeasonReward = (JToken)result.Value<JToken>("freeSeasonReward");
+               JToken freeSeasonReward = result.Value<JToken>("freeSeasonReward");
 
 			   if(freeSeasonReward != null)
 			   {
@@ -441,7 +441,7 @@ public class GuildWarBattleDialog : MonoBehaviour {
          break;
          case "guildWarEntryBan":
 
-				string type = (string)result.Value<string>("type");
+				string type = result.Value<string>("type");
 				
 
 				if(type.Equals("free"))

@@ -168,7 +168,7 @@ public class GuildWarMemberInfoItem : MonoBehaviour
 				{
 					// Here the division is done in doubles. For example, 3 wins in 4 games gives
 					// 0.75, shown as "75 %".
-					double rate = (double)seasonguildwarwin / (double)seasonguildwarjoin;
+					double rate = seasonguildwarwin / (double)seasonguildwarjoin;
 					RateCountLabel.text = (rate * 100).ToString("N0") + " %";
 				}
 				else
@@ -215,7 +215,7 @@ public class GuildWarMemberInfoItem : MonoBehaviour
 				{
 					// Defence rate is defences minus season defeats, over defences. For example,
 					// 10 defences with 2 defeats gives 80 %.
-					double rate = (double)(seasonguildwardefense - guildwarseasondefeat) / (double)seasonguildwardefense;
+					double rate = (seasonguildwardefense - guildwarseasondefeat) / (double)seasonguildwardefense;
 					RateCountLabel.text = (rate * 100).ToString("N0") + " %";
 				}
 				else

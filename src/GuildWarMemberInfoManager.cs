@@ -166,7 +166,7 @@ public class GuildWarMemberInfoManager : MonoBehaviour {
 					sortInfo.wincount = obj.Value<int>("seasonguildwarwin");
 
 					if(sortInfo.joincount > 0)
-						sortInfo.rate = (double)sortInfo.wincount / (double)sortInfo.joincount;
+						sortInfo.rate = sortInfo.wincount / (double)sortInfo.joincount;
 					else
 						sortInfo.rate = 0;
 				}else{ //total

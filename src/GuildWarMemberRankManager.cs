@@ -41,13 +41,13 @@ public class GuildWarMemberRankManager : MonoBehaviour {
   private void getInfo() {
     ServerData.ServerLoading();
     Hashtable hashtable = new Hashtable();
-    hashtable.Add("lang", (object) ServerData.lang);
-    hashtable.Add("svr", (object) ServerData.svr);
-    hashtable.Add("platform", (object) ServerData.platform);
-    hashtable.Add("uid", (object) ServerData.uid);
-    hashtable.Add("guild", (object)ServerData.guild);
-    hashtable.Add("command", (object)"rankload");
-    string val = JsonWriter.Serialize((object) hashtable);
+    hashtable.Add("lang", ServerData.lang);
+    hashtable.Add("svr", ServerData.svr);
+    hashtable.Add("platform", ServerData.platform);
+    hashtable.Add("uid", ServerData.uid);
+    hashtable.Add("guild", ServerData.guild);
+    hashtable.Add("command", "rankload");
+    string val = JsonWriter.Serialize(hashtable);
     this.StartCoroutine(new HTTPREQUEST.HttpRequest(HttpUrlFactory.GUILDWAR, this.gameObject,val, 1, 0, "ServerConnect").send());
   }
 

@@ -58,19 +58,19 @@ public class GuildWarNoticeManager : MonoBehaviour {
   {
     ServerData.ServerLoading();
     Hashtable hashtable = new Hashtable();
-    hashtable.Add("lang", (object) ServerData.lang);
-    hashtable.Add("svr", (object) ServerData.svr);
-    hashtable.Add("platform", (object) ServerData.platform);
-    hashtable.Add("uid", (object) ServerData.uid);
-    hashtable.Add("command", (object)"noticeload");
-    string val = JsonWriter.Serialize((object) hashtable);
+    hashtable.Add("lang", ServerData.lang);
+    hashtable.Add("svr", ServerData.svr);
+    hashtable.Add("platform", ServerData.platform);
+    hashtable.Add("uid", ServerData.uid);
+    hashtable.Add("command", "noticeload");
+    string val = JsonWriter.Serialize(hashtable);
     this.StartCoroutine(new HTTPREQUEST.HttpRequest(HttpUrlFactory.GUILDWAR, this.gameObject,val, 1, 0, "ServerConnect").send());
   }
 
   [Beebyte.Obfuscator.SkipRename]
   private void close()
   {
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+    UnityEngine.Object.Destroy(this.gameObject);
   }
 
   [Beebyte.Obfuscator.SkipRename]
@@ -81,13 +81,13 @@ public class GuildWarNoticeManager : MonoBehaviour {
     if (string.IsNullOrEmpty(this.inputButton.value))
       return;
     Hashtable hashtable = new Hashtable();
-    hashtable.Add("lang", (object) ServerData.lang);
-    hashtable.Add("svr", (object) ServerData.svr);
-    hashtable.Add("platform", (object) ServerData.platform);
-    hashtable.Add("uid", (object) ServerData.uid);
-    hashtable.Add("notice", (object) this.inputButton.value);
-    hashtable.Add("command", (object)"noticeinput");
-    string val = JsonWriter.Serialize((object) hashtable);
+    hashtable.Add("lang", ServerData.lang);
+    hashtable.Add("svr", ServerData.svr);
+    hashtable.Add("platform", ServerData.platform);
+    hashtable.Add("uid", ServerData.uid);
+    hashtable.Add("notice", this.inputButton.value);
+    hashtable.Add("command", "noticeinput");
+    string val = JsonWriter.Serialize(hashtable);
     this.StartCoroutine(new HTTPREQUEST.HttpRequest(HttpUrlFactory.GUILDWAR, this.gameObject,val, 1, 0, "ServerConnect").send());
   }
 
@@ -118,9 +118,9 @@ public class GuildWarNoticeManager : MonoBehaviour {
         // RefreshAnim.
         ServerData.newGuildwarNotice=false;
         ServerData.refreshAllIndicator();
-        if ((UnityEngine.Object) GameObject.Find("guildDialog(Clone)") != (UnityEngine.Object) null)
+        if (GameObject.Find("guildDialog(Clone)") != null)
           GameObject.Find("guildDialog(Clone)").SendMessage("RefreshAnim", SendMessageOptions.DontRequireReceiver);
-        if ((UnityEngine.Object) GameObject.Find("guildBattleDialog(Clone)") != (UnityEngine.Object) null)
+        if (GameObject.Find("guildBattleDialog(Clone)") != null)
         {
           GameObject.Find("guildBattleDialog(Clone)").SendMessage("RefreshAnim", SendMessageOptions.DontRequireReceiver);
           break;

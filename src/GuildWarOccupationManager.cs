@@ -120,13 +120,13 @@ public bool getDomainGiveUpButton() {
   {
     ServerData.ServerLoading();
     Hashtable hashtable = new Hashtable();
-    hashtable.Add("lang", (object) ServerData.lang);
-    hashtable.Add("svr", (object) ServerData.svr);
-    hashtable.Add("platform", (object) ServerData.platform);
-    hashtable.Add("uid", (object) ServerData.uid);
-    hashtable.Add("guild", (object)ServerData.guild);
-    hashtable.Add("command", (object)"occupationload");
-    string val = JsonWriter.Serialize((object) hashtable);
+    hashtable.Add("lang", ServerData.lang);
+    hashtable.Add("svr", ServerData.svr);
+    hashtable.Add("platform", ServerData.platform);
+    hashtable.Add("uid", ServerData.uid);
+    hashtable.Add("guild", ServerData.guild);
+    hashtable.Add("command", "occupationload");
+    string val = JsonWriter.Serialize(hashtable);
     this.StartCoroutine(new HTTPREQUEST.HttpRequest(HttpUrlFactory.GUILDWAR, this.gameObject, val, 1, 0, "ServerConnect").send());
   }
 
@@ -139,16 +139,16 @@ public bool getDomainGiveUpButton() {
     this.guildWarBattleInfoAttItem = guildWarBattleInfoAttItem;
     ServerData.ServerLoading();
     Hashtable hashtable = new Hashtable();
-    hashtable.Add("lang", (object) ServerData.lang);
-    hashtable.Add("svr", (object) ServerData.svr);
-    hashtable.Add("platform", (object) ServerData.platform);
-    hashtable.Add("uid", (object) ServerData.uid);
-    hashtable.Add("areaNum", (object) areaNum);
-    hashtable.Add("detailAreaNum", (object) detailAreaNum);
-    hashtable.Add("domainNum", (object) domainNum);
-    hashtable.Add("guild", (object) ServerData.guild);
-    hashtable.Add("command", (object)"checkoccupation50per");
-    string val = JsonWriter.Serialize((object) hashtable);
+    hashtable.Add("lang", ServerData.lang);
+    hashtable.Add("svr", ServerData.svr);
+    hashtable.Add("platform", ServerData.platform);
+    hashtable.Add("uid", ServerData.uid);
+    hashtable.Add("areaNum", areaNum);
+    hashtable.Add("detailAreaNum", detailAreaNum);
+    hashtable.Add("domainNum", domainNum);
+    hashtable.Add("guild", ServerData.guild);
+    hashtable.Add("command", "checkoccupation50per");
+    string val = JsonWriter.Serialize(hashtable);
     this.StartCoroutine(new HTTPREQUEST.HttpRequest(HttpUrlFactory.GUILDWAR, this.gameObject, val, 1, 0, "ServerConnect").send());
   }
 
@@ -162,16 +162,16 @@ public bool getDomainGiveUpButton() {
       return;
     ServerData.ServerLoading();
     Hashtable hashtable = new Hashtable();
-    hashtable.Add("lang", (object) ServerData.lang);
-    hashtable.Add("svr", (object) ServerData.svr);
-    hashtable.Add("platform", (object) ServerData.platform);
-    hashtable.Add("uid", (object) ServerData.uid);
-    hashtable.Add("areaNum", (object) this.guildWarBattleInfoAttItem.getAreaNum());
-    hashtable.Add("detailAreaNum", (object) this.guildWarBattleInfoAttItem.getDetailAreaNum());
-    hashtable.Add("domainNum", (object) this.guildWarBattleInfoAttItem.getDomainNum());
-    hashtable.Add("guild", (object) ServerData.guild);
-    hashtable.Add("command", (object)"giveup");
-    string val = JsonWriter.Serialize((object) hashtable);
+    hashtable.Add("lang", ServerData.lang);
+    hashtable.Add("svr", ServerData.svr);
+    hashtable.Add("platform", ServerData.platform);
+    hashtable.Add("uid", ServerData.uid);
+    hashtable.Add("areaNum", this.guildWarBattleInfoAttItem.getAreaNum());
+    hashtable.Add("detailAreaNum", this.guildWarBattleInfoAttItem.getDetailAreaNum());
+    hashtable.Add("domainNum", this.guildWarBattleInfoAttItem.getDomainNum());
+    hashtable.Add("guild", ServerData.guild);
+    hashtable.Add("command", "giveup");
+    string val = JsonWriter.Serialize(hashtable);
     this.StartCoroutine(new HTTPREQUEST.HttpRequest(HttpUrlFactory.GUILDWAR, this.gameObject, val, 1, 0, "ServerConnect").send());
   }
 
@@ -193,7 +193,7 @@ public bool getDomainGiveUpButton() {
         this.occupationList = jsonToken.Value<JArray>("occupationList");
         // debuffValue is shown through float.ToString, which uses the current culture's format.
         this.debuffValue = jsonToken.Value<float>("debuffValue");
-        Debug.Log((object) Lang.getString("CL01943"));
+        Debug.Log(Lang.getString("CL01943"));
         this.occupationLabel.text = Lang.getString("CL01942") + "\n" + LangFormatString.formatString(Lang.getString("CL01943"), new string[1]{ this.debuffValue.ToString() });
         ServerData.deleteItem(this.gridObject);
         GameObject original = ResourceFactory.Load("prefabs/GuildBattleDialog/battleStatsItemButton") as GameObject;

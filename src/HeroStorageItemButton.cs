@@ -45,7 +45,7 @@ public class HeroStorageItemButton : MonoBehaviour
             int maxGrade = stat.maxGrade;
             int grade = common.grade;
             
-            this.framSprite.spriteName = "unitcard" + (object) grade;
+            this.framSprite.spriteName = "unitcard" + grade;
 
             // Raising maxGrade keeps the star sprite from showing a max below the current grade,
             // e.g. max 5 and grade 6 give "6Star6".
@@ -73,7 +73,7 @@ public class HeroStorageItemButton : MonoBehaviour
             // openCnt is 0 to 3. At 0 the background sprite is left as it was.
             if (openCnt > 0)
             {
-                this.bgSprite.spriteName = "LimitBG" + (object)openCnt; 
+                this.bgSprite.spriteName = "LimitBG" + openCnt; 
             }
 
             this.typeSprite.spriteName = common.type;

@@ -445,7 +445,7 @@ public class HeroStorageManager : MonoBehaviour
         // only narrows the view, so switching types never re-sorts.
         for (int j = 0; j < sortedList.Count; j++)
         {
-            JToken jToken = (JToken)sortedList[j];
+            JToken jToken = sortedList[j];
 
             String unitid   = jToken.Value<string>("unitid");
             int grade       = jToken.Value<int>("grade");

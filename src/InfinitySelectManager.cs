@@ -107,7 +107,7 @@ public class InfinitySelectManager : MonoBehaviour
 	{
 		// A scene object named "TeamDialogPanel" must exist. The dialog gets this object as its
 		// caller in "INFINITY" mode.
-		GameObject dialog = (GameObject)ServerData.add_NewDialog(GameObject.Find("TeamDialogPanel"), ResourceFactory.Load("prefabs/TeamDialog/TeamDialog") as GameObject, 50, new Vector3());
+		GameObject dialog = ServerData.add_NewDialog(GameObject.Find("TeamDialogPanel"), ResourceFactory.Load("prefabs/TeamDialog/TeamDialog") as GameObject, 50, new Vector3());
 		dialog.GetComponent<TeamDialog>().init(this.gameObject , "INFINITY" , 0 , true); 
 	}
 	

@@ -83,7 +83,7 @@ public class LevelUpCashManager : MonoBehaviour, INPListenerType, INPListener, I
 	#region INPListenerType implementation
 	public void OnActionPerformedResult (NPResult npResult)
 	{
-		int errorCode = (int)npResult.resultJson["errorCode"].AsInt;
+		int errorCode = npResult.resultJson["errorCode"].AsInt;
 		string tmpJson = npResult.resultJson.ToString();
 		
 		if(errorCode == 0)
@@ -159,7 +159,7 @@ public class LevelUpCashManager : MonoBehaviour, INPListenerType, INPListener, I
 	[Beebyte.Obfuscator.SkipRename]
 	public void OnResult (NPResult npResult)
 	{
-		int errorCode = (int)npResult.resultJson["errorCode"].AsInt;
+		int errorCode = npResult.resultJson["errorCode"].AsInt;
 		string tmpJson = npResult.resultJson.ToString();
 		
 		CCLog.Log("tmpJson[" + tmpJson + "]");		

@@ -189,7 +189,7 @@ public class Loading : MonoBehaviour {
         if (isFrameCount) {
             if (currentFrameCount > 0) {
                 currentFrameCount--;
-                loadingbar.value = 1 - ((float)currentFrameCount / (float)maxFrameCount);
+                loadingbar.value = 1 - (currentFrameCount / (float)maxFrameCount);
             } else {
                 loadingbar.value = 1f;
                 if (!isTargetCalled) {

@@ -366,29 +366,29 @@ public class MessageAddPanel : MonoBehaviour
 						TapjoyUnityManager.trackEvent("Hero", "영웅소환", sendName, tapjoyParam);
 						break;
 					case "gold":
-						JToken goldObj = jObject["tapjoygolddata"] as JToken;
+						JToken goldObj = jObject["tapjoygolddata"];
 						long changeGoldVal = goldObj.Value<long>("changeVal");
 						long totalGoldVal = goldObj.Value<long>("resultVal");
 						tapjoyParam = TapjoyUnityManager.getGoldParameter(changeGoldVal, totalGoldVal);
 						TapjoyUnityManager.trackEvent("Currency", "골드", sendName, tapjoyParam);
 						break;
 					case "cash":
-						JToken cashObj = jObject["tapjoycashdata"] as JToken;
+						JToken cashObj = jObject["tapjoycashdata"];
 						tapjoyParam = TapjoyUnityManager.getCashParameter(cashObj);
 						TapjoyUnityManager.trackEvent("Currency", "루비", sendName, tapjoyParam);
 						break;
 					case "stamina":
-						JToken staminaObj = jObject["tapjoystaminadata"] as JToken;
+						JToken staminaObj = jObject["tapjoystaminadata"];
 						tapjoyParam = TapjoyUnityManager.getSocietyParameter(staminaObj);
 						TapjoyUnityManager.trackEvent("Currency", "스테미나", sendName, tapjoyParam);
 						break;
 					case "societypoint":
-						JToken societyObj = jObject["tapjoysocietydata"] as JToken;
+						JToken societyObj = jObject["tapjoysocietydata"];
 						tapjoyParam = TapjoyUnityManager.getSocietyParameter(societyObj);
 						TapjoyUnityManager.trackEvent("Currency", "사교포인트", sendName, tapjoyParam);
 						break;
 					case "clearticket":
-						JToken clearTicketObj = jObject["tapjoyclearticketdata"] as JToken;
+						JToken clearTicketObj = jObject["tapjoyclearticketdata"];
 						int changeClearVal = clearTicketObj.Value<int>("changeVal");
 						int totalClearVal = clearTicketObj.Value<int>("resultVal");
 						
@@ -435,7 +435,7 @@ public class MessageAddPanel : MonoBehaviour
 					{
 						for(int i=0; i<tapjoydataList.Count; i++)
 						{
-			                JToken tempObj = tapjoydataList[i] as JToken;
+			                JToken tempObj = tapjoydataList[i];
 
 							if(tempObj != null)
 							{

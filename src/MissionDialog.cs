@@ -209,7 +209,7 @@ public class MissionDialog : MonoBehaviour, NPA.INPListenerType, NPA.INPListener
                 this.allClearRewardLabel.text = "x" + rewardCount;
                 // Float division, so 3 of 5 gives 0.6. A clearcount of 0 gives an infinite or NaN
                 // slider value rather than an exception.
-                this.allClearProgressBar.value = (float)progress / (float)maxCount;
+                this.allClearProgressBar.value = progress / (float)maxCount;
                 this.allClearProgressLabel.text = string.Concat(new object[]
 				{
 					progress,

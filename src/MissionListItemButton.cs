@@ -272,7 +272,7 @@ public class MissionListItemButton : MonoBehaviour {
 					
 					if(count <= maxcount) {
 						// For example, 3 of 10 gives a fill of 0.3.
-						gageSprite.fillAmount = (float)count/(float)maxcount;
+						gageSprite.fillAmount = count/(float)maxcount;
 						gageLabel.text = "(" + count + "/" + maxcount + ")";
 						if(reward == 0) {
 							// Orange with CL00648 means claimable now; gray means progress is not
@@ -391,7 +391,7 @@ public class MissionListItemButton : MonoBehaviour {
 				scriptLabel.text = LangFormatString.formatString(Lang.getString(script, false), new string[]{maxcount.ToString()});
 				
 				if(count <= maxcount) {
-						gageSprite.fillAmount = (float)count/(float)maxcount;
+						gageSprite.fillAmount = count/(float)maxcount;
 						gageLabel.text = "(" + count + "/" + maxcount + ")";
 						
 						if(reward == 0) {

@@ -49,9 +49,9 @@ public class PackageShopPurchaseDialog : MonoBehaviour, INPListenerType, INPList
 		descLabel2 = transform.FindChild ("LabelPanel/infoLabel2").GetComponent<UILabel> ();
 		descLabel3 = transform.FindChild ("LabelPanel/infoLabel3").GetComponent<UILabel> ();
 		
-		commercialTransactionButton = base.transform.FindChild ("ButtonPanel").FindChild ("CommercialTransactionButton").gameObject as GameObject;
-		financingpaymentButton = base.transform.FindChild ("ButtonPanel").FindChild ("FinancingpaymentButton").gameObject as GameObject;
-		subscriptionButton = base.transform.FindChild ("ButtonPanel").FindChild ("SubscriptionButton").gameObject as GameObject;
+		commercialTransactionButton = base.transform.FindChild ("ButtonPanel").FindChild ("CommercialTransactionButton").gameObject;
+		financingpaymentButton = base.transform.FindChild ("ButtonPanel").FindChild ("FinancingpaymentButton").gameObject;
+		subscriptionButton = base.transform.FindChild ("ButtonPanel").FindChild ("SubscriptionButton").gameObject;
 
 		// Button Labels
 		Transform buyButton1 = base.transform.FindChild("ButtonPanel/buyButton1");
@@ -84,13 +84,13 @@ public class PackageShopPurchaseDialog : MonoBehaviour, INPListenerType, INPList
 			buttonLabel5 = buyButton5.FindChild("priceLabel").GetComponent<UILabel>();			
 		}
 		
-		kr = base.transform.FindChild ("ImageLabel/kr").gameObject as GameObject;
-		en = base.transform.FindChild ("ImageLabel/en").gameObject as GameObject;
-		jp = base.transform.FindChild ("ImageLabel/jp").gameObject as GameObject;
-		de = base.transform.FindChild ("ImageLabel/de").gameObject as GameObject;
-		fr = base.transform.FindChild ("ImageLabel/fr").gameObject as GameObject;
-		th = base.transform.FindChild ("ImageLabel/th").gameObject as GameObject;
-		tw = base.transform.FindChild ("ImageLabel/tw").gameObject as GameObject;
+		kr = base.transform.FindChild ("ImageLabel/kr").gameObject;
+		en = base.transform.FindChild ("ImageLabel/en").gameObject;
+		jp = base.transform.FindChild ("ImageLabel/jp").gameObject;
+		de = base.transform.FindChild ("ImageLabel/de").gameObject;
+		fr = base.transform.FindChild ("ImageLabel/fr").gameObject;
+		th = base.transform.FindChild ("ImageLabel/th").gameObject;
+		tw = base.transform.FindChild ("ImageLabel/tw").gameObject;
 	}
 
 	public void init(PackageShopDialog parentDialog, PackageShopGroupModel groupModel, BetterList<PackageShopItemModel> modelList){

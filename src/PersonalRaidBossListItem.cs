@@ -97,7 +97,7 @@ public class PersonalRaidBossListItem : MonoBehaviour {
 		}
         // Float division keeps the value between 0 and 1, so 3,000 of 12,000 gives 0.25. maxhp
         // must be above 0.
-        hpBar.value = (float)currenthp / (float)maxhp;
+        hpBar.value = currenthp / (float)maxhp;
         hpLabel.text = currenthp + " / " + maxhp;
         userNameLabel.text = "Lv." + userlevel + " " + summonname;
 

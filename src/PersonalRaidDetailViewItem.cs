@@ -57,7 +57,7 @@ public class PersonalRaidDetailViewItem : MonoBehaviour {
 			dealRatio = 0;
 		}
 		else {
-			dealRatio = (float)attackDamage / (float)this.totalDamage;
+			dealRatio = attackDamage / (float)this.totalDamage;
 			// Percent with one decimal, e.g. 1234 of 5000 gives 0.2468, then 246.8 rounded is 247,
 			// divided by 10 is 24.7.
 			dealRatio = Mathf.Round(dealRatio * 1000) / 10;

@@ -429,7 +429,7 @@ public class PersonalRaidJoinManager : MonoBehaviour {
 		
 		summonLevelLabel.text = "Lv. " + summonlevel;
 		// Sets the fill ratio. For example, 300 of 1200 HP gives 0.25.
-		hpSlider.value = (float)currenthp / (float)maxhp;
+		hpSlider.value = currenthp / (float)maxhp;
 		
 		hpLabel.text = currenthp + " / " + maxhp;
 		bossNameLabel.text = myName;

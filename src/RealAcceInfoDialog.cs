@@ -169,7 +169,7 @@ public class RealAcceInfoDialog : InvenAcceInfoDialog
             // Progress is exp over the table value for this grade and level, e.g. 30 of 120 gives
             // 0.25, shown as "25%". A zero table entry would give infinity or NaN, and indices
             // outside the table throw.
-            float tmpCheck = (float)model.exp/(float)dataTableModel.realAcceExpTable[model.grade,model.level];
+            float tmpCheck = model.exp/(float)dataTableModel.realAcceExpTable[model.grade,model.level];
             levelUpGageLabel.text = Mathf.Round(tmpCheck*100).ToString()+"%";
             levelUpGageSprite.fillAmount = tmpCheck;
         }

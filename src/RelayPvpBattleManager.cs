@@ -771,7 +771,7 @@ public class RelayPvpBattleManager : AbstractBattleManager
             }
             
             if ( enemyCommonModel == null ) {
-                enemyCommonModel = (UnitCommonModel)enemyWaitUnitList.Pop();
+                enemyCommonModel = enemyWaitUnitList.Pop();
             }
             
             if ( enemyCommonModel != null && enemyCommonModel.unitId != null && enemyCommonModel.unitId.Length > 0 ) {

@@ -329,7 +329,7 @@ public class RuinsButtonManager : MonoBehaviour {
 					// the name shows instead.
 					adtime -= Time.deltaTime;
 					timeLabel.text = ServerData.TimeText3(adtime);
-					mineProgressBar.value = 1f - (float)adtime / (float)fullTime;
+					mineProgressBar.value = 1f - adtime / fullTime;
 				}
 				else {
 					//	Show Name.

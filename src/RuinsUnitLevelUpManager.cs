@@ -83,7 +83,7 @@ public class RuinsUnitLevelUpManager : MonoBehaviour {
 			unitAper = 0;
 		
 		// Going from Lv 3 at 37% to Lv 5 at 20% gives 2 + (20 - 37) / 100 = 1.83 bars.
-		increaseExp = ((float)unitAlevel - (float)unitBlevel) + (((float)unitAper - (float)unitBper) / 100f);
+		increaseExp = (unitAlevel - (float)unitBlevel) + ((unitAper - (float)unitBper) / 100f);
 		
 		common = new UnitCommonModel();
 		common.setUnitInfo(result.Value<JToken>("unitData"),false,0);
@@ -165,7 +165,7 @@ public class RuinsUnitLevelUpManager : MonoBehaviour {
 		
 		// The bar starts from the B values.
 		expLabel.text = (int)((float)unitBexp / maxBExp * 100f) + "%";
-		expBar.value = (float)unitBexp / (float)maxBExp;
+		expBar.value = unitBexp / (float)maxBExp;
 		
 		// This is the speed, in bars per second. Because it stays close to increaseExp, the walk
 		// takes about the same number of steps for any gain. For example, 1.83 bars gives a speed
@@ -208,8 +208,8 @@ public class RuinsUnitLevelUpManager : MonoBehaviour {
 		else
 		{
 			levelLabel.text = "Lv." + unitAlevel.ToString();
-			expLabel.text = (int)((float)unitAexp / (float)maxAExp * 100f) + "%";
-			expBar.value = (float)unitAexp / (float)maxAExp;
+			expLabel.text = (int)(unitAexp / (float)maxAExp * 100f) + "%";
+			expBar.value = unitAexp / (float)maxAExp;
 			
 			// The effect plays only if the bar wrapped at least once.
 			if(isLevelup)

@@ -120,7 +120,7 @@ public class RuinsUpgradeManager : MonoBehaviour {
 		}
 
 		// The bar fills as level divided by MAXLEVEL. For example, level 2 of 10 gives 0.2.
-		gageBar.value = (float)currentRuins.level/(float)parent.MAXLEVEL;
+		gageBar.value = currentRuins.level/(float)parent.MAXLEVEL;
 		nextGageBar.value = (float)(currentRuins.level+1)/(float)parent.MAXLEVEL;
 		upgradeValueLabel.text = ServerData.getNumberFormatComma(currentRuins.upgradeprice);
 	}

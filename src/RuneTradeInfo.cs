@@ -101,7 +101,7 @@ public class RuneTradeInfo : MonoBehaviour
 		{
 			// For example, 30 exp of 120 needed gives 0.25 and "25%". The cast truncates, so 0.999
 			// shows "99%".
-			expBar.value = (float)model.runeExp / (float)model.getMaxExp(model.runeLevel);
+			expBar.value = model.runeExp / (float)model.getMaxExp(model.runeLevel);
 			expLabel.text = (int)(expBar.value * 100f) + "%";
 		}
 		setGoldLabel();

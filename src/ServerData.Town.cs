@@ -151,7 +151,7 @@ namespace EVNEREN
 			}
 			string baseid = questObj.Value<string>("baseid");
 			for (int i = 0; i < NpcManager.npcList.size; i++) {
-				NpcInfo npc = (NpcInfo)NpcManager.npcList[i];
+				NpcInfo npc = NpcManager.npcList[i];
 				if (npc.npcName.CompareTo(baseid) == 0) {
 					npc.init(questObj, false, townmanager);
 					break;

@@ -42,7 +42,7 @@ public class ShopRecommendPanel : ShopSummonPanel
 			itemidS = json.Value<string>("itemidS");
 			// With maxMileage at zero this float division gives NaN or infinity rather than
 			// throwing. For example, 150 of 600 fills the bar to 0.25.
-			mileageBar.value = (float)mileage / (float)maxMileage;
+			mileageBar.value = mileage / (float)maxMileage;
 			// Each tier is either dimmed or lit, never both: a tier is dimmed below its threshold
 			// and shows its effect once mileage reaches it.
 			mileageDisable1.SetActive(mileage < needMileageC);

@@ -99,7 +99,7 @@ public class ShopUnit10PickDialog : MonoBehaviour
 
         for (int i = 0; i < itemArray.Count; i++)
         {
-            int rarity = (int)itemArray[i].Value<int>("rarity");
+            int rarity = itemArray[i].Value<int>("rarity");
             //12명의 조교들 등장할 레어리티 예외처리
             if (rarity >= 1)
             {

@@ -83,7 +83,7 @@ public class StageClearUnitItem : MonoBehaviour
 	/// </summary>
 	void Start()
 	{
-		float normalValue = (float)model.currentExp / (float)model.maxExp;			
+		float normalValue = model.currentExp / (float)model.maxExp;			
 			
 		expFront.fillAmount = normalValue;
 		expLabel.text = model.currentExp + " / " + model.maxExp;
@@ -347,7 +347,7 @@ public class StageClearUnitItem : MonoBehaviour
 			
 			expLabel.text = model.currentExp + " / " + model.maxExp;
 			
-			float normalValue = (float)model.currentExp / (float)model.maxExp;			
+			float normalValue = model.currentExp / (float)model.maxExp;			
 			
 			expFront.fillAmount = normalValue;
 			

@@ -748,7 +748,7 @@ public class StageInfoDialog : MonoBehaviour
                     repeatCountLabel.text = (currentClearCount) + "/" + chapterClearCount;
 
                     // The casts keep the fraction: 3 of 10 clears gives 0.3 rather than 0.
-                    repeatBar.value = (float)currentClearCount / (float)chapterClearCount;
+                    repeatBar.value = currentClearCount / (float)chapterClearCount;
 
                     if (!String.IsNullOrEmpty(chapterRewardItem)) {
                         repeatSprite.atlas = ServerData.changeStringToAtlas(chapterRewardItem);
@@ -845,7 +845,7 @@ public class StageInfoDialog : MonoBehaviour
                     // The grids are emptied before refilling, because getInfo calls this handler
                     // again on the same window.
                     ServerData.deleteItem(unitGridObject);
-                    GameObject go = unitPrefab as GameObject;
+                    GameObject go = unitPrefab;
                     int i;
                     int unitArraysize;
                     for (i = 0, unitArraysize = bossArray.Count; i < unitArraysize; i++) {
@@ -871,7 +871,7 @@ public class StageInfoDialog : MonoBehaviour
                     unitGrid.repositionNow = true;
 
                     ServerData.deleteItem(itemGridObject);
-                    GameObject go2 = itemPrefab as GameObject;
+                    GameObject go2 = itemPrefab;
                     int itemArraysize;
                     for (i = 0, itemArraysize = itemArray.Count; i < itemArraysize; i++) {
                         GameObject itemObj2 = NGUITools.AddChild(itemGridObject, go2);
@@ -882,7 +882,7 @@ public class StageInfoDialog : MonoBehaviour
 
                     // Runes go into the item grid after the items, so one reposition lays out
                     // both.
-                    GameObject go3 = runePrefab as GameObject;
+                    GameObject go3 = runePrefab;
                     int runeArraysize;
                     for (i = 0, runeArraysize = runeArray.Count; i < runeArraysize; i++) {
                         GameObject itemObj = NGUITools.AddChild(itemGridObject, go3);

@@ -118,7 +118,7 @@ public class TotemManager : MonoBehaviour
 		// fraction truncated.
 		if(data.value1 > 0)
 		{
-			return Mathf.RoundToInt((float)caster.commonModel.calculatedUnitMaxHp * (data.value1 + data.valueUp1 * (data.bufLevel-1)));
+			return Mathf.RoundToInt(caster.commonModel.calculatedUnitMaxHp * (data.value1 + data.valueUp1 * (data.bufLevel-1)));
 		}
 		else if(data.value2 > 0)
 		{

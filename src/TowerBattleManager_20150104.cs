@@ -143,7 +143,7 @@ public class TowerBattleManager_20150104 : TowerBattleManager {
 		int myUnitCount = myTeamJsonData.Count;
 		
 		for (int i = 0; i < myUnitCount; i++) {
-			JToken token = (JToken)myTeamJsonData [i];
+			JToken token = myTeamJsonData [i];
 			
 			// 공통정보 셋팅
 			UnitCommonModel common = new UnitCommonModel ();
@@ -480,7 +480,7 @@ public class TowerBattleManager_20150104 : TowerBattleManager {
 
 		float previousAppSec = 0;
 		for (int i=0; i<size; i++) {
-			JToken token = (JToken)tmpArray[i];
+			JToken token = tmpArray[i];
 			// 공통정보 셋팅
 			UnitCommonModel common = new UnitCommonModel ();
 			common.setUnitInfo (token, true, 0);

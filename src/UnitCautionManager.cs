@@ -50,7 +50,7 @@ public class UnitCautionManager : MonoBehaviour {
 				stoneCountLabel.text = myCount + "/" + needCount;
 				// Both operands are cast to float so the division is not integer division: 3 of 10
 				// gives 0.3, not 0. A needCount of zero would give NaN or infinity.
-				stoneSlider.value = (float)myCount / (float)needCount;
+				stoneSlider.value = myCount / (float)needCount;
 				
 				BaseItemModel bim = ServerData.itemId2BaseItemModelHash[item_id] as BaseItemModel;
 				
@@ -60,7 +60,7 @@ public class UnitCautionManager : MonoBehaviour {
 			{
 				int needCount = parent.unitParent.invenParent.evolveMedalTable[parent.common.grade];
 				stoneCountLabel.text = 0 + "/" + needCount;
-				stoneSlider.value = (float)0 / (float)needCount;
+				stoneSlider.value = 0 / (float)needCount;
 				
 				BaseItemModel bim = ServerData.itemId2BaseItemModelHash[item_id] as BaseItemModel;
 				

@@ -70,7 +70,7 @@ public class UnitEquipmentItem : MonoBehaviour {
 		levelCostLabel.text = ServerData.getNumberFormatComma(model.getLevelUpPrice());
 		maxCostLabel.text = ServerData.getNumberFormatComma(model.getMaxLevelUpprice());
 		// Bar fill is the level as a fraction of the unit max, e.g. level 15 of 30 gives 0.5.
-		levelBar.value = (float)model.level/(float)ServerData.UNITMAXLEVEL;
+		levelBar.value = model.level/(float)ServerData.UNITMAXLEVEL;
 		levelBarLabel.text = "Lv. "+model.level+"/"+ServerData.UNITMAXLEVEL;
 		
 		if(model.isLevelUp()){

@@ -866,8 +866,8 @@ public partial class UnitManager : MonoBehaviour {
         float ratio;
         float shieldRatio;
         // Ratios are against buffed max hp; a shield of 500 on 1000 max hp shows as 0.5.
-        ratio = (float)_commonModel.currentHp / getCurrentUnitMaxHp();
-        shieldRatio = (float)_bufModel.shieldVal / getCurrentUnitMaxHp();
+        ratio = _commonModel.currentHp / getCurrentUnitMaxHp();
+        shieldRatio = _bufModel.shieldVal / getCurrentUnitMaxHp();
 
         isHPOver50Detected = ratio >= 0.5f;
         // Threshold passives fire only when the ratio changes.
@@ -930,7 +930,7 @@ public partial class UnitManager : MonoBehaviour {
 
     public virtual void refreshSkillButtonMana(int previousDamage = 0) {
 
-        float ratio = (float)_commonModel.currentMana / (float)getMaxMana();
+        float ratio = _commonModel.currentMana / (float)getMaxMana();
         // Ratio is rounded to two places after subtracting 0.005, so passives only fire on
         // whole-percent changes: 0.456 becomes 0.45.
         float reviseRatio = (float)System.Math.Round(ratio - 0.005f, 2);
@@ -981,7 +981,7 @@ public partial class UnitManager : MonoBehaviour {
             currentState != UNIT_STATE.WAITING_RESURRECTION) {
             if(getBattle() is GuildWarBattleManager) {
                 int beforeHeal = heal;
-                heal -= Mathf.RoundToInt((float)heal * 0.5f);
+                heal -= Mathf.RoundToInt(heal * 0.5f);
                 heal = heal >= 0 ? heal : 0;
                 CCLog.Log("unitF / guildwar / before["+ beforeHeal+ "] / after[" + heal+ "]");
             }

@@ -321,7 +321,7 @@ public partial class UnitManager : MonoBehaviour
             {
                 // The combo percentage is applied after the shield, so it only raises HP damage.
                 // At 200 damage and a 15 % combo it adds 30.
-                damage += Mathf.RoundToInt((float)damage * (float)comboRate / 100f);
+                damage += Mathf.RoundToInt(damage * (float)comboRate / 100f);
             }
 
             applyDamageUsingHpOrMp(damage);

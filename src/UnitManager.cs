@@ -774,8 +774,8 @@ public partial class UnitManager : MonoBehaviour
                     {
                         for(int j = i + 1; j < ownUnits.size; j++)
                         {
-                            float hp0 = (float)ownUnits[i].commonModel.currentHp/ (float)ownUnits[i].commonModel.calculatedUnitMaxHp;
-                            float hp1 = (float)ownUnits[j].commonModel.currentHp/ (float)ownUnits[j].commonModel.calculatedUnitMaxHp;
+                            float hp0 = ownUnits[i].commonModel.currentHp/ (float)ownUnits[i].commonModel.calculatedUnitMaxHp;
+                            float hp1 = ownUnits[j].commonModel.currentHp/ (float)ownUnits[j].commonModel.calculatedUnitMaxHp;
 
                             if(hp0 > hp1)
                             {

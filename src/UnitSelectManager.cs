@@ -187,7 +187,7 @@ public class UnitSelectManager : MonoBehaviour
 			// Slot visibility follows the unlock count at the unit's max grade, keyed by unitId +
 			// maxGrade, while the grey-out below uses the current stat, so a slot can be visible
 			// but locked.
-			UnitBaseStatModel tempStat = (UnitBaseStatModel)ServerData.unitidGrade2UnitBaseStatModelHash[common.unitId + common.maxGrade] as UnitBaseStatModel;
+			UnitBaseStatModel tempStat = (UnitBaseStatModel)ServerData.unitidGrade2UnitBaseStatModelHash[common.unitId + common.maxGrade];
 			int unlockPassiveNum = tempStat.unlockPassiveNum;
 
 

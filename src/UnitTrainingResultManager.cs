@@ -182,8 +182,8 @@ public class UnitTrainingResultManager : MonoBehaviour
 		typeSprite.spriteName = "position_" + common.type;
 		nameLabel.text = ServerData.getUnitGradeColor (common.grade) + stat.unitName;
 		levelLabel.text = "Lv." + unitBlevel.ToString ();
-		expLabel.text = (int)((float)unitBexp / (float)maxBExp * 100) + "%";
-		expBar.value = (float)unitBexp / (float)maxBExp;
+		expLabel.text = (int)(unitBexp / (float)maxBExp * 100) + "%";
+		expBar.value = unitBexp / (float)maxBExp;
 
 		// The animation speed grows slightly faster than linearly with the gain; 1.4 to the power
 		// 1.05 is about 1.42 bar widths per second. A negative gain gives NaN here.
@@ -224,8 +224,8 @@ public class UnitTrainingResultManager : MonoBehaviour
 		} else 
 		{
 			levelLabel.text = "Lv." + unitAlevel.ToString ();
-			expLabel.text = (int)((float)unitAexp / (float)maxAExp * 100) + "%";
-			expBar.value = (float)unitAexp / (float)maxAExp;
+			expLabel.text = (int)(unitAexp / (float)maxAExp * 100) + "%";
+			expBar.value = unitAexp / (float)maxAExp;
 			if (isLevelup)
 				levelupEffectObj.SetActive (true);
 			// Closing is blocked until the animation finishes.
@@ -247,7 +247,7 @@ public class UnitTrainingResultManager : MonoBehaviour
 		if (isClose) 
 		{
 			// During the training tutorial, closing also advances the tutorial step.
-			if ((UnityEngine.Object)TutorialManager.tutorialmanager != (UnityEngine.Object)null && TutorialManager.tutorialmanager.tutorialType == TutorialManager.TUTORIAL_TYPE.TRAINING)
+			if (TutorialManager.tutorialmanager != null && TutorialManager.tutorialmanager.tutorialType == TutorialManager.TUTORIAL_TYPE.TRAINING)
 				ServerData.nextTutorial (gameObject.name);
 			
 			Destroy (gameObject);

@@ -304,7 +304,7 @@ public class UnitTrainingSelectManager : MonoBehaviour
 			
 			setGridItem();
 			
-			if ((UnityEngine.Object)TutorialManager.tutorialmanager != (UnityEngine.Object)null && TutorialManager.tutorialmanager.tutorialType == TutorialManager.TUTORIAL_TYPE.TRAINING)
+			if (TutorialManager.tutorialmanager != null && TutorialManager.tutorialmanager.tutorialType == TutorialManager.TUTORIAL_TYPE.TRAINING)
 			{
 				ServerData.nextTutorial(gameObject.name);
 				if (!TutorialManager.tutorialmanager.getTutorialComplete())

@@ -23,12 +23,12 @@ public class UnitTrainingStartPopUpManager : MonoBehaviour {
 		obj.transform.localPosition = new Vector3 (0, 60, 0);
 		
 		// The tutorial step is advanced both when the popup opens and again on confirm.
-		if ((UnityEngine.Object)TutorialManager.tutorialmanager != (UnityEngine.Object)null && TutorialManager.tutorialmanager.tutorialType == TutorialManager.TUTORIAL_TYPE.TRAINING)
+		if (TutorialManager.tutorialmanager != null && TutorialManager.tutorialmanager.tutorialType == TutorialManager.TUTORIAL_TYPE.TRAINING)
 			ServerData.nextTutorial (gameObject.name);
 	}
 
 	void ok () {
-		if ((UnityEngine.Object)TutorialManager.tutorialmanager != (UnityEngine.Object)null && TutorialManager.tutorialmanager.tutorialType == TutorialManager.TUTORIAL_TYPE.TRAINING)
+		if (TutorialManager.tutorialmanager != null && TutorialManager.tutorialmanager.tutorialType == TutorialManager.TUTORIAL_TYPE.TRAINING)
 			ServerData.nextTutorial (gameObject.name);
 		
 		// The parent gets the same token that was passed in; the popup closes whatever happens

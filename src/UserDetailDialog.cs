@@ -67,7 +67,7 @@ public class UserDetailDialog : MonoBehaviour {
                 GameObject bottom = ResourceFactory.Load("prefabs/Guild/unitSmallItem") as GameObject;
                 // Only indices 0 to 5 get positions; a seventh unit onward would stay at the
                 // origin. The slots step by about 90 along x, from -355 to 96, at y -110.
-                for(int i = 0; i < (int)list.Count; i++) {
+                for(int i = 0; i < list.Count; i++) {
 
                     JToken childResult = list[i];
                     GameObject obj = NGUITools.AddChild(unitAddPanel.gameObject, bottom);

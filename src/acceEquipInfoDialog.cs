@@ -122,7 +122,7 @@ public class acceEquipInfoDialog : EquipItemInfoDialog
 		{
 			// Progress toward the next level, read from realAcceExpTable[grade, level]. Exp 30
 			// against 120 gives 0.25, shown as "25%". Both indices must lie within the table.
-			float per = ((float)model.exp / (float)dataTableModel.realAcceExpTable[model.grade, model.level]);
+			float per = (model.exp / (float)dataTableModel.realAcceExpTable[model.grade, model.level]);
 			
 			levelUpGageLabel.text = Mathf.Round(per * 100f).ToString() + "%";
 			

@@ -247,13 +247,13 @@ public class costumeModel
 		// floored, so 12.7 becomes 12 and -0.5 becomes -1, while atk_speed keeps the float.
 		switch(option)
 		{
-			case "atk" : attack = (int)Mathf.FloorToInt(val); break; 
-			case "hp" : hp = (int)Mathf.FloorToInt(val); break; 
-			case "mana" : mana = (int)Mathf.FloorToInt(val); break; 
-			case "evade" : evade = (int)Mathf.FloorToInt(val); break; 
-			case "p_def" : pDef = (int)Mathf.FloorToInt(val); break; 
-			case "m_def" : mDef = (int)Mathf.FloorToInt(val); break; 
-			case "mana_regen" : manaRegen  = (int)Mathf.FloorToInt(val); break; 
+			case "atk" : attack = Mathf.FloorToInt(val); break; 
+			case "hp" : hp = Mathf.FloorToInt(val); break; 
+			case "mana" : mana = Mathf.FloorToInt(val); break; 
+			case "evade" : evade = Mathf.FloorToInt(val); break; 
+			case "p_def" : pDef = Mathf.FloorToInt(val); break; 
+			case "m_def" : mDef = Mathf.FloorToInt(val); break; 
+			case "mana_regen" : manaRegen  = Mathf.FloorToInt(val); break; 
 			case "atk_speed" : attackSpeed  = val; break;
 		}
 	}

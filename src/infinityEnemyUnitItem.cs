@@ -115,8 +115,8 @@ public class infinityEnemyUnitItem : MonoBehaviour
 				}
 				else
 				{
-					hpBar.value = (float)hp / (float)common.currentHp;
-					rageBar.value = (float)rage / (float)common.calculatedMaxMana;
+					hpBar.value = hp / (float)common.currentHp;
+					rageBar.value = rage / (float)common.calculatedMaxMana;
 				}
 			}
 			else
