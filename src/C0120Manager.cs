@@ -43,7 +43,6 @@ public class C0120Manager : UnitManager
 			ani = ani + "_" + this.baseStatModel.variationAniNum;
 		}
 
-		var temp = base.getAniName (ani, tmpCurrentModel, null);
-		return temp;
+		return base.getAniName (ani, tmpCurrentModel, null);
 	}
 }

@@ -29,7 +29,6 @@ public class EffectPool : MonoBehaviour
 
 	private GameObject make(string path)
 	{
-		GameObject obj = NGUITools.AddChild(gameObject, ResourceFactory.Load(path) as GameObject);
-		return obj;
+		return NGUITools.AddChild(gameObject, ResourceFactory.Load(path) as GameObject);
 	}
 }

@@ -46,8 +46,7 @@ namespace EVNEREN
 			if (parent != null) {
 				return NGUITools.AddChild(parent, prefab as GameObject);
 			}
-			GameObject obj = (GameObject)Object.Instantiate(prefab);
-			return obj;
+			return (GameObject)Object.Instantiate(prefab);
 		}
 
 		private static GameObject getPopUp()

@@ -428,8 +428,7 @@ public class TownManager : MonoBehaviour
     //맵의 가로 세로 크기를 계산해주는 값
     public Vector4 getMapLimitSize()
     {
-        Vector4 v4 = new Vector4(start_X , end_X, top_Y, bottom_Y);
-        return v4;
+        return new Vector4(start_X , end_X, top_Y, bottom_Y);
     }
 
     private void Update()
