@@ -193,7 +193,7 @@ public class C0087Manager : UnitChargingManager
 							isSkillStart = false;
 							isResumeSkill = false;
 						}
-						enemySkillHittedMotion(false, 10);
+						enemySkillHittedMotion(false, SKILL_MAXCOUNT);
 					}					
 				}				
 			} 
@@ -226,7 +226,7 @@ public class C0087Manager : UnitChargingManager
 							isSkillStart = false;
 							isResumeSkill = false;
 						}
-						enemySkillHittedMotion(false, 10);
+						enemySkillHittedMotion(false, SKILL_MAXCOUNT);
 					}							
 				}
 			}

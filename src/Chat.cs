@@ -61,9 +61,9 @@ public class Chat : MonoBehaviour {
 	private float oneLineChatTimer = 0f;
 	private float oneLineChatDelta = 10.0f;
 	private BetterList<GameObject> chatGridItemPool=new BetterList<GameObject>();
-	private GameObject[] multiButtonObj=new GameObject[100];
-	private GameObject[] guildmultiButtonObj=new GameObject[100];
-	private GameObject[] whispermultiButtonObj=new GameObject[100];
+	private GameObject[] multiButtonObj=new GameObject[MAX_SHOW_CHATITEM];
+	private GameObject[] guildmultiButtonObj=new GameObject[MAX_SHOW_CHATITEM];
+	private GameObject[] whispermultiButtonObj=new GameObject[MAX_SHOW_CHATITEM];
 	private int currentHeroType;
 
 
