@@ -6,7 +6,7 @@ using HTTPREQUEST;
 namespace EVNEREN
 {
 	/// <summary>
-	/// The request that the screens written since the first commit send: the session's fields, the
+	/// The request that the game's missing screens, written here, send: the session's fields, the
 	/// screen's own fields and the command, posted to a page; the reply comes back to the screen's
 	/// ServerConnect, which may read the balances it gives with readBalances.
 	/// </summary>
