@@ -463,22 +463,22 @@ public class AccountRewardManager : MonoBehaviour
 		nameLabel = condition.FindChild("nameLabel").GetComponent<UILabel>();
 		unitSprite = condition.FindChild("unitSprite").GetComponent<UISprite>();
 		string key = token.Value<string>("unitid");
-		int num2 = token.Value<int>("grade");
-		string text = token.Value<string>("title");
-		int num3 = token.Value<int>("state");
+		int grade = token.Value<int>("grade");
+		string title = token.Value<string>("title");
+		int state = token.Value<int>("state");
 		// The key is unitid followed by grade; for example, "A" with grade 3 gives "A3". The hash
 		// must hold this key, because the model is used without a null check.
-		UnitBaseStatModel unitBaseStatModel = (UnitBaseStatModel)ServerData.unitidGrade2UnitBaseStatModelHash[key + num2];
-		string unitNameColor = ServerData.getUnitNameColor(num2);
-		string text2 = unitBaseStatModel.unitName;
-		string text3 = unitBaseStatModel.unitnickname;
-		titleTextLabel1.text = text;
-		titleTextLabel2.text = LangFormatString.formatString(Lang.getString("CL00372", false), new string[] { unitNameColor + text2 });
-		nameLabel.text = text3;
+		UnitBaseStatModel unitBaseStatModel = (UnitBaseStatModel)ServerData.unitidGrade2UnitBaseStatModelHash[key + grade];
+		string unitNameColor = ServerData.getUnitNameColor(grade);
+		string unitName = unitBaseStatModel.unitName;
+		string nickname = unitBaseStatModel.unitnickname;
+		titleTextLabel1.text = title;
+		titleTextLabel2.text = LangFormatString.formatString(Lang.getString("CL00372", false), new string[] { unitNameColor + unitName });
+		nameLabel.text = nickname;
 		unitSprite.spriteName = key;
 		// Grade n lights the first n of six stars. A grade outside 1 to 6 leaves the stars as they
 		// were.
-		switch (num2)
+		switch (grade)
 		{
 		case 1:
 			starSprite1.spriteName = "GradeStar1";
@@ -532,7 +532,7 @@ public class AccountRewardManager : MonoBehaviour
 		// State 0 shows the description button, state 1 shows the claim button and enables
 		// rewardS, and state 2 shows the completed button. Any other state leaves the buttons and
 		// flag unchanged.
-		switch (num3)
+		switch (state)
 		{
 		case 0:
 			switch (num)

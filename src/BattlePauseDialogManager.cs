@@ -64,44 +64,44 @@ public class BattlePauseDialogManager : MonoBehaviour
 		this.narationLabel.text = narration;
 		if (model != null)
 		{
-			string text = string.Empty;
-			string text2 = string.Empty;
-			string text3 = string.Empty;
+			string colorTag1 = string.Empty;
+			string colorTag2 = string.Empty;
+			string colorTag3 = string.Empty;
 			// Each goal gets its sprite and a colour tag: [ffbb33] when cleared, [828282] when
 			// not, prefixed to its condition text.
 			if (model.starClear1)
 			{
 				this.starSprite1.spriteName = "gradeStar";
-				text = "[ffbb33]";
+				colorTag1 = "[ffbb33]";
 			}
 			else
 			{
 				this.starSprite1.spriteName = "gradeStar0";
-				text = "[828282]";
+				colorTag1 = "[828282]";
 			}
 			if (model.starClear2)
 			{
 				this.starSprite2.spriteName = "gradeStar";
-				text2 = "[ffbb33]";
+				colorTag2 = "[ffbb33]";
 			}
 			else
 			{
 				this.starSprite2.spriteName = "gradeStar0";
-				text2 = "[828282]";
+				colorTag2 = "[828282]";
 			}
 			if (model.starClear3)
 			{
 				this.starSprite3.spriteName = "gradeStar";
-				text3 = "[ffbb33]";
+				colorTag3 = "[ffbb33]";
 			}
 			else
 			{
 				this.starSprite3.spriteName = "gradeStar0";
-				text3 = "[828282]";
+				colorTag3 = "[828282]";
 			}
-			this.conditionLabel1.text = text + model.getConditionScript(1);
-			this.conditionLabel2.text = text2 + model.getConditionScript(2);
-			this.conditionLabel3.text = text3 + model.getConditionScript(3);
+			this.conditionLabel1.text = colorTag1 + model.getConditionScript(1);
+			this.conditionLabel2.text = colorTag2 + model.getConditionScript(2);
+			this.conditionLabel3.text = colorTag3 + model.getConditionScript(3);
 		}
 		CCLog.Log("string is : " + Lang.getString("CL01505", false));
 	}

@@ -198,10 +198,10 @@ public class GuildManagementManager : MonoBehaviour
 			break;
 		case "changemark":
 		{
-			string text2 = jToken.Value<string>("result");
+			string result = jToken.Value<string>("result");
 			// On any result other than "success", the stored mark stays as it was and no toast is
 			// shown.
-			if (text2.Equals("success"))
+			if (result.Equals("success"))
 			{
 				ServerData.showToast(Lang.getString("CL02192", false), false);
 				currentGuildMarkNum = jToken.Value<int>("currentmark");

@@ -27,13 +27,13 @@ public class PvpUnitItem : MonoBehaviour
 	{
 		unitSprite.atlas = ServerData.changeStringToAtlas(model.unitId);
 		unitSprite.spriteName = stat.prefabs;
-		int num = model.maxGrade;
-		int num2 = model.grade;
-		if (num < num2)
+		int shownGrade = model.maxGrade;
+		int grade = model.grade;
+		if (shownGrade < grade)
 		{
-			num = num2;
+			shownGrade = grade;
 		}
-		starSprite.spriteName = num + "Star" + num2;
+		starSprite.spriteName = shownGrade + "Star" + grade;
 		levelLabel.text = "Lv." + model.level;
 		upgradeLabel.text = "+" + model.grade;
 	}

@@ -18,41 +18,41 @@ public class StageStarConditionManager : MonoBehaviour {
 	
 	public void init(BattleStarConditionModel model){
 		
-		string str1 = string.Empty;
-		string str2 = string.Empty;
-		string str3 = string.Empty;
+		string colorTag1 = string.Empty;
+		string colorTag2 = string.Empty;
+		string colorTag3 = string.Empty;
 		
 		if(model.starClear1){
 			starSprite1.spriteName ="gradeStar";
 			// An NGUI colour tag in front of the text: cleared conditions show in gold, uncleared
 			// ones in grey.
-			str1 = "[ffbb33]";
+			colorTag1 = "[ffbb33]";
 		}else{
 			starSprite1.spriteName ="gradeStar0";
-			str1 = "[828282]";
+			colorTag1 = "[828282]";
 		}
 		
 		if(model.starClear2){
 			starSprite2.spriteName ="gradeStar";
-			str2 = "[ffbb33]";
+			colorTag2 = "[ffbb33]";
 		}else{
 			starSprite2.spriteName ="gradeStar0";
-			str2 = "[828282]";
+			colorTag2 = "[828282]";
 		}
 		
 		if(model.starClear3){
 			starSprite3.spriteName ="gradeStar";
-			str3 = "[ffbb33]";
+			colorTag3 = "[ffbb33]";
 		}else{
 			starSprite3.spriteName ="gradeStar0";
-			str3 = "[828282]";
+			colorTag3 = "[828282]";
 		}
 		
 		
 		// The condition text is numbered from 1 to 3, matching the star index.
-		conditionLabel1.text = str1 + model.getConditionScript(1);
-		conditionLabel2.text = str2 + model.getConditionScript(2);
-		conditionLabel3.text = str3 + model.getConditionScript(3);
+		conditionLabel1.text = colorTag1 + model.getConditionScript(1);
+		conditionLabel2.text = colorTag2 + model.getConditionScript(2);
+		conditionLabel3.text = colorTag3 + model.getConditionScript(3);
 		
 		
 	}

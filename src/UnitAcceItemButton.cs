@@ -38,15 +38,15 @@ public class UnitAcceItemButton : MonoBehaviour
 	private void Awake()
 	{
 		Transform transform = base.transform;
-		Transform transform2 = transform.FindChild("SpriteBG");
-		this.itemSprite = transform2.FindChild("itemSprite").GetComponent<UISprite>();
-		this.teduri = transform2.FindChild("Sprite_outline").GetComponent<UISprite>();
+		Transform bgTrans = transform.FindChild("SpriteBG");
+		this.itemSprite = bgTrans.FindChild("itemSprite").GetComponent<UISprite>();
+		this.teduri = bgTrans.FindChild("Sprite_outline").GetComponent<UISprite>();
 		this.starSprite = transform.FindChild("StarSprite").FindChild("star").GetComponent<UISprite>();
 		this.selecteSprite = transform.FindChild("SelectPanel").gameObject;
 		this.weaponTypeCheckObj = transform.FindChild("typeCheckPanel").gameObject;
 		this.LockObj = transform.FindChild("LockPanel").gameObject;
-		Transform transform3 = base.transform.FindChild("LabelPanel");
-		this.levelLabel = transform3.FindChild("Level").GetComponent<UILabel>();
+		Transform labelTrans = base.transform.FindChild("LabelPanel");
+		this.levelLabel = labelTrans.FindChild("Level").GetComponent<UILabel>();
 		this.currentAccessoryType = 0;
 	}
 

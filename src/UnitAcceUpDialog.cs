@@ -131,8 +131,8 @@ public class UnitAcceUpDialog : MonoBehaviour
 	public void ServerConnect(string text)
 	{
 		JToken jToken = JsonConvert.DeserializeObject<JToken>(text);
-		string text2 = jToken.Value<string>("command");
-		if (text2 != null && text2 == "accessoryload")
+		string command = jToken.Value<string>("command");
+		if (command != null && command == "accessoryload")
 		{
 			ServerData.ServerLoadingDelete();
 			this.itemList.Clear();
@@ -246,26 +246,26 @@ public class UnitAcceUpDialog : MonoBehaviour
 	/// </summary>
 	public bool isMaxLevelRegistered()
 	{
-		int num = 0;
+		int materialExp = 0;
 		for (int i = 0; i < this.selectedAccItemList.size; i++)
 		{
-			num += this.dataTableModel.getGradeExp(this.selectedAccItemList[i].accModel);
+			materialExp += this.dataTableModel.getGradeExp(this.selectedAccItemList[i].accModel);
 		}
 		InvenAccessoryModel accModel = this.unitAcceInfoPanelParent.AcceModel;
-		int num2 = 0;
+		int currentExp = 0;
 		for (int j = 0; j < accModel.level; j++)
 		{
 			int maxExp = this.dataTableModel.getMaxExp(accModel.type, accModel.grade, j);
-			num2 += maxExp;
+			currentExp += maxExp;
 		}
-		num2 += accModel.exp;
-		int num3 = 0;
+		currentExp += accModel.exp;
+		int maxLevelExp = 0;
 		for (int k = 0; k < ServerData.ACCESSORYMAXLEVEL; k++)
 		{
-			int maxExp2 = this.dataTableModel.getMaxExp(accModel.type, accModel.grade, k);
-			num3 += maxExp2;
+			int levelMaxExp = this.dataTableModel.getMaxExp(accModel.type, accModel.grade, k);
+			maxLevelExp += levelMaxExp;
 		}
-		return num >= num3 - num2;
+		return materialExp >= maxLevelExp - currentExp;
 	}
 
 	public void registerItemSelected(UnitAcceUpItemButton item, bool isSelected)
