@@ -62,50 +62,50 @@ public class BulletC0090Manager : MonoBehaviour
 		// 0 or 1 ends it on the first hit.
 		this.piercingCount = attacker.atkModelManager.currentSkillModel.targetingCount;
 
-		float num = attacker.MyTransform.localPosition.x + addStartX;
+		float startX = attacker.MyTransform.localPosition.x + addStartX;
 		if (!attacker.IsEnemy)
 		{
-			num += attackerCommonModel.rangeStartX * attackerScale;
+			startX += attackerCommonModel.rangeStartX * attackerScale;
 		}
 		else
 		{
-			num -= attackerCommonModel.rangeStartX * attackerScale;
+			startX -= attackerCommonModel.rangeStartX * attackerScale;
 		}
-		float num2 = attacker.MyTransform.localPosition.y + addStartY + attackerCommonModel.rangeStartY * attackerScale - 83f;
-		float num3 = attacker.MyTransform.localPosition.z - 0.1f;
-		float num4 = (!this.attackerAttackModel.isSkill) ? attackerCommonModel.rangeObjSpeed : attackerCommonModel.skillRangeObjSpeed;
+		float startY = attacker.MyTransform.localPosition.y + addStartY + attackerCommonModel.rangeStartY * attackerScale - 83f;
+		float startZ = attacker.MyTransform.localPosition.z - 0.1f;
+		float speed = (!this.attackerAttackModel.isSkill) ? attackerCommonModel.rangeObjSpeed : attackerCommonModel.skillRangeObjSpeed;
 		if (attacker.IsEnemy)
 		{
-			this.speedX = -num4;
+			this.speedX = -speed;
 		}
 		else
 		{
-			this.speedX = num4;
+			this.speedX = speed;
 		}
 		// Update counts this down before movement starts; zero or less starts movement in the same
 		// frame.
 		this.delayStay = attackerCommonModel.rangeObjStayDelay;
-		base.transform.localPosition = new Vector3(num, num2, num3);
+		base.transform.localPosition = new Vector3(startX, startY, startZ);
 		this.attackerTransform = attacker.MyTransform;
 		if (this.delayStay <= 0f)
 		{
 			this.isMoveStart = true;
 		}
-		float num5 = 0f;
-		float num6 = 0f;
+		float distanceY = 0f;
+		float distanceZ = 0f;
 		this.speedY = 0f;
 		this.speedZ = 0f;
 		// Vertical and depth speeds are set so the bullet reaches the first hitter's y and z when
 		// x reaches it. Example: start x=100, y=-50, target x=500, z=2, speedX=400 gives a 1 s
-		// flight, num5 = 2*10+30+50 = 100, so speedY = 100. With no hitters both speeds stay 0 and
+		// flight, distanceY = 2*10+30+50 = 100, so speedY = 100. With no hitters both speeds stay 0 and
 		// the bullet flies flat.
 		if (hitterList.size > 0)
 		{
-			num5 = hitterList[0].MyTransform.localPosition.z * 10f + 30f - num2;
-			float num7 = Mathf.Abs((num - hitterList[0].MyTransform.localPosition.x) / this.speedX);
-			this.speedY = num5 / num7;
-			num6 = hitterList[0].MyTransform.localPosition.z - 0.1f - num3;
-			this.speedZ = num6 / num7;
+			distanceY = hitterList[0].MyTransform.localPosition.z * 10f + 30f - startY;
+			float flightTime = Mathf.Abs((startX - hitterList[0].MyTransform.localPosition.x) / this.speedX);
+			this.speedY = distanceY / flightTime;
+			distanceZ = hitterList[0].MyTransform.localPosition.z - 0.1f - startZ;
+			this.speedZ = distanceZ / flightTime;
 		}
 		Vector3 one = Vector3.one;
 		if (attackerCommonModel.rangeScale != 1f)
@@ -115,8 +115,8 @@ public class BulletC0090Manager : MonoBehaviour
 		if (attacker.IsRaidBoss || attacker.IsStageBoss || attacker.isStageChampion)
 		{
 			// Boss scales below 1 become 1.25; z scale is left alone.
-			float num8 = (attackerCommonModel.enemyScale >= 1f) ? attackerCommonModel.enemyScale : 1.25f;
-			one = new Vector3(one.x * num8, one.y * num8, one.z);
+			float bossScale = (attackerCommonModel.enemyScale >= 1f) ? attackerCommonModel.enemyScale : 1.25f;
+			one = new Vector3(one.x * bossScale, one.y * bossScale, one.z);
 		}
 		this.myTransform.localScale = one;
 		if (attacker.IsEnemy)
@@ -140,18 +140,18 @@ public class BulletC0090Manager : MonoBehaviour
 			return;
 		}
 		float deltaTime = Time.deltaTime;
-		float num = deltaTime * this.speedX;
-		float num2 = deltaTime * this.speedY;
-		float num3 = deltaTime * this.speedZ;
+		float moveX = deltaTime * this.speedX;
+		float moveY = deltaTime * this.speedY;
+		float moveZ = deltaTime * this.speedZ;
 		Vector3 localPosition = this.myTransform.localPosition;
-		localPosition.x += num;
-		localPosition.y += num2;
-		localPosition.z += num3;
+		localPosition.x += moveX;
+		localPosition.y += moveY;
+		localPosition.z += moveZ;
 		this.myTransform.localPosition = localPosition;
 		UnitManager unitManager = null;
 		// Stays at 120 until a unit with positive AniScale replaces it; a unit without one uses
 		// the last value set.
-		float num4 = 120f;
+		float hitHeight = 120f;
 		if (attacker != null)
 		{
 			hitterList = attacker.getAllEnemyInsideRange(4E+3f);
@@ -162,7 +162,7 @@ public class BulletC0090Manager : MonoBehaviour
 			unitManager = hitterList[i];
 			if (unitManager.AniScale > 0)
 			{
-				num4 = unitManager.baseStatModel.unitHeight * unitManager.AniScale;
+				hitHeight = unitManager.baseStatModel.unitHeight * unitManager.AniScale;
 			}
 
 
@@ -206,7 +206,7 @@ public class BulletC0090Manager : MonoBehaviour
 					if (localPosition.x >= localPosition2.x - 70f && localPosition.x <= localPosition2.x + 140f)
 					{
 						// Uses the same 83 offset applied to the start y in init.
-						if (localPosition.y >= localPosition2.y - 83f && localPosition.y <= localPosition2.y + num4 - 83f + 50f)
+						if (localPosition.y >= localPosition2.y - 83f && localPosition.y <= localPosition2.y + hitHeight - 83f + 50f)
 						{
 							if (unitManager != null)
 							{
@@ -224,7 +224,7 @@ public class BulletC0090Manager : MonoBehaviour
 				}
 				else if (localPosition.x >= localPosition2.x - 140f && localPosition.x <= localPosition2.x + 70f)
 				{
-					if (localPosition.y >= localPosition2.y - 83f && localPosition.y <= localPosition2.y + num4 - 83f + 50f)
+					if (localPosition.y >= localPosition2.y - 83f && localPosition.y <= localPosition2.y + hitHeight - 83f + 50f)
 					{
 
 						if (unitManager != null)
@@ -255,16 +255,16 @@ public class BulletC0090Manager : MonoBehaviour
 		{
 			if (this.bulletAreaRange > 0f)
 			{
-				float num = this.myTransform.localPosition.x;
+				float bulletX = this.myTransform.localPosition.x;
 
 				BetterList<UnitManager> betterList = null;
 				if (!attacker.IsEnemy)
 				{
-					betterList = attacker.getBattle().getAllEnemyInsideRange(num, this.bulletAreaRange);
+					betterList = attacker.getBattle().getAllEnemyInsideRange(bulletX, this.bulletAreaRange);
 				}
 				else
 				{
-					betterList = attacker.getBattle().getAllMineInsideRange(num, this.bulletAreaRange);
+					betterList = attacker.getBattle().getAllMineInsideRange(bulletX, this.bulletAreaRange);
 				}
 
 				for (int i = 0; i < betterList.size; i++)

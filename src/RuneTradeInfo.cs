@@ -132,41 +132,41 @@ public class RuneTradeInfo : MonoBehaviour
 			string text = model.optionId;
 			stateLabel1.text = ServerData.changeStateName(text);
 			string id = model.optionId;
-			float num = ServerData.changeStateValue(id, model.optionValue);
+			float value1 = ServerData.changeStateValue(id, model.optionValue);
 			CCLog.Log("inc data is : " + model.optionIncBaseValue + ", and runelevel is : " + model.runeLevel);
 			// hit and evade go through changeStateIncValue and every other id through
 			// changeStateValue. The same split applies to the bonus and to the random rows.
-			num = ((!id.Equals("hit") && !id.Equals("evade")) ? ServerData.changeStateValue(text, model.optionValue) : ServerData.changeStateIncValue(id, model.optionValue));
-			float num2 = 0f;
+			value1 = ((!id.Equals("hit") && !id.Equals("evade")) ? ServerData.changeStateValue(text, model.optionValue) : ServerData.changeStateIncValue(id, model.optionValue));
+			float bonus1 = 0f;
 			// Percent stats get one decimal and a trailing "%". Other stats print the converted
 			// float as it is.
-			bool flag = ServerData.statePercent(id);
+			bool isPercent1 = ServerData.statePercent(id);
 			StringBuilder stringBuilder = new StringBuilder();
-			if (flag)
+			if (isPercent1)
 			{
-				stringBuilder.Append($"{num:F1}");
+				stringBuilder.Append($"{value1:F1}");
 			}
 			else
 			{
-				stringBuilder.Append(num);
+				stringBuilder.Append(value1);
 			}
 			if (model.runeLevel > 0)
 			{
 				// The bonus is optionIncBaseValue times runeLevel before conversion, so 0.5 at
 				// level 3 converts 1.5. It follows the base value after a markup tag and a plus
 				// sign, and the "%" goes after the bonus.
-				num2 = ((!id.Equals("hit") && !id.Equals("evade")) ? ServerData.changeStateValue(id, model.optionIncBaseValue * model.runeLevel) : ServerData.changeStateIncValue(id, model.optionIncBaseValue * model.runeLevel));
+				bonus1 = ((!id.Equals("hit") && !id.Equals("evade")) ? ServerData.changeStateValue(id, model.optionIncBaseValue * model.runeLevel) : ServerData.changeStateIncValue(id, model.optionIncBaseValue * model.runeLevel));
 				stringBuilder.Append("[cffe14]+");
-				if (flag)
+				if (isPercent1)
 				{
-					stringBuilder.Append($"{num2:F1}");
+					stringBuilder.Append($"{bonus1:F1}");
 				}
 				else
 				{
-					stringBuilder.Append(num2);
+					stringBuilder.Append(bonus1);
 				}
 			}
-			if (flag)
+			if (isPercent1)
 			{
 				stringBuilder.Append("%");
 			}
@@ -181,25 +181,25 @@ public class RuneTradeInfo : MonoBehaviour
 		{
 			stateLabel2.text = ServerData.changeStateName(model.randomOption1);
 			string id2 = model.randomOption1;
-			float num3 = ServerData.changeStateValue(id2, model.randomOptionValue1);
-			num3 = ((!id2.Equals("hit") && !id2.Equals("evade")) ? ServerData.changeStateValue(id2, model.randomOptionValue1) : ServerData.changeStateIncValue(id2, model.randomOptionValue1));
-			bool flag2 = ServerData.statePercent(id2);
+			float value2 = ServerData.changeStateValue(id2, model.randomOptionValue1);
+			value2 = ((!id2.Equals("hit") && !id2.Equals("evade")) ? ServerData.changeStateValue(id2, model.randomOptionValue1) : ServerData.changeStateIncValue(id2, model.randomOptionValue1));
+			bool isPercent2 = ServerData.statePercent(id2);
 			StringBuilder stringBuilder2 = new StringBuilder();
-			if (flag2)
+			if (isPercent2)
 			{
-				stringBuilder2.Append($"{num3:F1}");
+				stringBuilder2.Append($"{value2:F1}");
 			}
 			else
 			{
-				stringBuilder2.Append(num3);
+				stringBuilder2.Append(value2);
 			}
-			if (flag2)
+			if (isPercent2)
 			{
 				stringBuilder2.Append("%");
 			}
 			// A random option whose converted value is zero or negative keeps its name but shows
 			// no value. The main row shows its value regardless.
-			if (num3 > 0f)
+			if (value2 > 0f)
 			{
 				stateValueLabel2.text = stringBuilder2.ToString();
 			}
@@ -217,23 +217,23 @@ public class RuneTradeInfo : MonoBehaviour
 		{
 			stateLabel3.text = ServerData.changeStateName(model.randomOption2);
 			string id3 = model.randomOption2;
-			float num4 = 0f;
-			num4 = ((!id3.Equals("hit") && !id3.Equals("evade")) ? ServerData.changeStateValue(id3, model.randomOptionValue2) : ServerData.changeStateIncValue(id3, model.randomOptionValue2));
-			bool flag3 = ServerData.statePercent(id3);
+			float value3 = 0f;
+			value3 = ((!id3.Equals("hit") && !id3.Equals("evade")) ? ServerData.changeStateValue(id3, model.randomOptionValue2) : ServerData.changeStateIncValue(id3, model.randomOptionValue2));
+			bool isPercent3 = ServerData.statePercent(id3);
 			StringBuilder stringBuilder3 = new StringBuilder();
-			if (flag3)
+			if (isPercent3)
 			{
-				stringBuilder3.Append($"{num4:F1}");
+				stringBuilder3.Append($"{value3:F1}");
 			}
 			else
 			{
-				stringBuilder3.Append(num4);
+				stringBuilder3.Append(value3);
 			}
-			if (flag3)
+			if (isPercent3)
 			{
 				stringBuilder3.Append("%");
 			}
-			if (num4 > 0f)
+			if (value3 > 0f)
 			{
 				stateValueLabel3.text = stringBuilder3.ToString();
 			}
@@ -251,23 +251,23 @@ public class RuneTradeInfo : MonoBehaviour
 		{
 			stateLabel4.text = ServerData.changeStateName(model.randomOption3);
 			string id4 = model.randomOption3;
-			float num5 = 0f;
-			num5 = ((!id4.Equals("hit") && !id4.Equals("evade")) ? ServerData.changeStateValue(id4, model.randomOptionValue3) : ServerData.changeStateIncValue(id4, model.randomOptionValue3));
-			bool flag4 = ServerData.statePercent(id4);
+			float value4 = 0f;
+			value4 = ((!id4.Equals("hit") && !id4.Equals("evade")) ? ServerData.changeStateValue(id4, model.randomOptionValue3) : ServerData.changeStateIncValue(id4, model.randomOptionValue3));
+			bool isPercent4 = ServerData.statePercent(id4);
 			StringBuilder stringBuilder4 = new StringBuilder();
-			if (flag4)
+			if (isPercent4)
 			{
-				stringBuilder4.Append($"{num5:F1}");
+				stringBuilder4.Append($"{value4:F1}");
 			}
 			else
 			{
-				stringBuilder4.Append(num5);
+				stringBuilder4.Append(value4);
 			}
-			if (flag4)
+			if (isPercent4)
 			{
 				stringBuilder4.Append("%");
 			}
-			if (num5 > 0f)
+			if (value4 > 0f)
 			{
 				stateValueLabel4.text = stringBuilder4.ToString();
 			}
@@ -285,23 +285,23 @@ public class RuneTradeInfo : MonoBehaviour
 		{
 			stateLabel5.text = ServerData.changeStateName(model.randomOption4);
 			string id5 = model.randomOption4;
-			float num6 = 0f;
-			num6 = ((!id5.Equals("hit") && !id5.Equals("evade")) ? ServerData.changeStateValue(id5, model.randomOptionValue4) : ServerData.changeStateIncValue(id5, model.randomOptionValue4));
-			bool flag5 = ServerData.statePercent(id5);
+			float value5 = 0f;
+			value5 = ((!id5.Equals("hit") && !id5.Equals("evade")) ? ServerData.changeStateValue(id5, model.randomOptionValue4) : ServerData.changeStateIncValue(id5, model.randomOptionValue4));
+			bool isPercent5 = ServerData.statePercent(id5);
 			StringBuilder stringBuilder5 = new StringBuilder();
-			if (flag5)
+			if (isPercent5)
 			{
-				stringBuilder5.Append($"{num6:F1}");
+				stringBuilder5.Append($"{value5:F1}");
 			}
 			else
 			{
-				stringBuilder5.Append(num6);
+				stringBuilder5.Append(value5);
 			}
-			if (flag5)
+			if (isPercent5)
 			{
 				stringBuilder5.Append("%");
 			}
-			if (num6 > 0f)
+			if (value5 > 0f)
 			{
 				stateValueLabel5.text = stringBuilder5.ToString();
 			}

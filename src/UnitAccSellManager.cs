@@ -53,226 +53,226 @@ public class UnitAccSellManager : MonoBehaviour
 
 	/// <summary>
 	/// Fills up to seven stat rows in fixed order: three base options, two random options, the set
-	/// option, then the unique option. num is the next free row, and rows past it are blanked so
+	/// option, then the unique option. row is the next free row, and rows past it are blanked so
 	/// that a previous item's stats do not linger.
 	/// </summary>
 	public void setOptionPanel(InvenAccessoryModel item)
 	{
-		int num = 0;
+		int row = 0;
 		StringBuilder stringBuilder = new StringBuilder();
 		if (!string.IsNullOrEmpty(item.option_id1))
 		{
-			string text = item.option_id1;
-			string key = ServerData.changeStateName(text);
-			float num2 = ServerData.changeStateValue(text, item.option1_value);
-			float num3 = 0f;
-			bool flag = ServerData.statePercent(text);
-			this.stateLabelList[num].color = Color.white;
-			this.stateLabelList[num].text = key;
+			string optionId = item.option_id1;
+			string key = ServerData.changeStateName(optionId);
+			float value = ServerData.changeStateValue(optionId, item.option1_value);
+			float bonus = 0f;
+			bool isPercent = ServerData.statePercent(optionId);
+			this.stateLabelList[row].color = Color.white;
+			this.stateLabelList[row].text = key;
 			stringBuilder = new StringBuilder();
-			if (flag)
+			if (isPercent)
 			{
 				// Percent stats show one decimal and a trailing "%". Example: 12.5 shows "12.5%".
 				// Flat stats use the float's default text.
-				stringBuilder.Append($"{num2:F1}");
+				stringBuilder.Append($"{value:F1}");
 			}
 			else
 			{
-				stringBuilder.Append(num2);
+				stringBuilder.Append(value);
 			}
 			// An enhanced item appends its increment in a highlight color tag after the base
 			// value. Example: "30[cffe14]+6".
 			if (item.level > 0)
 			{
-				num3 = ServerData.changeStateValue(text, item.option1_inc_value);
+				bonus = ServerData.changeStateValue(optionId, item.option1_inc_value);
 				stringBuilder.Append("[cffe14]+");
-				if (flag)
+				if (isPercent)
 				{
-					stringBuilder.Append($"{num3:F1}");
+					stringBuilder.Append($"{bonus:F1}");
 				}
 				else
 				{
-					stringBuilder.Append(num3);
+					stringBuilder.Append(bonus);
 				}
 			}
-			if (flag)
+			if (isPercent)
 			{
 				stringBuilder.Append("%");
 			}
-			this.stateValueLabelList[num].color = Color.white;
-			this.stateValueLabelList[num].text = stringBuilder.ToString();
-			num++;
+			this.stateValueLabelList[row].color = Color.white;
+			this.stateValueLabelList[row].text = stringBuilder.ToString();
+			row++;
 		}
 		if (!string.IsNullOrEmpty(item.option_id2))
 		{
-			string text2 = item.option_id2;
-			string key = ServerData.changeStateName(text2);
-			float num2 = ServerData.changeStateValue(text2, item.option2_value);
-			float num3 = 0f;
-			bool flag = ServerData.statePercent(text2);
-			this.stateLabelList[num].color = Color.white;
-			this.stateLabelList[num].text = key;
+			string optionId = item.option_id2;
+			string key = ServerData.changeStateName(optionId);
+			float value = ServerData.changeStateValue(optionId, item.option2_value);
+			float bonus = 0f;
+			bool isPercent = ServerData.statePercent(optionId);
+			this.stateLabelList[row].color = Color.white;
+			this.stateLabelList[row].text = key;
 			stringBuilder = new StringBuilder();
-			if (flag)
+			if (isPercent)
 			{
-				stringBuilder.Append($"{num2:F1}");
+				stringBuilder.Append($"{value:F1}");
 			}
 			else
 			{
-				stringBuilder.Append(num2);
+				stringBuilder.Append(value);
 			}
 			if (item.level > 0)
 			{
-				num3 = ServerData.changeStateValue(text2, item.option2_inc_value);
+				bonus = ServerData.changeStateValue(optionId, item.option2_inc_value);
 				stringBuilder.Append("[cffe14]+");
-				if (flag)
+				if (isPercent)
 				{
-					stringBuilder.Append($"{num3:F1}");
+					stringBuilder.Append($"{bonus:F1}");
 				}
 				else
 				{
-					stringBuilder.Append(num3);
+					stringBuilder.Append(bonus);
 				}
 			}
-			if (flag)
+			if (isPercent)
 			{
 				stringBuilder.Append("%");
 			}
-			this.stateValueLabelList[num].color = Color.white;
-			this.stateValueLabelList[num].text = stringBuilder.ToString();
-			num++;
+			this.stateValueLabelList[row].color = Color.white;
+			this.stateValueLabelList[row].text = stringBuilder.ToString();
+			row++;
 		}
 		if (!string.IsNullOrEmpty(item.option_id3))
 		{
-			string text3 = item.option_id3;
-			string key = ServerData.changeStateName(text3);
-			float num2 = ServerData.changeStateValue(text3, item.option3_value);
-			float num3 = 0f;
-			bool flag = ServerData.statePercent(text3);
-			this.stateLabelList[num].color = Color.white;
-			this.stateLabelList[num].text = key;
+			string optionId = item.option_id3;
+			string key = ServerData.changeStateName(optionId);
+			float value = ServerData.changeStateValue(optionId, item.option3_value);
+			float bonus = 0f;
+			bool isPercent = ServerData.statePercent(optionId);
+			this.stateLabelList[row].color = Color.white;
+			this.stateLabelList[row].text = key;
 			stringBuilder = new StringBuilder();
-			if (flag)
+			if (isPercent)
 			{
-				stringBuilder.Append($"{num2:F1}");
+				stringBuilder.Append($"{value:F1}");
 			}
 			else
 			{
-				stringBuilder.Append(num2);
+				stringBuilder.Append(value);
 			}
 			if (item.level > 0)
 			{
-				num3 = ServerData.changeStateValue(text3, item.option3_inc_value);
+				bonus = ServerData.changeStateValue(optionId, item.option3_inc_value);
 				stringBuilder.Append("[cffe14]+");
-				if (flag)
+				if (isPercent)
 				{
-					stringBuilder.Append($"{num3:F1}");
+					stringBuilder.Append($"{bonus:F1}");
 				}
 				else
 				{
-					stringBuilder.Append(num3);
+					stringBuilder.Append(bonus);
 				}
 			}
-			if (flag)
+			if (isPercent)
 			{
 				stringBuilder.Append("%");
 			}
-			this.stateValueLabelList[num].color = Color.white;
-			this.stateValueLabelList[num].text = stringBuilder.ToString();
-			num++;
+			this.stateValueLabelList[row].color = Color.white;
+			this.stateValueLabelList[row].text = stringBuilder.ToString();
+			row++;
 		}
-		string text4 = "[A1DB00]";
+		string randomColor = "[A1DB00]";
 		if (!string.IsNullOrEmpty(item.random_option1))
 		{
-			string text5 = item.random_option1;
-			string str = ServerData.changeStateName(text5);
-			float num2 = ServerData.changeStateValue(text5, item.random_option1_value);
-			bool flag = ServerData.statePercent(text5);
-			this.stateLabelList[num].text = text4 + str;
+			string optionId = item.random_option1;
+			string stateName = ServerData.changeStateName(optionId);
+			float value = ServerData.changeStateValue(optionId, item.random_option1_value);
+			bool isPercent = ServerData.statePercent(optionId);
+			this.stateLabelList[row].text = randomColor + stateName;
 			stringBuilder = new StringBuilder();
-			if (flag)
+			if (isPercent)
 			{
-				stringBuilder.Append($"{num2:F1}");
+				stringBuilder.Append($"{value:F1}");
 				stringBuilder.Append("%");
 			}
 			else
 			{
-				stringBuilder.Append(num2);
+				stringBuilder.Append(value);
 			}
-			this.stateValueLabelList[num].text = stringBuilder.ToString();
-			num++;
+			this.stateValueLabelList[row].text = stringBuilder.ToString();
+			row++;
 		}
 		if (!string.IsNullOrEmpty(item.random_option2))
 		{
-			string text6 = item.random_option2;
-			string str2 = ServerData.changeStateName(text6);
-			float num2 = ServerData.changeStateValue(text6, item.random_option2_value);
-			bool flag = ServerData.statePercent(text6);
-			this.stateLabelList[num].color = Color.white;
-			this.stateLabelList[num].text = text4 + str2;
+			string optionId = item.random_option2;
+			string stateName = ServerData.changeStateName(optionId);
+			float value = ServerData.changeStateValue(optionId, item.random_option2_value);
+			bool isPercent = ServerData.statePercent(optionId);
+			this.stateLabelList[row].color = Color.white;
+			this.stateLabelList[row].text = randomColor + stateName;
 			stringBuilder = new StringBuilder();
-			if (flag)
+			if (isPercent)
 			{
-				stringBuilder.Append($"{num2:F1}");
+				stringBuilder.Append($"{value:F1}");
 				stringBuilder.Append("%");
 			}
 			else
 			{
-				stringBuilder.Append(num2);
+				stringBuilder.Append(value);
 			}
-			this.stateValueLabelList[num].color = Color.white;
-			this.stateValueLabelList[num].text = text4 + stringBuilder.ToString();
-			num++;
+			this.stateValueLabelList[row].color = Color.white;
+			this.stateValueLabelList[row].text = randomColor + stringBuilder.ToString();
+			row++;
 		}
 		// The set option is shown only when it has an id and at least one of the six unit slots is
 		// filled.
 		if (!string.IsNullOrEmpty(item.s_option_id) && (!string.IsNullOrEmpty(item.s_unitid_1) || !string.IsNullOrEmpty(item.s_unitid_2) || !string.IsNullOrEmpty(item.s_unitid_3) || !string.IsNullOrEmpty(item.s_unitid_4) || !string.IsNullOrEmpty(item.s_unitid_5) || !string.IsNullOrEmpty(item.s_unitid_6)))
 		{
-			string text7 = item.s_option_id;
-			string str3 = ServerData.changeStateName(text7);
-			float num2 = ServerData.changeStateValue(text7, item.s_option_value);
-			bool flag = ServerData.statePercent(text7);
-			this.stateLabelList[num].color = Color.white;
-			this.stateLabelList[num].text = "[FFF700FF]" + str3;
+			string optionId = item.s_option_id;
+			string stateName = ServerData.changeStateName(optionId);
+			float value = ServerData.changeStateValue(optionId, item.s_option_value);
+			bool isPercent = ServerData.statePercent(optionId);
+			this.stateLabelList[row].color = Color.white;
+			this.stateLabelList[row].text = "[FFF700FF]" + stateName;
 			stringBuilder = new StringBuilder();
-			if (flag)
+			if (isPercent)
 			{
-				stringBuilder.Append($"{num2:F1}");
+				stringBuilder.Append($"{value:F1}");
 				stringBuilder.Append("%");
 			}
 			else
 			{
-				stringBuilder.Append(num2);
+				stringBuilder.Append(value);
 			}
-			this.stateValueLabelList[num].text = "[FFF700FF]" + stringBuilder.ToString();
-			num++;
+			this.stateValueLabelList[row].text = "[FFF700FF]" + stringBuilder.ToString();
+			row++;
 		}
 		// The unique option shows in red and only when unique_option_enable is exactly 1.
 		if (item.unique_option_enable == 1)
 		{
-			string text8 = item.unique_option_id;
-			string key = ServerData.changeStateName(text8);
-			float num2 = ServerData.changeStateValue(text8, item.unique_option_value);
-			bool flag = ServerData.statePercent(text8);
-			this.stateLabelList[num].color = Color.red;
-			this.stateLabelList[num].text = key;
+			string optionId = item.unique_option_id;
+			string key = ServerData.changeStateName(optionId);
+			float value = ServerData.changeStateValue(optionId, item.unique_option_value);
+			bool isPercent = ServerData.statePercent(optionId);
+			this.stateLabelList[row].color = Color.red;
+			this.stateLabelList[row].text = key;
 			stringBuilder = new StringBuilder();
-			if (flag)
+			if (isPercent)
 			{
-				stringBuilder.Append($"{num2:F1}");
+				stringBuilder.Append($"{value:F1}");
 				stringBuilder.Append("%");
 			}
 			else
 			{
-				stringBuilder.Append(num2);
+				stringBuilder.Append(value);
 			}
-			this.stateValueLabelList[num].color = Color.red;
-			this.stateValueLabelList[num].text = stringBuilder.ToString();
-			num++;
+			this.stateValueLabelList[row].color = Color.red;
+			this.stateValueLabelList[row].text = stringBuilder.ToString();
+			row++;
 		}
-		if (num < this.stateLabelList.size)
+		if (row < this.stateLabelList.size)
 		{
-			for (int i = num; i < this.stateLabelList.size; i++)
+			for (int i = row; i < this.stateLabelList.size; i++)
 			{
 				this.stateLabelList[i].text = string.Empty;
 				this.stateValueLabelList[i].text = string.Empty;
@@ -425,10 +425,10 @@ public class UnitAccSellManager : MonoBehaviour
 	public void ServerConnect(string text)
 	{
 		ServerData.ServerLoadingDelete();
-		string text2;
+		string command;
 		JToken result = JsonConvert.DeserializeObject<JToken>(text);
-		text2 = result.Value<string>("command");
-		switch (text2)
+		command = result.Value<string>("command");
+		switch (command)
 		{
 		default:
 			return;
@@ -478,9 +478,9 @@ public class UnitAccSellManager : MonoBehaviour
 				if (ServerData.isTapjoyOn)
 				{
 					JToken value2 = result.Value<JToken>("tapjoygolddata");
-					string text3 = "장비 판매";
+					string eventName = "장비 판매";
 					string eventImg = TapjoyUnityManager.getGoldParameter(value2);
-					TapjoyUnityManager.trackEvent("Currency", "골드", text3, eventImg, 0L);
+					TapjoyUnityManager.trackEvent("Currency", "골드", eventName, eventImg, 0L);
 				}
 				// The sold ids no longer exist in the hash, so the selection and gold total are
 				// cleared to match.
@@ -650,27 +650,27 @@ public class UnitAccSellManager : MonoBehaviour
 		// Selection sort by grade descending, ties broken by higher level first. It is not stable,
 		// so items equal in both can swap relative order. Example: (g4,L0),(g5,L1),(g5,L3) becomes
 		// (g5,L3),(g5,L1),(g4,L0).
-		int num2 = 0;
+		int maxIndex = 0;
 		for (int i = 0; i < betterList.size; i++)
 		{
 			InvenAccessoryModel invenAccessoryModel = betterList[i];
-			num2 = i;
+			maxIndex = i;
 			for (int j = i + 1; j < betterList.size; j++)
 			{
 				if (invenAccessoryModel.grade < betterList[j].grade)
 				{
 					invenAccessoryModel = betterList[j];
-					num2 = j;
+					maxIndex = j;
 				}
 				else if (invenAccessoryModel.grade == betterList[j].grade && invenAccessoryModel.level < betterList[j].level)
 				{
 					invenAccessoryModel = betterList[j];
-					num2 = j;
+					maxIndex = j;
 				}
 			}
-			if (num2 != i)
+			if (maxIndex != i)
 			{
-				betterList[num2] = betterList[i];
+				betterList[maxIndex] = betterList[i];
 				betterList[i] = invenAccessoryModel;
 			}
 		}

@@ -99,100 +99,100 @@ public class UnitAcceTableModel
 	/// </summary>
 	public void init(JToken result)
 	{
-		int num = result.Value<int>("maxexpansion");
-		int num2 = result.Value<int>("baseexpansion");
-		int aCCESSORYMAXLEVEL = ServerData.ACCESSORYMAXLEVEL;
-		int aCCESSORYMAXGRADE = ServerData.ACCESSORYMAXGRADE;
+		int maxExpansion = result.Value<int>("maxexpansion");
+		int baseExpansion = result.Value<int>("baseexpansion");
+		int maxLevel = ServerData.ACCESSORYMAXLEVEL;
+		int maxGrade = ServerData.ACCESSORYMAXGRADE;
 		// Sized max + 1 in both dimensions, because grade and level are both looked up from 0 up
 		// to their maximum inclusive.
-		this.upgGoldTable = new int[aCCESSORYMAXGRADE + 1, aCCESSORYMAXLEVEL + 1];
-		this.realAccUpgGoldTable = new int[aCCESSORYMAXGRADE + 1, aCCESSORYMAXLEVEL + 1];
+		this.upgGoldTable = new int[maxGrade + 1, maxLevel + 1];
+		this.realAccUpgGoldTable = new int[maxGrade + 1, maxLevel + 1];
 		// Only ACCESSORYMAXGRADE entries. Valid grades for these tables run 0 to max - 1, since a
 		// top-grade item has no next step.
-		this.tradeGoldTable = new int[aCCESSORYMAXGRADE];
-		this.realAccTradeGoldTable = new int[aCCESSORYMAXGRADE];
-		this.evolveGoldTable = new int[aCCESSORYMAXGRADE];
-		this.realAccEvolveGoldTable = new int[aCCESSORYMAXGRADE];
-		this.gradeExpTable = new int[aCCESSORYMAXGRADE + 1];
-		this.realAccGradeExpTable = new int[aCCESSORYMAXGRADE + 1];
-		this.releaseCashTable = new int[aCCESSORYMAXGRADE + 1];
+		this.tradeGoldTable = new int[maxGrade];
+		this.realAccTradeGoldTable = new int[maxGrade];
+		this.evolveGoldTable = new int[maxGrade];
+		this.realAccEvolveGoldTable = new int[maxGrade];
+		this.gradeExpTable = new int[maxGrade + 1];
+		this.realAccGradeExpTable = new int[maxGrade + 1];
+		this.releaseCashTable = new int[maxGrade + 1];
 		JToken value = result.Value<JToken>("acceExpTable");
-		for (int i = 0; i <= aCCESSORYMAXGRADE; i++)
+		for (int i = 0; i <= maxGrade; i++)
 		{
-			for (int j = 0; j <= aCCESSORYMAXLEVEL; j++)
+			for (int j = 0; j <= maxLevel; j++)
 			{
 				// Cell keys are "grade_level". For example, grade 2 at level 3 reads key "2_3".
 				this.acceExpTable[i, j] = value.Value<int>(i + "_" + j);
 			}
 		}
 		value = result.Value<JToken>("realAcceExpTable");
-		for (int k = 0; k <= aCCESSORYMAXGRADE; k++)
+		for (int k = 0; k <= maxGrade; k++)
 		{
-			for (int l = 0; l <= aCCESSORYMAXLEVEL; l++)
+			for (int l = 0; l <= maxLevel; l++)
 			{
 				this.realAcceExpTable[k, l] = value.Value<int>(k + "_" + l);
 			}
 		}
 		value = result.Value<JToken>("upg_goldtable");
-		for (int m = 0; m <= aCCESSORYMAXGRADE; m++)
+		for (int m = 0; m <= maxGrade; m++)
 		{
-			for (int n = 0; n <= aCCESSORYMAXLEVEL; n++)
+			for (int n = 0; n <= maxLevel; n++)
 			{
 				this.upgGoldTable[m, n] = value.Value<int>(m + "_" + n);
 			}
 		}
 		value = result.Value<JToken>("realacc_upg_goldtable");
-		for (int num3 = 0; num3 <= aCCESSORYMAXGRADE; num3++)
+		for (int grade = 0; grade <= maxGrade; grade++)
 		{
-			for (int num4 = 0; num4 <= aCCESSORYMAXLEVEL; num4++)
+			for (int level = 0; level <= maxLevel; level++)
 			{
-				this.realAccUpgGoldTable[num3, num4] = value.Value<int>(num3 + "_" + num4);
+				this.realAccUpgGoldTable[grade, level] = value.Value<int>(grade + "_" + level);
 			}
 		}
 		value = result.Value<JToken>("releaseCashTable");
-		for (int num5 = 0; num5 < aCCESSORYMAXGRADE + 1; num5++)
+		for (int grade = 0; grade < maxGrade + 1; grade++)
 		{
-			this.releaseCashTable[num5] = value.Value<int>(num5.ToString());
+			this.releaseCashTable[grade] = value.Value<int>(grade.ToString());
 		}
 		value = result.Value<JToken>("com_goldtable");
-		for (int num6 = 0; num6 < aCCESSORYMAXGRADE; num6++)
+		for (int grade = 0; grade < maxGrade; grade++)
 		{
-			this.tradeGoldTable[num6] = value.Value<int>(num6 + string.Empty);
+			this.tradeGoldTable[grade] = value.Value<int>(grade + string.Empty);
 		}
 		value = result.Value<JToken>("realAccComGoldTableObj");
-		for (int num7 = 0; num7 < aCCESSORYMAXGRADE; num7++)
+		for (int grade = 0; grade < maxGrade; grade++)
 		{
-			this.realAccTradeGoldTable[num7] = value.Value<int>(num7 + string.Empty);
+			this.realAccTradeGoldTable[grade] = value.Value<int>(grade + string.Empty);
 		}
 		value = result.Value<JToken>("evolveGoldTableObj");
-		for (int num8 = 0; num8 < aCCESSORYMAXGRADE; num8++)
+		for (int grade = 0; grade < maxGrade; grade++)
 		{
-			this.evolveGoldTable[num8] = value.Value<int>(num8 + string.Empty);
+			this.evolveGoldTable[grade] = value.Value<int>(grade + string.Empty);
 		}
 		value = result.Value<JToken>("realAccEvolveGoldTableObj");
-		for (int num9 = 0; num9 < aCCESSORYMAXGRADE; num9++)
+		for (int grade = 0; grade < maxGrade; grade++)
 		{
-			this.realAccEvolveGoldTable[num9] = value.Value<int>(num9 + string.Empty);
+			this.realAccEvolveGoldTable[grade] = value.Value<int>(grade + string.Empty);
 		}
 		value = result.Value<JToken>("gradeExpTable");
-		for (int num10 = 0; num10 <= aCCESSORYMAXGRADE; num10++)
+		for (int grade = 0; grade <= maxGrade; grade++)
 		{
-			this.gradeExpTable[num10] = value.Value<int>(num10 + string.Empty);
+			this.gradeExpTable[grade] = value.Value<int>(grade + string.Empty);
 		}
 		value = result.Value<JToken>("realAccGradeExpTable");
-		for (int num11 = 0; num11 <= aCCESSORYMAXGRADE; num11++)
+		for (int grade = 0; grade <= maxGrade; grade++)
 		{
-			this.realAccGradeExpTable[num11] = value.Value<int>(num11 + string.Empty);
+			this.realAccGradeExpTable[grade] = value.Value<int>(grade + string.Empty);
 		}
 		// There is one cash entry per five slots between the base and max capacity. For example,
 		// max 100 and base 50 gives 10 entries, keys "0" to "9". If max is below base, the length
 		// is negative and the array allocation throws.
-		int num12 = (num - num2) / 5;
-		this.expansionCashTable = new int[num12];
+		int expansionCount = (maxExpansion - baseExpansion) / 5;
+		this.expansionCashTable = new int[expansionCount];
 		value = result.Value<JToken>("expansionCashTable");
-		for (int num13 = 0; num13 < num12; num13++)
+		for (int slot = 0; slot < expansionCount; slot++)
 		{
-			this.expansionCashTable[num13] = value.Value<int>(num13 + string.Empty);
+			this.expansionCashTable[slot] = value.Value<int>(slot + string.Empty);
 		}
 		value = result.Value<JToken>("upgemnormaltable");
 		if (this.upgradeNormalGemList != null)
@@ -201,9 +201,9 @@ public class UnitAcceTableModel
 			this.upgradeNormalGemList = null;
 		}
 		this.upgradeNormalGemList = new BetterList<int>();
-		for (int num14 = 0; num14 <= aCCESSORYMAXGRADE; num14++)
+		for (int grade = 0; grade <= maxGrade; grade++)
 		{
-			this.upgradeNormalGemList.Add(value.Value<int>(num14.ToString()));
+			this.upgradeNormalGemList.Add(value.Value<int>(grade.ToString()));
 		}
 		value = result.Value<JToken>("upgemelitetable");
 		if (this.upgradeEliteGemList != null)
@@ -212,9 +212,9 @@ public class UnitAcceTableModel
 			this.upgradeEliteGemList = null;
 		}
 		this.upgradeEliteGemList = new BetterList<int>();
-		for (int num15 = 0; num15 <= aCCESSORYMAXGRADE; num15++)
+		for (int grade = 0; grade <= maxGrade; grade++)
 		{
-			this.upgradeEliteGemList.Add(value.Value<int>(num15.ToString()));
+			this.upgradeEliteGemList.Add(value.Value<int>(grade.ToString()));
 		}
 		value = result.Value<JToken>("upgemdiscipletable");
 		if (this.upgradeDiscipleGemList != null)
@@ -223,9 +223,9 @@ public class UnitAcceTableModel
 			this.upgradeDiscipleGemList = null;
 		}
 		this.upgradeDiscipleGemList = new BetterList<int>();
-		for (int num16 = 0; num16 <= aCCESSORYMAXGRADE; num16++)
+		for (int grade = 0; grade <= maxGrade; grade++)
 		{
-			this.upgradeDiscipleGemList.Add(value.Value<int>(num16.ToString()));
+			this.upgradeDiscipleGemList.Add(value.Value<int>(grade.ToString()));
 		}
 		value = result.Value<JToken>("upgemmultitable");
 		if (this.upgradeMultiGemList != null)
@@ -234,9 +234,9 @@ public class UnitAcceTableModel
 			this.upgradeMultiGemList = null;
 		}
 		this.upgradeMultiGemList = new BetterList<int>();
-		for (int num17 = 0; num17 <= aCCESSORYMAXGRADE; num17++)
+		for (int grade = 0; grade <= maxGrade; grade++)
 		{
-			this.upgradeMultiGemList.Add(value.Value<int>(num17.ToString()));
+			this.upgradeMultiGemList.Add(value.Value<int>(grade.ToString()));
 		}
 		if (this.upgradeGemInven != null)
 		{
@@ -252,9 +252,9 @@ public class UnitAcceTableModel
 		this.upgradeAcceNormalGemList = new BetterList<int>();
 		// The accessory gem lists stop one short of the other gem lists, matching the per-grade
 		// step tables.
-		for (int num18 = 0; num18 < aCCESSORYMAXGRADE; num18++)
+		for (int grade = 0; grade < maxGrade; grade++)
 		{
-			this.upgradeAcceNormalGemList.Add(value.Value<int>(num18.ToString()));
+			this.upgradeAcceNormalGemList.Add(value.Value<int>(grade.ToString()));
 		}
 		value = result.Value<JToken>("acceupgemelitetable");
 		if (this.upgradeAcceEliteGemList != null)
@@ -263,9 +263,9 @@ public class UnitAcceTableModel
 			this.upgradeAcceEliteGemList = null;
 		}
 		this.upgradeAcceEliteGemList = new BetterList<int>();
-		for (int num19 = 0; num19 < aCCESSORYMAXGRADE; num19++)
+		for (int grade = 0; grade < maxGrade; grade++)
 		{
-			this.upgradeAcceEliteGemList.Add(value.Value<int>(num19.ToString()));
+			this.upgradeAcceEliteGemList.Add(value.Value<int>(grade.ToString()));
 		}
 		value = result.Value<JToken>("acceupgemdiscipletable");
 		if (this.upgradeAcceDiscipleGemList != null)
@@ -274,20 +274,20 @@ public class UnitAcceTableModel
 			this.upgradeAcceDiscipleGemList = null;
 		}
 		this.upgradeAcceDiscipleGemList = new BetterList<int>();
-		for (int num20 = 0; num20 < aCCESSORYMAXGRADE; num20++)
+		for (int grade = 0; grade < maxGrade; grade++)
 		{
-			this.upgradeAcceDiscipleGemList.Add(value.Value<int>(num20.ToString()));
+			this.upgradeAcceDiscipleGemList.Add(value.Value<int>(grade.ToString()));
 		}
 		this.upgradeGemInven = new Hashtable();
 		value = result.Value<JToken>("upgeminven");
-		int num21 = 0;
+		int index = 0;
 		// Reads entries "0", "1", and so on until the first missing key. A gap in the numbering
 		// ends the read early. A repeated id makes Hashtable.Add throw.
-		while (value.HasValues && value.Value<JToken>(num21.ToString()) != null)
+		while (value.HasValues && value.Value<JToken>(index.ToString()) != null)
 		{
-			JToken jToken = value.Value<JToken>(num21.ToString());
+			JToken jToken = value.Value<JToken>(index.ToString());
 			this.upgradeGemInven.Add(jToken.Value<string>("id"), jToken.Value<int>("cnt"));
-			num21++;
+			index++;
 		}
 		this.acceUpStoneExp = result.Value<int>("upgemacceexp");
 	}
