@@ -108,7 +108,7 @@ public class AutoSkillManager : MonoBehaviour
 
     private void calculateCanUsingSkill(BetterList<UnitManager> list)
     {
-        bool flag = false;
+        bool isBlocked = false;
         // A unit mid-skill with no hit position object blocks every new auto skill in this list
         // for this frame, so skills from one side never start while such a cast is in progress.
         for (int j = 0; j < list.size; j++)
@@ -118,7 +118,7 @@ public class AutoSkillManager : MonoBehaviour
             {
                 if (list[j].GetHittedPosObj() == null)
                 {
-                    flag = true;
+                    isBlocked = true;
                     break;
                 }
             }
@@ -128,7 +128,7 @@ public class AutoSkillManager : MonoBehaviour
         bool isProvoke = this.battleManager.isMyUnitProvoke;
 
         
-        if (!flag)
+        if (!isBlocked)
         {
             // At most one unit fires a skill per list per frame; the break after useSkill keeps
             // casts staggered across frames.

@@ -179,8 +179,8 @@ public class BulletC0090Manager : MonoBehaviour
 				// with or past in x is hit, with no y check.
 				if (isCheckOverlapEnemy)
 				{
-					bool flag = attacker.IsEnemy;
-					if ((!flag && localPosition.x >= localPosition2.x) || (flag && localPosition.x <= localPosition2.x))
+					bool isEnemy = attacker.IsEnemy;
+					if ((!isEnemy && localPosition.x >= localPosition2.x) || (isEnemy && localPosition.x <= localPosition2.x))
 					{
 						if (unitManager != null)
 						{

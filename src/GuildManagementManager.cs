@@ -287,19 +287,19 @@ public class GuildManagementManager : MonoBehaviour
 	{
 		if (!string.IsNullOrEmpty(selectedMarkName))
 		{
-			int num = 0;
+			int markNum = 0;
 			if (selectedMarkName.StartsWith("GuildIcon"))
 			{
 				// The number 9 is the length of "GuildIcon".
 				string text = selectedMarkName.Substring(9, selectedMarkName.Length - 9);
-				num = int.Parse(text);
-				if (num == currentGuildMarkNum)
+				markNum = int.Parse(text);
+				if (markNum == currentGuildMarkNum)
 				{
 					ServerData.showToast(Lang.getString("CL02193", false), false);
 				}
 				else
 				{
-					requestChangeGuildMark(num);
+					requestChangeGuildMark(markNum);
 				}
 			}
 		}

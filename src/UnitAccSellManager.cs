@@ -455,16 +455,16 @@ public class UnitAccSellManager : MonoBehaviour
 				JArray jArray = new JArray();
 				for (int i = 0; i < value.Count; i++)
 				{
-					int num = 0;
+					int insertIndex = 0;
 					foreach (JToken item in jArray)
 					{
 						if (item.Value<int>("grade") < value[i].Value<int>("grade"))
 						{
 							break;
 						}
-						num++;
+						insertIndex++;
 					}
-					jArray.Insert(num, value[i]);
+					jArray.Insert(insertIndex, value[i]);
 				}
 				// The hash is replaced, not merged, so sold items disappear and the grid built
 				// next reads only server state.
@@ -547,19 +547,19 @@ public class UnitAccSellManager : MonoBehaviour
 	/// </summary>
 	private void changeButton(int accessoryType)
 	{
-		int num = this.currentAccessoryType;
-		if (this.sellEquipType == 0 && num != 0)
+		int tab = this.currentAccessoryType;
+		if (this.sellEquipType == 0 && tab != 0)
 		{
-			num -= 3;
+			tab -= 3;
 		}
-		this.allButtonSprite.spriteName = ((num == 0) ? "SubTap2" : "SubTap1");
-		this.allButtonLabel.color = ((num == 0) ? new Color(1f, 1f, 1f, 1f) : new Color(2f / 3f, 2f / 3f, 2f / 3f, 1f));
-		this.weaponButtonSprite.spriteName = ((num == 4 || num == 1) ? "SubTap2" : "SubTap1");
-		this.weaponButtonLabel.color = ((num == 4 || num == 1) ? new Color(1f, 1f, 1f, 1f) : new Color(2f / 3f, 2f / 3f, 2f / 3f, 1f));
-		this.coatButtonSprite.spriteName = ((num == 5 || num == 2) ? "SubTap2" : "SubTap1");
-		this.coatButtonLabel.color = ((num == 5 || num == 2) ? new Color(1f, 1f, 1f, 1f) : new Color(2f / 3f, 2f / 3f, 2f / 3f, 1f));
-		this.assistantButtonSprite.spriteName = ((num == 6 || num == 3) ? "SubTap2" : "SubTap1");
-		this.assistantButtonLabel.color = ((num == 6 || num == 3) ? new Color(1f, 1f, 1f, 1f) : new Color(2f / 3f, 2f / 3f, 2f / 3f, 1f));
+		this.allButtonSprite.spriteName = ((tab == 0) ? "SubTap2" : "SubTap1");
+		this.allButtonLabel.color = ((tab == 0) ? new Color(1f, 1f, 1f, 1f) : new Color(2f / 3f, 2f / 3f, 2f / 3f, 1f));
+		this.weaponButtonSprite.spriteName = ((tab == 4 || tab == 1) ? "SubTap2" : "SubTap1");
+		this.weaponButtonLabel.color = ((tab == 4 || tab == 1) ? new Color(1f, 1f, 1f, 1f) : new Color(2f / 3f, 2f / 3f, 2f / 3f, 1f));
+		this.coatButtonSprite.spriteName = ((tab == 5 || tab == 2) ? "SubTap2" : "SubTap1");
+		this.coatButtonLabel.color = ((tab == 5 || tab == 2) ? new Color(1f, 1f, 1f, 1f) : new Color(2f / 3f, 2f / 3f, 2f / 3f, 1f));
+		this.assistantButtonSprite.spriteName = ((tab == 6 || tab == 3) ? "SubTap2" : "SubTap1");
+		this.assistantButtonLabel.color = ((tab == 6 || tab == 3) ? new Color(1f, 1f, 1f, 1f) : new Color(2f / 3f, 2f / 3f, 2f / 3f, 1f));
 	}
 
 	private void sellListReset()
@@ -613,21 +613,21 @@ public class UnitAccSellManager : MonoBehaviour
 		// In sell type 1, tab ids 4..6 are shifted to item types 1..3. Example: coat tab 5 lists
 		// items whose type is 2. In other sell types, the tab id is compared directly with the
 		// item type.
-		int num = this.currentAccessoryType;
-		if (this.sellEquipType == 1 && num != 0)
+		int itemType = this.currentAccessoryType;
+		if (this.sellEquipType == 1 && itemType != 0)
 		{
-			num -= 3;
+			itemType -= 3;
 		}
 		foreach (InvenAccessoryModel value in ServerData.myInvenAcceHash.Values)
 		{
 			// Only unequipped items (equip_id 0) are candidates for sale.
 			if (value.equip_id == 0L)
 			{
-				if (value.type == num && !value.itemLock)
+				if (value.type == itemType && !value.itemLock)
 				{
 					betterList.Add(value);
 				}
-				else if (num == 0)
+				else if (itemType == 0)
 				{
 					if (this.sellEquipType == 1)
 					{
