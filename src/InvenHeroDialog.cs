@@ -1750,13 +1750,13 @@ public class InvenHeroDialog : MonoBehaviour
 		
 		int itemCount = 5;
 		
-		if(item.materialItemId4 != null && item.materialItemId4 != "0") {
+		if(item.materialItemId4 != null && item.materialItemId4 != "0" && item.materialItemId4 != string.Empty) {
 			itemCount = 4;
-		}else if(item.materialItemId3 != null && item.materialItemId3 != "0") {
+		}else if(item.materialItemId3 != null && item.materialItemId3 != "0" && item.materialItemId3 != string.Empty) {
 			itemCount = 3;
-		}else if(item.materialItemId2 != null && item.materialItemId2 != "0") {
+		}else if(item.materialItemId2 != null && item.materialItemId2 != "0" && item.materialItemId2 != string.Empty) {
 			itemCount = 2;
-		}else if(item.materialItemId1 != null && item.materialItemId1 != "0") {
+		}else if(item.materialItemId1 != null && item.materialItemId1 != "0" && item.materialItemId1 != string.Empty) {
 			itemCount = 1;
 		} else {
 			itemCount = 5;
