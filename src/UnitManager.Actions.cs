@@ -425,9 +425,8 @@ public partial class UnitManager : MonoBehaviour {
 
 						if(currentPosition.y < _duplicateTargetY)
 						{
-							// Enemies move in the opposite y direction. Because the snap checks
-							// assume player-side direction, an enemy on this branch moves away
-							// from the target and does not reach it.
+							// An enemy's SPEEDX is negative (setUnitInfo), so subtracting moves it up
+							// toward the target as well.
 							if(IsEnemy)
 							{
 								currentPosition.y -= Time.deltaTime * calcSpeed;
