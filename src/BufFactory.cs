@@ -337,7 +337,7 @@ public class BufFactory {
                     // 0.2 kill chance against a fresh roll.
                     float killRate = data.value1;
                     if (data.bufLevel > 1) {
-                        killRate += (float)(data.bufLevel - 1) * data.valueUp1;
+                        killRate += (data.bufLevel - 1) * data.valueUp1;
                     }
                     if (killRate >= roll) {
                         // Raid and stage bosses are never killed outright. They take
@@ -355,7 +355,7 @@ public class BufFactory {
                 if (!targetUnit.IsRaidBoss) {
                     // Rate grows by successRateUp per level above 1. At level 1 the second term is
                     // zero.
-                    float eraseRate = data.successRate + (float)(data.bufLevel - 1) * data.successRateUp;
+                    float eraseRate = data.successRate + (data.bufLevel - 1) * data.successRateUp;
                     if (eraseRate >= successRate) {
                         AbstractBufComponent[] components = targetUnit.GetComponents<AbstractBufComponent>();
                         for (int i = 0; i < components.Length; i++) {
@@ -374,7 +374,7 @@ public class BufFactory {
             {
                 // The erase chance uses the same level formula as erase_buf and is compared
                 // against the shared roll.
-                float eraseRate = data.successRate + (float)(data.bufLevel - 1) * data.successRateUp;
+                float eraseRate = data.successRate + (data.bufLevel - 1) * data.successRateUp;
                 if (eraseRate >= successRate) {
                     AbstractBufComponent[] components2 = targetUnit.GetComponents<AbstractBufComponent>();
                     for (int j = 0; j < components2.Length; j++) {
@@ -487,7 +487,7 @@ public class BufFactory {
                 target.refreshSkillButtonHp(0);
                 break;
             case "pas_cri_up":
-                value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+                value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
                 target.pasBufModel.criRate -= value;
                 break;
             case "pas_cancel_immune":
@@ -495,7 +495,7 @@ public class BufFactory {
                 // effect are then derived from what is left, so other sources keep cancel immunity
                 // on.
                 target.pasBufModel.cancelImmuneSuccessRate -= data.bufLevel > 1
-                    ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1)
+                    ? data.successRate + data.successRateUp * (data.bufLevel - 1)
                     : data.successRate;
                 target.pasBufModel.isCancelImmune = target.pasBufModel.cancelImmuneSuccessRate > 0;
                 target.setCancelImmuneEffect(target.pasBufModel.isCancelImmune);
@@ -524,7 +524,7 @@ public class BufFactory {
             if (data.value1 > 0f) {
                 // This heal scales with the caster's max HP. Example: caster max HP 10000, value1
                 // 0.1, valueUp1 0.02 at level 3 gives 10000 * 0.14 = 1400.
-                amount = Mathf.RoundToInt((float) (comp.getCasterUnit().commonModel.calculatedUnitMaxHp + comp.getCasterUnit().pasBufModel.unitMaxHp) * (data.value1 + data.valueUp1 * (float) (data.bufLevel - 1)));
+                amount = Mathf.RoundToInt((comp.getCasterUnit().commonModel.calculatedUnitMaxHp + comp.getCasterUnit().pasBufModel.unitMaxHp) * (data.value1 + data.valueUp1 * (data.bufLevel - 1)));
             } else if (data.value2 > 0f) {
                 amount = (int) data.value2;
             }
@@ -532,20 +532,20 @@ public class BufFactory {
             // of 0.5 adds 700 for a total of 2100. The extra is truncated, not rounded.
             value = comp.getCasterUnit().pasBufModel.pasHealUpRatio + comp.getCasterUnit().bufModel.healUpRatio;
             if (value > 0f) {
-                amount += (int) ((float) amount * value);
+                amount += (int) (amount * value);
             }
             target.bufHealMotion(amount);
             break;
         case "heal2":
             if (data.value1 > 0f) {
                 // Unlike heal, heal2 scales with the target's own max HP.
-                amount = Mathf.RoundToInt((float) (target.commonModel.calculatedUnitMaxHp + target.pasBufModel.unitMaxHp) * (data.value1 + data.valueUp1 * (float) (data.bufLevel - 1)));
+                amount = Mathf.RoundToInt((target.commonModel.calculatedUnitMaxHp + target.pasBufModel.unitMaxHp) * (data.value1 + data.valueUp1 * (data.bufLevel - 1)));
             } else if (data.value2 > 0f) {
                 amount = (int) data.value2;
             }
             value = comp.getCasterUnit().pasBufModel.pasHealUpRatio + comp.getCasterUnit().bufModel.healUpRatio;
             if (value > 0f) {
-                amount += (int) ((float) amount * value);
+                amount += (int) (amount * value);
             }
             target.bufHealMotion(amount);
             break;
@@ -557,30 +557,30 @@ public class BufFactory {
             float lowHp = (target.commonModel.calculatedUnitMaxHp + target.pasBufModel.unitMaxHp) / 100 * 30;
             // The amount is computed before the value1 check. With value1 at 0 it becomes 0 plus
             // any valueUp1 term, and no passive bonus is applied.
-            amount = Mathf.RoundToInt((float) (comp.getCasterUnit().commonModel.calculatedUnitMaxHp + comp.getCasterUnit().pasBufModel.unitMaxHp) * (data.value1 + data.valueUp1 * (float) (data.bufLevel - 1)));
+            amount = Mathf.RoundToInt((comp.getCasterUnit().commonModel.calculatedUnitMaxHp + comp.getCasterUnit().pasBufModel.unitMaxHp) * (data.value1 + data.valueUp1 * (data.bufLevel - 1)));
             if (data.value1 > 0f) {
                 // At or below 30% only passive3 applies. Between 30% and 50% only passive2
                 // applies. The two bonuses never stack.
-                if ((float) target.commonModel.currentHp <= lowHp) {
+                if (target.commonModel.currentHp <= lowHp) {
                     if (comp.getCasterUnit().passiveManager.passive3 != null) {
-                        amount += Mathf.RoundToInt((float) amount * (comp.getCasterUnit().passiveManager.passive3.value1 + comp.getCasterUnit().passiveManager.passive3.valueUp1 * (float) (comp.getCasterUnit().passiveManager.passive3.bufLevel - 1)));
+                        amount += Mathf.RoundToInt(amount * (comp.getCasterUnit().passiveManager.passive3.value1 + comp.getCasterUnit().passiveManager.passive3.valueUp1 * (comp.getCasterUnit().passiveManager.passive3.bufLevel - 1)));
                     }
-                } else if ((float) target.commonModel.currentHp <= halfHp && comp.getCasterUnit().passiveManager.passive2 != null) {
-                    amount += Mathf.RoundToInt((float) amount * (comp.getCasterUnit().passiveManager.passive2.value1 + comp.getCasterUnit().passiveManager.passive2.valueUp1 * (float) (comp.getCasterUnit().passiveManager.passive2.bufLevel - 1)));
+                } else if (target.commonModel.currentHp <= halfHp && comp.getCasterUnit().passiveManager.passive2 != null) {
+                    amount += Mathf.RoundToInt(amount * (comp.getCasterUnit().passiveManager.passive2.value1 + comp.getCasterUnit().passiveManager.passive2.valueUp1 * (comp.getCasterUnit().passiveManager.passive2.bufLevel - 1)));
                 }
             }
             value = comp.getCasterUnit().pasBufModel.pasHealUpRatio + comp.getCasterUnit().bufModel.healUpRatio;
             if (value > 0f) {
-                amount += (int) ((float) amount * value);
+                amount += (int) (amount * value);
             }
             target.bufKanaHealMotion(amount);
             break;
         }
         case "heal_mp":
             if (data.value1 > 0f) {
-                value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+                value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
                 // Mana restored scales with the caster's max mana, not the target's.
-                amount = Mathf.RoundToInt((float) comp.getCasterUnit().commonModel.calculatedMaxMana * value);
+                amount = Mathf.RoundToInt(comp.getCasterUnit().commonModel.calculatedMaxMana * value);
             } else if (data.value2 > 0f) {
                 amount = (int) data.value2;
             }
@@ -588,7 +588,7 @@ public class BufFactory {
             break;
         case "sum_shield":
             if (data.value1 > 0f) {
-                amount = Mathf.RoundToInt((float) (comp.getCasterUnit().commonModel.calculatedUnitMaxHp + comp.getCasterUnit().pasBufModel.unitMaxHp) * (data.value1 + data.valueUp1 * (float) (data.bufLevel - 1)));
+                amount = Mathf.RoundToInt((comp.getCasterUnit().commonModel.calculatedUnitMaxHp + comp.getCasterUnit().pasBufModel.unitMaxHp) * (data.value1 + data.valueUp1 * (data.bufLevel - 1)));
             } else if (data.value2 > 0f) {
                 amount = (int) data.value2;
             }
@@ -596,7 +596,7 @@ public class BufFactory {
             // The floor at zero guards negative amounts.
             if (target.getBattle() is GuildWarBattleManager) {
                 int beforeAmount = amount;
-                amount -= Mathf.RoundToInt((float) amount * 0.5f);
+                amount -= Mathf.RoundToInt(amount * 0.5f);
                 amount = amount >= 0 ? amount : 0;
                 CCLog.Log("unitF / guildwar / before[" + beforeAmount + "] / after[" + amount + "]");
             }
@@ -612,19 +612,19 @@ public class BufFactory {
             break;
         case "shield":
             if (data.value1 > 0f) {
-                amount = Mathf.RoundToInt((float) (comp.getCasterUnit().commonModel.calculatedUnitMaxHp + comp.getCasterUnit().pasBufModel.unitMaxHp) * (data.value1 + data.valueUp1 * (float) (data.bufLevel - 1)));
+                amount = Mathf.RoundToInt((comp.getCasterUnit().commonModel.calculatedUnitMaxHp + comp.getCasterUnit().pasBufModel.unitMaxHp) * (data.value1 + data.valueUp1 * (data.bufLevel - 1)));
             } else if (data.value2 > 0f) {
                 amount = (int) data.value2;
             }
             // The PVP shield-down rate is applied first and guild war halving second. Example:
             // 1000 with rate 0.2 gives 800, then 400 in guild war.
             if ((amount > 0) && (target.pasBufModel.pasUniqueShieldDownRate > 0f)) {
-                amount -= Mathf.RoundToInt((float) amount * target.pasBufModel.pasUniqueShieldDownRate);
+                amount -= Mathf.RoundToInt(amount * target.pasBufModel.pasUniqueShieldDownRate);
                 if (amount < 0) amount = 0;
             }
             if (target.getBattle() is GuildWarBattleManager) {
                 int beforeAmount = amount;
-                amount -= Mathf.RoundToInt((float) amount * 0.5f);
+                amount -= Mathf.RoundToInt(amount * 0.5f);
                 amount = amount >= 0 ? amount : 0;
                 CCLog.Log("unitF / guildwar / before[" + beforeAmount + "] / after[" + amount + "]");
             }
@@ -639,27 +639,27 @@ public class BufFactory {
             break;
         case "allstat_up":
             // value1 is applied without level scaling here.
-            amount = Mathf.RoundToInt((float) target.commonModel.unitOnlyMaxAtk * data.value1);
+            amount = Mathf.RoundToInt(target.commonModel.unitOnlyMaxAtk * data.value1);
             target.pasBufModel.maxAtk += amount;
-            amount = Mathf.RoundToInt((float) target.commonModel.unitOnlyMinAtk * data.value1);
+            amount = Mathf.RoundToInt(target.commonModel.unitOnlyMinAtk * data.value1);
             target.pasBufModel.minAtk += amount;
             // The cap is base stat * (1 + value3) and is applied even when value3 is 0. In that
             // case any passive total above the base stat is clamped down to the base value.
-            cap = Mathf.RoundToInt((float) target.commonModel.unitOnlyMaxAtk * (data.value3 + 1f));
+            cap = Mathf.RoundToInt(target.commonModel.unitOnlyMaxAtk * (data.value3 + 1f));
             if (cap > 0 && target.pasBufModel.maxAtk > cap)  target.pasBufModel.maxAtk = cap;
-            cap = Mathf.RoundToInt((float) target.commonModel.unitOnlyMinAtk * (data.value3 + 1f));
+            cap = Mathf.RoundToInt(target.commonModel.unitOnlyMinAtk * (data.value3 + 1f));
             if (cap > 0 && target.pasBufModel.minAtk > cap)  target.pasBufModel.minAtk = cap;
-            amount = Mathf.RoundToInt((float) target.commonModel.unitOnlyMDef * data.value1);
+            amount = Mathf.RoundToInt(target.commonModel.unitOnlyMDef * data.value1);
             target.pasBufModel.mDef += amount;
-            cap = Mathf.RoundToInt((float) target.commonModel.unitOnlyMDef * (data.value3 + 1f));
+            cap = Mathf.RoundToInt(target.commonModel.unitOnlyMDef * (data.value3 + 1f));
             if (cap > 0 && target.pasBufModel.mDef > cap) target.pasBufModel.mDef = cap;
-            amount = Mathf.RoundToInt((float) target.commonModel.unitOnlyPDef * data.value1);
+            amount = Mathf.RoundToInt(target.commonModel.unitOnlyPDef * data.value1);
             target.pasBufModel.pDef += amount;
-            cap = Mathf.RoundToInt((float) target.commonModel.unitOnlyPDef * (data.value3 + 1f));
+            cap = Mathf.RoundToInt(target.commonModel.unitOnlyPDef * (data.value3 + 1f));
             if (cap > 0 && target.pasBufModel.pDef > cap) target.pasBufModel.pDef = cap;
-            amount = Mathf.RoundToInt((float) target.commonModel.unitOnlyMaxHp * data.value1);
+            amount = Mathf.RoundToInt(target.commonModel.unitOnlyMaxHp * data.value1);
             target.pasBufModel.unitMaxHp += amount;
-            cap = Mathf.RoundToInt((float) target.commonModel.unitOnlyMaxHp * (data.value3 + 1f));
+            cap = Mathf.RoundToInt(target.commonModel.unitOnlyMaxHp * (data.value3 + 1f));
             if (cap > 0 && target.pasBufModel.unitMaxHp > cap) target.pasBufModel.unitMaxHp = cap;
             target.refreshSkillButtonHp(0);
             break;
@@ -667,13 +667,13 @@ public class BufFactory {
             // A ratio in value1 scales with level. Otherwise a flat value2, also level-scaled, is
             // added to both min and max attack.
             if (data.value1 > 0f) {
-                value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
-                amount = Mathf.RoundToInt(value * (float) target.commonModel.unitOnlyMaxAtk);
+                value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
+                amount = Mathf.RoundToInt(value * target.commonModel.unitOnlyMaxAtk);
                 target.pasBufModel.maxAtk += amount;
-                amount = Mathf.RoundToInt(value * (float) target.commonModel.unitOnlyMinAtk);
+                amount = Mathf.RoundToInt(value * target.commonModel.unitOnlyMinAtk);
                 target.pasBufModel.minAtk += amount;
             } else if (data.value2 > 0f) {
-                value = data.value2 + data.valueUp2 * (float) (data.bufLevel - 1);
+                value = data.value2 + data.valueUp2 * (data.bufLevel - 1);
                 amount = Mathf.RoundToInt(value);
                 target.pasBufModel.maxAtk += amount;
                 amount = Mathf.RoundToInt(value);
@@ -681,9 +681,9 @@ public class BufFactory {
             }
             // The cap applies only when value3 is positive, unlike allstat_up, which always caps.
             if (data.value3 > 0f) {
-                cap = Mathf.RoundToInt((float) target.commonModel.unitOnlyMaxAtk * (data.value3 + 1f));
+                cap = Mathf.RoundToInt(target.commonModel.unitOnlyMaxAtk * (data.value3 + 1f));
                 if (cap > 0 && target.pasBufModel.maxAtk > cap) target.pasBufModel.maxAtk = cap;
-                cap = Mathf.RoundToInt((float) target.commonModel.unitOnlyMinAtk * (data.value3 + 1f));
+                cap = Mathf.RoundToInt(target.commonModel.unitOnlyMinAtk * (data.value3 + 1f));
                 if (cap > 0 && target.pasBufModel.minAtk > cap) target.pasBufModel.minAtk = cap;
             }
             
@@ -701,21 +701,21 @@ public class BufFactory {
             break;
         case "pas_p_def_up":
             if (data.value1 > 0f) {
-                amount = Mathf.RoundToInt(data.value1 * (float) target.commonModel.unitOnlyPDef);
+                amount = Mathf.RoundToInt(data.value1 * target.commonModel.unitOnlyPDef);
             } else if (data.value2 > 0f) {
                 amount = Mathf.RoundToInt(data.value2);
             }
             target.pasBufModel.pDef += amount;
             // The defence cap is computed even when value3 is 0, which then caps passive pDef at
             // the base pDef.
-            cap = Mathf.RoundToInt((float) target.commonModel.unitOnlyPDef * (data.value3 + 1f));
+            cap = Mathf.RoundToInt(target.commonModel.unitOnlyPDef * (data.value3 + 1f));
             if (cap > 0 && target.pasBufModel.pDef > cap) target.pasBufModel.pDef = cap;
             break;
         case "pas_m_def_up":
             if (data.value1 > 0f) {
                 // Only the ratio form scales with level, and no cap is applied for magic defence.
-                float ratio = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
-                amount = Mathf.RoundToInt(ratio * (float) target.commonModel.unitOnlyMDef);
+                float ratio = data.value1 + data.valueUp1 * (data.bufLevel - 1);
+                amount = Mathf.RoundToInt(ratio * target.commonModel.unitOnlyMDef);
             } else if (data.value2 > 0f) {
                 amount = Mathf.RoundToInt(data.value2);
             }
@@ -723,7 +723,7 @@ public class BufFactory {
             break;
         case "pas_hp_up":
             if (data.value1 > 0f) {
-                amount = Mathf.RoundToInt(data.value1 * (float) target.commonModel.unitOnlyMaxHp);
+                amount = Mathf.RoundToInt(data.value1 * target.commonModel.unitOnlyMaxHp);
             } else if (data.value2 > 0f) {
                 amount = Mathf.RoundToInt(data.value2);
             }
@@ -733,29 +733,29 @@ public class BufFactory {
             if (target.commonModel.godjailSavedHp < 0) {
                 target.commonModel.currentHp += amount;
             }
-            cap = Mathf.RoundToInt((float) target.commonModel.unitOnlyMaxHp * (data.value3 + 1f));
+            cap = Mathf.RoundToInt(target.commonModel.unitOnlyMaxHp * (data.value3 + 1f));
             if (cap > 0 && target.pasBufModel.unitMaxHp > cap) target.pasBufModel.unitMaxHp = cap;
             target.refreshSkillButtonHp(0);
             break;
         case "pas_heal_up":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             // Assigned rather than added, so a second pas_heal_up replaces the first.
             target.pasBufModel.pasHealUpRatio = value;
             break;
         case "pas_mp_up":
             if (data.value1 > 0f) {
-                amount = Mathf.RoundToInt(data.value1 * (float) target.commonModel.unitOnlyMaxMana);
+                amount = Mathf.RoundToInt(data.value1 * target.commonModel.unitOnlyMaxMana);
             } else if (data.value2 > 0f) {
                 amount = Mathf.RoundToInt(data.value2);
             }
             target.pasBufModel.unitMaxMana += amount;
-            cap = Mathf.RoundToInt((float) target.commonModel.unitOnlyMaxMana * (data.value3 + 1f));
+            cap = Mathf.RoundToInt(target.commonModel.unitOnlyMaxMana * (data.value3 + 1f));
             // The mana cap applies only when value3 is positive.
             if (data.value3 > 0f && target.pasBufModel.unitMaxMana > cap) target.pasBufModel.unitMaxMana = cap;
             target.updateSkillButtonManaStat();
             break;
         case "pas_cri_up":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             target.pasBufModel.criRate += value;
             CCLog.Log("unit[" + target.UnitId + "] / passive cri up / " + value);
             break;
@@ -810,12 +810,12 @@ public class BufFactory {
             break;
         case "pas_cooltime_down":
             if (data.value1 != 0f) {
-                value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+                value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
                 // Both cooltime reductions are assigned, not summed. The max cooltime is
                 // recomputed right after.
                 target.pasBufModel.maxCoolTimeReduceRatio = value;
             } else if (data.value2 != 0f) {
-                amount = (int) (data.value2 + data.valueUp2 * (float) (data.bufLevel - 1));
+                amount = (int) (data.value2 + data.valueUp2 * (data.bufLevel - 1));
                 target.pasBufModel.maxCoolTimeReduce = amount;
             }
             target.updateMaxCoolTime();
@@ -830,12 +830,12 @@ public class BufFactory {
             break;
         case "cooltime_reduce":
             if (data.value1 != 0f) {
-                value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+                value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
                 // The first argument selects a ratio (true) or seconds (false). The seconds form
                 // adds valueUp2 per level above 1.
                 target.showCauseCoolTimeReduce(true, value);
             } else if (data.value2 != 0f) {
-                float bonusSeconds = data.valueUp2 * (float) (data.bufLevel - 1);
+                float bonusSeconds = data.valueUp2 * (data.bufLevel - 1);
                 target.showCauseCoolTimeReduce(false, data.value2 + bonusSeconds);
             }
             break;
@@ -843,68 +843,68 @@ public class BufFactory {
             // Each dot sum is lowered first and the rate recomputed from it afterwards. Reversing
             // that order would keep the old rate. The flag is recalculated, so it turns off at a
             // zero rate.
-            target.pasBufModel.sumPoisonImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumPoisonImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.poisonImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.POISON_IMMUNE));
             target.pasBufModel.isPoisonImmune = (target.pasBufModel.poisonImmuneSuccessRate > 0f);
-            target.pasBufModel.sumBurnImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumBurnImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.burnImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.BURN_IMMUNE));
             target.pasBufModel.isBurnImmune = (target.pasBufModel.burnImmuneSuccessRate > 0f);
-            target.pasBufModel.sumBleedImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumBleedImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.bleedImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.BLEED_IMMUNE));
             target.pasBufModel.isBleedImmune = (target.pasBufModel.bleedImmuneSuccessRate > 0f);
             break;
         case "pas_doteffect_immune":
             // One effect raises poison, burn and bleed sums by the same level-scaled amount.
-            target.pasBufModel.sumPoisonImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumPoisonImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.poisonImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.POISON_IMMUNE));
             target.pasBufModel.isPoisonImmune = (target.pasBufModel.poisonImmuneSuccessRate > 0f);
-            target.pasBufModel.sumBurnImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumBurnImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.burnImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.BURN_IMMUNE));
             target.pasBufModel.isBurnImmune = (target.pasBufModel.burnImmuneSuccessRate > 0f);
-            target.pasBufModel.sumBleedImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumBleedImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.bleedImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.BLEED_IMMUNE));
             target.pasBufModel.isBleedImmune = (target.pasBufModel.bleedImmuneSuccessRate > 0f);
             break;
         case "pas_paralize_immune":
             // Level example: successRate 0.2, successRateUp 0.05 at level 3 adds 0.3 to the sum.
-            target.pasBufModel.sumParalImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumParalImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.paralImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.PARAL_IMMUNE));
             target.pasBufModel.isParalImmune = (target.pasBufModel.paralImmuneSuccessRate > 0f);
             break;
         case "pas_stun_immune":
-            target.pasBufModel.sumStunImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumStunImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.stunImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.STUN_IMMUNE));
             target.pasBufModel.isStunImmune = (target.pasBufModel.stunImmuneSuccessRate > 0f);
             break;
         case "pas_frozen_immune":
-            target.pasBufModel.sumFrozenImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumFrozenImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.frozenImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.FROZEN_IMMUNE));
             target.pasBufModel.isFrozenImmune = (target.pasBufModel.frozenImmuneSuccessRate > 0f);
             break;
         case "pas_silence_immune":
-            target.pasBufModel.sumSilenceImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumSilenceImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.silenceImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.SILENCE_IMMUNE));
             target.pasBufModel.isSilenceImmune = (target.pasBufModel.silenceImmuneSuccessRate > 0f);
             break;
         case "pas_poison_immune":
-            target.pasBufModel.sumPoisonImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumPoisonImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.poisonImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.POISON_IMMUNE));
             target.pasBufModel.isPoisonImmune = (target.pasBufModel.poisonImmuneSuccessRate > 0f);
             break;
         case "pas_burn_immune":
-            target.pasBufModel.sumBurnImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumBurnImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.burnImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.BURN_IMMUNE));
             target.pasBufModel.isBurnImmune = (target.pasBufModel.burnImmuneSuccessRate > 0f);
             break;
         case "pas_bleeding_immune":
-            target.pasBufModel.sumBleedImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumBleedImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.bleedImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.BLEED_IMMUNE));
             target.pasBufModel.isBleedImmune = (target.pasBufModel.bleedImmuneSuccessRate > 0f);
             break;
         case "pas_all_immune":
             // After changing the all-immune sum, every specific rate is recomputed, because each
             // specific rate includes the all-immune sum.
-            target.pasBufModel.sumAllImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumAllImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.allImmuneSuccessRate = BufFactory.calculateImmuneRate(target.pasBufModel.sumAllImmuneSuccessVal);
             target.pasBufModel.isAllImmune = target.pasBufModel.allImmuneSuccessRate > 0f;
             
@@ -930,36 +930,36 @@ public class BufFactory {
         case "pas_down_immune":
             target.pasBufModel.isDownImmune = true;
             // Assigned rather than summed, so the last pas_down_immune wins.
-            target.pasBufModel.downImmuneSuccessRate = data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.downImmuneSuccessRate = data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             break;
         case "pas_cancel_immune":
             target.pasBufModel.isCancelImmune = true;
             // Cancel immunity sums across sources, so that removeInstantBufValue can subtract one
             // source and leave the others.
-            target.pasBufModel.cancelImmuneSuccessRate += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.cancelImmuneSuccessRate += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.setCancelImmuneEffect(true);
             break;
         case "pas_knockback_immune":
             target.pasBufModel.isKnockbackImmune = true;
             // Assigned rather than summed, like down immunity.
-            target.pasBufModel.knockbackImmuneSuccessRate = data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.knockbackImmuneSuccessRate = data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             break;
         case "pas_nmdamage_down":
-            target.pasBufModel.pasNormalDamageDownRatio += data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            target.pasBufModel.pasNormalDamageDownRatio += data.value1 + data.valueUp1 * (data.bufLevel - 1);
             break;
         case "pas_skill_damage_down":
-            target.pasBufModel.skillDamageDownRatio += data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            target.pasBufModel.skillDamageDownRatio += data.value1 + data.valueUp1 * (data.bufLevel - 1);
             break;
         case "pas_damage_down":
-            target.pasBufModel.pasAllDamageDownRatio += data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            target.pasBufModel.pasAllDamageDownRatio += data.value1 + data.valueUp1 * (data.bufLevel - 1);
             break;
         case "pas_fear_immune":
-            target.pasBufModel.sumFearImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumFearImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.fearImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.FEAR_IMMUNE));
             target.pasBufModel.isFearImmune = (target.pasBufModel.fearImmuneSuccessRate > 0f);
             break;
         case "pas_stonecurse_immune":
-            target.pasBufModel.sumStoneCurseImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumStoneCurseImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.stoneCurseImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.STONECURSE_IMMUNE));
             target.pasBufModel.isStoneCurseImmune = (target.pasBufModel.stoneCurseImmuneSuccessRate > 0f);
             break;
@@ -968,75 +968,75 @@ public class BufFactory {
             // of down effects. Only the frozen and stone-curse sums get their rates here without a
             // flag recalculation.
             target.pasBufModel.isParalImmune = true;
-            target.pasBufModel.sumParalImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumParalImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.paralImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.PARAL_IMMUNE));
             target.pasBufModel.isStunImmune = true;
-            target.pasBufModel.sumStunImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumStunImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.stunImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.STUN_IMMUNE));
             target.pasBufModel.isFearImmune = true;
-            target.pasBufModel.sumFearImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumFearImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.fearImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.FEAR_IMMUNE));
             target.pasBufModel.isFrozenImmune = true;
-            target.pasBufModel.sumFrozenImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumFrozenImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.frozenImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.FROZEN_IMMUNE));
             target.pasBufModel.isStoneCurseImmune = true;
-            target.pasBufModel.sumStoneCurseImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumStoneCurseImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.stoneCurseImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.STONECURSE_IMMUNE));
             break;
         case "sen_immune":
             target.pasBufModel.isParalImmune = true;
-            target.pasBufModel.sumParalImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumParalImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.paralImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.PARAL_IMMUNE));
             target.pasBufModel.isFearImmune = true;
-            target.pasBufModel.sumFearImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumFearImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.fearImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.FEAR_IMMUNE));
             target.pasBufModel.isStoneCurseImmune = true;
-            target.pasBufModel.sumStoneCurseImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumStoneCurseImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.stoneCurseImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.STONECURSE_IMMUNE));
             break;
         case "pas_damage_reflect":
-            value = data.value1 + (float) (data.bufLevel - 1) * data.valueUp1;
+            value = data.value1 + (data.bufLevel - 1) * data.valueUp1;
             // Reflected damage is the incoming damage times the level-scaled ratio, rounded.
             // Example: 500 * 0.2 = 100, dealt back to the caster via its normal attack model.
-            int reflectDamage = Mathf.RoundToInt((float) damage * value);
+            int reflectDamage = Mathf.RoundToInt(damage * value);
             target.hittedMotion(comp.getCasterUnit(), comp.getCasterUnit().atkModelManager.normalAttackModel, reflectDamage, false, true, true, 0f, 0f, 1f, true, false, false);
             break;
         case "pas_replace_heal":
             value = data.value1;
             // The bonus is zero at level 1.
-            bonus = data.bufLevel > 1 ? (float) (data.bufLevel - 1) * data.valueUp1 : 0f;
+            bonus = data.bufLevel > 1 ? (data.bufLevel - 1) * data.valueUp1 : 0f;
             target.bufModel.isReplaceHeal = true;
             target.bufModel.replaceHealRate = value + bonus;
-            target.bufModel.replaceHealSuccessRate = data.successRate + (float) (data.bufLevel - 1) * data.successRateUp;
+            target.bufModel.replaceHealSuccessRate = data.successRate + (data.bufLevel - 1) * data.successRateUp;
             break;
         case "pas_p_damage_down":
             value = data.value1;
-            bonus = data.bufLevel > 1 ? (float) (data.bufLevel - 1) * data.valueUp1 : 0f;
+            bonus = data.bufLevel > 1 ? (data.bufLevel - 1) * data.valueUp1 : 0f;
             value += bonus;
             target.pasBufModel.pasPDamageDownRatio = value;
             break;
         case "pas_m_damage_down":
             value = data.value1;
-            bonus = data.bufLevel > 1 ? (float) (data.bufLevel - 1) * data.valueUp1 : 0f;
+            bonus = data.bufLevel > 1 ? (data.bufLevel - 1) * data.valueUp1 : 0f;
             value += bonus;
             target.pasBufModel.pasMDamageDownRatio = value;
             break;
         case "pas_hit_up":
             value = data.value1;
-            bonus = data.bufLevel > 1 ? (float) (data.bufLevel - 1) * data.valueUp1 : 0f;
+            bonus = data.bufLevel > 1 ? (data.bufLevel - 1) * data.valueUp1 : 0f;
             value += bonus;
             target.pasBufModel.pasHitRatio = value;
             break;
         case "pas_all_status":
-            amount = Mathf.RoundToInt((float) target.commonModel.unitOnlyMaxAtk * data.value1);
+            amount = Mathf.RoundToInt(target.commonModel.unitOnlyMaxAtk * data.value1);
             target.pasBufModel.maxAtk += amount;
-            amount = Mathf.RoundToInt((float) target.commonModel.unitOnlyMinAtk * data.value1);
+            amount = Mathf.RoundToInt(target.commonModel.unitOnlyMinAtk * data.value1);
             target.pasBufModel.minAtk += amount;
-            amount = Mathf.RoundToInt((float) target.commonModel.unitOnlyMDef * data.value1);
+            amount = Mathf.RoundToInt(target.commonModel.unitOnlyMDef * data.value1);
             target.pasBufModel.mDef += amount;
-            amount = Mathf.RoundToInt((float) target.commonModel.unitOnlyPDef * data.value1);
+            amount = Mathf.RoundToInt(target.commonModel.unitOnlyPDef * data.value1);
             target.pasBufModel.pDef += amount;
-            amount = Mathf.RoundToInt((float) target.commonModel.unitOnlyMaxHp * data.value1);
+            amount = Mathf.RoundToInt(target.commonModel.unitOnlyMaxHp * data.value1);
             target.pasBufModel.unitMaxHp += amount;
             if (target.commonModel.godjailSavedHp < 0) {
                 target.commonModel.currentHp += amount;
@@ -1053,7 +1053,7 @@ public class BufFactory {
             if (data.value1 > 0f) {
                 // Scales with the target's passiveLevel2 and is capped at 2.0 total. Example:
                 // value1 0.3 at passive level 4 adds 1.2.
-                target.bufModel.sumAtkUpRatio += data.value1 * (float) target.commonModel.passiveLevel2;
+                target.bufModel.sumAtkUpRatio += data.value1 * target.commonModel.passiveLevel2;
                 if (target.bufModel.sumAtkUpRatio >= 2f) {
                     target.bufModel.sumAtkUpRatio = 2f;
                 }    
@@ -1062,26 +1062,26 @@ public class BufFactory {
             }
             break;
         case "pas_sum_atk_up":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             if (value > 0f) {
                 // The maximum also scales with level. When the total exceeds it, it is clamped
                 // down to the maximum.
-                float maxRatio = data.value2 + data.valueUp2 * (float) (data.bufLevel - 1);
+                float maxRatio = data.value2 + data.valueUp2 * (data.bufLevel - 1);
                 target.pasBufModel.pasSumAtkRatio += value;
                 if (target.pasBufModel.pasSumAtkRatio > maxRatio) target.pasBufModel.pasSumAtkRatio = maxRatio;
             }
             break;
         case "sum_cooldown":
             if (data.value1 > 0f) {
-                target.bufModel.sumCoolDownSeconds += data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+                target.bufModel.sumCoolDownSeconds += data.value1 + data.valueUp1 * (data.bufLevel - 1);
                 // Seconds accumulate across casts, while the minimum is overwritten by the latest
                 // cast.
-                target.bufModel.sumCoolDownMin = data.value2 + data.valueUp2 * (float) (data.bufLevel - 1);
+                target.bufModel.sumCoolDownMin = data.value2 + data.valueUp2 * (data.bufLevel - 1);
                 target.updateMaxCoolTime();
             }
             break;
         case "pas_mana_criup":
-            float manaRatio = (float) target.commonModel.currentMana / (float) target.commonModel.calculatedMaxMana;
+            float manaRatio = target.commonModel.currentMana / (float) target.commonModel.calculatedMaxMana;
             float criUpRate = (float) Math.Round((double) (manaRatio - 0.005f), 2);
             target.pasBufModel.manaPerCriUpRate = criUpRate;
             break;
@@ -1090,7 +1090,7 @@ public class BufFactory {
             // Strips the "pause_" prefix to find the target id, so pause_pas_damage_down pauses
             // pas_damage_down components. The pausing component destroys itself afterwards.
             string pausedBufId = data.bufId.Replace("pause_", string.Empty);
-            value = data.duration + (float) (data.bufLevel - 1) * data.durationUp;
+            value = data.duration + (data.bufLevel - 1) * data.durationUp;
             AbstractBufComponent[] components = target.GetComponents<AbstractBufComponent>();
             for (int i = 0; i < components.Length; ++i)
             {
@@ -1099,7 +1099,7 @@ public class BufFactory {
             comp.destroyBuf(true);
             break;
         case "pas_adddamage":
-            value = data.value1 + (float) (data.bufLevel - 1) * data.valueUp1;
+            value = data.value1 + (data.bufLevel - 1) * data.valueUp1;
             // value2 is truncated to an int and selects which effect-specific rate is set. Any
             // code not listed sets the general rate.
             switch ((int)data.value2) {
@@ -1130,7 +1130,7 @@ public class BufFactory {
             }
             break;
         case "pas_weak_adddamage":
-            value = data.value1 + (float) (data.bufLevel - 1) * data.valueUp1;
+            value = data.value1 + (data.bufLevel - 1) * data.valueUp1;
             switch ((int) data.value2) {
             case 36:
                 target.pasBufModel.pasStunAddDmgWeakRate = value;
@@ -1162,11 +1162,11 @@ public class BufFactory {
             target.pasBufModel.isIgnoreParalImmune = true;
             break;
         case "gravitation_field":
-            value = data.value1 + (float) (data.bufLevel - 1) * data.valueUp1;
+            value = data.value1 + (data.bufLevel - 1) * data.valueUp1;
             target.setGravitationFieldPosition(comp.getCasterUnit(), value);
             break;
         case "pas_decrease_adddamage":
-            value = data.value1 + (float) (data.bufLevel - 1) * data.valueUp1;
+            value = data.value1 + (data.bufLevel - 1) * data.valueUp1;
             switch ((int)data.value2) {
                 case 36:
                     target.pasBufModel.pasDecreaseStunAddDmgRate = value;
@@ -1195,15 +1195,15 @@ public class BufFactory {
             }
             break;
         case "pas_skill_ignore_rate_up":
-            value = data.value1 + (float) (data.bufLevel - 1) * data.valueUp1;
+            value = data.value1 + (data.bufLevel - 1) * data.valueUp1;
             target.pasBufModel.pasSkillIgnoreRate = value;
             break;
         case "pas_alleffect_time_down":
-            value = data.value1 + (float) (data.bufLevel - 1) * data.valueUp1;
+            value = data.value1 + (data.bufLevel - 1) * data.valueUp1;
             target.pasBufModel.pasAllEffectTimeDownRate = value;
             break;
         case "cooltime_back":
-            value = data.value1 + (float) (data.bufLevel - 1) * data.valueUp1;
+            value = data.value1 + (data.bufLevel - 1) * data.valueUp1;
             // Passed as a negative ratio, so the cooltime goes back instead of being reduced.
             target.showCauseCoolTimeReduce(true, -value);
             string cooltimeBackPath = comp.getCasterUnit().atkModelManager.normalAttackModel.getAddEffectPath(AttackModel.ADD_EFFECT_TYPE.BUF_COOLTIME_BACK);
@@ -1212,10 +1212,10 @@ public class BufFactory {
         case "resurrection":
             // The count is kept on the caster, not on the target, so it limits resurrections
             // granted by that caster.
-            int maxCount = (int)(data.value2 + (float) (data.bufLevel - 1) * data.valueUp2);
+            int maxCount = (int)(data.value2 + (data.bufLevel - 1) * data.valueUp2);
             if (maxCount > comp.getCasterUnit().pasBufModel.pasResurrectionCount) {
                 comp.getCasterUnit().pasBufModel.pasResurrectionCount++;
-                value = (float)(data.value1 + (float)(data.bufLevel - 1) * data.valueUp1);
+                value = (float)(data.value1 + (data.bufLevel - 1) * data.valueUp1);
                 // Resurrection HP uses calculatedUnitMaxHp only, without passive or buff HP. It is
                 // truncated, not rounded.
                 target.bufModel.resurrectionHp = (int)(target.commonModel.calculatedUnitMaxHp * value);
@@ -1236,10 +1236,10 @@ public class BufFactory {
             int healHp = 0;
             int healMp = 0;
             if (data.value1 > 0f) {
-                healHp = Mathf.RoundToInt((float)(comp.getCasterUnit().commonModel.calculatedUnitMaxHp + comp.getCasterUnit().pasBufModel.unitMaxHp) * (data.value1 + data.valueUp1 * (float)(data.bufLevel - 1)));
+                healHp = Mathf.RoundToInt((comp.getCasterUnit().commonModel.calculatedUnitMaxHp + comp.getCasterUnit().pasBufModel.unitMaxHp) * (data.value1 + data.valueUp1 * (data.bufLevel - 1)));
                 // The mana part uses value1 without level scaling, while the HP part is
                 // level-scaled.
-                healMp = Mathf.RoundToInt((float)comp.getCasterUnit().commonModel.calculatedMaxMana * data.value1);
+                healMp = Mathf.RoundToInt(comp.getCasterUnit().commonModel.calculatedMaxMana * data.value1);
             } else if (data.value2 > 0f) {
                 healHp = (int)data.value2;
                 healMp = (int)data.value2;
@@ -1247,18 +1247,18 @@ public class BufFactory {
             value = comp.getCasterUnit().pasBufModel.pasHealUpRatio + comp.getCasterUnit().bufModel.healUpRatio;
             if (value > 0f) {
                 // Only HP gets the heal-up bonus. Mana stays as computed.
-                healHp += (int) ((float) healHp * value);
+                healHp += (int) (healHp * value);
             }
             target.bufHealMotion(healHp);
             target.manaMotion(healMp);
             break;
         case "pas_cri_damage_down":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             target.pasBufModel.pasCriDamageDown += value;
             break;
         case "pas_frozen_infusion":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
-            capValue = data.value2 + data.valueUp2 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
+            capValue = data.value2 + data.valueUp2 * (data.bufLevel - 1);
             target.pasBufModel.isFoundNormalFrozenAttack = target.passiveManager.isFindBufOnNormalAttack("frozen");
             target.pasBufModel.normalFrozenRate += value;
             // The key is "frozen_infusion" plus unique. The timed frozen_infusion in controlValue
@@ -1270,7 +1270,7 @@ public class BufFactory {
         case "pas_all_immune_down":
             // Mirror of pas_all_immune. Every specific rate is recomputed because each includes
             // the all-immune sum.
-            target.pasBufModel.sumAllImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+            target.pasBufModel.sumAllImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
             target.pasBufModel.allImmuneSuccessRate = BufFactory.calculateImmuneRate(target.pasBufModel.sumAllImmuneSuccessVal);
             target.pasBufModel.isAllImmune = target.pasBufModel.allImmuneSuccessRate > 0f;
             
@@ -1294,40 +1294,40 @@ public class BufFactory {
             target.pasBufModel.isStoneCurseImmune = (target.pasBufModel.stoneCurseImmuneSuccessRate > 0f);
             break;
         case "pas_stuntime_plus":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             target.pasBufModel.skillStunDuration = value;
             break;
         case "queen_adddamage":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             target.pasBufModel.queenActiveDamageRate = value;
             break;
         case "PVP_allenemy_decrease_crirate":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             target.pasBufModel.pasUniqueCriRateDown += value;
             break;
         case "PVP_allenemy_decrease_ignorerate":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             target.pasBufModel.pasUniqueIgnoreRateDown += value;
             break;
         case "PVP_allenemy_decrease_atkspeed":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             target.pasBufModel.pasUniqueAtkSpeedDown += value;
             break;
         case "PVP_allenemy_decrease_atk":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             target.pasBufModel.pasUniqueAtkDown += value;
             break;
         case "PVP_allenemy_decrease_skilldmg":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             target.pasBufModel.pasUniqueSkillDmgDown += value;
             break;
         case "PVP_allenemy_increase_skillcooltime":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             target.pasBufModel.pasUniqueCoolDelayUp += value;
             target.updateMaxCoolTime();
             break;
         case "PVP_allenemy_decrease_dotimmune":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             // This down rate is subtracted inside getSumImmuneVal for dot types, so the three dot
             // rates are recomputed right after.
             target.pasBufModel.pasUniqueDotImmuneDownRate += value;
@@ -1339,15 +1339,15 @@ public class BufFactory {
             target.pasBufModel.isPoisonImmune = (target.pasBufModel.poisonImmuneSuccessRate > 0f);
             break;
         case "PVP_allenemy_increase_dotdmg":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             target.pasBufModel.pasDotDamageUpRate += value;
             break;
         case "PVP_allenemy_decrease_shield":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             target.pasBufModel.pasUniqueShieldDownRate += value;
             break;
         case "pas_dotdamage_down":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             // Lowers the same field that PVP_allenemy_increase_dotdmg raises, so the two offset
             // each other.
             target.pasBufModel.pasDotDamageUpRate -= value;
@@ -1371,7 +1371,7 @@ public class BufFactory {
             target.pasBufModel.isReflectDebuf = true;
             break;
         case "pas_bleeding_immune_down":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             // Subtracted only from the bleed sum inside getSumImmuneVal, so only the bleed rate is
             // refreshed.
             target.pasBufModel.pasBleedingImmuneDownVal += value;
@@ -1379,7 +1379,7 @@ public class BufFactory {
             target.pasBufModel.isBleedImmune = (target.pasBufModel.bleedImmuneSuccessRate > 0f);
             break;
         case "pas_pirelio":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             target.pasBufModel.pasPirelioCoolReduceRate = value;
             break;
         case "pas_ignore_knockback_immune":
@@ -1408,15 +1408,15 @@ public class BufFactory {
         case "atk_up":
         {
             // A ratio takes precedence over the flat value. Both scale with level.
-            float ratio = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
-            float flat = data.value2 + data.valueUp2 * (float) (data.bufLevel - 1);
+            float ratio = data.value1 + data.valueUp1 * (data.bufLevel - 1);
+            float flat = data.value2 + data.valueUp2 * (data.bufLevel - 1);
             if (ratio > 0f) {
-                amount = Mathf.RoundToInt(ratio * (float) target.commonModel.unitOnlyMaxAtk);
+                amount = Mathf.RoundToInt(ratio * target.commonModel.unitOnlyMaxAtk);
                 if (!isPlus) {
                     amount = -amount;
                 }
                 target.bufModel.maxAtk += amount;
-                amount = Mathf.RoundToInt(ratio * (float) target.commonModel.unitOnlyMinAtk);
+                amount = Mathf.RoundToInt(ratio * target.commonModel.unitOnlyMinAtk);
                 if (!isPlus) {
                     amount = -amount;
                 }
@@ -1436,9 +1436,9 @@ public class BufFactory {
             // Capping happens only on apply. On removal the full amount is subtracted, so a capped
             // add followed by removal leaves maxAtk below its previous value.
             if (data.value3 > 0f && isPlus) {
-                cap = Mathf.RoundToInt((float) target.commonModel.unitOnlyMaxAtk * (data.value3 + 1f));
+                cap = Mathf.RoundToInt(target.commonModel.unitOnlyMaxAtk * (data.value3 + 1f));
                 if (cap > 0 && target.bufModel.maxAtk > cap) target.bufModel.maxAtk = cap;
-                cap = Mathf.RoundToInt((float) target.commonModel.unitOnlyMinAtk * (data.value3 + 1f));
+                cap = Mathf.RoundToInt(target.commonModel.unitOnlyMinAtk * (data.value3 + 1f));
                 if (cap > 0 && target.bufModel.minAtk > cap) target.bufModel.minAtk = cap;
             }
             target.showAtkUpBuf(isPlus);
@@ -1448,12 +1448,12 @@ public class BufFactory {
             if (data.value1 > 0f) {
                 // atk_down subtracts. On removal the negated amount is subtracted again, which
                 // restores the attack. The value is not level-scaled.
-                amount = Mathf.RoundToInt(data.value1 * (float) target.commonModel.unitOnlyMaxAtk);
+                amount = Mathf.RoundToInt(data.value1 * target.commonModel.unitOnlyMaxAtk);
                 if (!isPlus) {
                     amount = -amount;
                 }
                 target.bufModel.maxAtk -= amount;
-                amount = Mathf.RoundToInt(data.value1 * (float) target.commonModel.unitOnlyMinAtk);
+                amount = Mathf.RoundToInt(data.value1 * target.commonModel.unitOnlyMinAtk);
                 if (!isPlus) {
                     amount = -amount;
                 }
@@ -1509,7 +1509,7 @@ public class BufFactory {
             break;
         case "hp_up":
             if (data.value1 > 0f) {
-                amount = Mathf.RoundToInt((float) target.commonModel.unitOnlyMaxHp * data.value1);
+                amount = Mathf.RoundToInt(target.commonModel.unitOnlyMaxHp * data.value1);
             } else if (data.value2 > 0f) {
                 amount = (int) data.value2;
             }
@@ -1684,16 +1684,16 @@ public class BufFactory {
         case "mezeffect_immune":
             if (isPlus) {
                 target.pasBufModel.isParalImmune = true;
-                target.pasBufModel.sumParalImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+                target.pasBufModel.sumParalImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
                 target.pasBufModel.paralImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.PARAL_IMMUNE));
                 target.pasBufModel.isStunImmune = true;
-                target.pasBufModel.sumStunImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+                target.pasBufModel.sumStunImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
                 target.pasBufModel.stunImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.STUN_IMMUNE));
                 target.pasBufModel.isFearImmune = true;
-                target.pasBufModel.sumFearImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+                target.pasBufModel.sumFearImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
                 target.pasBufModel.fearImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.FEAR_IMMUNE));
                 target.pasBufModel.isFrozenImmune = true;
-                target.pasBufModel.sumFrozenImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+                target.pasBufModel.sumFrozenImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
                 // While cold_wave is active, the frozen immune sum is scaled by coldWaveRate
                 // before converting. Example: sum 1 and rate 0.5 give 0.5, which converts to 0.4
                 // instead of 0.625.
@@ -1704,21 +1704,21 @@ public class BufFactory {
                     target.pasBufModel.frozenImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.FROZEN_IMMUNE));
                 }
                 target.pasBufModel.isStoneCurseImmune = true;
-                target.pasBufModel.sumStoneCurseImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+                target.pasBufModel.sumStoneCurseImmuneSuccessVal += data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
                 target.pasBufModel.stoneCurseImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.STONECURSE_IMMUNE));
             } else {
                 // Removal subtracts the same level-scaled amounts and recalculates each flag from
                 // its rate, unlike the apply branch, which forces the flags true.
-                target.pasBufModel.sumParalImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+                target.pasBufModel.sumParalImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
                 target.pasBufModel.paralImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.PARAL_IMMUNE));
                 target.pasBufModel.isParalImmune = (target.pasBufModel.paralImmuneSuccessRate > 0f);
-                target.pasBufModel.sumStunImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+                target.pasBufModel.sumStunImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
                 target.pasBufModel.stunImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.STUN_IMMUNE));
                 target.pasBufModel.isStunImmune = (target.pasBufModel.stunImmuneSuccessRate > 0f);
-                target.pasBufModel.sumFearImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+                target.pasBufModel.sumFearImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
                 target.pasBufModel.fearImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.FEAR_IMMUNE));
                 target.pasBufModel.isFearImmune = (target.pasBufModel.fearImmuneSuccessRate > 0f);
-                target.pasBufModel.sumFrozenImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+                target.pasBufModel.sumFrozenImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
                 if (getSumImmuneVal(target, IMMUNE_TYPE.FROZEN_IMMUNE) > 0f && target.bufModel.coldWaveRate > 0f) {
                     float successE = getSumImmuneVal(target, IMMUNE_TYPE.FROZEN_IMMUNE) * target.bufModel.coldWaveRate;
                     target.pasBufModel.frozenImmuneSuccessRate = BufFactory.calculateImmuneRate(successE);
@@ -1726,7 +1726,7 @@ public class BufFactory {
                     target.pasBufModel.frozenImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.FROZEN_IMMUNE));
                 }
                 target.pasBufModel.isFrozenImmune = (target.pasBufModel.frozenImmuneSuccessRate > 0f);
-                target.pasBufModel.sumStoneCurseImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (float) (data.bufLevel - 1) : data.successRate;
+                target.pasBufModel.sumStoneCurseImmuneSuccessVal -= data.bufLevel > 1 ? data.successRate + data.successRateUp * (data.bufLevel - 1) : data.successRate;
                 target.pasBufModel.stoneCurseImmuneSuccessRate = BufFactory.calculateImmuneRate(getSumImmuneVal(target, IMMUNE_TYPE.STONECURSE_IMMUNE));
                 target.pasBufModel.isStoneCurseImmune = (target.pasBufModel.stoneCurseImmuneSuccessRate > 0f);
             }
@@ -1747,12 +1747,12 @@ public class BufFactory {
                 enemyCount = target.bufModel.atkPerEnemyCount;
                 target.bufModel.atkPerEnemyCount = 0;
             }
-            amount = Mathf.RoundToInt(data.value1 * enemyCount * (float) target.commonModel.unitOnlyMaxAtk);
+            amount = Mathf.RoundToInt(data.value1 * enemyCount * target.commonModel.unitOnlyMaxAtk);
             if (!isPlus) {
                 amount = -amount;
             }
             target.bufModel.maxAtk += amount;
-            amount = Mathf.RoundToInt(data.value1 * enemyCount * (float) target.commonModel.unitOnlyMinAtk);
+            amount = Mathf.RoundToInt(data.value1 * enemyCount * target.commonModel.unitOnlyMinAtk);
             if (!isPlus) {
                 amount = -amount;
             }
@@ -1937,7 +1937,7 @@ public class BufFactory {
             CCLog.Log("provoke / target[" + target.UnitId + "] / isProvoke[" + !isPlus + "]");
             break;
         case "weak_adddamage":
-            value = data.value1 + (float) (data.bufLevel - 1) * data.valueUp1;
+            value = data.value1 + (data.bufLevel - 1) * data.valueUp1;
             switch ((int) data.value2) {
             case 36:
                 // The rate is set on apply and reset to 0 on lift, not decremented, so overlapping
@@ -2079,7 +2079,7 @@ public class BufFactory {
             }
             break;
         case "heal_up":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             if (isPlus) {
                 target.bufModel.healUpRatio += value;
                 string addEffectPath = comp.getCasterUnit().atkModelManager.normalAttackModel.getAddEffectPath(AttackModel.ADD_EFFECT_TYPE.BUF_HEALUP);
@@ -2090,7 +2090,7 @@ public class BufFactory {
             }
             break;
         case "skill_damage_down":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             if (isPlus) {
                 target.bufModel.skillDamageDownRatio += value;
             } else {
@@ -2099,7 +2099,7 @@ public class BufFactory {
             target.bufModel.setSkillDamageDown(isPlus, comp);
             break;
         case "move_speed_up":
-            value = data.value1 + data.valueUp1 * (float)(data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             if (isPlus) {
                 target.bufModel.moveSpeedRate = target.bufModel.getMoveSpeedRate() + value;
             } else {
@@ -2107,7 +2107,7 @@ public class BufFactory {
             }
             break;
         case "armor_break":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             if (!isPlus) {
                 target.bufModel.armorBreakRate += value;
                 string addEffectPath = comp.getCasterUnit().atkModelManager.normalAttackModel.getAddEffectPath(AttackModel.ADD_EFFECT_TYPE.DEBUF_ARMOR_BREAK);
@@ -2117,7 +2117,7 @@ public class BufFactory {
             }
             break;
         case "skill_damage_return":
-            value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+            value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
             if (!isPlus) {
                 target.bufModel.skillDmgReturn += value;
                 string addEffectPath = comp.getCasterUnit().atkModelManager.normalAttackModel.getAddEffectPath(AttackModel.ADD_EFFECT_TYPE.DEBUF_SKILLDMG_RETURN);
@@ -2131,32 +2131,32 @@ public class BufFactory {
         case "royden_curse":
             // Raid bosses are skipped entirely.
             if (!target.IsRaidBoss) {
-                value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+                value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
                 if (!isPlus) {
                     // Lowers max HP, attack and both defences by the same level-scaled ratio. HP
                     // and defences use calculated values, and attack uses unitOnly values.
-                    target.bufModel.unitMaxHp -= Mathf.RoundToInt((float) target.commonModel.calculatedUnitMaxHp * value);
+                    target.bufModel.unitMaxHp -= Mathf.RoundToInt(target.commonModel.calculatedUnitMaxHp * value);
                     int unitHp = target.commonModel.calculatedUnitMaxHp + target.pasBufModel.unitMaxHp + target.bufModel.unitMaxHp;
                     if (unitHp < target.commonModel.currentHp) target.commonModel.currentHp = unitHp;
                     target.refreshSkillButtonHp(0);
-                    amount = Mathf.RoundToInt(value * (float) target.commonModel.unitOnlyMaxAtk);
+                    amount = Mathf.RoundToInt(value * target.commonModel.unitOnlyMaxAtk);
                     target.bufModel.maxAtk -= amount;
-                    amount = Mathf.RoundToInt(value * (float) target.commonModel.unitOnlyMinAtk);
+                    amount = Mathf.RoundToInt(value * target.commonModel.unitOnlyMinAtk);
                     target.bufModel.minAtk -= amount;
-                    amount = Mathf.RoundToInt((float) target.commonModel.calculatedUnitPDef * value);
+                    amount = Mathf.RoundToInt(target.commonModel.calculatedUnitPDef * value);
                     bufModel.pDef -= amount;
-                    amount = Mathf.RoundToInt((float) target.commonModel.calculatedUnitMDef * value);
+                    amount = Mathf.RoundToInt(target.commonModel.calculatedUnitMDef * value);
                     bufModel.mDef -= amount;
                 } else {
-                    target.bufModel.unitMaxHp += Mathf.RoundToInt((float) target.commonModel.calculatedUnitMaxHp * value);
+                    target.bufModel.unitMaxHp += Mathf.RoundToInt(target.commonModel.calculatedUnitMaxHp * value);
                     target.refreshSkillButtonHp(0);
-                    amount = Mathf.RoundToInt(value * (float) target.commonModel.unitOnlyMaxAtk);
+                    amount = Mathf.RoundToInt(value * target.commonModel.unitOnlyMaxAtk);
                     target.bufModel.maxAtk += amount;
-                    amount = Mathf.RoundToInt(value * (float) target.commonModel.unitOnlyMinAtk);
+                    amount = Mathf.RoundToInt(value * target.commonModel.unitOnlyMinAtk);
                     target.bufModel.minAtk += amount;
-                    amount = Mathf.RoundToInt((float) target.commonModel.calculatedUnitPDef * value);
+                    amount = Mathf.RoundToInt(target.commonModel.calculatedUnitPDef * value);
                     bufModel.pDef += amount;
-                    amount = Mathf.RoundToInt((float) target.commonModel.calculatedUnitMDef * value);
+                    amount = Mathf.RoundToInt(target.commonModel.calculatedUnitMDef * value);
                     bufModel.mDef += amount;
                 }
                 target.bufModel.setRoydenCurse(!isPlus, comp);
@@ -2182,12 +2182,12 @@ public class BufFactory {
                 }
                 // Max attack uses the item's atk and maxAtk values. Min attack uses value2 plus
                 // the item's minAtk.
-                target.bufModel.maxAtk -= debufAtk + (int)debufMaxAtk;
+                target.bufModel.maxAtk -= debufAtk + debufMaxAtk;
                 amount = Mathf.RoundToInt(data.value2);
                 if (!isPlus) {
                     amount = -amount;
                 }
-                target.bufModel.minAtk -= amount + (int)debufMinAtk;
+                target.bufModel.minAtk -= amount + debufMinAtk;
                 target.bufModel.setWeaponBreak(!isPlus, comp);
             }
             break;
@@ -2294,16 +2294,16 @@ public class BufFactory {
             break;
         case "queen_buf":
             if (isPlus) {
-                value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+                value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
                 // Both values scale with level. The max cooltime and the visual states are
                 // refreshed in both directions.
                 target.bufModel.maxCoolTimeReduceRatio += value;
-                value = data.value2 + data.valueUp2 * (float) (data.bufLevel - 1);
+                value = data.value2 + data.valueUp2 * (data.bufLevel - 1);
                 target.bufModel.atkSpeed += value;
             } else {
-                value = data.value1 + data.valueUp1 * (float) (data.bufLevel - 1);
+                value = data.value1 + data.valueUp1 * (data.bufLevel - 1);
                 target.bufModel.maxCoolTimeReduceRatio -= value;
-                value = data.value2 + data.valueUp2 * (float) (data.bufLevel - 1);
+                value = data.value2 + data.valueUp2 * (data.bufLevel - 1);
                 target.bufModel.atkSpeed -= value;
             }
             target.updateMaxCoolTime();

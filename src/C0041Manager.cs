@@ -31,7 +31,7 @@ public class C0041Manager : UnitManager {
                 // again.
                 isNormalAttackHitted = true;
                 // Uses a range of 4000, so the choice effectively spans the whole field.
-                BetterList<UnitManager> enemyAllList = getAllEnemyInsideRange((UnitManager)this, 4000f);
+                BetterList<UnitManager> enemyAllList = getAllEnemyInsideRange(this, 4000f);
                 // Each normal attack grants the full max mana plus the rage-gain buff.
                 addRage(_commonModel.calculatedMaxMana + _bufModel.rageGain);
                 refreshSkillButtonRage();
@@ -159,10 +159,10 @@ public class C0041Manager : UnitManager {
     {
         // The health ratio uses the buffed max health. For example, 400 current health over (1000
         // + 0) gives 0.4.
-        float unitHpRate = (float)_commonModel.currentHp / (float)(_commonModel.calculatedUnitMaxHp + _bufModel.unitMaxHp);
+        float unitHpRate = _commonModel.currentHp / (float)(_commonModel.calculatedUnitMaxHp + _bufModel.unitMaxHp);
         // The shield ratio's denominator also adds the passive max-health bonus, which the health
         // ratio leaves out.
-        float shieldHpRate = (float)_bufModel.shieldVal / (float)(_commonModel.calculatedUnitMaxHp + _pasBufModel.unitMaxHp + _bufModel.unitMaxHp);
+        float shieldHpRate = _bufModel.shieldVal / (float)(_commonModel.calculatedUnitMaxHp + _pasBufModel.unitMaxHp + _bufModel.unitMaxHp);
 
         // Each threshold flag makes its passive fire only once, even if health is later healed
         // above the threshold and drops again.

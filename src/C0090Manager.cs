@@ -74,7 +74,7 @@ public class C0090Manager : UnitManager
 				shotTargetIndex = 101;
 				
 				tempOneUnitList.Add(tempU);
-				skillAtkBullet.init(this, aniObj.transform.localScale.x, getCommonModel(), (BetterList<UnitManager>)tempOneUnitList, destoryDelay, isDeco, damageDevide, forceVectorX, forceVectorY, addX, addY, shotTargetIndex );
+				skillAtkBullet.init(this, aniObj.transform.localScale.x, getCommonModel(), tempOneUnitList, destoryDelay, isDeco, damageDevide, forceVectorX, forceVectorY, addX, addY, shotTargetIndex );
 			}
 			else if( rangeUnitList.size == 2 ) 
 			{
@@ -97,7 +97,7 @@ public class C0090Manager : UnitManager
 					tempOneUnitList.Add(tempU);	
 				}
 				
-				skillAtkBullet.init(this, aniObj.transform.localScale.x, getCommonModel(), (BetterList<UnitManager>)tempOneUnitList, destoryDelay, isDeco, damageDevide, forceVectorX, forceVectorY, addX, addY, shotTargetIndex );
+				skillAtkBullet.init(this, aniObj.transform.localScale.x, getCommonModel(), tempOneUnitList, destoryDelay, isDeco, damageDevide, forceVectorX, forceVectorY, addX, addY, shotTargetIndex );
 				bulletIndex += 1; 
 			}		
 			else if( rangeUnitList.size > 2 )
@@ -131,11 +131,11 @@ public class C0090Manager : UnitManager
 				// index 100.
 				if( tempOneUnitList.size == 0 )
 				{
-					skillAtkBullet.init(this, aniObj.transform.localScale.x, getCommonModel(), (BetterList<UnitManager>)rangeUnitList, destoryDelay, isDeco, damageDevide, forceVectorX, forceVectorY, addX, addY, 100 );
+					skillAtkBullet.init(this, aniObj.transform.localScale.x, getCommonModel(), rangeUnitList, destoryDelay, isDeco, damageDevide, forceVectorX, forceVectorY, addX, addY, 100 );
 				}
 				else
 				{
-					skillAtkBullet.init(this, aniObj.transform.localScale.x, getCommonModel(), (BetterList<UnitManager>)tempOneUnitList, destoryDelay, isDeco, damageDevide, forceVectorX, forceVectorY, addX, addY, shotTargetIndex );
+					skillAtkBullet.init(this, aniObj.transform.localScale.x, getCommonModel(), tempOneUnitList, destoryDelay, isDeco, damageDevide, forceVectorX, forceVectorY, addX, addY, shotTargetIndex );
 				}
 				
 				bulletIndex += 1;
@@ -143,7 +143,7 @@ public class C0090Manager : UnitManager
 			else
 			{
 				// No enemies in range: the bullet is given the empty list and index 100.
-				skillAtkBullet.init(this, aniObj.transform.localScale.x, getCommonModel(), (BetterList<UnitManager>)rangeUnitList, destoryDelay, isDeco, damageDevide, forceVectorX, forceVectorY, addX, addY, 100 );			
+				skillAtkBullet.init(this, aniObj.transform.localScale.x, getCommonModel(), rangeUnitList, destoryDelay, isDeco, damageDevide, forceVectorX, forceVectorY, addX, addY, 100 );			
 			}
 		}
 	}
@@ -178,7 +178,7 @@ public class C0090Manager : UnitManager
 				
 				Bullet3DManager bullet = item.GetComponent<Bullet3DManager>();
 				
-				hitterList = getAllEnemyInsideRange((UnitManager)this, 4000f );
+				hitterList = getAllEnemyInsideRange(this, 4000f );
 				
 				normalAtkBullet = bullet;
 				
@@ -191,7 +191,7 @@ public class C0090Manager : UnitManager
 				
 				BulletC0090Manager bullet = item.GetComponent<BulletC0090Manager>();
 				
-				hitterList = getAllEnemyInsideRange((UnitManager)this, 4000f );
+				hitterList = getAllEnemyInsideRange(this, 4000f );
 				
 				skillAtkBullet = bullet;
 				

@@ -161,7 +161,7 @@ public class DownLoadPageDialog : MonoBehaviour {
 	
 	[Beebyte.Obfuscator.SkipRenameAttribute]
 	public void setMainPregressBar(int currentCount,int maxCount) {
-		mainProgressBar.value = (float)currentCount/(float)maxCount;
+		mainProgressBar.value = currentCount/(float)maxCount;
 		
 		int per = (int)(mainProgressBar.value * 100);
 		percentLabel.text = per + "%("+currentCount+"/"+maxCount+")";

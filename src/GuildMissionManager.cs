@@ -85,7 +85,7 @@ public class GuildMissionManager : MonoBehaviour
                     missionSprite.spriteName = acceptModel.cleartype;
                     // A clearcount of zero makes the float division give Infinity or NaN, and the
                     // integer percent below throw DivideByZeroException.
-                    missionGageBar.value = ((float)acceptModel.progress / (float)acceptModel.clearcount);
+                    missionGageBar.value = (acceptModel.progress / (float)acceptModel.clearcount);
                     // Integer percent that truncates, e.g. progress 7 of 9 gives 700 / 9 = 77%.
                     missionGageBar.GetComponentInChildren<UILabel>().text = ((acceptModel.progress * 100) / acceptModel.clearcount) + "%";
 

@@ -2090,7 +2090,7 @@ public class InterfaceManager : MonoBehaviour, INPListenerType, INPListener
 		case "npcrefresh":
 			EVNEREN.ServerData.ServerLoadingDelete();
 
-			JArray npclistJArr  = (JArray)o.Value<JArray>("npcdata");
+			JArray npclistJArr  = o.Value<JArray>("npcdata");
 
 			// Matches each returned NPC to a town NPC by baseid and re-inits the first match only.
 			// Entries with no matching NPC are skipped.
@@ -2099,7 +2099,7 @@ public class InterfaceManager : MonoBehaviour, INPListenerType, INPListener
 				JToken aJToken = npclistJArr[i];
 				for(int j=0; j<NpcManager.npcList.size; j++)
 				{
-					NpcInfo npc = (NpcInfo)NpcManager.npcList[j];
+					NpcInfo npc = NpcManager.npcList[j];
 					if(npc.npcName.CompareTo(aJToken.Value<string>("baseid")) == 0)
 					{
 						npc.init(aJToken, false, this.townmanager);

@@ -844,7 +844,7 @@ public class InvenHeroDialog : MonoBehaviour
 		}else if(TutorialManager.tutorialmanager.getCurrentStep() == TutorialFactory.TUTORIALSTEP.T34) {
 
 			for(int count = 0; count < sortedList.Count; count++) {
-				if(sortedList[count].Value<string>("unitid").Contains("C0080") && sortedList[count].Value<int>("grade") == 2 && (int)sortedList[count].Value<int>("weaponenlev") == 5) {
+				if(sortedList[count].Value<string>("unitid").Contains("C0080") && sortedList[count].Value<int>("grade") == 2 && sortedList[count].Value<int>("weaponenlev") == 5) {
 					tutorialCondition = true;
 					JToken move = sortedList[count];
 					sortedList.RemoveAt(count);
@@ -1483,7 +1483,7 @@ public class InvenHeroDialog : MonoBehaviour
 			} else if (tempNum < 0) {
 				tempNum = 0;
 			}
-			InvenUnitItemButton btn = (InvenUnitItemButton)invenUnitItemList[tempNum];
+			InvenUnitItemButton btn = invenUnitItemList[tempNum];
 			if (!btn.getIsTraining()) {
 				isNextMove= true;
 				// The old panel slides off to the left. destroyTargetObj on this dialog removes it
@@ -1514,7 +1514,7 @@ public class InvenHeroDialog : MonoBehaviour
 			} else if (tempNum < 0) {
 				tempNum = 0;
 			}
-			InvenUnitItemButton btn = (InvenUnitItemButton)invenUnitItemList[tempNum];
+			InvenUnitItemButton btn = invenUnitItemList[tempNum];
 
 			if (!btn.getIsTraining()) {
 
@@ -1538,7 +1538,7 @@ public class InvenHeroDialog : MonoBehaviour
 			} else if (index < 0) {
 				index = 0;
 			}
-			InvenUnitItemButton btn = (InvenUnitItemButton)invenUnitItemList[index];
+			InvenUnitItemButton btn = invenUnitItemList[index];
 
 			if (!btn.getIsTraining()) {
 				return true;
@@ -1564,7 +1564,7 @@ public class InvenHeroDialog : MonoBehaviour
 			} else if (tempNum < 0) {
 				tempNum = 0;
 			}
-			InvenUnitItemButton btn = (InvenUnitItemButton)invenUnitItemList[tempNum];
+			InvenUnitItemButton btn = invenUnitItemList[tempNum];
 			if (!btn.getIsTraining()) {
 				isNextMove= true;
 				iTween.MoveTo(obj, iTween.Hash("x", 1600.0f, "time", 1.0f, "islocal", true, "easetype", iTween.EaseType.easeOutCubic, "oncompletetarget", gameObject, "oncomplete", "destroyTargetObj", "oncompleteparams", obj));

@@ -371,7 +371,7 @@ public class PvpBattleManager : AbstractBattleManager
 		}
 		// Both bars are the share of living HP against the totals captured when the battle
 		// started. Dead units count as 0, so a fully defeated side shows 0.
-		this.pvpBattleInterface.setHpBar((float)num / (float)this.mySumHpMax, (float)num2 / (float)this.enemySumHpMax);
+		this.pvpBattleInterface.setHpBar(num / (float)this.mySumHpMax, num2 / (float)this.enemySumHpMax);
 	}
 
 	private IEnumerator showWinEffect()

@@ -139,7 +139,7 @@ using EVNEREN;
 					// The exp table must have an entry at playerLevel. For example 450 exp against
 					// a table value of 1000 gives a slider value of 0.45 and a label of "45%",
 					// truncated by integer division.
-					exp = (float)playerExp/ (float)ServerData.playerExpTabel[playerLevel];
+					exp = playerExp/ (float)ServerData.playerExpTabel[playerLevel];
 				expLabel.text =  ((int)((playerExp*100) / ServerData.playerExpTabel[playerLevel])).ToString() + "%";
 				}else{
 

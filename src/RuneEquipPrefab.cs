@@ -757,11 +757,11 @@ public class RuneEquipPrefab : MonoBehaviour {
 
 		// Lock overlays belong to slot buttons 10 to 14. specialLockObj1 maps to slot 10, and so
 		// on up to specialLockObj5 for slot 14.
-		specialLockObj1 = transform.FindChild("SlotPanel/item10Button/LockPanel").gameObject as GameObject;
-		specialLockObj2 = transform.FindChild("SlotPanel/item11Button/LockPanel").gameObject as GameObject;
-		specialLockObj3 = transform.FindChild("SlotPanel/item12Button/LockPanel").gameObject as GameObject;
-		specialLockObj4 = transform.FindChild("SlotPanel/item13Button/LockPanel").gameObject as GameObject;
-		specialLockObj5 = transform.FindChild("SlotPanel/item14Button/LockPanel").gameObject as GameObject;
+		specialLockObj1 = transform.FindChild("SlotPanel/item10Button/LockPanel").gameObject;
+		specialLockObj2 = transform.FindChild("SlotPanel/item11Button/LockPanel").gameObject;
+		specialLockObj3 = transform.FindChild("SlotPanel/item12Button/LockPanel").gameObject;
+		specialLockObj4 = transform.FindChild("SlotPanel/item13Button/LockPanel").gameObject;
+		specialLockObj5 = transform.FindChild("SlotPanel/item14Button/LockPanel").gameObject;
 	}
 
 	/// <summary>

@@ -100,7 +100,7 @@ public class RuneEvolveInfo : MonoBehaviour {
       expBar.value = 1f;
       expLabel.text = "100%";
     } else {
-      expBar.value = (float)model.runeExp / (float)model.getMaxExp(model.runeLevel);
+      expBar.value = model.runeExp / (float)model.getMaxExp(model.runeLevel);
       expLabel.text = (int)(expBar.value * 100f) + "%";
     }
 
@@ -159,7 +159,7 @@ public class RuneEvolveInfo : MonoBehaviour {
     // moveDistance is how far the bar travels, in bar widths. E.g. start fill 0.4, one level-up,
     // then 0.3 into the next: (1 - 0.4) + 0.3 = 0.9. No level-up from 0.4 to 0.7 gives 0.3.
     float moveDistance = 0f;
-    float firstValue = (float)tmpModel.runeExp / (float)tmpModel.getMaxExp(tmpModel.runeLevel);
+    float firstValue = tmpModel.runeExp / (float)tmpModel.getMaxExp(tmpModel.runeLevel);
 
     tmpModel.runeExp += exp;
 
@@ -187,10 +187,10 @@ public class RuneEvolveInfo : MonoBehaviour {
     }
 
     if (moveDistance >= 1f) {
-      moveDistance += (float)tmpModel.runeExp / (float)tmpModel.getMaxExp(resultLevel);
+      moveDistance += tmpModel.runeExp / (float)tmpModel.getMaxExp(resultLevel);
     } else {
       // Without a level-up the starting fill has not been subtracted yet, so it is taken off here.
-      moveDistance += (float)tmpModel.runeExp / (float)tmpModel.getMaxExp(resultLevel) - firstValue;
+      moveDistance += tmpModel.runeExp / (float)tmpModel.getMaxExp(resultLevel) - firstValue;
       firstValue = 0;
     }
 
@@ -239,7 +239,7 @@ public class RuneEvolveInfo : MonoBehaviour {
       expBar.value = 1f;
       expLabel.text = "100%";
     } else {
-      expBar.value = (float)tmpModel.runeExp / (float)tmpModel.getMaxExp(tmpModel.runeLevel);
+      expBar.value = tmpModel.runeExp / (float)tmpModel.getMaxExp(tmpModel.runeLevel);
       expLabel.text = (int)(expBar.value * 100f) + "%";
     }
 
@@ -325,7 +325,7 @@ public class RuneEvolveInfo : MonoBehaviour {
       expBar.value = 1f;
       expLabel.text = "100%";
     } else {
-      expBar.value = (float)tmpModel.runeExp / (float)tmpModel.getMaxExp(tmpModel.runeLevel);
+      expBar.value = tmpModel.runeExp / (float)tmpModel.getMaxExp(tmpModel.runeLevel);
       expLabel.text = (int)(expBar.value * 100f) + "%";
     }
 

@@ -241,7 +241,7 @@ public class SkillButtonManager : MonoBehaviour {
 	/// through the maxMana &gt; 0 check.
 	/// </summary>
 	public virtual void updateMana(int remainMana, int usingMana = 0) {			
-		float per = (float)remainMana / (float)maxMana;
+		float per = remainMana / (float)maxMana;
 		currentMana = remainMana;
 		manaPer = per;
 		manaFrontImg.fillAmount = manaPer;

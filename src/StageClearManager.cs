@@ -254,7 +254,7 @@ public class StageClearManager : MonoBehaviour
 	
 		if(serverPreviousLevel < ServerData.PLAYERMAXLEVEL){
 			totalExpLabel.text = playerPreviousExp + " / " + playerMaxExp;
-			totalExpForeImg.fillAmount = (float)playerPreviousExp / (float)playerMaxExp;
+			totalExpForeImg.fillAmount = playerPreviousExp / (float)playerMaxExp;
 		}else{
 			totalExpLabel.text = "MAX";
 			totalExpForeImg.fillAmount = 1f;

@@ -1037,7 +1037,7 @@ public class StageCompleteDialog : MonoBehaviour {
         if (serverPreviousLevel < ServerData.PLAYERMAXLEVEL)
         {
             totalExpLabel.text = playerPreviousExp + " / " + playerMaxExp;
-            totalExpForeImg.fillAmount = (float)playerPreviousExp / (float)playerMaxExp;
+            totalExpForeImg.fillAmount = playerPreviousExp / (float)playerMaxExp;
         }
         else
         {
@@ -1053,7 +1053,7 @@ public class StageCompleteDialog : MonoBehaviour {
             playerPreviousExp = playerMaxExp + playerPreviousExp;
         }
 
-        totalExpForeImg.fillAmount = (float)playerCurrentExp / (float)playerMaxExp;
+        totalExpForeImg.fillAmount = playerCurrentExp / (float)playerMaxExp;
     }
 
     /// <summary>

@@ -65,7 +65,7 @@ public class StageCompleteUnitItem : MonoBehaviour {
 	/// 200, the gauge reads 0.5.
 	/// </summary>
 	void Start () {
-		float gaugeValue = (float)(model.currentExp - model.previousMaxExp) / (float)(model.maxExp - model.previousMaxExp);
+		float gaugeValue = (model.currentExp - model.previousMaxExp) / (float)(model.maxExp - model.previousMaxExp);
 		expFront.fillAmount = gaugeValue;
 		expLabel.text = model.currentExp + " / " + model.maxExp;
 		originCurrentExp = model.currentExp;
@@ -299,7 +299,7 @@ public class StageCompleteUnitItem : MonoBehaviour {
 			}
 			
 			expLabel.text = model.currentExp + " / " + model.maxExp;
-			float gaugeValue = (float)model.currentExp / (float)model.maxExp;
+			float gaugeValue = model.currentExp / (float)model.maxExp;
 			expFront.fillAmount = gaugeValue;
 			if (progress >= 1f && originCurrentExp + exp - saveExp < model.maxExp) {
 				isExpTweening = false;

@@ -953,7 +953,7 @@ public class TownLoader : MonoBehaviour
 			// 0.1s times i, so fast loads skip some updates. For example, with 26 entries, the
 			// last update shows 26/26*0.4+0.5 = 0.9.
 			if (Time.realtimeSinceStartup - startTime >= 0.1f * i) {
-				loadingClass.setPercent((float)(i + 1) / (float)list.size * 0.4f + 0.5f);
+				loadingClass.setPercent((i + 1) / (float)list.size * 0.4f + 0.5f);
 			}
 			yield return null;
 		}

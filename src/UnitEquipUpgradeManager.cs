@@ -275,7 +275,7 @@ public class UnitEquipUpgradeManager : UnityEngine.MonoBehaviour
     {
         this.addPoint += point;
         int maxExp = bModel.getMaxExp(bModel.grade);
-        float exep = (float)(this.bModel.exp + this.addPoint) / (float)maxExp;
+        float exep = (this.bModel.exp + this.addPoint) / (float)maxExp;
         if ((bModel.exp + this.addPoint) >= bModel.getMaxExp(bModel.grade))
         {
             this.upgradeLabel.text = this.bModel.getMaxExp(this.bModel.grade) + "/" + this.bModel.getMaxExp(this.bModel.grade);
@@ -335,7 +335,7 @@ public class UnitEquipUpgradeManager : UnityEngine.MonoBehaviour
     {
         this.addPoint -= point;
         int maxExp = bModel.getMaxExp(bModel.grade);
-        float exep = (float)(this.bModel.exp + this.addPoint) / (float)maxExp;
+        float exep = (this.bModel.exp + this.addPoint) / (float)maxExp;
         if ((bModel.exp + this.addPoint) >= bModel.getMaxExp(bModel.grade))
         {
             this.upgradeLabel.text = this.bModel.getMaxExp(this.bModel.grade) + "/" + this.bModel.getMaxExp(this.bModel.grade);
@@ -508,16 +508,16 @@ public class UnitEquipUpgradeManager : UnityEngine.MonoBehaviour
                     stuffList = new Hashtable();
                     this.parentSetModel(this.bModel);
                     upgradeLabel.text = bModel.exp + "/" + bModel.getMaxExp(bModel.grade);
-                    upgradeGage2.value = (float)bModel.exp / (float)bModel.getMaxExp(bModel.grade);
-                    float exep = (float)bModel.exp / (float)bModel.getMaxExp(bModel.grade);
+                    upgradeGage2.value = bModel.exp / (float)bModel.getMaxExp(bModel.grade);
+                    float exep = bModel.exp / (float)bModel.getMaxExp(bModel.grade);
                     iTween.ValueTo(this.gameObject, iTween.Hash("from", upgradeGage.value, "to", exep, "time", 1.0f, "onupdatetarget", this.gameObject, "oncomplete", "upgradeComplete", "onupdate", "upgradeValue"));
                     upgradeGageEffect.SetActive(true);
                 }
                 else
                 {
                     upgradeLabel.text = bModel.exp + "/" + bModel.getMaxExp(bModel.grade);
-                    upgradeGage.value = (float)bModel.exp / (float)bModel.getMaxExp(bModel.grade);
-                    upgradeGage2.value = (float)bModel.exp / (float)bModel.getMaxExp(bModel.grade);
+                    upgradeGage.value = bModel.exp / (float)bModel.getMaxExp(bModel.grade);
+                    upgradeGage2.value = bModel.exp / (float)bModel.getMaxExp(bModel.grade);
                     // Once experience is full, the normal button is swapped for the level-up
                     // button.
                     if (bModel.exp >= bModel.getMaxExp(bModel.grade))

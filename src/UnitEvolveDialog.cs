@@ -343,7 +343,7 @@ public class UnitEvolveDialog : MonoBehaviour {
 		// than read back from the inventory.
 		medalLabel.text = (stoneCount-makeStoneCount)+"/"+makeStoneCount;
 		// The slider clamps to 0 when no medals remain, avoiding a negative value.
-		medalSlider.value = ( stoneCount - makeStoneCount ) > 0 ? (float)( stoneCount - makeStoneCount ) / (float)makeStoneCount : 0;
+		medalSlider.value = ( stoneCount - makeStoneCount ) > 0 ? ( stoneCount - makeStoneCount ) / (float)makeStoneCount : 0;
 		base_upCountLabel.text = "+" + "0";
 		mygoldLabel.text = string.Format(ServerData.gold.ToString("N0"));
 		GameObject resultDlg = ServerData.add_NewDialog(ServerData.dialogPanel, ResourceFactory.Load("prefabs/UnitDialog/UnitEvolveResultDialog") as GameObject, 100, Vector3.zero);
@@ -508,7 +508,7 @@ public class UnitEvolveDialog : MonoBehaviour {
 			stoneCount = invenitem.count;
 			medalLabel.text = stoneCount+"/"+makeStoneCount;
 			// If the table holds 0 for this grade, the slider value is NaN or infinity.
-			medalSlider.value = (float)stoneCount / (float)makeStoneCount;
+			medalSlider.value = stoneCount / (float)makeStoneCount;
 
 		}
 		else

@@ -335,7 +335,7 @@ public class UnitTradeDialog : MonoBehaviour {
 		yield return new WaitForSeconds(2.55f);//2.55
 
 		
-		resultObj = (UnityEngine.GameObject)ServerData.add_NewDialog(ServerData.dialogPanel,  ResourceFactory.Load("prefabs/UnitDialog/UnitTradeResultDialog") as UnityEngine.GameObject , 50f , new Vector3());
+		resultObj = ServerData.add_NewDialog(ServerData.dialogPanel,  ResourceFactory.Load("prefabs/UnitDialog/UnitTradeResultDialog") as UnityEngine.GameObject , 50f , new Vector3());
 		
 		UnitTradeResultDialog de = resultObj.GetComponent<UnitTradeResultDialog>();
 		// The grade is taken from the last character of tradeRefcol, e.g. a refcol ending in "4"
@@ -400,7 +400,7 @@ public class UnitTradeDialog : MonoBehaviour {
 			yield return new WaitForSeconds(2.55f);
 			
 			
-			resultObj = (UnityEngine.GameObject)ServerData.add_NewDialog(ServerData.dialogPanel,  ResourceFactory.Load("prefabs/UnitDialog/UnitTradeResultDialog") as UnityEngine.GameObject , 50f , new Vector3());
+			resultObj = ServerData.add_NewDialog(ServerData.dialogPanel,  ResourceFactory.Load("prefabs/UnitDialog/UnitTradeResultDialog") as UnityEngine.GameObject , 50f , new Vector3());
 			
 			UnitTradeResultDialog de = resultObj.GetComponent<UnitTradeResultDialog>();
 		de.init(resultStat, int.Parse(tradeRefcol.Substring(tradeRefcol.Length-1)), this);
@@ -891,7 +891,7 @@ public class UnitTradeDialog : MonoBehaviour {
 	{
 		if(!isTrade)
 		{
-			GameObject gameObject1 = (GameObject)ServerData.add_NewDialog(GameObject.Find("DialogPanel"),  ResourceFactory.Load("prefabs/ShopDialog/ShopDialog") as UnityEngine.GameObject , 50f , new Vector3());
+			GameObject gameObject1 = ServerData.add_NewDialog(GameObject.Find("DialogPanel"),  ResourceFactory.Load("prefabs/ShopDialog/ShopDialog") as UnityEngine.GameObject , 50f , new Vector3());
 			ShopDialog dialog1 = gameObject1.GetComponent<ShopDialog>();
 			dialog1.initbuy("gold", this.gameObject);
 		}
@@ -901,7 +901,7 @@ public class UnitTradeDialog : MonoBehaviour {
 	{
 		if(!isTrade)
 		{
-			GameObject gameObject1 = (GameObject)ServerData.add_NewDialog(GameObject.Find("DialogPanel"),  ResourceFactory.Load("prefabs/ShopDialog/ShopDialog") as UnityEngine.GameObject , 50f , new Vector3());
+			GameObject gameObject1 = ServerData.add_NewDialog(GameObject.Find("DialogPanel"),  ResourceFactory.Load("prefabs/ShopDialog/ShopDialog") as UnityEngine.GameObject , 50f , new Vector3());
 			ShopDialog dialog1 = gameObject1.GetComponent<ShopDialog>();
 			dialog1.initbuy("cash", this.gameObject);
 		}
