@@ -166,7 +166,7 @@ public class BulletParabolaArrowManager : MonoBehaviour
             // 500.
             float heightDelta = yPos - defaultY;
       
-            float constDuration = 0.98f * (1f + (heightDelta * 0.0008f));
+            float constDuration = DURATION * (1f + (heightDelta * 0.0008f));
             vx = targetXPos / constDuration;
 
             Vector3 tempScale = Vector3.one;
