@@ -84,31 +84,19 @@ public class BlackItemSmallButton : MonoBehaviour
 
     if (item.materialItemId4 != null && item.materialItemId4 != "0" && item.materialItemId4 != string.Empty)
     {
-      if (item.materialItemId4 != "0" && item.materialItemId4 != string.Empty)
-      {
-        count = 4;
-      }
+      count = 4;
     }
     else if (item.materialItemId3 != null && item.materialItemId3 != "0" && item.materialItemId3 != string.Empty)
     {
-      if (item.materialItemId3 != "0" && item.materialItemId3 != string.Empty)
-      {
-        count = 3;
-      }
+      count = 3;
     }
     else if (item.materialItemId2 != null && item.materialItemId2 != "0" && item.materialItemId2 != string.Empty)
     {
-      if (item.materialItemId2 != "0" && item.materialItemId2 != string.Empty)
-      {
-        count = 2;
-      }
+      count = 2;
     }
     else if (item.materialItemId1 != null && item.materialItemId1 != "0" && item.materialItemId1 != string.Empty)
     {
-      if (item.materialItemId1 != "0" && item.materialItemId1 != string.Empty)
-      {
-        count = 1;
-      }
+      count = 1;
     }
     else
     {
