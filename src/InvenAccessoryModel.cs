@@ -119,16 +119,8 @@ public class InvenAccessoryModel
 		// The set option applies only when the item is equipped on a unit whose id equals one of
 		// the six listed ids. Empty slots never match. The bonus is added once, even if several
 		// slots hold the same id.
-		if(!string.IsNullOrEmpty(equip_unitid)){
-			if( (!string.IsNullOrEmpty(s_unitid_1) && equip_unitid.Equals(s_unitid_1))
-			   || (!string.IsNullOrEmpty(s_unitid_2) && equip_unitid.Equals(s_unitid_2))
-			   || (!string.IsNullOrEmpty(s_unitid_3) && equip_unitid.Equals(s_unitid_3))
-			   || (!string.IsNullOrEmpty(s_unitid_4) && equip_unitid.Equals(s_unitid_4))
-			   || (!string.IsNullOrEmpty(s_unitid_5) && equip_unitid.Equals(s_unitid_5))
-			   || (!string.IsNullOrEmpty(s_unitid_6) && equip_unitid.Equals(s_unitid_6)) )
-			{
-				setting_option(s_option_id, s_option_value, 0);
-			}
+		if(isWornBySetUnit()){
+			setting_option(s_option_id, s_option_value, 0);
 		}
 
 		string strNewCheck = obj.Value<string>("newcheck");
@@ -289,6 +281,20 @@ public class InvenAccessoryModel
 	}
 	
 	/// <summary>
+	/// Whether the item is equipped on a unit whose id equals one of the six set option ids.
+	/// </summary>
+	private bool isWornBySetUnit()
+	{
+		return !string.IsNullOrEmpty(equip_unitid)
+			&& ( (!string.IsNullOrEmpty(s_unitid_1) && equip_unitid.Equals(s_unitid_1))
+			   || (!string.IsNullOrEmpty(s_unitid_2) && equip_unitid.Equals(s_unitid_2))
+			   || (!string.IsNullOrEmpty(s_unitid_3) && equip_unitid.Equals(s_unitid_3))
+			   || (!string.IsNullOrEmpty(s_unitid_4) && equip_unitid.Equals(s_unitid_4))
+			   || (!string.IsNullOrEmpty(s_unitid_5) && equip_unitid.Equals(s_unitid_5))
+			   || (!string.IsNullOrEmpty(s_unitid_6) && equip_unitid.Equals(s_unitid_6)) );
+	}
+
+	/// <summary>
 	/// Updates exp and, on a level increase, rebuilds the base, random and set option sums with the
 	/// new level scaling.
 	/// </summary>
@@ -333,16 +339,8 @@ public class InvenAccessoryModel
 				setting_option(random_option3, random_option3_value, 0);
 			}
 
-			if(!string.IsNullOrEmpty(equip_unitid)){
-				if( (!string.IsNullOrEmpty(s_unitid_1) && equip_unitid.Equals(s_unitid_1))
-				   || (!string.IsNullOrEmpty(s_unitid_2) && equip_unitid.Equals(s_unitid_2))
-				   || (!string.IsNullOrEmpty(s_unitid_3) && equip_unitid.Equals(s_unitid_3))
-				   || (!string.IsNullOrEmpty(s_unitid_4) && equip_unitid.Equals(s_unitid_4))
-				   || (!string.IsNullOrEmpty(s_unitid_5) && equip_unitid.Equals(s_unitid_5))
-				   || (!string.IsNullOrEmpty(s_unitid_6) && equip_unitid.Equals(s_unitid_6)) )
-				{
-					setting_option(s_option_id, s_option_value, 0);
-				}
+			if(isWornBySetUnit()){
+				setting_option(s_option_id, s_option_value, 0);
 			}
 		}
 	}
