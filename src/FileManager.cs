@@ -6,12 +6,9 @@ public class FileManager : MonoBehaviour {
 	/// <summary>
 	/// dataPath puts these folders inside the project's Assets folder when run in the editor.
 	/// </summary>
-	public static string fileBasePath { get { return _fileBasePath ?? (_fileBasePath = Application.dataPath + "/csvFIle/"); } set { _fileBasePath = value; } }
-	public static string fileBasePath2 { get { return _fileBasePath2 ?? (_fileBasePath2 = Application.persistentDataPath + "/csvUnZip/"); } set { _fileBasePath2 = value; } }
-	public static string langBasePath { get { return _langBasePath ?? (_langBasePath = Application.dataPath + "/langCsvFile/"); } set { _langBasePath = value; } }
-	private static string _fileBasePath;
-	private static string _fileBasePath2;
-	private static string _langBasePath;
+	public static string fileBasePath { get { return Application.dataPath + "/csvFIle/"; } }
+	public static string fileBasePath2 { get { return Application.persistentDataPath + "/csvUnZip/"; } }
+	public static string langBasePath { get { return Application.dataPath + "/langCsvFile/"; } }
 	public string decryptFileName = string.Empty;
 
 	/// <summary>
