@@ -14,13 +14,14 @@ namespace GameServer
 	{
 		public static long Progress(Player p, string cleartype, long condition, JToken since = null)
 		{
+			long from = since?.Value<long?>(cleartype) ?? 0;
 			long clears = 0;
 			foreach (JProperty stage in ((JObject)p.State["stages"]).Properties()) {
 				clears += stage.Value.Value<long>("clears");
 			}
 			switch (cleartype) {
 			case "stage_clear":
-				return clears - (since?.Value<long?>(cleartype) ?? 0);
+				return clears - from;
 			case "stage_clear_target":
 				return Stage.LastCleared(p) >= condition ? 1 : 0;
 			case "level":
@@ -28,9 +29,9 @@ namespace GameServer
 			case "unit_count":
 				return p.Units.Count;
 			case "pvp_win":
-				return p.Get("pvpvictories") - (since?.Value<long?>(cleartype) ?? 0);
+				return p.Get("pvpvictories") - from;
 			case "ruins_try":
-				return (p.State.Value<long?>("ruinstries") ?? 0) - (since?.Value<long?>(cleartype) ?? 0);
+				return (p.State.Value<long?>("ruinstries") ?? 0) - from;
 			default:
 				return 0;
 			}
