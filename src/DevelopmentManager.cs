@@ -121,9 +121,9 @@ public class DevelopmentManager : MonoBehaviour, INPListener
 	[SkipRename]
 	void googleGameLogoutClicked()
 	{
-		ServerData.ServerLoading();
 		if(NPAccount.Instance.IsEnableGamePlatform())
 		{
+			ServerData.ServerLoading();
 			NPAccount.Instance.DisconnectGamePlatform(this);
 		}
 	}
